@@ -1,0 +1,338 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Android.OS;
+using Android.Views;
+using WinWar.Core;
+using WinWar.Core.Controls;
+using WinWar.Core.Core;
+using WinWar.Core.VideoSystem;
+using WinWar.Game;
+using WinWar.Game.ScreenModes;
+using WinWar.WIP.Game;
+using Core = WinWar.Core.Core;
+
+namespace WinWarApp.Platfrom
+{
+    /// <summary>
+    /// Turns touch events into the game's mouse and keyboard calls. The fields carry one gesture
+    /// from ActionDown through ActionUp, plus the last tap for double-tap detection.
+    /// </summary>
+    class TouchInterface
+    {
+        private Handler _longTapHandler = new Handler();
+
+        private int _startX;
+        private int _startY;
+        private int _oldScrollX;
+        private int _oldScrollY;
+
+        private int _startScrollX;
+        private int _startScrollY;
+
+        private bool _isScroll;
+        private bool _isDown;
+        private bool _isSelection;
+        private bool _tapInGame;
+
+        private DateTime _clickTime;
+        private int _clickX;
+        private int _clickY;
+
+        /// <summary>
+        /// Indexed by the spiral's final direction, and subtracted after each ring to move the
+        /// cursor one cell outward diagonally before the next, larger ring.
+        /// </summary>
+        private static Point[] word_552B8 = new[] { new Point(1, 1), new Point(-1, -1), new Point(-1, 1), new Point(1, 1) }; // weird
+
+        private static int[] word_552C8 = new[] { 0, 1, 3, 2 };
+
+        /// <summary>
+        /// Step vectors for the four walk directions, right, down, left and up in map cells.
+        /// Direction is always kept in 0..3 by masking with 3.
+        /// </summary>
+        internal static Point[] word_5515C = new[] { new Point(1, 0), new Point(0, 1), new Point(-1, 0), new Point(0, -1) };
+
+        // это нехилое такое улучшениие, сильно экспериментально
+        internal static List<s_Object> sub_2E464(s_Object mainObj)
+        {
+            // Walks square rings outward from the main unit across the visible 15x11 cell window
+            // and collects at most four of our selectable units of the same type, main unit
+            // included.
+            List<s_Object> v16 = new List<s_Object>(); // результирующий список юнитов
+            int xLeft = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X;
+            int yTop = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y;
+            int xRight = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X + 15;
+            int yBottom = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y + 11;
+
+            v16.Add(mainObj); // добавляем первый наш юнит
+
+            Point v11 = new Point(1, 1);
+            int x = 0;
+            int y = 0;
+            int tx = 0;
+            int ty = 0;
+            x = mainObj.MapX - 1;
+            y = 0;
+            tx = mainObj.MapY - 1;
+            ty = 0;
+            // With both terms zero this always starts the ring walk in direction 0.
+            int v15 = word_552C8[(y | (ty * 2))];
+
+
+
+            while (true)
+            {
+                int v8 = v15;
+                // Each ring is two cells longer per side than the previous one: 3, 5, 7 and so on.
+                v11.X = (short)(v11.X + 2);
+                v11.Y = (short)(v11.Y + 2);
+                bool isInScreen = false;
+                do
+                {
+                    int step = 0; // это циклы числяр глпшек вдоль края карты
+                    if ((v8 & 1) != 0)
+                    {
+                        step = v11.Y;
+                    }
+                    else
+                    {
+                        step = v11.X;
+                    }
+
+                    // Walks one side of the ring. Cells outside the visible window are skipped but
+                    // still stepped through, so the ring keeps its shape near the screen edge.
+                    for (int n = 0; n < step; n += 1)
+                    {
+                        if (x >= xLeft && x < xRight && tx >= yTop && tx < yBottom)
+                        {
+                            isInScreen = true;
+                            s_Object target = LevelProc.V_OBJECT_MAP_PTR[x, tx];
+                            if (target != null
+                                && !v16.Contains(target) // новый объект, не в списке
+			                    && target.PlayerId == 0 // наш
+			                    && target.Type == mainObj.Type // такого же класса
+			                    && ((target.Flags & s_Flags.SELECTABLE) != 0) // и может быть выделен мышкой
+			                    )
+                            {
+                                v16.Add(target);
+                                // Four is the cap, the main unit plus three more.
+                                if (v16.Count == 4)
+                                {
+                                    return v16;
+                                }
+                            }
+                        }
+
+                        x += word_5515C[v8].X;
+                        tx += word_5515C[v8].Y;
+                    }
+                    // The loop overshoots by one step, which is undone so the next side starts on
+                    // the corner.
+                    x -= word_5515C[v8].X;
+                    tx -= word_5515C[v8].Y;
+                    v8 += 1;
+                    v8 &= 3;
+                } while (v8 != v15);
+
+                // A whole ring with no visible cell means every larger ring is off-screen too, so
+                // the search stops here.
+                if (!isInScreen)
+                {
+                    return v16;
+                }
+
+                // да, там именно такая полжка Х на Y, здесь
+                x -= word_552B8[v8].X;
+                tx -= word_552B8[v8].Y;
+            }
+        }
+
+        /// <summary>
+        /// Runs on the handler's thread after the long-press timeout. It starts a box selection by
+        /// holding control and pressing the left button at the touch point. ActionUp releases both.
+        /// </summary>
+        public void LongPress()
+        {
+            if (!InGame(_startX, _startY)) { return; }
+
+            if (FormVeryBase.V_FORM_Z_INDEX == 0
+                && !BuildingMode.w_IsBuidingMode() // нельзя выделить, пока идет строительство
+                && !_isSelection // если уже выделять начато, то не надо перезапускать выделение
+                )
+            {
+                KeyboardProc.w_KeyboardSubroutine(29); // нажимаем control
+                // Gives the game time to register control before the button press arrives.
+                Thread.Sleep(50);
+                MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.BUTTON_LEFT, _startX, _startY);
+                _isSelection = true;
+                VideoProc.ShowMouse = true;
+                MapFrameProc.V_MAIN_MAP_MSG = "Selection";
+            }
+        }
+
+        public bool ActionDown(int x, int y)
+        {
+            _startX = x;
+            _startY = y;
+            _startScrollX = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X;
+            _startScrollY = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y;
+            _oldScrollX = _startScrollX;
+            _oldScrollY = _startScrollY;
+
+            if (!_isDown)
+            {
+                _isDown = true;
+                _tapInGame = InGame(x, y);
+                if (_tapInGame)
+                {
+                    // Only a touch inside the map arms the long press. ActionMove and ActionUp
+                    // cancel it.
+                    _longTapHandler.PostDelayed(LongPress,
+                        ViewConfiguration.LongPressTimeout);
+                }
+            }
+
+            MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.MOVED, x, y);
+            return true;
+        }
+
+        public bool ActionMove(int x, int y)
+        {
+            if (InGame(x, y) && _tapInGame
+                && !BuildingMode.w_IsBuidingMode() // нельзя скроллить, пока идет строительство
+                && !_isSelection // если уже выделять начато, то не надо скроллить во время выделения
+                )
+            {
+                // Drag distance in whole 16-pixel cells. Dragging left or up scrolls the map right
+                // or down, and a drag under 16 pixels does nothing.
+                int offsetX = (_startX - x) / 16; // 16 - это ширина картинки из массива
+                int offsetY = (_startY - y) / 16; // 16 - это высота картинки из массива
+
+                int newScrollX = _startScrollX + offsetX;
+                int newScrollY = _startScrollY + offsetY;
+
+                if (newScrollX != _oldScrollX || newScrollY != _oldScrollY)
+                {
+                    _longTapHandler.RemoveCallbacks(LongPress);
+                    _isScroll = true;
+
+                    // The right-click goes to a pixel offset from the centre cell by the change in
+                    // scroll. The game scrolls toward that point. For example, with a one-cell
+                    // change in X: (7+1)*16+8+72 = 208, one cell right of the centre at 192. The
+                    // 72 and 12 are the map's left and top offsets, also used in ActionUp.
+                    int scrollX = ((7 + newScrollX - _oldScrollX) * 16) + 8 + 72;
+                    int scrollY = ((5 + newScrollY - _oldScrollY) * 16) + 8 + 12;
+
+                    MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.MOVED, scrollX, scrollY); // middle of game screen
+                    // Lets the cursor move register before the click.
+                    Thread.Sleep(50);
+                    MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.BUTTON_RIGHT, scrollX, scrollY); // middle of game screen
+                    MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.BUTTON_RIGHT_UP, scrollX, scrollY); // middle of game screen
+                    _oldScrollX = newScrollX;
+                    _oldScrollY = newScrollY;
+                }
+            }
+            else
+            {
+                _longTapHandler.RemoveCallbacks(LongPress);
+                MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.MOVED, x, y);
+            }
+
+            return false;
+        }
+
+        private bool DoubleClick(int mapOffestX, int mapOffestY)
+        {
+            int x = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X + mapOffestX;
+            int y = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y + mapOffestY;
+
+            // No bounds check is done here. The offsets come from a tap already inside the map
+            // rectangle.
+            var target = LevelProc.V_OBJECT_MAP_PTR[x, y];
+            if (target != null && !target.IsStructure() && target.PlayerId == 0 && ((target.Flags & s_Flags.SELECTABLE) != 0) && Selection.V_IS_MULTISELECT_ALLOWED)
+            {
+                var objList = sub_2E464(target);
+                Selection.w_SelectObjects(objList.Count, objList.ToArray());
+                return true;
+            }
+
+            return false;
+        }
+
+        public bool ActionUp(int x, int y)
+        {
+            _isDown = false;
+            _tapInGame = false;
+            _longTapHandler.RemoveCallbacks(LongPress);
+
+            // A drag that scrolled ends without a click.
+            if (_isScroll)
+            {
+                _isScroll = false;
+                return false;
+            }
+            if (InGame(x, y))
+            {
+                DateTime tapTime = DateTime.Now;
+                int offsetX = (x - 72) / 16; // 16 - это ширина картинки из массива
+                int offsetY = (y - 12) / 16; // 16 - это высота картинки из массива
+
+                if (_isSelection)
+                {
+                    MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.BUTTON_LEFT_UP, x, y);
+                    KeyboardProc.w_KeyboardSubroutine(157); //отжимаем control
+                    VideoProc.ShowMouse = false;
+                    _isSelection = false;
+                    MapFrameProc.V_MAIN_MAP_MSG = string.Empty;
+                    return false;
+                }
+
+                // double click
+                if ((tapTime - _clickTime).TotalMilliseconds < ViewConfiguration.DoubleTapTimeout
+                    && offsetX == _clickX && offsetY == _clickY)
+                {
+                    if (DoubleClick(offsetX, offsetY))
+                    {
+                        _clickTime = DateTime.MinValue;
+                        _clickX = -1;
+                        _clickY = -1;
+                        return false;
+                    }
+                }
+
+                _clickX = offsetX;
+                _clickY = offsetY;
+                _clickTime = tapTime;
+            }
+
+            else if (VideoProc.InLayer(x, y, 15))
+            {
+                KeyboardProc.w_KeyboardSubroutine((0x1c));
+                KeyboardProc.w_KeyboardSubroutine((0x9c));
+                return false;
+            }
+
+            // Every other tap, including a first or unmatched map tap, becomes a left click at the
+            // touch point.
+            MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.MOVED, x, y);
+            MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.BUTTON_LEFT, x, y);
+            MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.BUTTON_LEFT_UP, x, y);
+            return false;
+        }
+
+        private bool InGame(int x, int y)
+        {
+            // Outside the game loop no touch counts as on the map, so gestures fall back to plain
+            // clicks.
+            if (!GameProc.V_IS_INSIDE_GAME_CYCLE)
+            {
+                return false;
+            }
+
+            s_ImageRectangle rec = Core.GraphicStats.V_GAME_MAP_RECT;
+            return x >= rec.Left && y >= rec.Top && x <= rec.Right && y <= rec.Bottom;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace WinWar.Core.Api.Interfaces.Video
+{
+    /// <summary>
+    /// Screen setup interface returned by IVideoSystemSetup.GetMainVideoSystem.
+    /// </summary>
+    public interface IMainVideoSystem
+    {
+        /// <summary>
+        /// Создание экрана
+        /// </summary>
+        void w_InitScreen2();
+    }
+}

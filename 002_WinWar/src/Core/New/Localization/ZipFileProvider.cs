@@ -1,0 +1,10 @@
+namespace WinWar.Core.New.Localization
+{
+    class ZipFileProvider
+    {
+        public ZipFileProvider()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using WinWar.Core;
+
+namespace WinWar.Game
+{
+    /// <summary>
+    /// Tile flags are one bit each in 16 bits, so a tile can be a road, a unit and the start of a
+    /// route at once.
+    /// </summary>
+    [Flags]
+    public enum LogicTypes
+    {
+        Nothing = 0,
+        
+        YourRoad = 1,
+        
+        EnemyRoad = 2,
+        
+        YourWall = 4,
+        
+        EnemyWall = 8,
+        
+        BuildingWall = 0x10, 
+        
+        ExitPoint = 0x20, 
+        
+        U7 = 0x40, 
+        
+        Forest = 0x80, 
+        
+        Unit = 0x100, 
+        
+        Structure = 0x200, 
+        
+        U13 = 0x400, 
+        
+        EnemyObject = 0x800, 
+        
+        PlayerObject = 0x1000, 
+        
+        StartOfRoute = 0x2000, 
+        
+        U17 = 0x4000, 
+        
+        UnreachableDirectRoute = 0x8000, 
+        
+        /// <summary>
+        /// This is 0x2000 | 0x4000 | 0x8000 = 0xE000, the top three bits. Use it to mask or clear
+        /// all route bits together.
+        /// </summary>
+        RouteData = LogicTypes.StartOfRoute | LogicTypes.U17 | LogicTypes.UnreachableDirectRoute
+    }
+}

@@ -1,0 +1,19 @@
+using WinWar.Core;
+using WinWar.Network;
+
+namespace WinWar.MainMenu.Pages
+{
+    /// <summary>
+    /// Shows the direct link panel with five empty parameter slots; the result is ignored.
+    /// </summary>
+    class MainMenuControlDirectLink : MenuPageBase
+    {
+        public MainMenuControlDirectLink(NetworkSession session) : base(session) { }
+
+        public override void Run()
+        {
+            object[] esp = new object[5];
+            w_ShowBoxPanel_old(388, 16, 0, 70, esp);
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using WinWar.Controls;
+using WinWar.MainMenu.Pages;
+using WinWar.Network;
+
+
+namespace WinWar.New
+{
+    internal class NewMainGameMenu : MainMenuControlMain
+    {
+        public NewMainGameMenu(NetworkSession session) : base(session)
+        {
+            
+        }
+
+        /// <summary>
+        /// Adds an Options button 17 pixels below control 2 and reuses its images. It is added on
+        /// every call to the panel passed in.
+        /// </summary>
+        public override int w_ShowBoxPanel(MenuPanel menuResource, int videolayer, int x, int y, List<object> args)
+        {
+            var templateButton = menuResource.Controls[2];
+            var optionsButton = new ControlButton(menuResource);
+            optionsButton.Text = new MainMenu.s_MenuText() { Text = "@1O@2ptions" };
+            optionsButton.PosX = templateButton.PosX;
+            optionsButton.BtnId = 4;
+            optionsButton.HotKey = 79;
+            optionsButton.ImageOffset1 = templateButton.ImageOffset1;
+            optionsButton.ImageOffset2 = templateButton.ImageOffset2;
+            optionsButton.PosY = (short) (templateButton.PosY + 17);
+            menuResource.Controls.Add(optionsButton);
+            var retval = base.w_ShowBoxPanel(menuResource, videolayer, x, y, args);
+            if (retval == 4)
+            {
+                // Button id 4 leads to main menu page 17, which MenuDialogProvider fills with
+                // NewOptionsMainMenu.
+                V_CUR_MAIN_MENU = 17;
+            }
+            return retval;
+        }
+    }
+}
