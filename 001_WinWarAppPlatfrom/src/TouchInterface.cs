@@ -113,7 +113,7 @@ namespace WinWarApp.Platfrom
                                 && !v16.Contains(target) // новый объект, не в списке
 			                    && target.PlayerId == 0 // наш
 			                    && target.Type == mainObj.Type // такого же класса
-			                    && ((target.Flags & s_Flags.SELECTABLE) != 0) // и может быть выделен мышкой
+			                    && ((target.Flags & ObjectFlags.Selection0) != 0) // и может быть выделен мышкой
 			                    )
                             {
                                 v16.Add(target);
@@ -165,7 +165,7 @@ namespace WinWarApp.Platfrom
                 KeyboardProc.w_KeyboardSubroutine(29); // нажимаем control
                 // Gives the game time to register control before the button press arrives.
                 Thread.Sleep(50);
-                MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.BUTTON_LEFT, _startX, _startY);
+                MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.LeftButtonDown, _startX, _startY);
                 _isSelection = true;
                 VideoProc.ShowMouse = true;
                 MapFrameProc.V_MAIN_MAP_MSG = "Selection";
@@ -194,7 +194,7 @@ namespace WinWarApp.Platfrom
                 }
             }
 
-            MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.MOVED, x, y);
+            MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.Move, x, y);
             return true;
         }
 
@@ -225,11 +225,11 @@ namespace WinWarApp.Platfrom
                     int scrollX = ((7 + newScrollX - _oldScrollX) * 16) + 8 + 72;
                     int scrollY = ((5 + newScrollY - _oldScrollY) * 16) + 8 + 12;
 
-                    MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.MOVED, scrollX, scrollY); // middle of game screen
+                    MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.Move, scrollX, scrollY); // middle of game screen
                     // Lets the cursor move register before the click.
                     Thread.Sleep(50);
-                    MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.BUTTON_RIGHT, scrollX, scrollY); // middle of game screen
-                    MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.BUTTON_RIGHT_UP, scrollX, scrollY); // middle of game screen
+                    MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.RightButtonDown, scrollX, scrollY); // middle of game screen
+                    MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.RightButtonUp, scrollX, scrollY); // middle of game screen
                     _oldScrollX = newScrollX;
                     _oldScrollY = newScrollY;
                 }
@@ -237,7 +237,7 @@ namespace WinWarApp.Platfrom
             else
             {
                 _longTapHandler.RemoveCallbacks(LongPress);
-                MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.MOVED, x, y);
+                MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.Move, x, y);
             }
 
             return false;
@@ -251,7 +251,7 @@ namespace WinWarApp.Platfrom
             // No bounds check is done here. The offsets come from a tap already inside the map
             // rectangle.
             var target = LevelProc.V_OBJECT_MAP_PTR[x, y];
-            if (target != null && !target.IsStructure() && target.PlayerId == 0 && ((target.Flags & s_Flags.SELECTABLE) != 0) && Selection.V_IS_MULTISELECT_ALLOWED)
+            if (target != null && !target.IsStructure() && target.PlayerId == 0 && ((target.Flags & ObjectFlags.Selection0) != 0) && Selection.V_IS_MULTISELECT_ALLOWED)
             {
                 var objList = sub_2E464(target);
                 Selection.w_SelectObjects(objList.Count, objList.ToArray());
@@ -281,7 +281,7 @@ namespace WinWarApp.Platfrom
 
                 if (_isSelection)
                 {
-                    MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.BUTTON_LEFT_UP, x, y);
+                    MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.LeftButtonUp, x, y);
                     KeyboardProc.w_KeyboardSubroutine(157); //отжимаем control
                     VideoProc.ShowMouse = false;
                     _isSelection = false;
@@ -316,9 +316,9 @@ namespace WinWarApp.Platfrom
 
             // Every other tap, including a first or unmatched map tap, becomes a left click at the
             // touch point.
-            MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.MOVED, x, y);
-            MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.BUTTON_LEFT, x, y);
-            MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.BUTTON_LEFT_UP, x, y);
+            MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.Move, x, y);
+            MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.LeftButtonDown, x, y);
+            MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.LeftButtonUp, x, y);
             return false;
         }
 

@@ -78,7 +78,7 @@ namespace WinWar.Controls
             bool _cancelled = false;
             w_ShowBoxButtons(true, true);
             // The selected save is kept globally so the restart path can pick it up.
-            MainMenuProc.V_MENU_SAVED_GAME = FormBase.sub_1498C(10, ref _cancelled, 372 + LevelProc.V_LEVEL_DATA.V_PLAYER_RACE);
+            MainMenuProc.V_MENU_SAVED_GAME = sub_1498C(10, ref _cancelled, 372 + LevelProc.V_LEVEL_DATA.V_PLAYER_RACE);
             w_ShowBoxButtons(false, true);
             if (_cancelled)
             {

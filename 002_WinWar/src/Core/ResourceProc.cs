@@ -129,6 +129,16 @@ namespace WinWar.Core
             return _file.w_ExtractResource<T>(eax, edx);
         }
 
+        internal static T w_ExtractResource<T>(T eax) where T : IResourceBase
+        {
+            return w_ExtractResource<T>(eax, 0);
+        }
+
+        internal static T w_ExtractResource<T>() where T : IResourceBase
+        {
+            return w_ExtractResource<T>(default(T), 0);
+        }
+
         internal static T w_ExtractResource<T>(int size) where T : IResourceBase
         {
             return _file.w_ExtractResource<T>(size);

@@ -48,6 +48,28 @@ namespace WinWar.Game
         /// This is 0x2000 | 0x4000 | 0x8000 = 0xE000, the top three bits. Use it to mask or clear
         /// all route bits together.
         /// </summary>
-        RouteData = LogicTypes.StartOfRoute | LogicTypes.U17 | LogicTypes.UnreachableDirectRoute
+        RouteData = LogicTypes.StartOfRoute | LogicTypes.U17 | LogicTypes.UnreachableDirectRoute,
+
+        e_Unk1 = LogicTypes.YourRoad,
+
+        e_Unk2 = LogicTypes.EnemyRoad,
+
+        e_Unk4 = LogicTypes.YourWall,
+
+        e_Unk8 = LogicTypes.EnemyWall,
+
+        CobbledRoad = LogicTypes.YourRoad | LogicTypes.EnemyRoad,
+
+        Wall = LogicTypes.YourWall | LogicTypes.EnemyWall,
+
+        /// <summary>
+        /// 12 is 4 | 8, the two wall bits.
+        /// </summary>
+        LogicType12 = LogicTypes.YourWall | LogicTypes.EnemyWall,
+
+        /// <summary>
+        /// Every bit but the wall bits: a mask that clears a wall from a cell.
+        /// </summary>
+        LogicAccessTile = ~LogicType12
     }
 }

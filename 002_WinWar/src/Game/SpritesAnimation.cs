@@ -36,7 +36,7 @@ namespace WinWar.Game
         internal static void w_ProcessBulletSpeed(s_Bullet bul, byte actionOffset)
         {
             // Bullet types come after the 52 object type entries in the same table.
-            int tableOffset = V_ANIMATION_TIMINGS.ReadInt16((bul.Type + 52) * 2);
+            int tableOffset = V_ANIMATION_TIMINGS.ReadInt16(((int)bul.Type + 52) * 2);
             bul.SpriteAnimationPointer = V_ANIMATION_TIMINGS.ReadUInt16(tableOffset + actionOffset * 2);
             bul.SpeedTimer = (byte)1;
         }

@@ -1,4 +1,5 @@
 namespace WinWar.Game {
+    using System;
     using Core;
     
     /// <summary>
@@ -23,6 +24,38 @@ namespace WinWar.Game {
             set {
                 this.WriteByte(76, value);
             }
+        }
+
+        internal byte w_DirectionToTarget() {
+            throw new NotImplementedException();
+        }
+
+        internal bool w_IsTargetInRange2() {
+            throw new NotImplementedException();
+        }
+
+        internal bool w_Obj_GetNextAction(bool arg) {
+            throw new NotImplementedException();
+        }
+
+        internal byte w_CalculateDamage() {
+            throw new NotImplementedException();
+        }
+
+        internal void w_AskForHelp() {
+            throw new NotImplementedException();
+        }
+
+        internal void w_FindRetreatPoint(s_Object attacker, Point point) {
+            throw new NotImplementedException();
+        }
+
+        internal void sub_1CD50() {
+            throw new NotImplementedException();
+        }
+
+        internal void sub_2207C() {
+            throw new NotImplementedException();
         }
     }
 }

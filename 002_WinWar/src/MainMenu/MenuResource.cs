@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using WinWar.Core;
 using WinWar.Core.VideoSystem;
-using WinWar.Index;
 using WinWar.Controls;
 using WinWar.New;
 

@@ -9,7 +9,7 @@ using WinWar.Core.VideoSystem;
 using WinWar.Game;
 using WinWar.MainMenu.Pages;
 using WinWar.Network;
-using WinWar.Network.NetProc;
+using static WinWar.Network.NetProc;
 
 namespace WinWar.New
 {

@@ -164,7 +164,7 @@ namespace WinWar.Core.Platforms
                                 break;
                             }
                         }
-                        else if (WinWar.Core.Core.LevelProc.V_COUNTERS.IsCustomMap == 0)
+                        else if (WinWar.Core.LevelProc.V_COUNTERS.IsCustomMap == 0)
                         {
                             w_ShowLevelIntro();
                         }

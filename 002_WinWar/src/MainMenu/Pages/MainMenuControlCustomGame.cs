@@ -1,8 +1,6 @@
 using WinWar.Controls;
 using WinWar.Core;
-using WinWar.Core.InterfaceElements;
 using WinWar.Core.VideoSystem;
-using WinWar.Index;
 using WinWar.Network;
 using WinWar.Network.Drivers;
 

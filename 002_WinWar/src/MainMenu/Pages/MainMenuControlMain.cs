@@ -1,7 +1,6 @@
 using WinWar.Controls;
 using WinWar.Core;
 using WinWar.Core.VideoSystem;
-using WinWar.Index;
 using WinWar.New;
 using WinWar.Network;
 using WinWar.Network.Drivers;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using WinWar.AudioSystem;
 using WinWar.Controls;
 using WinWar.Game;
 using WinWar.MainMenu.Pages;

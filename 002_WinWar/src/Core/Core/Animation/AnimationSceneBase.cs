@@ -97,10 +97,10 @@ namespace WinWar.Core.Core.Animation
             EventManager.w_Events_ClearListeners();
             EventManager.w_Events_ClearQueue();
 
-            EventManager.V_INPUT_LISTENERS[(int)EventType.LEFT_CLICK] = w_Ani_InputHandler;
-            EventManager.V_INPUT_LISTENERS[(int)EventType.RIGHT_CLICK] = w_Ani_InputHandler;
-            EventManager.V_INPUT_LISTENERS[(int)EventType.KEYBOARD] = w_Ani_InputHandler;
-            EventManager.V_INPUT_LISTENERS[(int)EventType.TIMER] = w_Ani_TimerHandler;
+            EventManager.V_INPUT_LISTENERS[(int)ListenerTypeEnum.LeftButtonDown] = w_Ani_InputHandler;
+            EventManager.V_INPUT_LISTENERS[(int)ListenerTypeEnum.RightButtonDown] = w_Ani_InputHandler;
+            EventManager.V_INPUT_LISTENERS[(int)ListenerTypeEnum.Keyboard] = w_Ani_InputHandler;
+            EventManager.V_INPUT_LISTENERS[(int)ListenerTypeEnum.Timer] = w_Ani_TimerHandler;
 
             V_CUR_INTRO_FRAME = 0;
             V_SCREEN_BUF1 = MemoryProc.w_AllocMemoryBuf(64000);

@@ -2,7 +2,8 @@ namespace WinWar.Core.Core.Events
 {
     /// <summary>
     /// Keyboard is 0 and values 1 to 3 are unused. Timer, MouseMove and DoubleClick continue after
-    /// RightButtonUp as 8, 9 and 10.
+    /// RightButtonUp as 8, 9 and 10,
+    /// and MouseWheel is 11.
     /// </summary>
     public enum ListenerTypeEnum
     {
@@ -15,6 +16,8 @@ namespace WinWar.Core.Core.Events
 
         Timer,
         MouseMove,
-        DoubleClick 
+        DoubleClick,
+
+        MouseWheel
     }
 }

@@ -1,0 +1,9 @@
+namespace WinWar.Core.Core.Sound
+{
+    public enum MidiState
+    {
+        Stopped,
+
+        Playing
+    }
+}
