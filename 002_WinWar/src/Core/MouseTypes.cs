@@ -1,12 +1,11 @@
 namespace WinWar.Core
 {
     /// <summary>
-    /// Cursor index into the cursors read from the data file.
+    /// Cursor index into MouseProc's 16 cursors: Arrow is the start-up cursor (resource 265) and
+    /// the other fifteen are resources 266 to 280 in this order. None and Empty name no cursor.
     /// </summary>
     public enum MouseTypes
     {
-        None,
-
         Arrow,
 
         Deny,
@@ -38,6 +37,8 @@ namespace WinWar.Core
         Left,
 
         LeftUp,
+
+        None,
 
         Empty
     }

@@ -20,7 +20,7 @@ namespace WinWar.Core
 
         internal static void Init(ISoundDriver driver)
         {
-            throw new NotImplementedException();
+            Driver = driver;
         }
 
         internal static bool w_InitSoundCard(string name, int arg1, int arg2, int arg3, int arg4)

@@ -31,19 +31,29 @@ namespace WinWar.Core
 
         public short SizeY { get { return ReadInt16(2); } set { WriteInt16(2, value); } }
 
+        /// <summary>
+        /// Draws the image at x, y into the image that ParamsContainer.V_IMAGE_PTR names.
+        /// </summary>
         internal void w_DrawImage(int x, int y)
         {
-            throw new System.NotImplementedException();
+            VideoSystem.VideoProc.w_DrawImageOverImage(x, this, y);
         }
 
+        /// <summary>
+        /// Gives dest the same size and a copy of the pixels.
+        /// </summary>
         internal void w_CloneImage(WarImage dest)
         {
-            throw new System.NotImplementedException();
+            dest.SizeX = SizeX;
+            dest.SizeY = SizeY;
+            dest.BodyPtr = MemoryProc.w_AllocMemoryBuf(SizeX * SizeY);
+            SystemProc.ArrayCopy(BodyPtr, dest.BodyPtr, SizeX * SizeY);
         }
 
         internal void w_FreeImage()
         {
-            throw new System.NotImplementedException();
+            MemoryProc.w_FreeMemory(BodyPtr);
+            BodyPtr = null;
         }
     }
 }

@@ -1,10 +1,15 @@
+using System.IO;
+
 namespace WinWar.Core
 {
     /// <summary>
-    /// The player's settings, saved with every game. Total size: 24 bytes.
+    /// The player's settings, saved with every game and kept between runs in their own file.
+    /// Total size: 24 bytes.
     /// </summary>
     public class s_Preferences : WarStream
     {
+        private const string PrefsFile = "PREFS.WAR";
+
         public s_Preferences(int size) : base(size) {}
 
         public s_Preferences(int gameSpeed, int musicLevel, int soundLevel, int anonymous_2, int anonymous_3) : base(24)
@@ -24,14 +29,28 @@ namespace WinWar.Core
         public int anonymous_3 { get { return ReadInt32(16); } set { WriteInt32(16, value); } }
         public int V_IS_RUN_FIRST_TIME { get { return ReadInt32(20); } set { WriteInt32(20, value); } }
 
+        /// <summary>
+        /// Reads the settings the last run saved; without them the defaults stay, and this is the
+        /// first run.
+        /// </summary>
         internal void w_OpenPrefs()
         {
-            throw new System.NotImplementedException();
+            FileProc.w_FileReadAll(Path.Combine(ParamsContainer.V_CUR_DIRECTORY, PrefsFile), Size, Size, this, 0);
         }
 
+        /// <summary>
+        /// Writes the settings back on exit, marked as no longer the first run.
+        /// </summary>
         internal void w_SavePrefs(int exitCode)
         {
-            throw new System.NotImplementedException();
+            V_IS_RUN_FIRST_TIME = 0;
+            using (var file = FileProc.w_FileOpen(Path.Combine(ParamsContainer.V_CUR_DIRECTORY, PrefsFile), "wb"))
+            {
+                if (file != null)
+                {
+                    file.Write(Body, 0, Size);
+                }
+            }
         }
     }
 }

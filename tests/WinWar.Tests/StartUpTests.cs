@@ -1,0 +1,41 @@
+using System.IO;
+using WinWar.Core;
+using WinWar.Core.Core.Sound;
+using WinWar.Core.VideoSystem;
+using Xunit;
+
+namespace WinWar.Tests
+{
+    public class StartUpTests
+    {
+        private class StartUp : MainProc
+        {
+            public StartUp() : base(null, new EventProc())
+            {
+            }
+
+            public void Init()
+            {
+                w_Init();
+            }
+        }
+
+        [Fact]
+        public void InitReadsPaletteFontsAndCursorsFromTheDataFile()
+        {
+            ParamsContainer.V_CUR_DIRECTORY = TestPlatform.StubsFolder();
+            var sound = new TestPlatform.Sound();
+            MainProc.Display = new TestPlatform.Screen();
+            SoundProc.Init(sound);
+            s_MusicStruct.mp = sound;
+
+            new StartUp().Init();
+
+            Assert.Equal(768, PaletteProc.V_PALETTE.Size);
+            Assert.Equal(7, TextProc.V_FONT.Height);
+            Assert.Equal(10, TextProc.V_FONT_2.Height);
+            Assert.Equal(8, VideoProc.V_CURSOR_CUR.BodyPtr.SizeX);
+            Assert.Equal(64, VideoProc.V_CURSOR_CUR.BodyPtr.BodyPtr.Size);
+        }
+    }
+}
