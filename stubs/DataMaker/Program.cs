@@ -21,10 +21,17 @@ namespace DataMaker
             {
                 Entries[id] = Cursor();
             }
+            Entries[218] = Image(320, 200, Frame(320, 200, 250, 0));
+            Entries[219] = Palette();
+            Menus();
 
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
             File.WriteAllBytes(path, Archive());
             Console.WriteLine("wrote " + path);
+            foreach (string movie in new[] { "hintro1", "hintro2", "ointro1", "ointro2", "ointro3", "cave1", "cave2", "cave3", "title" })
+            {
+                File.WriteAllBytes(Path.Combine(Path.GetDirectoryName(path), movie + ".war"), Flic(320, 100, 8));
+            }
         }
 
         /// <summary>
@@ -113,8 +120,155 @@ namespace DataMaker
         private static byte[] Cursor()
         {
             var body = new List<byte> { 0, 0, 0, 0 };
-            body.AddRange(Image(8, 8, (x, y) => x == 0 || y == 0 || x == 7 || y == 7 ? (byte)255 : (byte)0));
+            body.AddRange(Image(8, 8, Frame(8, 8, 255, 0)));
             return body.ToArray();
+        }
+
+        /// <summary>
+        /// Colour frame on a one-pixel edge and fill inside.
+        /// </summary>
+        private static Func<int, int, byte> Frame(int width, int height, byte frame, byte fill)
+        {
+            return (x, y) => x == 0 || y == 0 || x == width - 1 || y == height - 1 ? frame : fill;
+        }
+
+        private const short ButtonImage = 600;
+        private const short ButtonPressedImage = 601;
+        private const short DialogImage = 603;
+        private const short ListImage = 604;
+        private const short MenuBackground = 581;
+
+        /// <summary>
+        /// The main menu's images and the panels of the main menu and the pages it opens.
+        /// </summary>
+        private static void Menus()
+        {
+            Entries[260] = Image(320, 70, Frame(320, 70, 250, 16));
+            Entries[245] = Image(320, 130, Frame(320, 130, 250, 8));
+            Entries[ButtonImage] = Image(130, 15, Frame(130, 15, 250, 40));
+            Entries[ButtonPressedImage] = Image(130, 15, Frame(130, 15, 250, 80));
+            Entries[DialogImage] = Image(200, 80, Frame(200, 80, 250, 24));
+            Entries[ListImage] = Image(216, 160, Frame(216, 160, 250, 24));
+            for (int id = 246; id <= 249; id++)
+            {
+                Entries[id] = Image(14, 14, Frame(14, 14, 250, (byte)(id % 2 == 0 ? 40 : 80)));
+            }
+
+            // The options button is put 17 pixels under the third button, so Quit sits lower.
+            Entries[261] = ButtonsPanel("Main menu", new[] { "Start a new game", "Load existing game", "Replay introduction", "Quit" }, 3, 3, 100);
+            Entries[380] = ButtonsPanel("Game type", new[] { "Single player", "Modem", "Network", "Direct link", "Cancel" }, 4, 4);
+            Entries[381] = ButtonsPanel("Campaign", new[] { "Orcs", "Humans", "Pick a custom map", "Cancel" }, 3, 3);
+
+            var load = new Panel(ListImage) { Ok = 7, Cancel = 7, BeforeShow = 0 };
+            var slots = new int[7];
+            for (int i = 0; i < 7; i++)
+            {
+                slots[i] = load.Text("-");
+            }
+            load.AddLabel(0, 108, 4, "Load game");
+            for (int i = 0; i < 7; i++)
+            {
+                load.AddControl(Panel.Button, 43, (short)(18 + i * 17), slots[i], (short)i, (short)('1' + i), ButtonImage, ButtonPressedImage);
+            }
+            load.AddControl(Panel.Button, 43, 140, load.Text("Cancel"), 7, 27, ButtonImage, ButtonPressedImage);
+            Entries[372] = load.Build();
+
+            var message = new Panel(DialogImage) { Ok = 0, Cancel = 0 };
+            message.AddArgumentLabel(100, 16, 0);
+            message.AddControl(Panel.Button, 35, 58, message.Text("OK"), 0, (short)'O', ButtonImage, ButtonPressedImage);
+            Entries[374] = message.Build();
+
+            var node = new Panel(MenuBackground) { Ok = 0, Cancel = 1, BeforeShow = 0, BeforeClose = 1 };
+            int number = node.Text("00");
+            node.AddLabel(0, 160, 4, "Network node");
+            node.AddControl(Panel.Button, 30, 100, node.Text("OK"), 0, (short)'O', ButtonImage, ButtonPressedImage);
+            node.AddControl(Panel.Button, 160, 100, node.Text("Cancel"), 1, (short)'C', ButtonImage, ButtonPressedImage);
+            node.AddControl(6, 120, 40, -1, 2, 0, 246, 247, 2);
+            node.AddControl(6, 186, 40, -1, 3, 0, 248, 249, 2);
+            node.AddControl(Panel.Button, 30, 100, node.Text("OK"), 0, (short)'O', ButtonImage, ButtonPressedImage);
+            node.AddControl(Panel.Button, 160, 100, node.Text("Cancel"), 1, (short)'C', ButtonImage, ButtonPressedImage);
+            node.AddControl(Panel.Label, 150, 43, number, 32, 0, ButtonImage, ButtonPressedImage);
+            Entries[389] = node.Build();
+        }
+
+        /// <summary>
+        /// A page of buttons under a title over the menu background: button i closes the page
+        /// with id i, its hot key the first letter; ok and cancel are the ids of Enter and Esc.
+        /// </summary>
+        private static byte[] ButtonsPanel(string title, string[] buttons, short ok, short cancel, int lastY = 0)
+        {
+            var panel = new Panel(MenuBackground) { Ok = ok, Cancel = cancel };
+            panel.AddLabel(0, 160, 4, title);
+            for (int i = 0; i < buttons.Length; i++)
+            {
+                int y = lastY != 0 && i == buttons.Length - 1 ? lastY : 20 + i * 20;
+                panel.AddControl(Panel.Button, 95, (short)y, panel.Text("@1" + buttons[i].Substring(0, 1) + "@2" + buttons[i].Substring(1)), (short)i, (short)char.ToUpper(buttons[i][0]), ButtonImage, ButtonPressedImage);
+            }
+            return panel.Build();
+        }
+
+        /// <summary>
+        /// A blank FLIC movie: a 128-byte header, a first frame with a grey palette and a black
+        /// picture, then frames that change nothing, and the ring frame back to the start.
+        /// </summary>
+        private static byte[] Flic(int width, int height, int frames)
+        {
+            var stream = new MemoryStream();
+            var writer = new BinaryWriter(stream);
+            writer.Write(new byte[128]);
+            int first = (int)stream.Position;
+            var palette = new byte[4 + 768];
+            palette[0] = 1;
+            for (int i = 0; i < 768; i++)
+            {
+                palette[4 + i] = (byte)(i / 3);
+            }
+            FlicFrame(writer, new[] { FlicChunk(4, palette), FlicChunk(16, new byte[width * height]) });
+            int second = (int)stream.Position;
+            for (int i = 1; i <= frames; i++)
+            {
+                FlicFrame(writer, new byte[0][]);
+            }
+            stream.Position = 0;
+            writer.Write((int)stream.Length);
+            writer.Write((ushort)0xAF12);
+            writer.Write((ushort)frames);
+            writer.Write((ushort)width);
+            writer.Write((ushort)height);
+            writer.Write((ushort)8);
+            writer.Write((ushort)3);
+            writer.Write(5);
+            writer.Write((ushort)0);
+            stream.Position = 80;
+            writer.Write(first);
+            writer.Write(second);
+            return stream.ToArray();
+        }
+
+        private static void FlicFrame(BinaryWriter writer, byte[][] chunks)
+        {
+            int size = 16;
+            foreach (byte[] chunk in chunks)
+            {
+                size += chunk.Length;
+            }
+            writer.Write(size);
+            writer.Write((ushort)0xF1FA);
+            writer.Write((short)chunks.Length);
+            writer.Write(new byte[8]);
+            foreach (byte[] chunk in chunks)
+            {
+                writer.Write(chunk);
+            }
+        }
+
+        private static byte[] FlicChunk(short type, byte[] data)
+        {
+            var chunk = new byte[6 + data.Length];
+            BitConverter.GetBytes(chunk.Length).CopyTo(chunk, 0);
+            BitConverter.GetBytes(type).CopyTo(chunk, 4);
+            data.CopyTo(chunk, 6);
+            return chunk;
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace WinWar.Tests
         [Fact]
         public void InitReadsPaletteFontsAndCursorsFromTheDataFile()
         {
-            ParamsContainer.V_CUR_DIRECTORY = TestPlatform.StubsFolder();
+            ParamsContainer.V_CUR_DIRECTORY = TestPlatform.FilesFolder();
             var sound = new TestPlatform.Sound();
             MainProc.Display = new TestPlatform.Screen();
             SoundProc.Init(sound);

@@ -51,16 +51,23 @@ namespace WinWar.Tests
         }
 
         /// <summary>
-        /// The stubs folder, which holds DATA/DATA.WAR.
+        /// A new files folder holding a copy of stubs/DATA, so what the game writes stays out of
+        /// stubs/.
         /// </summary>
-        internal static string StubsFolder()
+        internal static string FilesFolder()
         {
             var dir = new DirectoryInfo(System.AppContext.BaseDirectory);
             while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "DATA")))
             {
                 dir = dir.Parent;
             }
-            return Path.Combine(dir.FullName, "stubs");
+            string folder = Path.Combine(Path.GetTempPath(), "winwar-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Path.Combine(folder, "DATA"));
+            foreach (string file in Directory.GetFiles(Path.Combine(dir.FullName, "stubs", "DATA")))
+            {
+                File.Copy(file, Path.Combine(folder, "DATA", Path.GetFileName(file)));
+            }
+            return folder;
         }
     }
 }

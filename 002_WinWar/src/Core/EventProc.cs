@@ -1,15 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
 using WinWar.Core.Core.Events;
 
 namespace WinWar.Core
 {
     /// <summary>
     /// The input event queue and the listener for each event slot. The platform posts events
-    /// through w_SetSysEvent; w_ProcessEvents hands each one to its listener.
+    /// through w_SetSysEvent; w_GetSysEvent hands them out one at a time, with the pending mouse
+    /// move first and a timer event each tick of the PC timer (18.2 a second); w_ProcessEvents
+    /// gives each one to the listener of its slot.
     /// </summary>
     public class EventProc
     {
+        private const double TICK_MS = 1000 / 18.2;
+
         public static EventProc Instance;
 
         internal static int V_EVENTS_MASK;
@@ -22,6 +28,8 @@ namespace WinWar.Core
         public ListenerDelegate[] V_INPUT_LISTENERS = new ListenerDelegate[12];
 
         private readonly Queue<s_SysEvent> _events = new Queue<s_SysEvent>();
+        private readonly Stopwatch _clock = Stopwatch.StartNew();
+        private double _nextTick = TICK_MS;
 
         public EventProc()
         {
@@ -34,7 +42,8 @@ namespace WinWar.Core
         }
 
         /// <summary>
-        /// Queues a copy of the event unless its bit is masked out or the list is full.
+        /// Queues a copy of the event, with the mouse position it happened at, unless its bit is
+        /// masked out or the list is full.
         /// </summary>
         public void w_SetSysEvent(s_SysEvent sysEvent)
         {
@@ -42,13 +51,17 @@ namespace WinWar.Core
             {
                 if ((sysEvent.SenderId & V_EVENTS_MASK) == 0 && _events.Count < V_EVENT_LIST_LENGTH)
                 {
-                    _events.Enqueue(sysEvent.Clone());
+                    var copy = sysEvent.Clone();
+                    copy.MouseX = MouseProc.V_MOUSE_POSX;
+                    copy.MouseY = MouseProc.V_MOUSE_POSY;
+                    _events.Enqueue(copy);
                 }
             }
         }
 
         /// <summary>
-        /// Takes the pending mouse move first, then the oldest queued event.
+        /// Takes the pending mouse move, else a due timer tick, else the oldest queued event.
+        /// With nothing to hand out it waits a millisecond and returns false.
         /// </summary>
         public bool w_GetSysEvent(ref s_SysEvent args)
         {
@@ -61,17 +74,27 @@ namespace WinWar.Core
                     V_MOUSE_MOVE_EVENT_PTR = null;
                     return true;
                 }
-                if (_events.Count == 0)
+                double now = _clock.Elapsed.TotalMilliseconds;
+                if (now >= _nextTick)
                 {
-                    return false;
+                    _nextTick = Math.Max(_nextTick, now - TICK_MS) + TICK_MS;
+                    args = V_TIMER_EVENT.Clone();
+                    args.MouseX = MouseProc.V_MOUSE_POSX;
+                    args.MouseY = MouseProc.V_MOUSE_POSY;
+                    return true;
                 }
-                args = _events.Dequeue();
-                return true;
+                if (_events.Count > 0)
+                {
+                    args = _events.Dequeue();
+                    return true;
+                }
             }
+            Thread.Sleep(1);
+            return false;
         }
 
         /// <summary>
-        /// Hands every pending event to its listener, then the timer event to the timer listener.
+        /// Hands every pending event to the listener of its slot.
         /// </summary>
         public void w_ProcessEvents()
         {
@@ -83,10 +106,6 @@ namespace WinWar.Core
                 {
                     listener(sysEvent);
                 }
-            }
-            if (V_INPUT_LISTENERS[V_TIMER_EVENT.field_2] != null)
-            {
-                V_INPUT_LISTENERS[V_TIMER_EVENT.field_2](V_TIMER_EVENT);
             }
         }
 

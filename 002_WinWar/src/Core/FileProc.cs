@@ -33,20 +33,25 @@ namespace WinWar.Core
         }
 
         /// <summary>
-        /// Reads count items of size bytes into dest and returns the bytes read.
+        /// Reads count items of size bytes into dest from its Position on, and returns the bytes
+        /// read. dest's Position stays where it was.
         /// </summary>
         internal static int w_FileRead(WarStream dest, int size, Stream file, int count)
         {
-            int total = size * count;
+            var buffer = new byte[size * count];
             int read = 0;
-            while (read < total)
+            while (read < buffer.Length)
             {
-                int n = file.Read(dest.Body, read, total - read);
+                int n = file.Read(buffer, read, buffer.Length - read);
                 if (n == 0)
                 {
                     break;
                 }
                 read += n;
+            }
+            for (int i = 0; i < read; i++)
+            {
+                dest.WriteByte(dest.Position + i, buffer[i]);
             }
             return read;
         }

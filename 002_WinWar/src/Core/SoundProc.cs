@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using WinWar.Core.Core.Sound;
 using WinWar.Core.Platforms;
 using WinWar.Game;
@@ -6,46 +7,77 @@ using WinWar.Game;
 namespace WinWar.Core
 {
     /// <summary>
-    /// Sound effects: the loaded set of sound resources and the platform driver's channels.
+    /// Sound effects: the loaded set of sound resources, played on a channel of the platform's
+    /// driver. Nothing plays until the sound card of the config is set up.
     /// </summary>
     internal class SoundProc
     {
         internal static ISoundDriver Driver;
         internal static bool V_IS_SOUND_INITED;
-        internal static s_SoundDriver[] V_SOUND_DRIVERS = new s_SoundDriver[0];
+        internal static s_SoundDriver[] V_SOUND_DRIVERS = { new s_SoundDriver() };
         internal static int V_SOUND_RES_INDEX;
         internal static int V_SOUND_VOLUME;
         internal static int V_TEMP_SOUND_LEVEL;
         internal static s_SoundChannel dword_5A240;
+
+        private static List<WarStream> V_SOUNDS = new List<WarStream>();
 
         internal static void Init(ISoundDriver driver)
         {
             Driver = driver;
         }
 
+        /// <summary>
+        /// Sets up the platform's driver as the sound card; true when that fails.
+        /// </summary>
         internal static bool w_InitSoundCard(string name, int arg1, int arg2, int arg3, int arg4)
         {
-            throw new NotImplementedException();
+            V_IS_SOUND_INITED = Driver != null;
+            if (V_IS_SOUND_INITED)
+            {
+                dword_5A240 = Driver.CreateChannel();
+            }
+            return !V_IS_SOUND_INITED;
         }
 
+        /// <summary>
+        /// Loads the sounds of the resource list, which ends with 0; null unloads them.
+        /// </summary>
         internal static void w_LoadSoundResources(int[] resources)
         {
-            throw new NotImplementedException();
+            V_SOUNDS.Clear();
+            if (resources == null || !V_IS_SOUND_INITED)
+            {
+                return;
+            }
+            for (int i = 0; resources[i] != 0; i++)
+            {
+                V_SOUNDS.Add(ResourceProc.ExtractResource(resources[i]));
+            }
         }
 
         internal static void w_PlaySound(int index)
         {
-            throw new NotImplementedException();
+            if (!V_IS_SOUND_INITED || index >= V_SOUNDS.Count)
+            {
+                return;
+            }
+            dword_5A240.anonymous_0 = null;
+            dword_5A240.anonymous_1 = V_SOUNDS[index];
+            dword_5A240.anonymous_0 = new s_SoundStruct2();
         }
 
         internal static void w_StopSound()
         {
-            throw new NotImplementedException();
+            if (V_IS_SOUND_INITED)
+            {
+                dword_5A240.anonymous_0 = null;
+            }
         }
 
         internal static int w_IsSoundPlaying(s_SoundChannel channel)
         {
-            throw new NotImplementedException();
+            return channel != null && channel.IsPlaying ? 1 : 0;
         }
 
         internal static void w_DoObjectSound(e_Phrases phrase, s_Object obj)

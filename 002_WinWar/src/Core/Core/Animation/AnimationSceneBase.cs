@@ -773,8 +773,9 @@ namespace WinWar.Core.Core.Animation
                 keepVideoLayout = 0;
             } else
             {
-                // For example, a movie 100 rows high gives (200-50)*320 = 48000.
-                var addr = (200 - (_file.V_FLIC_HEADER.Height / 2)) * 320;
+                // The movie is centred: for example, a movie 100 rows high gives (200-100)/2*320 =
+                // 16000.
+                var addr = (200 - _file.V_FLIC_HEADER.Height) / 2 * 320;
 
                 V_MOVIE_VIDEO_ADDR = addr;
                 V_MOVIE_VIDEO_LENGTH = _file.V_FLIC_HEADER.Height * _file.V_FLIC_HEADER.Width;

@@ -1,12 +1,12 @@
-using System;
 using WinWar.Core.Api.Common.Enums;
 using WinWar.Core.Api.Interfaces.Video;
+using WinWar.Core.Core.Animation;
 using WinWar.Core.VideoSystem;
 
 namespace WinWar.Core.Api.Classic.Video
 {
     /// <summary>
-    /// The game's own screen (VideoProc) and its own logo and level intro screens.
+    /// The game's own screen (VideoProc), its logo (LogoProc) and its level intro movies.
     /// </summary>
     public class ClassicVideoSystemSetup : IVideoSystemSetup, IMoviesProvider
     {
@@ -35,7 +35,7 @@ namespace WinWar.Core.Api.Classic.Video
 
         public void ShowLevelIntroMovie(Race race, int levelId)
         {
-            throw new NotImplementedException();
+            new AnimationSceneLevelIntro(_eventManager).w_ShowLevelIntro(race, levelId);
         }
     }
 }

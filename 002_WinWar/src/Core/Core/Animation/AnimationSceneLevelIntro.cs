@@ -1,0 +1,33 @@
+using WinWar.Core.Animation;
+using WinWar.Core.Api.Common.Enums;
+
+namespace WinWar.Core.Core.Animation
+{
+    /// <summary>
+    /// The movie before a campaign level: omap01 to omap12 for the orcs, hmap01 to hmap12 for
+    /// the humans.
+    /// </summary>
+    internal class AnimationSceneLevelIntro : AnimationSceneBase
+    {
+        public AnimationSceneLevelIntro(EventProc eventManager) : base(eventManager)
+        {
+        }
+
+        internal void w_ShowLevelIntro(Race race, int levelId)
+        {
+            int movie = (race == Race.Orcs ? 9 : 21) + levelId;
+            w_ExecDrawProc(new[]
+            {
+                new AnimationData(AnimprocId.Ani_SelectMovieFile, movie),
+                new AnimationData(AnimprocId.Ani_ShowOframe1),
+                new AnimationData(AnimprocId.Ani_PlayFullFlic),
+                new AnimationData(AnimprocId.Ani_CloseMovieFile),
+                new AnimationData(AnimprocId.Ani_Stop)
+            }, true);
+        }
+
+        protected override void V_LEVEL_INTRO_ANIM_PROC()
+        {
+        }
+    }
+}
