@@ -21,12 +21,16 @@ namespace WinWar.Tests
             activity.PerformCreate(new Bundle());
             var states = new List<e_GameStates>();
             var clock = Stopwatch.StartNew();
-            while (!activity.IsFinishing && clock.Elapsed.TotalSeconds < 30)
+            while (clock.Elapsed.TotalSeconds < 30)
             {
                 var state = MainProc.V_GAME_MAIN_STATE;
                 if (states.Count == 0 || states[states.Count - 1] != state)
                 {
                     states.Add(state);
+                }
+                if (activity.IsFinishing)
+                {
+                    break;
                 }
                 if (clock.ElapsedMilliseconds % 500 < 10)
                 {
@@ -36,7 +40,6 @@ namespace WinWar.Tests
                 }
                 Thread.Sleep(5);
             }
-            Thread.Sleep(300);
             return states;
         }
 
