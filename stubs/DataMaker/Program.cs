@@ -6,13 +6,14 @@ using System.IO;
 
 namespace DataMaker
 {
-    internal class Program
+    internal static partial class Program
     {
         private static readonly SortedDictionary<int, byte[]> Entries = new SortedDictionary<int, byte[]>();
 
         private static void Main(string[] args)
         {
             string path = args.Length > 0 ? args[0] : Path.Combine("stubs", "DATA", "DATA.WAR");
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
 
             Entries[262] = Palette();
             Entries[215] = Font(7);
@@ -24,8 +25,8 @@ namespace DataMaker
             Entries[218] = Image(320, 200, Frame(320, 200, 250, 0));
             Entries[219] = Palette();
             Menus();
+            Levels(Path.GetDirectoryName(path));
 
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
             File.WriteAllBytes(path, Archive());
             Console.WriteLine("wrote " + path);
             foreach (string movie in new[] { "hintro1", "hintro2", "ointro1", "ointro2", "ointro3", "cave1", "cave2", "cave3", "title" })

@@ -4,8 +4,8 @@ namespace WinWar.Core
 {
     /// <summary>
     /// The object pool. A slot is an s_Structure when its type is a structure, else an s_Unit.
-    /// Objects are coded as their pool index, and null as -1, for the object map, saves and
-    /// network packets.
+    /// Objects are coded as their pool index (GetOffset), and null as -1, for the object map,
+    /// saves and network packets.
     /// </summary>
     public class ObjectArrayEx : ObjectArray<s_Object>
     {
@@ -40,12 +40,19 @@ namespace WinWar.Core
             {
                 return -1;
             }
-            return (short)(obj.GetOffset() / _recordSize);
+            return obj.GetOffset();
         }
 
+        /// <summary>
+        /// After a saved pool is read back: the plain fields of each object, which a save does not
+        /// hold, start afresh, and each slot takes the kind of record its type needs.
+        /// </summary>
         internal void sub_24AA8(bool code)
         {
-            throw new System.NotImplementedException();
+            for (int i = 0; i < Lenght; i++)
+            {
+                _items[i] = null;
+            }
         }
     }
 }

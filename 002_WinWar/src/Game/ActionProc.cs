@@ -50,9 +50,16 @@ namespace WinWar.Game
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// Takes the object out of its player's tallies, and out of the town hall slot.
+        /// </summary>
         internal void sub_13C84(s_Object obj)
         {
-            throw new NotImplementedException();
+            GameProc.CountObject(obj, -1);
+            if (GameProc.V_TOWN_HALL_PTR[obj.PlayerId] == obj)
+            {
+                GameProc.V_TOWN_HALL_PTR[obj.PlayerId] = null;
+            }
         }
     }
 }

@@ -59,9 +59,76 @@ namespace WinWar.Game
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// Counts a new object in its player's tallies.
+        /// </summary>
         internal static void w_AddNewObject(s_Object obj)
         {
-            throw new NotImplementedException();
+            CountObject(obj, 1);
+            if ((obj.Type == 40 || obj.Type == 41) && V_TOWN_HALL_PTR[obj.PlayerId] == null)
+            {
+                V_TOWN_HALL_PTR[obj.PlayerId] = obj;
+                LevelProc.V_COUNTERS.TownHallPos[obj.PlayerId].X = obj.MapX;
+                LevelProc.V_COUNTERS.TownHallPos[obj.PlayerId].Y = obj.MapY;
+            }
+        }
+
+        /// <summary>
+        /// Adds delta to the tallies of the object's player that its type counts in: units,
+        /// peasants, spellcasters and the others; structures, finished structures and each kind
+        /// that the menus check, and the food that farms (4) and town halls (1) give.
+        /// </summary>
+        internal static void CountObject(s_Object obj, int delta)
+        {
+            int player = obj.PlayerId;
+            int type = obj.Type;
+            if (type < 32)
+            {
+                V_UNITS_CNT[player] += delta;
+                if (type == 2 || type == 3)
+                {
+                    V_PEASANT_CNT[player] += delta;
+                }
+                else if (type >= 10 && type <= 13)
+                {
+                    V_MAGIC_UNIT_CNT[player] += delta;
+                }
+                else if (type >= 16)
+                {
+                    V_NEUTRAL_UNIT_CNT[player] += delta;
+                }
+                return;
+            }
+            V_STRUCTS_CNT[player] += delta;
+            if ((obj.Flags & ObjectFlags.AlreadyProduced) != 0)
+            {
+                V_STRUCTS_CNT_2[player] += delta;
+            }
+            switch (type & ~1)
+            {
+                case 32:
+                    V_FARM_CNT[player] += delta;
+                    V_FOOD[player] += 4 * delta;
+                    break;
+                case 34:
+                    V_BARRACK_CNT[player] += delta;
+                    break;
+                case 38:
+                    V_TOWER_CNT[player] += delta;
+                    break;
+                case 40:
+                    V_FOOD[player] += delta;
+                    break;
+                case 42:
+                    V_MILL_CNT[player] += delta;
+                    break;
+                case 44:
+                    V_STABLES_CNT[player] += delta;
+                    break;
+                case 46:
+                    V_BLACKSMITH_CNT[player] += delta;
+                    break;
+            }
         }
 
         internal static void w_MakeConfirmationSound(s_Object obj)
@@ -69,9 +136,18 @@ namespace WinWar.Game
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// Puts the objects already in the pool, as a saved game has them, in the draw order.
+        /// </summary>
         internal static void sub_2D058()
         {
-            throw new NotImplementedException();
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            {
+                if ((LevelProc.V_OBJECTS_PTR[i].Flags & ObjectFlags.Inactive207) == 0)
+                {
+                    LevelProc.SortedList.w_SortList_Add(LevelProc.V_OBJECTS_PTR[i]);
+                }
+            }
         }
     }
 }

@@ -13,6 +13,11 @@ namespace WinWar.Game {
         /// </summary>
         public s_Direction field_10 = new s_Direction();
 
+        /// <summary>
+        /// The record size in the pool.
+        /// </summary>
+        public const int SIZE = 38;
+
         public s_Bullet(WarStream body, int offset) : base(body, offset) {}
 
         public short PosX { get { return this.ReadInt16(0); } set { this.WriteInt16(0, value); } }
@@ -33,8 +38,11 @@ namespace WinWar.Game {
         public s_Object Attacker { get { return LevelProc.V_OBJECTS_PTR.w_CodeOrDecodeObj_0(this.ReadInt16(28)); } set { this.WriteInt16(28, LevelProc.V_OBJECTS_PTR.w_CodeOrDecodeObj_1(value)); } }
         public s_Object Target { get { return LevelProc.V_OBJECTS_PTR.w_CodeOrDecodeObj_0(this.ReadInt16(30)); } set { this.WriteInt16(30, LevelProc.V_OBJECTS_PTR.w_CodeOrDecodeObj_1(value)); } }
 
+        /// <summary>
+        /// The record's place in the pool, counted in records.
+        /// </summary>
         public short GetOffset() {
-            return (short)_offset;
+            return (short)(_offset / SIZE);
         }
     }
 }

@@ -1,7 +1,7 @@
 namespace WinWar.Game {
-    using System;
     using Core;
     using GameObjects;
+    using Network;
 
     /// <summary>
     /// The record of a unit or a structure in the object pool: 92 bytes. The fields leave free
@@ -11,6 +11,11 @@ namespace WinWar.Game {
         /// <summary>
         /// The wall bits that count as the enemy's, by player.
         /// </summary>
+        /// <summary>
+        /// The record size in the pool.
+        /// </summary>
+        public const int SIZE = 92;
+
         public static LogicTypes[] V_ENEMY_WALL = { LogicTypes.EnemyWall, LogicTypes.YourWall, LogicTypes.YourWall, LogicTypes.YourWall, LogicTypes.YourWall };
 
         /// <summary>
@@ -62,30 +67,43 @@ namespace WinWar.Game {
         public ushort AiTimer { get { return this.ReadUInt16(66); } set { this.WriteUInt16(66, value); } }
 
         /// <summary>
-        /// The record's offset in the pool.
+        /// The record's place in the pool, counted in records.
         /// </summary>
         public short GetOffset() {
-            return (short)_offset;
+            return (short)(_offset / SIZE);
         }
 
         public bool IsStructure() {
             return this is s_Structure;
         }
 
+        /// <summary>
+        /// True when the object is out of play (a free slot, or inside a building), so its
+        /// action skips this step.
+        /// </summary>
         internal bool sub_10D34() {
-            throw new NotImplementedException();
+            return (Flags & (ObjectFlags.Inactive207 | ObjectFlags.IsInside)) != 0;
         }
 
+        /// <summary>
+        /// Takes the sprites of the object's type, the player's own or the other side's.
+        /// </summary>
         internal void w_RefreshObjectType() {
-            throw new NotImplementedException();
+            SpriteId = (byte)(Type * 2 + (PlayerId == NetProc.V_CURRENT_PLAYER ? 1 : 0));
         }
 
         internal void w_SetActionToDo(e_Action action) {
-            throw new NotImplementedException();
+            w_SetActionToDo2(action, action);
         }
 
+        /// <summary>
+        /// Starts action now, with next to follow it, and its animation.
+        /// </summary>
         internal void w_SetActionToDo2(e_Action action, e_Action next) {
-            throw new NotImplementedException();
+            CurrentAction = action;
+            ActionToDo = next;
+            ActionToDo2 = next;
+            SpritesAnimation.w_SetupObjectSpeed(this, action);
         }
     }
 }

@@ -10,9 +10,19 @@ namespace WinWar.Game.GameObjects
     {
         internal static ObjectArray<s_Bullet> V_BULLETS_PTR;
 
+        /// <summary>
+        /// The first inactive bullet slot, or null when all 100 are in flight.
+        /// </summary>
         internal static s_Bullet w_FindFreeBullet()
         {
-            throw new NotImplementedException();
+            for (int i = 0; i < V_BULLETS_PTR.Lenght; i++)
+            {
+                if (V_BULLETS_PTR[i].Flags == BulletFlags.Inactive)
+                {
+                    return V_BULLETS_PTR[i];
+                }
+            }
+            return null;
         }
 
         internal static void w_GenerateBullet(s_Unit unit)
@@ -20,9 +30,16 @@ namespace WinWar.Game.GameObjects
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// After a saved pool is read back: the bullets keep their targets as pool codes, so
+        /// only the plain fields, which a save does not hold, start afresh.
+        /// </summary>
         internal static void sub_24B88(bool code)
         {
-            throw new NotImplementedException();
+            for (int i = 0; i < V_BULLETS_PTR.Lenght; i++)
+            {
+                V_BULLETS_PTR[i].field_10 = new Core.Game.s_Direction();
+            }
         }
     }
 }

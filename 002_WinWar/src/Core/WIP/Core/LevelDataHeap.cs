@@ -1,42 +1,74 @@
-using System;
+using WinWar.Core.Core;
 using WinWar.Game;
+using WinWar.Game.GameObjects;
 
 namespace WinWar.Core.WIP.Core
 {
     /// <summary>
-    /// The level data from HeapOffset on: the level's starting objects and its palette
-    /// animations.
+    /// The level data from HeapOffset on: the level's starting objects, four bytes each (x and y
+    /// in units of 8 pixels, type, player; 254 and a gold byte may follow; 255 ends them), and the
+    /// 16 palette animations.
     /// </summary>
     public class LevelDataHeap : WarStream
     {
         public s_PaletteAnimation[] stru_628A0 = new s_PaletteAnimation[16];
 
+        private readonly s_LevelData _levelData;
+
         public LevelDataHeap(WarStream body, int offset) : base(body, offset)
         {
+            _levelData = (s_LevelData)body;
             for (int i = 0; i < stru_628A0.Length; i++)
             {
                 stru_628A0[i] = new s_PaletteAnimation();
             }
         }
 
+        /// <summary>
+        /// Places the level's starting objects; a saved game already holds its objects.
+        /// </summary>
         internal void w_ReadLevelHeap(SaveFile file)
         {
-            throw new NotImplementedException();
+            if (file != null)
+            {
+                return;
+            }
+            _levelData.Position = s_LevelData.HeapOffset;
+            SpotObject spot;
+            while ((spot = SpotObject.Create(_levelData)) != null)
+            {
+                s_Object obj = ObjectsContainer.w_CreateUnit(spot.posX, spot.posY, spot.type, spot.playerId);
+                if (spot.GoldAmount != 0)
+                {
+                    ((s_Structure)obj).GoldAmount = spot.GoldAmount;
+                }
+            }
+            _levelData.Position = 0;
         }
 
+        /// <summary>
+        /// Sets up animation index to step through the count colours of colors over the palette
+        /// entries startColor to endColor, one step every timer ticks.
+        /// </summary>
         internal void sub_34860(int index, int timer, int startColor, int endColor, byte[] colors, int count)
         {
-            throw new NotImplementedException();
+            s_PaletteAnimation animation = stru_628A0[index];
+            animation.TimerMax = (byte)timer;
+            animation.TimerCnt = (byte)timer;
+            animation.StartColor = (byte)startColor;
+            animation.EndColor = (byte)endColor;
+            animation.filed_7 = colors;
+            animation.anonymous_7 = (byte)count;
         }
 
         internal void w_EnablePaletteAnimation(int index)
         {
-            throw new NotImplementedException();
+            stru_628A0[index].ColorAnimation = 1;
         }
 
         internal void w_DisablePaletteAnimation(int index)
         {
-            throw new NotImplementedException();
+            stru_628A0[index].ColorAnimation = 0;
         }
     }
 }

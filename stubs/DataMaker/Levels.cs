@@ -1,0 +1,247 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace DataMaker
+{
+    /// <summary>
+    /// The placeholders a level reads: its level data with the starting objects, the map's tiles,
+    /// logic map and palette, the sprites of every object and bullet, the animation scripts, and
+    /// the left bar, minimap and frame images.
+    /// </summary>
+    internal static partial class Program
+    {
+        private const short Tileset = 192;
+        private const short TileCells = 193;
+        private const short LevelPalette = 191;
+        private const short MapTiles = 610;
+        private const short MapLogic = 611;
+
+        private static void Levels(string dataFolder)
+        {
+            Entries[119] = Level(0, 1, 121);
+            Entries[120] = Level(1, 0, 122);
+            for (int id = 170; id <= 190; id++)
+            {
+                Entries[id] = Level(0, 1, -1);
+            }
+            Entries[LevelPalette] = Palette();
+            Entries[212] = new byte[384];
+            Entries[213] = new byte[384];
+            Entries[Tileset] = Tiles();
+            Entries[TileCells] = TileCellTable();
+            for (int id = 200; id <= 211; id++)
+            {
+                Entries[id] = new byte[] { 1, 0, 1, 0, 0, 0, 0, 0 };
+            }
+            Entries[MapTiles] = MapTileNumbers();
+            Entries[MapLogic] = new byte[64 * 64 * 2];
+            Entries[214] = AnimationScripts();
+            for (int entry = 0; entry < 72; entry++)
+            {
+                int size = entry >= 32 && entry < 52 ? 32 : 16;
+                Entries[0x119 + entry] = SpriteTable(50, size, size, (byte)(100 + entry * 2));
+            }
+            for (int bullet = 0; bullet < 12; bullet++)
+            {
+                Entries[0x15D + bullet] = SpriteTable(50, 8, 8, 200);
+            }
+            Entries[363] = SpriteTable(60, 27, 19, 120);
+            Entries[361] = SpriteTable(8, 30, 22, 60);
+            Entries[362] = SpriteTable(8, 30, 22, 60);
+            Entries[364] = Image(50, 10, Frame(50, 10, 250, 40));
+            Entries[365] = Image(50, 10, Frame(50, 10, 250, 80));
+            Entries[366] = Image(31, 23, Frame(31, 23, 250, 0));
+            Entries[367] = Image(31, 23, Frame(31, 23, 200, 0));
+            Entries[410] = Image(8, 8, Frame(8, 8, 240, 220));
+            Entries[411] = Image(8, 8, Frame(8, 8, 240, 140));
+            Entries[412] = Image(62, 8, Frame(62, 8, 250, 0));
+            Entries[228] = Image(72, 128, Frame(72, 128, 250, 16));
+            Entries[229] = Image(72, 128, Frame(72, 128, 250, 16));
+            for (int id = 226; id <= 231; id += id == 227 ? 3 : 1)
+            {
+                Entries[id] = Image(72, 72, Frame(72, 72, 250, 4));
+            }
+            Entries[224] = ScreenFrame();
+            Entries[225] = ScreenFrame();
+            for (int level = 1; level <= 12; level++)
+            {
+                File.WriteAllBytes(Path.Combine(dataFolder, "hmap" + level.ToString("d2") + ".war"), Flic(320, 100, 8));
+                File.WriteAllBytes(Path.Combine(dataFolder, "omap" + level.ToString("d2") + ".war"), Flic(320, 100, 8));
+            }
+        }
+
+        /// <summary>
+        /// A level for player race and opponent race: 1000 gold and lumber each, the player's
+        /// town hall, farm, two peasants and two fighters in the top left, the opponent's in the
+        /// bottom right, and a gold mine; won by killing all enemies.
+        /// </summary>
+        private static byte[] Level(short race, short opponentRace, short nextLevel)
+        {
+            var data = new byte[3000];
+            var writer = new BinaryWriter(new MemoryStream(data));
+            for (int player = 0; player < 5; player++)
+            {
+                Put(writer, 92 + player * 4, 1000);
+                Put(writer, 112 + player * 4, 1000);
+            }
+            Put(writer, 132, race);
+            Put(writer, 134, opponentRace);
+            Put(writer, 142, (short)2);
+            Put(writer, 200, (short)2);
+            Put(writer, 202, nextLevel);
+            Put(writer, 204, (short)0);
+            Put(writer, 206, (short)0);
+            Put(writer, 208, MapTiles);
+            Put(writer, 210, MapLogic);
+            Put(writer, 212, TileCells);
+            Put(writer, 214, Tileset);
+            Put(writer, 216, LevelPalette);
+            var objects = new List<byte>();
+            Place(objects, 2, 2, 40 + race, 0);
+            Place(objects, 2, 6, 32 + race, 0);
+            Place(objects, 6, 3, 2 + race, 0);
+            Place(objects, 6, 4, 2 + race, 0);
+            Place(objects, 7, 3, race, 0);
+            Place(objects, 7, 4, race, 0);
+            Place(objects, 10, 2, 50, 4);
+            Place(objects, 54, 54, 40 + opponentRace, 1);
+            Place(objects, 54, 58, 32 + opponentRace, 1);
+            Place(objects, 52, 55, 2 + opponentRace, 1);
+            Place(objects, 51, 55, opponentRace, 1);
+            Place(objects, 51, 56, opponentRace, 1);
+            objects.Add(255);
+            objects.CopyTo(data, 220);
+            return data;
+        }
+
+        /// <summary>
+        /// An object at map cell x, y: its pixel position in units of 8, its type and its player.
+        /// </summary>
+        private static void Place(List<byte> objects, int x, int y, int type, int player)
+        {
+            objects.AddRange(new[] { (byte)(x * 2), (byte)(y * 2), (byte)type, (byte)player });
+        }
+
+        private static void Put(BinaryWriter writer, int offset, short value)
+        {
+            writer.BaseStream.Position = offset;
+            writer.Write(value);
+        }
+
+        private static void Put(BinaryWriter writer, int offset, int value)
+        {
+            writer.BaseStream.Position = offset;
+            writer.Write(value);
+        }
+
+        /// <summary>
+        /// Two 8x8 tiles of 64 bytes each, a light and a dark field.
+        /// </summary>
+        private static byte[] Tiles()
+        {
+            var tiles = new byte[65536];
+            for (int i = 0; i < 64; i++)
+            {
+                tiles[i] = 60;
+                tiles[64 + i] = 52;
+            }
+            return tiles;
+        }
+
+        /// <summary>
+        /// Map tile 0 is four light tiles and map tile 1 four dark ones (descriptor 0x20 points at
+        /// the second 8x8 tile).
+        /// </summary>
+        private static byte[] TileCellTable()
+        {
+            var cells = new byte[16384];
+            for (int i = 0; i < 4; i++)
+            {
+                cells[8 + i * 2] = 0x20;
+            }
+            return cells;
+        }
+
+        /// <summary>
+        /// A checkerboard of 4x4-cell squares of map tiles 0 and 1.
+        /// </summary>
+        private static byte[] MapTileNumbers()
+        {
+            var map = new byte[64 * 64 * 2];
+            for (int y = 0; y < 64; y++)
+            {
+                for (int x = 0; x < 64; x++)
+                {
+                    map[(y * 64 + x) * 2] = (byte)((x / 4 + y / 4) % 2);
+                }
+            }
+            return map;
+        }
+
+        /// <summary>
+        /// One 16-bit offset for each of the 52 object and 12 bullet types, all to one table of
+        /// six scripts by animation index: standing (show frame 0, wait 4 ticks, end), and walking
+        /// one cell (eight 2-pixel steps, then the action's animation call, then end).
+        /// </summary>
+        private static byte[] AnimationScripts()
+        {
+            var data = new List<byte>();
+            for (int type = 0; type < 64; type++)
+            {
+                data.AddRange(BitConverter.GetBytes((short)128));
+            }
+            int scripts = 128 + 6 * 2;
+            var stand = new List<byte> { 4, 0, 1, 4, 0 };
+            var walk = new List<byte>();
+            for (int step = 0; step < 8; step++)
+            {
+                walk.AddRange(new byte[] { 6, 2, (byte)(step % 5), 1, 1 });
+            }
+            walk.AddRange(new byte[] { 9, 0 });
+            var act = new List<byte> { 4, 5, 1, 3, 9, 4, 0, 1, 3, 0 };
+            int walkAt = scripts + stand.Count;
+            int actAt = walkAt + walk.Count;
+            foreach (int at in new[] { scripts, scripts, scripts, walkAt, actAt, scripts })
+            {
+                data.AddRange(BitConverter.GetBytes((ushort)at));
+            }
+            data.AddRange(stand);
+            data.AddRange(walk);
+            data.AddRange(act);
+            return data.ToArray();
+        }
+
+        /// <summary>
+        /// A sprite table of count frames in a width by height box, all the same framed square.
+        /// </summary>
+        private static byte[] SpriteTable(int count, int width, int height, byte color)
+        {
+            var data = new List<byte> { (byte)count, (byte)(count >> 8), (byte)width, (byte)height };
+            int pixels = 4 + count * 8;
+            for (int i = 0; i < count; i++)
+            {
+                data.AddRange(new byte[] { 0, 0, (byte)width, (byte)height });
+                data.AddRange(BitConverter.GetBytes(pixels));
+            }
+            var frame = Frame(width, height, 250, color);
+            for (int y = 0; y < height; y++)
+            {
+                for (int x = 0; x < width; x++)
+                {
+                    data.Add(frame(x, y));
+                }
+            }
+            return data.ToArray();
+        }
+
+        /// <summary>
+        /// The frame around the map, drawn over it with colour 0 clear: the top bar, the right
+        /// edge and the bottom bar where the messages show.
+        /// </summary>
+        private static byte[] ScreenFrame()
+        {
+            return Image(320, 200, (x, y) => x >= 72 && x < 312 && y >= 12 && y < 188 ? (byte)0 : (y >= 188 ? (byte)12 : (byte)20));
+        }
+    }
+}
