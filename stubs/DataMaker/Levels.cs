@@ -26,8 +26,9 @@ namespace DataMaker
                 Entries[id] = Level(0, 1, -1);
             }
             Entries[LevelPalette] = Palette();
-            Entries[212] = new byte[384];
-            Entries[213] = new byte[384];
+            // The race palettes are the upper 128 colours, the second half of the grey ramp.
+            Entries[212] = Palette()[384..];
+            Entries[213] = Palette()[384..];
             Entries[Tileset] = Tiles();
             Entries[TileCells] = TileCellTable();
             for (int id = 200; id <= 211; id++)
@@ -47,8 +48,8 @@ namespace DataMaker
                 Entries[0x15D + bullet] = SpriteTable(50, 8, 8, 200);
             }
             Entries[363] = SpriteTable(60, 27, 19, 120);
-            Entries[361] = SpriteTable(8, 30, 22, 60);
-            Entries[362] = SpriteTable(8, 30, 22, 60);
+            Entries[361] = SpriteTable(9, 30, 22, 60);
+            Entries[362] = SpriteTable(9, 30, 22, 60);
             Entries[364] = Image(50, 10, Frame(50, 10, 250, 40));
             Entries[365] = Image(50, 10, Frame(50, 10, 250, 80));
             Entries[366] = Image(31, 23, Frame(31, 23, 250, 0));

@@ -60,7 +60,8 @@ namespace WinWar.Core
         }
 
         /// <summary>
-        /// Takes the pending mouse move, else a due timer tick, else the oldest queued event.
+        /// Takes the pending mouse move (at the last position MouseProc.sub_330A0 set), else a
+        /// due timer tick, else the oldest queued event.
         /// With nothing to hand out it waits a millisecond and returns false.
         /// </summary>
         public bool w_GetSysEvent(ref s_SysEvent args)
@@ -70,7 +71,8 @@ namespace WinWar.Core
                 if (V_MOUSE_MOVE_EVENT_PTR != null)
                 {
                     args = V_MOUSE_MOVE_EVENT_PTR.Clone();
-                    args.field_2 = (int)ListenerTypeEnum.MouseMove;
+                    args.MouseX = V_MOUSE_X;
+                    args.MouseY = V_MOUSE_Y;
                     V_MOUSE_MOVE_EVENT_PTR = null;
                     return true;
                 }

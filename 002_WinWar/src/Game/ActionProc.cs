@@ -2,6 +2,7 @@ using System;
 using WinWar.Core;
 using WinWar.Core.Common;
 using WinWar.Core.Game;
+using WinWar.Game.GameActions;
 using WinWar.Network;
 
 namespace WinWar.Game
@@ -16,6 +17,11 @@ namespace WinWar.Game
         internal static short V_WIND_DIRECTION_Y;
         internal static e_AiAction[] byte_55264 = new e_AiAction[Enum.GetValues(typeof(e_Action)).Length];
 
+        /// <summary>
+        /// The class that carries out each action.
+        /// </summary>
+        internal static GameActionBase[] V_ACTIONS = new GameActionBase[Enum.GetValues(typeof(e_Action)).Length];
+
         internal DamageProc _damage;
         private EndMissionProc _endMissionPage;
 
@@ -23,6 +29,48 @@ namespace WinWar.Game
         {
             _endMissionPage = endMissionPage;
             _damage = new DamageProc(this);
+            var stop = new ActionStop();
+            V_ACTIONS[(int)e_Action.e_Action_Stop] = stop;
+            V_ACTIONS[(int)e_Action.e_Action_Wait] = stop;
+            V_ACTIONS[(int)e_Action.e_Action_Repair] = new ActionRepair();
+            V_ACTIONS[(int)e_Action.e_Action_Return] = new ActionReturn();
+            V_ACTIONS[(int)e_Action.e_Action_Train] = new ActionTrain();
+            V_ACTIONS[(int)e_Action.e_Action_Upgrade] = new ActionUpgrade();
+            V_ACTIONS[(int)e_Action.e_Action_RebuildTH] = new ActionRebuildTH();
+            V_ACTIONS[(int)e_Action.e_Action_RelativeAttack] = new ActionRelativeAttack();
+            V_ACTIONS[(int)e_Action.e_Action_sub_20FAC] = new ActionSub_20FAC();
+            V_ACTIONS[(int)e_Action.e_Action_Wounded] = new ActionWounded();
+            var spell = new ActionCastSpell();
+            for (var action = e_Action.e_Action_Healing; action <= e_Action.e_Action_CloudOfPosion; action++)
+            {
+                V_ACTIONS[(int)action] = spell;
+            }
+            foreach (var gameAction in V_ACTIONS)
+            {
+                if (gameAction != null)
+                {
+                    gameAction.ActionProc = this;
+                }
+            }
+        }
+
+        /// <summary>
+        /// One game cycle of an object: its animation goes on, and when the animation script ends
+        /// the action takes its next step; an action that did not start another animation starts
+        /// its own again.
+        /// </summary>
+        internal static void w_ProcessObject(s_Object obj)
+        {
+            if (!SpritesAnimation.w_AnimateObject(obj))
+            {
+                return;
+            }
+            ushort script = obj.SpriteAnimationPointer;
+            V_ACTIONS[(int)obj.CurrentAction].ExecuteAction(obj, 0);
+            if (obj.SpriteAnimationPointer == script && (obj.Flags & ObjectFlags.Inactive207) == 0)
+            {
+                SpritesAnimation.w_SetupObjectSpeed(obj, obj.CurrentAction);
+            }
         }
 
         internal static void w_PerformActionPlan(s_Object obj, int y, s_Object target, int x, e_Action action)
@@ -30,9 +78,12 @@ namespace WinWar.Game
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// The point of an animation where the action acts, such as a blow landing.
+        /// </summary>
         internal static void w_AnimanteAction(s_Object obj)
         {
-            throw new NotImplementedException();
+            V_ACTIONS[(int)obj.CurrentAction].AnimateAction(obj);
         }
 
         internal static void sub_260C8(int x, int y, s_Object target, e_Action action)

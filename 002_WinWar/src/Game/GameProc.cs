@@ -1,6 +1,7 @@
 using System;
 using WinWar.Core;
 using WinWar.Core.Common;
+using WinWar.Core.VideoSystem;
 using WinWar.Network;
 
 namespace WinWar.Game
@@ -44,19 +45,92 @@ namespace WinWar.Game
             _leftBarProc = leftBarProc;
         }
 
+        /// <summary>
+        /// Runs the level until the state leaves e_GameStates_PlayMap: the input is taken as it
+        /// comes, and a game cycle runs every 110 ms less 15 ms a step of game speed.
+        /// </summary>
         internal void w_PlayGame()
         {
-            throw new NotImplementedException();
+            V_IS_INSIDE_GAME_CYCLE = true;
+            MouseProc.w_SetMouseCursor(MouseTypes.Arrow);
+            MouseProc.w_ActivateMouse();
+            VideoProc.V_VIDEOLAYERS[22].w_ExtendDrawArea();
+            PaletteProc.w_FadeIn(20);
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            long nextCycle = 0;
+            while (MainProc.V_GAME_MAIN_STATE == e_GameStates.e_GameStates_PlayMap)
+            {
+                _session.w_Session_SyncEvents();
+                if (clock.ElapsedMilliseconds >= nextCycle)
+                {
+                    nextCycle = clock.ElapsedMilliseconds + 110 - 15 * Math.Min(MainProc.V_PREFERENCES.GameSpeed, 6);
+                    w_GameCycle();
+                }
+                VideoProc.w_ProcessScreenImages();
+            }
+            PaletteProc.w_FadeOut(20);
+            V_IS_INSIDE_GAME_CYCLE = false;
         }
 
+        /// <summary>
+        /// One game cycle: the commands of the players, every object and bullet moves on, and the
+        /// map, minimap and left bar are drawn again; then the end of the mission is checked.
+        /// </summary>
+        private void w_GameCycle()
+        {
+            _netProc.w_ProcessNetwork();
+            if (MainProc.V_GAME_MAIN_STATE != e_GameStates.e_GameStates_PlayMap)
+            {
+                return;
+            }
+            LevelProc.V_COUNTERS.GameCycles++;
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            {
+                s_Object obj = LevelProc.V_OBJECTS_PTR[i];
+                if ((obj.Flags & ObjectFlags.Inactive207) == 0)
+                {
+                    ActionProc.w_ProcessObject(obj);
+                }
+            }
+            LevelProc.SortedList.w_SortList_Sort();
+            GameSounds.w_ProcessSelectionTimer();
+            PaletteProc.sub_33324();
+            VideoProc.V_VIDEOLAYERS[22].w_ExtendDrawArea();
+            MinimapProc.w_DrawMinimap();
+            _leftBarProc.w_ShowLeftBar();
+            _endMissionPage.w_CheckEndMission();
+        }
+
+        /// <summary>
+        /// Frees what the level loaded and hides its screen.
+        /// </summary>
         internal void w_GameUnit_Unload()
         {
-            throw new NotImplementedException();
+            V_IS_INSIDE_GAME_CYCLE = false;
+            ChatProc.sub_19ED0();
+            WinWar.Game.ScreenModes.BuildingMode.w_BuildingMode_Free();
+            MinimapProc.sub_257DC();
+            LeftBarProc.w_FreeLeftMenuImages();
+            SpritesAnimation.w_SpritesAnimation_Free();
+            MapResources.w_FreeSprites();
+            MapResources.w_FreeMapResources();
+            LevelProc.sub_1B074();
+            for (int layer = 16; layer <= 22; layer++)
+            {
+                VideoProc.V_VIDEOLAYERS[layer].Active_old = 0;
+            }
+            VideoProc.w_ClearScreenImage(0);
         }
 
+        /// <summary>
+        /// The game's own random numbers, 0 to 32767, from V_COUNTERS.V_RND_SEED, so that every
+        /// network peer and each demo run gets the same sequence. The argument names the caller
+        /// and does not change the number.
+        /// </summary>
         internal static int w_Random(uint eax)
         {
-            throw new NotImplementedException();
+            LevelProc.V_COUNTERS.V_RND_SEED = LevelProc.V_COUNTERS.V_RND_SEED * 1103515245 + 12345;
+            return (int)((LevelProc.V_COUNTERS.V_RND_SEED >> 16) & 0x7FFF);
         }
 
         /// <summary>

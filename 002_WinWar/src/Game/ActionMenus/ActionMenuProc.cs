@@ -1,5 +1,6 @@
 using System;
 using WinWar.Core;
+using WinWar.Network;
 
 namespace WinWar.Game.ActionMenus
 {
@@ -12,8 +13,21 @@ namespace WinWar.Game.ActionMenus
         internal static int[] word_5A260 = new int[4];
         internal static int[] word_5A2B8 = new int[4];
 
-        internal s_ActionMenuItem[] M_MENU_BTN;
-        internal s_ActionMenu[] V_ACTION_MENUS;
+        /// <summary>
+        /// The game menu button under the command buttons; F10 (scan code 0x44) presses it too.
+        /// </summary>
+        internal s_ActionMenuItem[] M_MENU_BTN =
+        {
+            new s_ActionMenuItem { Hotkey = 0x44, OnClick = param => NetProc.w_NetSendCommand14(2), MsgText = "MENU (F10)" }
+        };
+
+        /// <summary>
+        /// The command menu of each object's MenuItem.
+        /// </summary>
+        internal s_ActionMenu[] V_ACTION_MENUS =
+        {
+            new s_ActionMenu { ProcessProc = () => false, ItemsPtr = new s_ActionMenuItem[0] }
+        };
 
         internal static bool w_DenyMenu(bool isUnit)
         {

@@ -70,6 +70,10 @@ namespace WinWar.WIP.Game
                     objects[i].Flags |= ObjectFlags.Selection0;
                 }
             }
+            if (player == 0)
+            {
+                LeftBarProc.w_SelectObject3(V_SELECTED[0][0]);
+            }
             LeftBarProc.V_REFRESH_LEFTBAR = true;
         }
 
@@ -77,6 +81,7 @@ namespace WinWar.WIP.Game
         {
             w_Deselect(0);
             w_Deselect(1);
+            LeftBarProc.w_SelectObject3(null);
             V_IS_MULTISELECT_ALLOWED = true;
         }
 
