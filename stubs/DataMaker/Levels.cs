@@ -23,7 +23,7 @@ namespace DataMaker
             Entries[120] = Level(1, 0, 122);
             for (int id = 170; id <= 190; id++)
             {
-                Entries[id] = Level(0, 1, -1);
+                Entries[id] = Level(0, 0, -1, true);
             }
             Entries[LevelPalette] = Palette();
             // The race palettes are the upper 128 colours, the second half of the grey ramp.
@@ -75,9 +75,10 @@ namespace DataMaker
         /// <summary>
         /// A level for player race and opponent race: 1000 gold and lumber each, the player's
         /// town hall, farm, two peasants and two fighters in the top left, the opponent's in the
-        /// bottom right, and a gold mine; won by killing all enemies.
+        /// bottom right, and a gold mine; won by killing all enemies. A custom map keeps its
+        /// objects as one spot list of human types, which take the races chosen for the game.
         /// </summary>
-        private static byte[] Level(short race, short opponentRace, short nextLevel)
+        private static byte[] Level(short race, short opponentRace, short nextLevel, bool custom = false)
         {
             var data = new byte[3000];
             var writer = new BinaryWriter(new MemoryStream(data));
@@ -112,7 +113,12 @@ namespace DataMaker
             Place(objects, 51, 55, opponentRace, 1);
             Place(objects, 51, 56, opponentRace, 1);
             objects.Add(255);
-            objects.CopyTo(data, 220);
+            if (custom)
+            {
+                Put(writer, 220, (short)224);
+                Put(writer, 222, (short)-1);
+            }
+            objects.CopyTo(data, custom ? 224 : 220);
             return data;
         }
 

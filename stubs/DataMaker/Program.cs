@@ -159,6 +159,7 @@ namespace DataMaker
             Entries[261] = ButtonsPanel("Main menu", new[] { "Start a new game", "Load existing game", "Replay introduction", "Quit" }, 3, 3, 100);
             Entries[380] = ButtonsPanel("Game type", new[] { "Single player", "Modem", "Network", "Direct link", "Cancel" }, 4, 4);
             Entries[381] = ButtonsPanel("Campaign", new[] { "Orcs", "Humans", "Pick a custom map", "Cancel" }, 3, 3);
+            Entries[383] = ButtonsPanel("Custom game", new[] { "Start game", "Cancel", "Races", "Army", "Map" }, 0, 1);
 
             var load = new Panel(ListImage) { Ok = 7, Cancel = 7, BeforeShow = 0 };
             var slots = new int[7];

@@ -1,10 +1,11 @@
-using Android.OS;
 using WinWar.Controls;
 using WinWar.Core;
 using WinWar.Core.Core.Sound;
+using WinWar.Core.Core.Events;
 using WinWar.Game;
+using WinWar.Game.GameObjects;
 using WinWar.Network;
-using WinWarApp.Platfrom;
+using WinWar.WIP.Game;
 using Xunit;
 
 namespace WinWar.Tests
@@ -23,6 +24,8 @@ namespace WinWar.Tests
             }
         }
 
+        private static NetProc _netProc;
+
         /// <summary>
         /// Starts the game as the program does, up to a loaded first campaign level of race.
         /// </summary>
@@ -37,7 +40,9 @@ namespace WinWar.Tests
             new StartUp(events).Init();
             var session = new NetworkSession(events);
             var endMission = new EndMissionProc(session);
-            var level = new LevelProc(session, endMission, new GameMenu(session, null), new LeftBarProc());
+            var gameMenu = new GameMenu(session, null);
+            _netProc = new NetProc(session, gameMenu, new ActionProc(session, endMission), endMission);
+            var level = new LevelProc(session, endMission, gameMenu, new LeftBarProc());
             LevelProc.V_LEVEL_DATA.V_PLAYER_RACE = race;
             LevelProc.V_COUNTERS.IsCustomMap = 0;
             LevelProc.sub_1E100();
@@ -58,6 +63,51 @@ namespace WinWar.Tests
             Assert.Equal(7 * 16, footman.PosX);
             Assert.Equal(1, LevelProc.V_OBJECT_MAP_PTR[54, 54].PlayerId);
             Assert.Same(townHall, GameProc.V_TOWN_HALL_PTR[0]);
+        }
+    
+        [Fact]
+        public void ABoxSelectsOnlyThePlayersUnits()
+        {
+            LoadCampaignLevel(0);
+            ObjectsContainer.w_CreateUnit(8 * 16, 4 * 16, 1, 1);
+
+            // A box on the map from cell 5,2 to cell 9,5, around the peasants, the fighters and
+            // the enemy fighter, next to the town hall.
+            SelectionFrame.w_SelectWithFrameEvent(new s_SysEvent { MouseX = 72 + 5 * 16, MouseY = 12 + 2 * 16 });
+            SelectionFrame.w_FinishSelectionFrame(new s_SysEvent { MouseX = 72 + 9 * 16, MouseY = 12 + 5 * 16 });
+            _netProc.w_ProcessNetwork();
+
+            Assert.Equal(4, Selection.V_SELECTED_CNT[0]);
+            for (var obj = Selection.w_GetFisrtSelectedObject(); obj != null; obj = Selection.w_GetNextSelectedObject())
+            {
+                Assert.Equal(0, obj.PlayerId);
+                Assert.True(obj.Type < 32);
+                Assert.True((obj.Flags & ObjectFlags.Selection0) != 0);
+            }
+        }
+
+        [Fact]
+        public void TheMapAroundThePlayersObjectsIsExploredOnLoad()
+        {
+            LoadCampaignLevel(0);
+
+            Assert.Equal(0, LevelProc.V_MAP_VISIBILITY.ReadUInt16((3 * 64 + 7) * 2) & VisibilityProc.V_VISIBILITY_PATTERN[0]);
+            Assert.NotEqual(0, LevelProc.V_MAP_VISIBILITY.ReadUInt16((30 * 64 + 30) * 2) & VisibilityProc.V_VISIBILITY_PATTERN[0]);
+            Assert.NotEqual(0, LevelProc.V_MAP_VISIBILITY.ReadUInt16((3 * 64 + 7) * 2) & VisibilityProc.V_VISIBILITY_PATTERN[1]);
+        }
+
+        [Fact]
+        public void AnObjectCodesToItsPoolIndexAndBack()
+        {
+            LoadCampaignLevel(0);
+            s_Object footman = LevelProc.V_OBJECT_MAP_PTR[7, 3];
+
+            short code = LevelProc.V_OBJECTS_PTR.w_CodeOrDecodeObj_1(footman);
+
+            Assert.Same(footman, LevelProc.V_OBJECTS_PTR[code]);
+            Assert.Same(footman, LevelProc.V_OBJECTS_PTR.w_CodeOrDecodeObj_0(code));
+            Assert.Equal(-1, LevelProc.V_OBJECTS_PTR.w_CodeOrDecodeObj_1(null));
+            Assert.Null(LevelProc.V_OBJECTS_PTR.w_CodeOrDecodeObj_0(-1));
         }
     }
 }

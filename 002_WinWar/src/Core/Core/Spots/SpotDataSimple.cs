@@ -1,12 +1,21 @@
-using System;
+using WinWar.Game.GameObjects;
 
 namespace WinWar.Core.Core.Spots
 {
     /// <summary>
-    /// One spot of level data: its objects, placed for the race order given.
+    /// One list of starting objects in the level data, as SpotObject reads them, placed for a
+    /// race order: order[p] is the player a spot of player p goes to, and a human type (an even
+    /// unit type below 16, or an even structure type from 32 to 47) takes the race of that player.
     /// </summary>
     public class SpotDataSimple : SpotDataBase
     {
+        private readonly short _offset;
+
+        public SpotDataSimple(short offset)
+        {
+            _offset = offset;
+        }
+
         public override void sub_1E798_2(s_LevelData levelData)
         {
             sub_1E798_2(levelData, V_DIRECT_RACES);
@@ -14,7 +23,18 @@ namespace WinWar.Core.Core.Spots
 
         public void sub_1E798_2(s_LevelData levelData, byte[] order)
         {
-            throw new NotImplementedException();
+            levelData.Position = _offset;
+            SpotObject spot;
+            while ((spot = SpotObject.Create(levelData)) != null)
+            {
+                int player = spot.playerId < order.Length ? order[spot.playerId] : spot.playerId;
+                int type = spot.type;
+                if ((type < 16 || (type >= 32 && type < 48)) && player < 2)
+                {
+                    type = (type & ~1) + (player == 0 ? levelData.V_PLAYER_RACE : levelData.V_OPPONENT_RACE);
+                }
+                ObjectsContainer.w_CreateUnit(spot.posX, spot.posY, (byte)type, player);
+            }
         }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-
 namespace WinWar.Core.Core.Spots
 {
     /// <summary>
@@ -9,7 +7,7 @@ namespace WinWar.Core.Core.Spots
     {
         public SpotDataSimple GetSpotData(short offset, s_LevelData levelData)
         {
-            throw new NotImplementedException();
+            return new SpotDataSimple(offset);
         }
     }
 }

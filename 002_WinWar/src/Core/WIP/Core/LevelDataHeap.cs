@@ -1,4 +1,5 @@
 using WinWar.Core.Core;
+using WinWar.Core.Core.Spots;
 using WinWar.Game;
 using WinWar.Game.GameObjects;
 
@@ -25,12 +26,20 @@ namespace WinWar.Core.WIP.Core
         }
 
         /// <summary>
-        /// Places the level's starting objects; a saved game already holds its objects.
+        /// Places the level's starting objects; a saved game already holds its objects. A custom
+        /// map's heap starts with the offsets of its two spot lists (the second -1 when there is
+        /// only one), placed for the races chosen.
         /// </summary>
         internal void w_ReadLevelHeap(SaveFile file)
         {
             if (file != null)
             {
+                return;
+            }
+            if (LevelProc.V_COUNTERS.IsCustomMap != 0)
+            {
+                new SpotDataCustom(s_LevelData.HeapOffset, _levelData, new SpotsContainer()).sub_1E798_2(_levelData);
+                _levelData.Position = 0;
                 return;
             }
             _levelData.Position = s_LevelData.HeapOffset;
