@@ -5,7 +5,8 @@ using System.IO;
 namespace DataMaker
 {
     /// <summary>
-    /// The placeholders a level reads: its level data with the starting objects, the map's tiles,
+    /// The placeholders a level reads (the first campaign level of each race, the four demo
+    /// levels and the custom maps): its level data with the starting objects, the map's tiles,
     /// logic map and palette, the sprites of every object and bullet, the animation scripts, and
     /// the left bar, minimap and frame images.
     /// </summary>
@@ -21,6 +22,10 @@ namespace DataMaker
         {
             Entries[119] = Level(0, 1, 121);
             Entries[120] = Level(1, 0, 122);
+            for (int id = 0x8F; id <= 0x92; id++)
+            {
+                Entries[id] = Level(0, 1, -1);
+            }
             for (int id = 170; id <= 190; id++)
             {
                 Entries[id] = Level(0, 0, -1, true);

@@ -119,7 +119,6 @@ namespace WinWar.Game
             {
                 VideoProc.V_VIDEOLAYERS[layer].Active_old = 0;
             }
-            VideoProc.w_ClearScreenImage(0);
         }
 
         /// <summary>

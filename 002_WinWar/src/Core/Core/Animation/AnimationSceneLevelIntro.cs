@@ -5,7 +5,7 @@ namespace WinWar.Core.Core.Animation
 {
     /// <summary>
     /// The movie before a campaign level: omap01 to omap12 for the orcs, hmap01 to hmap12 for
-    /// the humans.
+    /// the humans. The levels after the twelfth (the demo levels) have none.
     /// </summary>
     internal class AnimationSceneLevelIntro : AnimationSceneBase
     {
@@ -15,6 +15,10 @@ namespace WinWar.Core.Core.Animation
 
         internal void w_ShowLevelIntro(Race race, int levelId)
         {
+            if (levelId >= 12)
+            {
+                return;
+            }
             int movie = (race == Race.Orcs ? 9 : 21) + levelId;
             w_ExecDrawProc(new[]
             {
