@@ -52,7 +52,7 @@ namespace DataMaker
             {
                 Entries[0x15D + bullet] = SpriteTable(50, 8, 8, 200);
             }
-            Entries[363] = SpriteTable(60, 27, 19, 120);
+            Entries[363] = SpriteTable(100, 27, 19, 120);
             Entries[361] = SpriteTable(9, 30, 22, 60);
             Entries[362] = SpriteTable(9, 30, 22, 60);
             Entries[364] = Image(50, 10, Frame(50, 10, 250, 40));
@@ -194,7 +194,7 @@ namespace DataMaker
         /// <summary>
         /// One 16-bit offset for each of the 52 object and 12 bullet types, all to one table of
         /// six scripts by animation index: standing (show frame 0, wait 4 ticks, end), and walking
-        /// one cell (eight 2-pixel steps, then the action's animation call, then end).
+        /// one cell (the action's animation call that picks the cell, eight 2-pixel steps, then end).
         /// </summary>
         private static byte[] AnimationScripts()
         {
@@ -205,12 +205,12 @@ namespace DataMaker
             }
             int scripts = 128 + 6 * 2;
             var stand = new List<byte> { 4, 0, 1, 4, 0 };
-            var walk = new List<byte>();
+            var walk = new List<byte> { 9 };
             for (int step = 0; step < 8; step++)
             {
                 walk.AddRange(new byte[] { 6, 2, (byte)(step % 5), 1, 1 });
             }
-            walk.AddRange(new byte[] { 9, 0 });
+            walk.Add(0);
             var act = new List<byte> { 4, 5, 1, 3, 9, 4, 0, 1, 3, 0 };
             int walkAt = scripts + stand.Count;
             int actAt = walkAt + walk.Count;

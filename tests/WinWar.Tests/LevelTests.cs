@@ -24,7 +24,8 @@ namespace WinWar.Tests
             }
         }
 
-        private static NetProc _netProc;
+        internal static NetProc _netProc;
+        internal static LeftBarProc _leftBar;
 
         /// <summary>
         /// Starts the game as the program does, up to a loaded first campaign level of race.
@@ -42,7 +43,8 @@ namespace WinWar.Tests
             var endMission = new EndMissionProc(session);
             var gameMenu = new GameMenu(session, null);
             _netProc = new NetProc(session, gameMenu, new ActionProc(session, endMission), endMission);
-            var level = new LevelProc(session, endMission, gameMenu, new LeftBarProc());
+            _leftBar = new LeftBarProc();
+            var level = new LevelProc(session, endMission, gameMenu, _leftBar);
             LevelProc.V_LEVEL_DATA.V_PLAYER_RACE = race;
             LevelProc.V_COUNTERS.IsCustomMap = 0;
             LevelProc.sub_1E100();

@@ -80,9 +80,15 @@ namespace WinWar.Core
             return channel != null && channel.IsPlaying ? 1 : 0;
         }
 
+        /// <summary>
+        /// Plays the phrase's sound from the loaded set; silent plays nothing.
+        /// </summary>
         internal static void w_DoObjectSound(e_Phrases phrase, s_Object obj)
         {
-            throw new NotImplementedException();
+            if (phrase != e_Phrases.e_Phrases_Silent)
+            {
+                w_PlaySound((int)phrase);
+            }
         }
 
         internal static void w_SetSoundVolumeImpl(int volume)

@@ -2,7 +2,9 @@ using System;
 using WinWar.Core;
 using WinWar.Core.Common;
 using WinWar.Core.Game;
+using WinWar.Game.BulletActions;
 using WinWar.Game.GameActions;
+using WinWar.WIP.Game;
 using WinWar.Network;
 
 namespace WinWar.Game
@@ -32,6 +34,10 @@ namespace WinWar.Game
             var stop = new ActionStop();
             V_ACTIONS[(int)e_Action.e_Action_Stop] = stop;
             V_ACTIONS[(int)e_Action.e_Action_Wait] = stop;
+            V_ACTIONS[(int)e_Action.e_Action_Move] = new ActionMove();
+            V_ACTIONS[(int)e_Action.e_Action_Attack1] = new ActionAttack(e_Action.e_Action_Attack1);
+            V_ACTIONS[(int)e_Action.e_Action_Attack2] = new ActionAttack(e_Action.e_Action_Attack2);
+            V_ACTIONS[(int)e_Action.e_Action_AttackPosition] = new ActionAttack(e_Action.e_Action_AttackPosition);
             V_ACTIONS[(int)e_Action.e_Action_Repair] = new ActionRepair();
             V_ACTIONS[(int)e_Action.e_Action_Return] = new ActionReturn();
             V_ACTIONS[(int)e_Action.e_Action_Train] = new ActionTrain();
@@ -73,9 +79,25 @@ namespace WinWar.Game
             }
         }
 
+        /// <summary>
+        /// Gives the object an order: the target cell, or the target object's cell, and a route
+        /// to plan afresh; the action's class then sets what the object does first.
+        /// </summary>
         internal static void w_PerformActionPlan(s_Object obj, int y, s_Object target, int x, e_Action action)
         {
-            throw new NotImplementedException();
+            if (target != null)
+            {
+                x = target.MapX;
+                y = target.MapY;
+            }
+            obj.TargetX = (byte)x;
+            obj.TargetY = (byte)y;
+            if (obj is s_Unit unit)
+            {
+                unit.TargetPointer = target;
+                unit.RoutePointIndex = 20;
+            }
+            V_ACTIONS[(int)action].PlanAction(obj);
         }
 
         /// <summary>
@@ -86,14 +108,41 @@ namespace WinWar.Game
             V_ACTIONS[(int)obj.CurrentAction].AnimateAction(obj);
         }
 
+        /// <summary>
+        /// The order of the current player's command: each of its selected objects that it owns
+        /// takes it.
+        /// </summary>
         internal static void sub_260C8(int x, int y, s_Object target, e_Action action)
         {
-            throw new NotImplementedException();
+            for (s_Object obj = Selection.w_GetFisrtSelectedObject(); obj != null; obj = Selection.w_GetNextSelectedObject())
+            {
+                if (obj.PlayerId == NetProc.V_CURRENT_PLAYER)
+                {
+                    w_PerformActionPlan(obj, y, target, x, action);
+                }
+            }
         }
 
+        /// <summary>
+        /// Takes a destroyed object out of play: off the map, the tallies, the draw order and
+        /// the selections; a structure leaves an explosion. Its pool slot is free again.
+        /// </summary>
         internal void w_DestroyObject(s_Object obj)
         {
-            throw new NotImplementedException();
+            sub_13C84(obj);
+            if (obj.IsStructure())
+            {
+                MapProc.w_RemoveStructFromMap(obj);
+                BulletsProc.w_MakeStructExplosion(obj);
+            }
+            else
+            {
+                MapProc.w_RemoveObjectFromMap(obj);
+            }
+            LevelProc.SortedList.w_SortList_Remove(obj);
+            Selection.w_Unselect(obj);
+            obj.Flags = ObjectFlags.Inactive207 | ObjectFlags.Super_20F;
+            obj.Health = 0;
         }
 
         internal void w_CancelBuilding(s_Object obj)

@@ -204,9 +204,15 @@ namespace WinWar.Game
             }
         }
 
+        /// <summary>
+        /// A unit of the player answers an order.
+        /// </summary>
         internal static void w_MakeConfirmationSound(s_Object obj)
         {
-            throw new NotImplementedException();
+            if (obj != null && obj.PlayerId == 0 && obj.Type < 32)
+            {
+                SoundProc.w_DoObjectSound(e_Phrases.e_Phrases_Hello, obj);
+            }
         }
 
         /// <summary>

@@ -90,6 +90,7 @@ namespace WinWar.Game {
         /// </summary>
         internal void w_RefreshObjectType() {
             SpriteId = (byte)(Type * 2 + (PlayerId == NetProc.V_CURRENT_PLAYER ? 1 : 0));
+            MenuItem = ActionMenus.ActionMenuProc.w_GetObjectMenu(this);
         }
 
         internal void w_SetActionToDo(e_Action action) {

@@ -26,36 +26,91 @@ namespace WinWar.Game {
             }
         }
 
+        /// <summary>
+        /// The direction, 0 (north) to 7 clockwise, from the unit's cell toward the nearest cell
+        /// of its target, or toward TargetX, TargetY when it has none.
+        /// </summary>
         internal byte w_DirectionToTarget() {
-            throw new NotImplementedException();
+            int x = TargetX;
+            int y = TargetY;
+            if (TargetPointer != null) {
+                Point size = ObjectStats.V_SIZE[TargetPointer.Type];
+                x = Math.Clamp(MapX, TargetPointer.MapX, TargetPointer.MapX + size.X - 1);
+                y = Math.Clamp(MapY, TargetPointer.MapY, TargetPointer.MapY + size.Y - 1);
+            }
+            int dx = Math.Sign(x - MapX);
+            int dy = Math.Sign(y - MapY);
+            for (byte direction = 0; direction < 8; direction++) {
+                if (SpritesAnimation.V_DIRECTION_PXL_X[direction] == dx && SpritesAnimation.V_DIRECTION_PXL_Y[direction] == dy) {
+                    return direction;
+                }
+            }
+            return Direction;
         }
 
+        /// <summary>
+        /// True when the target, or the target cell, is within the unit's range.
+        /// </summary>
         internal bool w_IsTargetInRange2() {
-            throw new NotImplementedException();
+            int range = Math.Max(1, (int)ObjectStats.V_RANGE[Type]);
+            if (TargetPointer == null) {
+                return Math.Max(Math.Abs(MapX - TargetX), Math.Abs(MapY - TargetY)) <= range;
+            }
+            return AiProc.w_GetDistance(new Point(MapX, MapY), TargetPointer) <= range;
         }
 
+        /// <summary>
+        /// Starts the action that was planned to follow the current one; false when there is
+        /// none.
+        /// </summary>
         internal bool w_Obj_GetNextAction(bool arg) {
-            throw new NotImplementedException();
+            if (ActionToDo2 == CurrentAction || ActionToDo2 == e_Action.e_Action_Empty) {
+                return false;
+            }
+            w_SetActionToDo(ActionToDo2);
+            return true;
         }
 
+        /// <summary>
+        /// One blow: half the type's damage and up to as much again at random.
+        /// </summary>
         internal byte w_CalculateDamage() {
-            throw new NotImplementedException();
+            int damage = ObjectStats.V_ATTACK2[Type];
+            return (byte)(damage / 2 + GameProc.w_Random(0) % (damage - damage / 2 + 1));
         }
 
+        /// <summary>
+        /// The player's idle units within sight of this one join its fight.
+        /// </summary>
         internal void w_AskForHelp() {
-            throw new NotImplementedException();
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++) {
+                s_Object obj = LevelProc.V_OBJECTS_PTR[i];
+                if ((obj.Flags & (ObjectFlags.Inactive207 | ObjectFlags.IsInside)) == 0 && obj.PlayerId == PlayerId && obj.Type < 32
+                    && obj.Type != 2 && obj.Type != 3 && obj.CurrentAction == e_Action.e_Action_Stop
+                    && Math.Max(Math.Abs(obj.MapX - MapX), Math.Abs(obj.MapY - MapY)) <= 4) {
+                    ActionProc.w_PerformActionPlan(obj, TargetPointer.MapY, TargetPointer, TargetPointer.MapX, e_Action.e_Action_Attack1);
+                }
+            }
         }
 
+        /// <summary>
+        /// The cell two steps away from the attacker, kept on the map.
+        /// </summary>
         internal void w_FindRetreatPoint(s_Object attacker, Point point) {
-            throw new NotImplementedException();
+            point.X = (short)Math.Clamp(MapX + 2 * Math.Sign(MapX - attacker.MapX), 0, 63);
+            point.Y = (short)Math.Clamp(MapY + 2 * Math.Sign(MapY - attacker.MapY), 0, 63);
         }
 
         internal void sub_1CD50() {
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// After the target is destroyed: the unit lets it go.
+        /// </summary>
         internal void sub_2207C() {
-            throw new NotImplementedException();
+            TargetPointer = null;
+            ResponseTarget = null;
         }
     }
 }

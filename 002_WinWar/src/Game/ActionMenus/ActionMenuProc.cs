@@ -1,6 +1,7 @@
 using System;
 using WinWar.Core;
 using WinWar.Network;
+using WinWar.WIP.Game;
 
 namespace WinWar.Game.ActionMenus
 {
@@ -22,16 +23,81 @@ namespace WinWar.Game.ActionMenus
         };
 
         /// <summary>
-        /// The command menu of each object's MenuItem.
+        /// The command menu of each object's MenuItem: 0 none, 1 and 2 the human and orc units;
+        /// 57 while a target is picked and 58 while a building is placed, each with its cancel
+        /// button.
         /// </summary>
-        internal s_ActionMenu[] V_ACTION_MENUS =
-        {
-            new s_ActionMenu { ProcessProc = () => false, ItemsPtr = new s_ActionMenuItem[0] }
-        };
+        internal s_ActionMenu[] V_ACTION_MENUS = new s_ActionMenu[59];
 
+        public ActionMenuProc()
+        {
+            for (int i = 0; i < V_ACTION_MENUS.Length; i++)
+            {
+                V_ACTION_MENUS[i] = new s_ActionMenu { ProcessProc = () => false, ItemsPtr = new s_ActionMenuItem[0] };
+            }
+            V_ACTION_MENUS[1] = w_UnitMenu(e_ICONS.e_ICONS_MoveH, e_ICONS.e_ICONS_Shiel0xd1, e_ICONS.e_ICONS_Swor0xd1);
+            V_ACTION_MENUS[2] = w_UnitMenu(e_ICONS.e_ICONS_MoveO, e_ICONS.e_ICONS_Shield1O, e_ICONS.e_ICONS_Sword1O);
+            V_ACTION_MENUS[57] = w_CancelMenu(param => NetProc.w_NetSendCommand8(0));
+            V_ACTION_MENUS[58] = w_CancelMenu(param => NetProc.w_NetSendCommand5(0));
+        }
+
+        /// <summary>
+        /// The default menu of an object's type.
+        /// </summary>
+        internal static byte w_GetObjectMenu(s_Object obj)
+        {
+            return (byte)(obj.Type < 32 ? 1 + (obj.Type & 1) : 0);
+        }
+
+        private static s_ActionMenu w_UnitMenu(e_ICONS move, e_ICONS stop, e_ICONS attack)
+        {
+            var items = new[]
+            {
+                new s_ActionMenuItem { ButtonIndex = 0, IconId = (int)move, Hotkey = 0x32, IsAllowProc = w_AllowMenu, OnClick = w_TargetOrder, Param = (int)e_Action.e_Action_Move, MsgText = "MOVE" },
+                new s_ActionMenuItem { ButtonIndex = 1, IconId = (int)stop, Hotkey = 0x1F, IsAllowProc = w_AllowMenu, OnClick = w_Order, Param = (int)e_Action.e_Action_Stop, MsgText = "STOP" },
+                new s_ActionMenuItem { ButtonIndex = 2, IconId = (int)attack, Hotkey = 0x1E, IsAllowProc = w_AllowMenu, OnClick = w_TargetOrder, Param = (int)e_Action.e_Action_Attack1, MsgText = "ATTACK" }
+            };
+            return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
+        }
+
+        private static s_ActionMenu w_CancelMenu(SimpleArgDelegate onClick)
+        {
+            var items = new[]
+            {
+                new s_ActionMenuItem { ButtonIndex = 5, IconId = (int)e_ICONS.e_ICONS_Cancel, Hotkey = 0x01, IsAllowProc = w_AllowMenu, OnClick = onClick, MsgText = "CANCEL" }
+            };
+            return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
+        }
+
+        private static bool w_AllowMenu(bool isUnit)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// An order that needs a target: the target mode picks it, then the order goes out.
+        /// </summary>
+        private static void w_TargetOrder(int action)
+        {
+            GameProc.V_ACTION = action;
+            NetProc.w_NetSendCommand7();
+        }
+
+        /// <summary>
+        /// An order without a target goes out at once.
+        /// </summary>
+        private static void w_Order(int action)
+        {
+            GameProc.V_ACTION = action;
+            NetProc.w_NetSendCommand9(0, null, 0);
+        }
+
+        /// <summary>
+        /// The button shows only on an object not yet built, whose menu holds nothing else.
+        /// </summary>
         internal static bool w_DenyMenu(bool isUnit)
         {
-            throw new NotImplementedException();
+            return false;
         }
 
         internal static bool w_CanCancelTraining(bool isUnit)
@@ -49,14 +115,25 @@ namespace WinWar.Game.ActionMenus
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// Puts the selected objects of this side back on the menus of their types.
+        /// </summary>
         internal static void w_Cancel(int param)
         {
-            throw new NotImplementedException();
+            w_SetMenuForSelection(-1);
         }
 
+        /// <summary>
+        /// Shows the menu for the selected objects of this side, or with -1 the menu of each
+        /// one's type.
+        /// </summary>
         internal static void w_SetMenuForSelection(int menu)
         {
-            throw new NotImplementedException();
+            for (s_Object obj = Selection.w_GetFisrtSelectedObject(); obj != null; obj = Selection.w_GetNextSelectedObject())
+            {
+                obj.MenuItem = menu < 0 ? w_GetObjectMenu(obj) : (byte)menu;
+            }
+            LeftBarProc.V_REFRESH_LEFTBAR = true;
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using WinWar.Core;
 using WinWar.Game;
 using WinWar.Network;
@@ -75,6 +76,27 @@ namespace WinWar.WIP.Game
                 LeftBarProc.w_SelectObject3(V_SELECTED[0][0]);
             }
             LeftBarProc.V_REFRESH_LEFTBAR = true;
+        }
+
+        /// <summary>
+        /// Takes an object that left play out of every player's selection.
+        /// </summary>
+        internal static void w_Unselect(s_Object obj)
+        {
+            for (int player = 0; player < V_SELECTED.Length; player++)
+            {
+                int index = Array.IndexOf(V_SELECTED[player], obj, 0, V_SELECTED_CNT[player]);
+                if (index < 0)
+                {
+                    continue;
+                }
+                Array.Copy(V_SELECTED[player], index + 1, V_SELECTED[player], index, V_SELECTED_CNT[player] - index - 1);
+                V_SELECTED[player][--V_SELECTED_CNT[player]] = null;
+                if (player == 0)
+                {
+                    LeftBarProc.w_SelectObject3(V_SELECTED[0][0]);
+                }
+            }
         }
 
         internal static void w_ResetSelection()

@@ -1,0 +1,45 @@
+using WinWar.Core;
+using WinWar.Game.GameObjects;
+
+namespace WinWar.Game.GameActions
+{
+    /// <summary>
+    /// An ordered attack on an object: the unit goes into reach, then strikes each round of its
+    /// attack animation until the target is gone. An attack on a position with no object takes
+    /// the nearest enemy in sight there, or stops.
+    /// </summary>
+    internal class ActionAttack : AnimationAttackAction
+    {
+        private readonly e_Action _action;
+
+        internal ActionAttack(e_Action action)
+        {
+            _action = action;
+        }
+
+        internal override bool ExecuteAction(s_Object obj, int arg)
+        {
+            var unit = (s_Unit)obj;
+            if (unit.TargetPointer == null && _action == e_Action.e_Action_AttackPosition)
+            {
+                if (!AiProc.w_FindAiTarget(unit, true, e_Action.e_Action_Attack1))
+                {
+                    unit.w_SetActionToDo(e_Action.e_Action_Stop);
+                }
+                return true;
+            }
+            return this.sub_1143C(unit, _action, true);
+        }
+
+        internal override void PlanAction(s_Object obj)
+        {
+            var unit = (s_Unit)obj;
+            if (unit.TargetPointer != null && unit.w_IsTargetInRange2())
+            {
+                obj.w_SetActionToDo2(_action, e_Action.e_Action_Stop);
+                return;
+            }
+            obj.w_SetActionToDo2(e_Action.e_Action_Move, _action);
+        }
+    }
+}

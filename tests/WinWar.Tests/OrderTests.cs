@@ -1,0 +1,90 @@
+using WinWar.Core;
+using WinWar.Core.Core.Events;
+using WinWar.Game;
+using WinWar.Game.GameObjects;
+using WinWar.Game.ScreenModes;
+using WinWar.WIP.Game;
+using Xunit;
+
+namespace WinWar.Tests
+{
+    public class OrderTests
+    {
+        private static void Select(s_Object obj)
+        {
+            Selection.w_SelectObjects(1, new[] { obj });
+            LevelTests._netProc.w_ProcessNetwork();
+            LevelTests._leftBar.w_ShowLeftBar();
+        }
+
+        /// <summary>
+        /// Presses the selected unit's button by its hot key, then taps the target cell.
+        /// </summary>
+        private static void Order(byte hotkey, int x, int y)
+        {
+            Assert.True(LevelTests._leftBar.sub_29354(new s_SysEvent { KeyboardState = hotkey }));
+            LevelTests._netProc.w_ProcessNetwork();
+            Assert.True(TargetMode.w_IsTargetMode());
+            MouseProc.V_MOUSE_SCREEN_X = (ushort)(72 + x * 16 + 8);
+            MouseProc.V_MOUSE_SCREEN_Y = (ushort)(12 + y * 16 + 8);
+            ScrollProc.w_GetMouseType();
+            TargetMode.w_TargetModeMapClick(new s_SysEvent { MouseX = MouseProc.V_MOUSE_SCREEN_X, MouseY = MouseProc.V_MOUSE_SCREEN_Y });
+            LevelTests._netProc.w_ProcessNetwork();
+        }
+
+        private static void RunCycles(int count)
+        {
+            for (int cycle = 0; cycle < count; cycle++)
+            {
+                for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+                {
+                    s_Object obj = LevelProc.V_OBJECTS_PTR[i];
+                    if ((obj.Flags & ObjectFlags.Inactive207) == 0)
+                    {
+                        ActionProc.w_ProcessObject(obj);
+                    }
+                }
+            }
+        }
+
+        [Fact]
+        public void AMoveOrderTakesTheUnitToTheTappedCell()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            s_Object footman = LevelProc.V_OBJECT_MAP_PTR[7, 3];
+            Select(footman);
+
+            Order(0x32, 12, 9);
+            RunCycles(300);
+
+            Assert.Same(footman, LevelProc.V_OBJECT_MAP_PTR[12, 9]);
+            Assert.Null(LevelProc.V_OBJECT_MAP_PTR[7, 3]);
+            Assert.Equal(12 * 16, footman.PosX);
+            Assert.Equal(9 * 16, footman.PosY);
+            Assert.Equal(e_Action.e_Action_Stop, footman.CurrentAction);
+        }
+
+        [Fact]
+        public void AnAttackLowersTheTargetsHealthUntilItIsDestroyed()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            s_Object footman = LevelProc.V_OBJECT_MAP_PTR[7, 3];
+            s_Object enemy = ObjectsContainer.w_CreateUnit(8 * 16, 7 * 16, 1, 1);
+            int enemies = GameProc.V_UNITS_CNT[1];
+            Select(footman);
+
+            Order(0x1E, 8, 7);
+            for (int cycle = 0; cycle < 200 && enemy.Health == ObjectStats.V_HEALTH_MAX[1]; cycle++)
+            {
+                RunCycles(1);
+            }
+            Assert.InRange(enemy.Health, 1, ObjectStats.V_HEALTH_MAX[1] - 1);
+            RunCycles(600);
+
+            Assert.True((enemy.Flags & ObjectFlags.Inactive207) != 0);
+            Assert.Null(LevelProc.V_OBJECT_MAP_PTR[8, 7]);
+            Assert.Equal(enemies - 1, GameProc.V_UNITS_CNT[1]);
+            Assert.Equal(e_Action.e_Action_Stop, footman.CurrentAction);
+        }
+    }
+}
