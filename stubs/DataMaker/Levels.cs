@@ -5,7 +5,8 @@ using System.IO;
 namespace DataMaker
 {
     /// <summary>
-    /// The placeholders a level reads (the first campaign level of each race, the four demo
+    /// The placeholders a level reads (the first two campaign levels of each race, the second
+    /// one the last, the four demo
     /// levels and the custom maps): its level data with the starting objects, the map's tiles,
     /// logic map and palette, the sprites of every object and bullet, the animation scripts, and
     /// the left bar, minimap and frame images.
@@ -22,6 +23,8 @@ namespace DataMaker
         {
             Entries[119] = Level(0, 1, 121);
             Entries[120] = Level(1, 0, 122);
+            Entries[121] = Level(0, 1, -1);
+            Entries[122] = Level(1, 0, -1);
             for (int id = 0x8F; id <= 0x92; id++)
             {
                 Entries[id] = Level(0, 1, -1);
@@ -112,6 +115,7 @@ namespace DataMaker
             Place(objects, 7, 3, race, 0);
             Place(objects, 7, 4, race, 0);
             Place(objects, 10, 2, 50, 4);
+            objects.AddRange(new byte[] { 254, 100 });
             Place(objects, 54, 54, 40 + opponentRace, 1);
             Place(objects, 54, 58, 32 + opponentRace, 1);
             Place(objects, 52, 55, 2 + opponentRace, 1);

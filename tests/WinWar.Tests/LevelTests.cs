@@ -26,6 +26,8 @@ namespace WinWar.Tests
 
         internal static NetProc _netProc;
         internal static LeftBarProc _leftBar;
+        internal static ActionProc _actionProc;
+        internal static EndMissionProc _endMission;
 
         /// <summary>
         /// Starts the game as the program does, up to a loaded first campaign level of race.
@@ -40,9 +42,9 @@ namespace WinWar.Tests
             var events = new EventProc();
             new StartUp(events).Init();
             var session = new NetworkSession(events);
-            var endMission = new EndMissionProc(session);
+            var endMission = _endMission = new EndMissionProc(session);
             var gameMenu = new GameMenu(session, null);
-            _netProc = new NetProc(session, gameMenu, new ActionProc(session, endMission), endMission);
+            _netProc = new NetProc(session, gameMenu, _actionProc = new ActionProc(session, endMission), endMission);
             _leftBar = new LeftBarProc();
             var level = new LevelProc(session, endMission, gameMenu, _leftBar);
             LevelProc.V_LEVEL_DATA.V_PLAYER_RACE = race;

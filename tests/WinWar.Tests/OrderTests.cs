@@ -86,5 +86,45 @@ namespace WinWar.Tests
             Assert.Equal(enemies - 1, GameProc.V_UNITS_CNT[1]);
             Assert.Equal(e_Action.e_Action_Stop, footman.CurrentAction);
         }
+    
+        [Fact]
+        public void TrainingPaysAndMakesAUnitBesideTheStructure()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            s_Object townHall = LevelProc.V_OBJECT_MAP_PTR[2, 2];
+            uint gold = LevelProc.V_LEVEL_DATA.V_GOLD[0];
+            int peasants = GameProc.V_PEASANT_CNT[0];
+            Select(townHall);
+
+            Assert.True(LevelTests._leftBar.sub_29354(new s_SysEvent { KeyboardState = 0x19 }));
+            LevelTests._netProc.w_ProcessNetwork();
+            Assert.Equal(gold - BuildingProc.V_GOLD_COST[2] * 10u, LevelProc.V_LEVEL_DATA.V_GOLD[0]);
+            RunCycles(400);
+
+            Assert.Equal(peasants + 1, GameProc.V_PEASANT_CNT[0]);
+            Assert.Equal(e_Action.e_Action_Stop, townHall.CurrentAction);
+        }
+    
+        [Fact]
+        public void AWorkerMinesGoldAndBringsItToTheTownHall()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            s_Object peasant = LevelProc.V_OBJECT_MAP_PTR[6, 3];
+            var mine = (s_Structure)LevelProc.V_OBJECT_MAP_PTR[10, 2];
+            uint gold = LevelProc.V_LEVEL_DATA.V_GOLD[0];
+            int mineGold = mine.GoldAmount;
+            Select(peasant);
+
+            Order(0x23, 11, 3);
+            for (int cycle = 0; cycle < 600 && LevelProc.V_LEVEL_DATA.V_GOLD[0] == gold; cycle++)
+            {
+                RunCycles(1);
+            }
+
+            Assert.Equal(mineGold - 100, mine.GoldAmount);
+            Assert.Equal(gold + 100, LevelProc.V_LEVEL_DATA.V_GOLD[0]);
+            Assert.Equal(e_Action.e_Action_Move, peasant.CurrentAction);
+            Assert.Same(mine, ((s_Unit)peasant).TargetPointer);
+        }
     }
 }

@@ -38,6 +38,7 @@ namespace WinWar.Game
             V_ACTIONS[(int)e_Action.e_Action_Attack1] = new ActionAttack(e_Action.e_Action_Attack1);
             V_ACTIONS[(int)e_Action.e_Action_Attack2] = new ActionAttack(e_Action.e_Action_Attack2);
             V_ACTIONS[(int)e_Action.e_Action_AttackPosition] = new ActionAttack(e_Action.e_Action_AttackPosition);
+            V_ACTIONS[(int)e_Action.e_Action_Harvest] = new ActionHarvest();
             V_ACTIONS[(int)e_Action.e_Action_Repair] = new ActionRepair();
             V_ACTIONS[(int)e_Action.e_Action_Return] = new ActionReturn();
             V_ACTIONS[(int)e_Action.e_Action_Train] = new ActionTrain();

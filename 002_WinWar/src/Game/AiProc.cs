@@ -25,12 +25,17 @@ namespace WinWar.Game
         }
 
         /// <summary>
-        /// Looks for the nearest enemy of the unit within its range, or within sight when
-        /// inSight is set, and plans the action on it; false when there is none.
+        /// Looks for the nearest enemy of the unit within its range, or, when inSight is set and
+        /// the unit has been attacked, within sight, and plans the action on it; false when there
+        /// is none.
         /// </summary>
         internal static bool w_FindAiTarget(s_Unit unit, bool inSight, e_Action action)
         {
-            int reach = inSight ? Math.Max(SIGHT, (int)ObjectStats.V_RANGE[unit.Type]) : ObjectStats.V_RANGE[unit.Type];
+            int reach = Math.Max(1, (int)ObjectStats.V_RANGE[unit.Type]);
+            if (inSight && unit.ResponseTarget != null)
+            {
+                reach = Math.Max(SIGHT, reach);
+            }
             var from = new Point(unit.MapX, unit.MapY);
             s_Object target = null;
             int nearest = reach + 1;

@@ -1,4 +1,6 @@
 using System;
+using WinWar.Core;
+using WinWar.WIP.Game;
 
 namespace WinWar.Game
 {
@@ -7,17 +9,92 @@ namespace WinWar.Game
     /// </summary>
     internal class BuildingProc
     {
-        internal static int[] V_GOLD_COST = new int[52];
-        internal static int[] V_LUMBER_COST = new int[52];
+        /// <summary>
+        /// Gold and lumber in tens, by the type built or trained: the units, the structures, then
+        /// 52 the road and 53 the wall. The values are plain ones.
+        /// </summary>
+        internal static int[] V_GOLD_COST = new int[54];
+        internal static int[] V_LUMBER_COST = new int[54];
 
-        internal static string w_PayForBuilding(int playerId, bool isPaying, int type)
+        /// <summary>
+        /// The steps of a training; each step takes two game cycles.
+        /// </summary>
+        private const byte TRAINING_STEPS = 20;
+
+        static BuildingProc()
         {
-            throw new NotImplementedException();
+            for (int type = 0; type < 32; type++)
+            {
+                V_GOLD_COST[type] = 40;
+            }
+            for (int type = 32; type < 50; type++)
+            {
+                V_GOLD_COST[type] = 60;
+                V_LUMBER_COST[type] = 40;
+            }
+            V_GOLD_COST[52] = 5;
+            V_GOLD_COST[53] = 10;
         }
 
+        /// <summary>
+        /// Pays for the type, or with isPaying false pays it back. Null when paid; otherwise what
+        /// is short, and nothing is paid.
+        /// </summary>
+        internal static string w_PayForBuilding(int playerId, bool isPaying, int type)
+        {
+            uint gold = (uint)(V_GOLD_COST[type] * 10);
+            uint lumber = (uint)(V_LUMBER_COST[type] * 10);
+            if (!isPaying)
+            {
+                LevelProc.V_LEVEL_DATA.V_GOLD[playerId] += gold;
+                LevelProc.V_LEVEL_DATA.V_LUMBER[playerId] += lumber;
+                return null;
+            }
+            if (LevelProc.V_LEVEL_DATA.V_GOLD[playerId] < gold)
+            {
+                return "Not enough gold";
+            }
+            if (LevelProc.V_LEVEL_DATA.V_LUMBER[playerId] < lumber)
+            {
+                return "Not enough lumber";
+            }
+            if (type < 32 && GameProc.V_UNITS_CNT[playerId] + LevelProc.V_COUNTERS.V_BUILDING_OBJECTS[playerId] >= GameProc.V_FOOD[playerId])
+            {
+                return "Not enough food (build more farms)";
+            }
+            LevelProc.V_LEVEL_DATA.V_GOLD[playerId] -= gold;
+            LevelProc.V_LEVEL_DATA.V_LUMBER[playerId] -= lumber;
+            return null;
+        }
+
+        /// <summary>
+        /// The structure starts training a unit of the type, once it is paid for.
+        /// </summary>
         internal static void w_StartBuilding(s_Object obj, int type)
         {
-            throw new NotImplementedException();
+            if (obj == null || !obj.IsStructure() || obj.CurrentAction == e_Action.e_Action_Train)
+            {
+                return;
+            }
+            string error = w_PayForBuilding(obj.PlayerId, true, type);
+            if (error != null)
+            {
+                if (obj.PlayerId == 0)
+                {
+                    MapFrameProc.w_PrepareMessage(error, 36);
+                }
+                return;
+            }
+            var structure = (s_Structure)obj;
+            structure.TrainingId = (byte)type;
+            structure.TrainingTimeCur = 0;
+            structure.TrainingTimeMax = TRAINING_STEPS;
+            structure.BuildingTimer = 2;
+            structure.BuildProgress = 0;
+            structure.BuildingFlags = (structure.BuildingFlags & ~BuildingFlags.Cancel) | BuildingFlags.IsBuilding | BuildingFlags.Building | BuildingFlags.Energized;
+            LevelProc.V_COUNTERS.V_BUILDING_OBJECTS[obj.PlayerId]++;
+            structure.w_SetActionToDo(e_Action.e_Action_Train);
+            LeftBarProc.V_REFRESH_LEFTBAR = true;
         }
 
         internal static bool w_BuildRoad(int x, int y)

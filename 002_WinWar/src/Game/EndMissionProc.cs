@@ -30,10 +30,12 @@ namespace WinWar.Game
         internal void w_EndMission(bool isOver)
         {
             _isChecking = false;
+            LevelProc.V_CHEAT_CODE &= ~(e_CheatCodes.e_CheatCodes_YoursTruly | e_CheatCodes.e_CheatCodes_CrushingDefeat);
         }
 
         /// <summary>
-        /// Once a game cycle: a player with no units and no structures left has lost.
+        /// Once a game cycle: a player with no units and no structures left has lost. The
+        /// YoursTruly cheat wins the mission at once and CrushingDefeat loses it.
         /// </summary>
         internal void w_CheckEndMission()
         {
@@ -41,12 +43,12 @@ namespace WinWar.Game
             {
                 return;
             }
-            if (GameProc.V_UNITS_CNT[0] + GameProc.V_STRUCTS_CNT[0] == 0)
+            if ((LevelProc.V_CHEAT_CODE & e_CheatCodes.e_CheatCodes_CrushingDefeat) != 0 || GameProc.V_UNITS_CNT[0] + GameProc.V_STRUCTS_CNT[0] == 0)
             {
                 w_EndMission(true);
                 MainProc.V_GAME_MAIN_STATE = e_GameStates.e_GameStates_FailMission;
             }
-            else if (GameProc.V_UNITS_CNT[1] + GameProc.V_STRUCTS_CNT[1] == 0)
+            else if ((LevelProc.V_CHEAT_CODE & e_CheatCodes.e_CheatCodes_YoursTruly) != 0 || GameProc.V_UNITS_CNT[1] + GameProc.V_STRUCTS_CNT[1] == 0)
             {
                 w_EndMission(true);
                 MainProc.V_GAME_MAIN_STATE = e_GameStates.e_GameStates_WinMission;

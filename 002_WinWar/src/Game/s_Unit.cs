@@ -30,6 +30,18 @@ namespace WinWar.Game {
         /// The direction, 0 (north) to 7 clockwise, from the unit's cell toward the nearest cell
         /// of its target, or toward TargetX, TargetY when it has none.
         /// </summary>
+        /// <summary>
+        /// The rounds a worker still stays inside a mine; offset 77.
+        /// </summary>
+        public byte MiningTimer {
+            get {
+                return this.ReadByte(77);
+            }
+            set {
+                this.WriteByte(77, value);
+            }
+        }
+
         internal byte w_DirectionToTarget() {
             int x = TargetX;
             int y = TargetY;
@@ -101,8 +113,21 @@ namespace WinWar.Game {
             point.Y = (short)Math.Clamp(MapY + 2 * Math.Sign(MapY - attacker.MapY), 0, 63);
         }
 
+        /// <summary>
+        /// At the building it was sent to: a worker hands over the gold it carries, then goes
+        /// back to its mine while that has gold left; otherwise it stops.
+        /// </summary>
         internal void sub_1CD50() {
-            throw new NotImplementedException();
+            if ((ResourcesFlag_old & 128) != 0) {
+                LevelProc.V_LEVEL_DATA.V_GOLD[PlayerId] += (uint)GameActions.ActionHarvest.GOLD_PER_TRIP;
+                LeftBarProc.V_REFRESH_LEFTBAR = true;
+            }
+            ResourcesFlag_old = 0;
+            if (LastTarget != null && (LastTarget.Flags & ObjectFlags.Inactive207) == 0 && LastTarget.Type == 50) {
+                ActionProc.w_PerformActionPlan(this, 0, LastTarget, 0, e_Action.e_Action_Harvest);
+            } else {
+                w_SetActionToDo(e_Action.e_Action_Stop);
+            }
         }
 
         /// <summary>

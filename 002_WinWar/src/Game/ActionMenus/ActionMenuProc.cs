@@ -23,8 +23,8 @@ namespace WinWar.Game.ActionMenus
         };
 
         /// <summary>
-        /// The command menu of each object's MenuItem: 0 none, 1 and 2 the human and orc units;
-        /// 57 while a target is picked and 58 while a building is placed, each with its cancel
+        /// The command menu of each object's MenuItem: 0 none, 1 and 2 the human and orc units,
+        /// 3 and 4 their barracks, 5 and 6 their town halls, 7 and 8 their workers; 57 while a target is picked and 58 while a building is placed, each with its cancel
         /// button.
         /// </summary>
         internal s_ActionMenu[] V_ACTION_MENUS = new s_ActionMenu[59];
@@ -37,6 +37,12 @@ namespace WinWar.Game.ActionMenus
             }
             V_ACTION_MENUS[1] = w_UnitMenu(e_ICONS.e_ICONS_MoveH, e_ICONS.e_ICONS_Shiel0xd1, e_ICONS.e_ICONS_Swor0xd1);
             V_ACTION_MENUS[2] = w_UnitMenu(e_ICONS.e_ICONS_MoveO, e_ICONS.e_ICONS_Shield1O, e_ICONS.e_ICONS_Sword1O);
+            V_ACTION_MENUS[3] = w_TrainMenu(w_TrainItem(0, 0, 0x21, Strings.aFootman), w_TrainItem(1, 8, 0x1E, Strings.aArcher));
+            V_ACTION_MENUS[4] = w_TrainMenu(w_TrainItem(0, 1, 0x22, Strings.aGrunt_0), w_TrainItem(1, 9, 0x1F, Strings.aSpearman));
+            V_ACTION_MENUS[5] = w_TrainMenu(w_TrainItem(0, 2, 0x19, Strings.aPeasant_0));
+            V_ACTION_MENUS[6] = w_TrainMenu(w_TrainItem(0, 3, 0x19, Strings.aPeon_0));
+            V_ACTION_MENUS[7] = w_WorkerMenu(V_ACTION_MENUS[1]);
+            V_ACTION_MENUS[8] = w_WorkerMenu(V_ACTION_MENUS[2]);
             V_ACTION_MENUS[57] = w_CancelMenu(param => NetProc.w_NetSendCommand8(0));
             V_ACTION_MENUS[58] = w_CancelMenu(param => NetProc.w_NetSendCommand5(0));
         }
@@ -46,7 +52,42 @@ namespace WinWar.Game.ActionMenus
         /// </summary>
         internal static byte w_GetObjectMenu(s_Object obj)
         {
-            return (byte)(obj.Type < 32 ? 1 + (obj.Type & 1) : 0);
+            switch (obj.Type & ~1)
+            {
+                case 34:
+                    return (byte)(3 + (obj.Type & 1));
+                case 40:
+                    return (byte)(5 + (obj.Type & 1));
+                case 2:
+                    return (byte)(7 + (obj.Type & 1));
+                default:
+                    return (byte)(obj.Type < 32 ? 1 + (obj.Type & 1) : 0);
+            }
+        }
+
+        /// <summary>
+        /// The button that trains a unit of the type, with its hot key (a scan code); the icon is
+        /// the one the left bar shows for the type.
+        /// </summary>
+        private static s_ActionMenuItem w_TrainItem(int button, int type, int hotkey, string name)
+        {
+            return new s_ActionMenuItem { ButtonIndex = button, IconId = type < 2 ? type : type + 2, Hotkey = hotkey, IsAllowProc = w_CanTrain, OnClick = param => NetProc.w_NetSendCommand12((byte)param), Param = type, field_D = 1, MsgText = "TRAIN " + name.ToUpper() };
+        }
+
+        /// <summary>
+        /// The training buttons of a structure, and the cancel button while it trains.
+        /// </summary>
+        private static s_ActionMenu w_TrainMenu(params s_ActionMenuItem[] trainItems)
+        {
+            var items = new s_ActionMenuItem[trainItems.Length + 1];
+            trainItems.CopyTo(items, 0);
+            items[trainItems.Length] = new s_ActionMenuItem { ButtonIndex = 5, IconId = (int)e_ICONS.e_ICONS_Cancel, Hotkey = 0x01, IsAllowProc = w_CanCancelTraining, OnClick = param => NetProc.w_NetSendCommand13(), MsgText = "CANCEL" };
+            return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
+        }
+
+        private static bool w_CanTrain(bool isUnit)
+        {
+            return !w_CanCancelTraining(isUnit);
         }
 
         private static s_ActionMenu w_UnitMenu(e_ICONS move, e_ICONS stop, e_ICONS attack)
@@ -57,6 +98,17 @@ namespace WinWar.Game.ActionMenus
                 new s_ActionMenuItem { ButtonIndex = 1, IconId = (int)stop, Hotkey = 0x1F, IsAllowProc = w_AllowMenu, OnClick = w_Order, Param = (int)e_Action.e_Action_Stop, MsgText = "STOP" },
                 new s_ActionMenuItem { ButtonIndex = 2, IconId = (int)attack, Hotkey = 0x1E, IsAllowProc = w_AllowMenu, OnClick = w_TargetOrder, Param = (int)e_Action.e_Action_Attack1, MsgText = "ATTACK" }
             };
+            return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
+        }
+
+        /// <summary>
+        /// A worker's menu: the unit buttons and harvest.
+        /// </summary>
+        private static s_ActionMenu w_WorkerMenu(s_ActionMenu unitMenu)
+        {
+            var items = new s_ActionMenuItem[unitMenu.ItemsCount + 1];
+            unitMenu.ItemsPtr.CopyTo(items, 0);
+            items[unitMenu.ItemsCount] = new s_ActionMenuItem { ButtonIndex = 3, IconId = (int)e_ICONS.e_ICONS_Harvest, Hotkey = 0x23, IsAllowProc = w_AllowMenu, OnClick = w_TargetOrder, Param = (int)e_Action.e_Action_Harvest, MsgText = "HARVEST" };
             return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
         }
 
@@ -100,9 +152,13 @@ namespace WinWar.Game.ActionMenus
             return false;
         }
 
+        /// <summary>
+        /// True while the selected structure trains.
+        /// </summary>
         internal static bool w_CanCancelTraining(bool isUnit)
         {
-            throw new NotImplementedException();
+            s_Object obj = Selection.w_GetFisrtSelectedObject();
+            return obj != null && obj.CurrentAction == e_Action.e_Action_Train;
         }
 
         internal static bool w_IsCancelUpgAllowed(bool isUnit)

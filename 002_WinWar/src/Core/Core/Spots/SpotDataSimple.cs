@@ -33,7 +33,11 @@ namespace WinWar.Core.Core.Spots
                 {
                     type = (type & ~1) + (player == 0 ? levelData.V_PLAYER_RACE : levelData.V_OPPONENT_RACE);
                 }
-                ObjectsContainer.w_CreateUnit(spot.posX, spot.posY, (byte)type, player);
+                var obj = ObjectsContainer.w_CreateUnit(spot.posX, spot.posY, (byte)type, player);
+                if (spot.GoldAmount != 0)
+                {
+                    ((WinWar.Game.s_Structure)obj).GoldAmount = spot.GoldAmount;
+                }
             }
         }
     }

@@ -1,0 +1,101 @@
+using WinWar.Core;
+using WinWar.Game.GameObjects;
+using WinWar.WIP.Game;
+
+namespace WinWar.Game.GameActions
+{
+    /// <summary>
+    /// A worker mines gold: it goes to the mine, stays inside for a while, comes out carrying
+    /// gold and takes it back to the town hall, then goes to the mine again.
+    /// </summary>
+    internal class ActionHarvest : AnimationSkipAction
+    {
+        /// <summary>
+        /// Gold taken out of the mine each trip, and the rounds of the harvest animation a
+        /// worker stays inside.
+        /// </summary>
+        internal const int GOLD_PER_TRIP = 100;
+        private const byte MINING_ROUNDS = 20;
+
+        internal override bool ExecuteAction(s_Object obj, int arg)
+        {
+            var unit = (s_Unit)obj;
+            if ((unit.Flags & ObjectFlags.IsInside) != 0)
+            {
+                if (--unit.MiningTimer == 0)
+                {
+                    w_LeaveMine(unit);
+                }
+                return true;
+            }
+            if (this.sub_2EEFC(unit, e_Action.e_Action_Harvest, true))
+            {
+                return true;
+            }
+            var mine = (s_Structure)unit.TargetPointer;
+            if (mine.GoldAmount < GOLD_PER_TRIP)
+            {
+                unit.w_SetActionToDo(e_Action.e_Action_Stop);
+                return true;
+            }
+            mine.GoldAmount -= GOLD_PER_TRIP;
+            unit.LastTarget = mine;
+            unit.MiningTimer = MINING_ROUNDS;
+            MapProc.w_RemoveObjectFromMap(unit);
+            LevelProc.SortedList.w_SortList_Remove(unit);
+            Selection.w_Unselect(unit);
+            unit.Flags |= ObjectFlags.IsInside;
+            return true;
+        }
+
+        internal override void PlanAction(s_Object obj)
+        {
+            if (((s_Unit)obj).TargetPointer != null && ((s_Unit)obj).TargetPointer.Type == 50)
+            {
+                obj.w_SetActionToDo2(e_Action.e_Action_Move, e_Action.e_Action_Harvest);
+                return;
+            }
+            obj.w_SetActionToDo(e_Action.e_Action_Stop);
+        }
+
+        /// <summary>
+        /// Out on the first free cell around the mine, carrying gold, and off to the town hall.
+        /// </summary>
+        private static void w_LeaveMine(s_Unit unit)
+        {
+            s_Object mine = unit.LastTarget;
+            Point size = ObjectStats.V_SIZE[mine.Type];
+            for (int y = mine.MapY - 1; y <= mine.MapY + size.Y; y++)
+            {
+                for (int x = mine.MapX - 1; x <= mine.MapX + size.X; x++)
+                {
+                    if (x < 0 || y < 0 || x >= 64 || y >= 64 || LevelProc.V_OBJECT_MAP_PTR[x, y] != null
+                        || LevelProc.V_LOGIC_MAP_PTR.w_CheckMapPoint(x, y, (LogicTypes)972))
+                    {
+                        continue;
+                    }
+                    unit.Flags &= ~ObjectFlags.IsInside;
+                    unit.MapX = (short)x;
+                    unit.MapY = (short)y;
+                    unit.PosX = (short)(x * 16);
+                    unit.PosY = (short)(y * 16);
+                    MapProc.w_PutObjectToMap(unit);
+                    LevelProc.SortedList.w_SortList_Add(unit);
+                    unit.ResourcesFlag_old = 32 | 128;
+                    s_Object townHall = GameProc.V_TOWN_HALL_PTR[unit.PlayerId];
+                    if (townHall != null)
+                    {
+                        ActionProc.w_PerformActionPlan(unit, 0, townHall, 0, e_Action.e_Action_Return);
+                    }
+                    else
+                    {
+                        unit.w_SetActionToDo(e_Action.e_Action_Stop);
+                    }
+                    return;
+                }
+            }
+            // No free cell: the worker stays inside another round.
+            unit.MiningTimer = 1;
+        }
+    }
+}

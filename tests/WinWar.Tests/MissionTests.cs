@@ -1,0 +1,37 @@
+using WinWar.Core;
+using WinWar.Game;
+using Xunit;
+
+namespace WinWar.Tests
+{
+    public class MissionTests
+    {
+        private static void DestroyAllOf(int player)
+        {
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            {
+                s_Object obj = LevelProc.V_OBJECTS_PTR[i];
+                if ((obj.Flags & ObjectFlags.Inactive207) == 0 && obj.PlayerId == player)
+                {
+                    LevelTests._actionProc.w_DestroyObject(obj);
+                }
+            }
+        }
+
+        [Theory]
+        [InlineData(1, e_GameStates.e_GameStates_WinMission)]
+        [InlineData(0, e_GameStates.e_GameStates_FailMission)]
+        public void TheMissionEndsWhenOneSideHasNothingLeft(int player, e_GameStates end)
+        {
+            LevelTests.LoadCampaignLevel(0);
+            MainProc.V_GAME_MAIN_STATE = e_GameStates.e_GameStates_PlayMap;
+            LevelTests._endMission.w_CheckEndMission();
+            Assert.Equal(e_GameStates.e_GameStates_PlayMap, MainProc.V_GAME_MAIN_STATE);
+
+            DestroyAllOf(player);
+            LevelTests._endMission.w_CheckEndMission();
+
+            Assert.Equal(end, MainProc.V_GAME_MAIN_STATE);
+        }
+    }
+}
