@@ -44,7 +44,7 @@ namespace DataMaker
                 Entries[id] = new byte[] { 1, 0, 1, 0, 0, 0, 0, 0 };
             }
             Entries[MapTiles] = MapTileNumbers();
-            Entries[MapLogic] = new byte[64 * 64 * 2];
+            Entries[MapLogic] = LogicMap();
             Entries[214] = AnimationScripts();
             for (int entry = 0; entry < 72; entry++)
             {
@@ -129,6 +129,21 @@ namespace DataMaker
             }
             objects.CopyTo(data, custom ? 224 : 220);
             return data;
+        }
+
+        /// <summary>
+        /// The logic map: each side's roads, a row and a column through the corner of its town
+        /// hall (the player's at 5, the opponent's at 53), where new buildings may be placed.
+        /// </summary>
+        private static byte[] LogicMap()
+        {
+            var logic = new byte[64 * 64 * 2];
+            for (int i = 1; i <= 9; i++)
+            {
+                logic[(5 * 64 + i) * 2] = logic[(i * 64 + 5) * 2] = 1;
+                logic[(53 * 64 + 63 - i) * 2] = logic[((63 - i) * 64 + 53) * 2] = 2;
+            }
+            return logic;
         }
 
         /// <summary>

@@ -126,5 +126,32 @@ namespace WinWar.Tests
             Assert.Equal(e_Action.e_Action_Move, peasant.CurrentAction);
             Assert.Same(mine, ((s_Unit)peasant).TargetPointer);
         }
+    
+        [Fact]
+        public void AWorkerPlacesPaysForAndBuildsAFarm()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            s_Object peasant = LevelProc.V_OBJECT_MAP_PTR[6, 3];
+            uint gold = LevelProc.V_LEVEL_DATA.V_GOLD[0];
+            int built = GameProc.V_STRUCTS_CNT_2[0];
+            Select(peasant);
+
+            Assert.True(LevelTests._leftBar.sub_29354(new s_SysEvent { KeyboardState = 0x30 }));
+            LevelTests._leftBar.w_ShowLeftBar();
+            Assert.True(LevelTests._leftBar.sub_29354(new s_SysEvent { KeyboardState = 0x21 }));
+            LevelTests._netProc.w_ProcessNetwork();
+            MapControl.V_LEFT_CLICK_PROC_TMP(new s_SysEvent { MouseX = 72 + 6 * 16 + 4, MouseY = 12 + 6 * 16 + 4 });
+            LevelTests._netProc.w_ProcessNetwork();
+            var farm = (s_Structure)LevelProc.V_OBJECT_MAP_PTR[6, 6];
+            Assert.Equal(32, farm.Type);
+            Assert.Equal(gold - BuildingProc.V_GOLD_COST[32] * 10u, LevelProc.V_LEVEL_DATA.V_GOLD[0]);
+            Assert.Equal(0, (int)(farm.Flags & ObjectFlags.AlreadyProduced));
+            RunCycles(400);
+
+            Assert.NotEqual(0, (int)(farm.Flags & ObjectFlags.AlreadyProduced));
+            Assert.Equal(ObjectStats.V_HEALTH_MAX[32], farm.Health);
+            Assert.Equal(built + 1, GameProc.V_STRUCTS_CNT_2[0]);
+            Assert.Equal(0, (int)(peasant.Flags & ObjectFlags.IsInside));
+        }
     }
 }

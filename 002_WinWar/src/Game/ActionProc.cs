@@ -39,6 +39,7 @@ namespace WinWar.Game
             V_ACTIONS[(int)e_Action.e_Action_Attack2] = new ActionAttack(e_Action.e_Action_Attack2);
             V_ACTIONS[(int)e_Action.e_Action_AttackPosition] = new ActionAttack(e_Action.e_Action_AttackPosition);
             V_ACTIONS[(int)e_Action.e_Action_Harvest] = new ActionHarvest();
+            V_ACTIONS[(int)e_Action.e_Action_BuildInside] = new ActionBuildInside();
             V_ACTIONS[(int)e_Action.e_Action_Repair] = new ActionRepair();
             V_ACTIONS[(int)e_Action.e_Action_Return] = new ActionReturn();
             V_ACTIONS[(int)e_Action.e_Action_Train] = new ActionTrain();
@@ -152,11 +153,19 @@ namespace WinWar.Game
         }
 
         /// <summary>
-        /// Takes the object out of its player's tallies, and out of the town hall slot.
+        /// Takes the object out of its player's tallies and scores, and out of the town hall slot.
         /// </summary>
         internal void sub_13C84(s_Object obj)
         {
             GameProc.CountObject(obj, -1);
+            if (!obj.IsStructure())
+            {
+                ScoreProc.w_Scores_UnitChanged(obj, 0);
+            }
+            else if ((obj.Flags & ObjectFlags.AlreadyProduced) != 0)
+            {
+                ScoreProc.w_BuildingCreated(obj, -1);
+            }
             if (GameProc.V_TOWN_HALL_PTR[obj.PlayerId] == obj)
             {
                 GameProc.V_TOWN_HALL_PTR[obj.PlayerId] = null;

@@ -133,11 +133,20 @@ namespace WinWar.Game
         }
 
         /// <summary>
-        /// Counts a new object in its player's tallies.
+        /// Counts a new object in its player's tallies and in the scores; a structure counts as
+        /// finished once it is built.
         /// </summary>
         internal static void w_AddNewObject(s_Object obj)
         {
             CountObject(obj, 1);
+            if (!obj.IsStructure())
+            {
+                ScoreProc.w_Scores_UnitChanged(obj, 1);
+            }
+            else if ((obj.Flags & ObjectFlags.AlreadyProduced) != 0)
+            {
+                ScoreProc.w_BuildingCreated(obj, 1);
+            }
             if ((obj.Type == 40 || obj.Type == 41) && V_TOWN_HALL_PTR[obj.PlayerId] == null)
             {
                 V_TOWN_HALL_PTR[obj.PlayerId] = obj;
@@ -148,7 +157,7 @@ namespace WinWar.Game
 
         /// <summary>
         /// Adds delta to the tallies of the object's player that its type counts in: units,
-        /// peasants, spellcasters and the others; structures, finished structures and each kind
+        /// peasants, spellcasters and the others; structures and each kind
         /// that the menus check, and the food that farms (4) and town halls (1) give.
         /// </summary>
         internal static void CountObject(s_Object obj, int delta)
@@ -173,10 +182,6 @@ namespace WinWar.Game
                 return;
             }
             V_STRUCTS_CNT[player] += delta;
-            if ((obj.Flags & ObjectFlags.AlreadyProduced) != 0)
-            {
-                V_STRUCTS_CNT_2[player] += delta;
-            }
             switch (type & ~1)
             {
                 case 32:

@@ -114,10 +114,22 @@ namespace WinWar.Game {
         }
 
         /// <summary>
-        /// At the building it was sent to: a worker hands over the gold it carries, then goes
-        /// back to its mine while that has gold left; otherwise it stops.
+        /// At the building it was sent to: a worker goes into an unbuilt site that nobody builds
+        /// yet, and builds it; otherwise it hands over the gold it carries, then goes back to its
+        /// mine while that has gold left, or stops.
         /// </summary>
         internal void sub_1CD50() {
+            var site = TargetPointer as s_Structure;
+            if (site != null && (site.Flags & ObjectFlags.AlreadyProduced) == 0 && site.field_4E == 0) {
+                w_EnterBuilding();
+                site.field_4E = 1;
+                site.TrainingTimeCur = 0;
+                site.TrainingTimeMax = 20;
+                site.BuildingTimer = 2;
+                site.BuildingFlags &= ~BuildingFlags.Cancel;
+                site.w_SetActionToDo(e_Action.e_Action_BuildInside);
+                return;
+            }
             if ((ResourcesFlag_old & 128) != 0) {
                 LevelProc.V_LEVEL_DATA.V_GOLD[PlayerId] += (uint)GameActions.ActionHarvest.GOLD_PER_TRIP;
                 LeftBarProc.V_REFRESH_LEFTBAR = true;
@@ -128,6 +140,40 @@ namespace WinWar.Game {
             } else {
                 w_SetActionToDo(e_Action.e_Action_Stop);
             }
+        }
+
+        /// <summary>
+        /// Into the target building: off the map, out of sight and out of the selections.
+        /// </summary>
+        internal void w_EnterBuilding() {
+            MapProc.w_RemoveObjectFromMap(this);
+            LevelProc.SortedList.w_SortList_Remove(this);
+            WIP.Game.Selection.w_Unselect(this);
+            Flags |= ObjectFlags.IsInside;
+        }
+
+        /// <summary>
+        /// Out of the building on the first free cell around it; false when there is none.
+        /// </summary>
+        internal bool w_LeaveBuilding(s_Object building) {
+            Point size = ObjectStats.V_SIZE[building.Type];
+            for (int y = building.MapY - 1; y <= building.MapY + size.Y; y++) {
+                for (int x = building.MapX - 1; x <= building.MapX + size.X; x++) {
+                    if (x < 0 || y < 0 || x >= 64 || y >= 64 || LevelProc.V_OBJECT_MAP_PTR[x, y] != null
+                        || LevelProc.V_LOGIC_MAP_PTR.w_CheckMapPoint(x, y, (LogicTypes)972)) {
+                        continue;
+                    }
+                    Flags &= ~ObjectFlags.IsInside;
+                    MapX = (short)x;
+                    MapY = (short)y;
+                    PosX = (short)(x * 16);
+                    PosY = (short)(y * 16);
+                    MapProc.w_PutObjectToMap(this);
+                    LevelProc.SortedList.w_SortList_Add(this);
+                    return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>

@@ -24,7 +24,8 @@ namespace WinWar.Game.ActionMenus
 
         /// <summary>
         /// The command menu of each object's MenuItem: 0 none, 1 and 2 the human and orc units,
-        /// 3 and 4 their barracks, 5 and 6 their town halls, 7 and 8 their workers; 57 while a target is picked and 58 while a building is placed, each with its cancel
+        /// 3 and 4 their barracks, 5 and 6 their town halls, 7 and 8 their workers, 9 and 10
+        /// what the workers build; 57 while a target is picked and 58 while a building is placed, each with its cancel
         /// button.
         /// </summary>
         internal s_ActionMenu[] V_ACTION_MENUS = new s_ActionMenu[59];
@@ -41,8 +42,10 @@ namespace WinWar.Game.ActionMenus
             V_ACTION_MENUS[4] = w_TrainMenu(w_TrainItem(0, 1, 0x22, Strings.aGrunt_0), w_TrainItem(1, 9, 0x1F, Strings.aSpearman));
             V_ACTION_MENUS[5] = w_TrainMenu(w_TrainItem(0, 2, 0x19, Strings.aPeasant_0));
             V_ACTION_MENUS[6] = w_TrainMenu(w_TrainItem(0, 3, 0x19, Strings.aPeon_0));
-            V_ACTION_MENUS[7] = w_WorkerMenu(V_ACTION_MENUS[1]);
-            V_ACTION_MENUS[8] = w_WorkerMenu(V_ACTION_MENUS[2]);
+            V_ACTION_MENUS[7] = w_WorkerMenu(V_ACTION_MENUS[1], 9);
+            V_ACTION_MENUS[8] = w_WorkerMenu(V_ACTION_MENUS[2], 10);
+            V_ACTION_MENUS[9] = w_BuildMenu(e_ICONS.e_ICONS_FarmH, e_ICONS.e_ICONS_BarracksH, e_ICONS.e_ICONS_TownHallH, 0);
+            V_ACTION_MENUS[10] = w_BuildMenu(e_ICONS.e_ICONS_FarmO, e_ICONS.e_ICONS_BarracksO, e_ICONS.e_ICONS_TownHallO, 1);
             V_ACTION_MENUS[57] = w_CancelMenu(param => NetProc.w_NetSendCommand8(0));
             V_ACTION_MENUS[58] = w_CancelMenu(param => NetProc.w_NetSendCommand5(0));
         }
@@ -102,14 +105,36 @@ namespace WinWar.Game.ActionMenus
         }
 
         /// <summary>
-        /// A worker's menu: the unit buttons and harvest.
+        /// A worker's menu: the unit buttons, harvest, and the menu of what it builds.
         /// </summary>
-        private static s_ActionMenu w_WorkerMenu(s_ActionMenu unitMenu)
+        private static s_ActionMenu w_WorkerMenu(s_ActionMenu unitMenu, int buildMenu)
         {
-            var items = new s_ActionMenuItem[unitMenu.ItemsCount + 1];
+            var items = new s_ActionMenuItem[unitMenu.ItemsCount + 2];
             unitMenu.ItemsPtr.CopyTo(items, 0);
             items[unitMenu.ItemsCount] = new s_ActionMenuItem { ButtonIndex = 3, IconId = (int)e_ICONS.e_ICONS_Harvest, Hotkey = 0x23, IsAllowProc = w_AllowMenu, OnClick = w_TargetOrder, Param = (int)e_Action.e_Action_Harvest, MsgText = "HARVEST" };
+            items[unitMenu.ItemsCount + 1] = new s_ActionMenuItem { ButtonIndex = 4, IconId = (int)e_ICONS.e_ICONS_BuildBasic, Hotkey = 0x30, IsAllowProc = w_AllowMenu, OnClick = w_SetMenuForSelection, Param = buildMenu, MsgText = "BUILD" };
             return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
+        }
+
+        /// <summary>
+        /// What a worker of the race builds: a farm, barracks and a town hall, each placed through
+        /// the building mode; cancel goes back.
+        /// </summary>
+        private static s_ActionMenu w_BuildMenu(e_ICONS farm, e_ICONS barracks, e_ICONS townHall, int race)
+        {
+            var items = new[]
+            {
+                new s_ActionMenuItem { ButtonIndex = 0, IconId = (int)farm, Hotkey = 0x21, IsAllowProc = w_AllowMenu, OnClick = w_Build, Param = 32 + race, field_D = 1, MsgText = "BUILD FARM" },
+                new s_ActionMenuItem { ButtonIndex = 1, IconId = (int)barracks, Hotkey = 0x30, IsAllowProc = w_AllowMenu, OnClick = w_Build, Param = 34 + race, field_D = 1, MsgText = "BUILD BARRACKS" },
+                new s_ActionMenuItem { ButtonIndex = 2, IconId = (int)townHall, Hotkey = 0x14, IsAllowProc = w_AllowMenu, OnClick = w_Build, Param = 40 + race, field_D = 1, MsgText = "BUILD TOWN HALL" },
+                new s_ActionMenuItem { ButtonIndex = 5, IconId = (int)e_ICONS.e_ICONS_Cancel, Hotkey = 0x01, IsAllowProc = w_AllowMenu, OnClick = w_Cancel, MsgText = "CANCEL" }
+            };
+            return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
+        }
+
+        private static void w_Build(int type)
+        {
+            NetProc.w_NetSendCommand4((byte)type);
         }
 
         private static s_ActionMenu w_CancelMenu(SimpleArgDelegate onClick)

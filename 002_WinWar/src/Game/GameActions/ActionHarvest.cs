@@ -1,6 +1,5 @@
 using WinWar.Core;
 using WinWar.Game.GameObjects;
-using WinWar.WIP.Game;
 
 namespace WinWar.Game.GameActions
 {
@@ -41,10 +40,7 @@ namespace WinWar.Game.GameActions
             mine.GoldAmount -= GOLD_PER_TRIP;
             unit.LastTarget = mine;
             unit.MiningTimer = MINING_ROUNDS;
-            MapProc.w_RemoveObjectFromMap(unit);
-            LevelProc.SortedList.w_SortList_Remove(unit);
-            Selection.w_Unselect(unit);
-            unit.Flags |= ObjectFlags.IsInside;
+            unit.w_EnterBuilding();
             return true;
         }
 
@@ -59,43 +55,26 @@ namespace WinWar.Game.GameActions
         }
 
         /// <summary>
-        /// Out on the first free cell around the mine, carrying gold, and off to the town hall.
+        /// Out beside the mine, carrying gold, and off to the town hall.
         /// </summary>
         private static void w_LeaveMine(s_Unit unit)
         {
-            s_Object mine = unit.LastTarget;
-            Point size = ObjectStats.V_SIZE[mine.Type];
-            for (int y = mine.MapY - 1; y <= mine.MapY + size.Y; y++)
+            if (!unit.w_LeaveBuilding(unit.LastTarget))
             {
-                for (int x = mine.MapX - 1; x <= mine.MapX + size.X; x++)
-                {
-                    if (x < 0 || y < 0 || x >= 64 || y >= 64 || LevelProc.V_OBJECT_MAP_PTR[x, y] != null
-                        || LevelProc.V_LOGIC_MAP_PTR.w_CheckMapPoint(x, y, (LogicTypes)972))
-                    {
-                        continue;
-                    }
-                    unit.Flags &= ~ObjectFlags.IsInside;
-                    unit.MapX = (short)x;
-                    unit.MapY = (short)y;
-                    unit.PosX = (short)(x * 16);
-                    unit.PosY = (short)(y * 16);
-                    MapProc.w_PutObjectToMap(unit);
-                    LevelProc.SortedList.w_SortList_Add(unit);
-                    unit.ResourcesFlag_old = 32 | 128;
-                    s_Object townHall = GameProc.V_TOWN_HALL_PTR[unit.PlayerId];
-                    if (townHall != null)
-                    {
-                        ActionProc.w_PerformActionPlan(unit, 0, townHall, 0, e_Action.e_Action_Return);
-                    }
-                    else
-                    {
-                        unit.w_SetActionToDo(e_Action.e_Action_Stop);
-                    }
-                    return;
-                }
+                // No free cell: the worker stays inside another round.
+                unit.MiningTimer = 1;
+                return;
             }
-            // No free cell: the worker stays inside another round.
-            unit.MiningTimer = 1;
+            unit.ResourcesFlag_old = 32 | 128;
+            s_Object townHall = GameProc.V_TOWN_HALL_PTR[unit.PlayerId];
+            if (townHall != null)
+            {
+                ActionProc.w_PerformActionPlan(unit, 0, townHall, 0, e_Action.e_Action_Return);
+            }
+            else
+            {
+                unit.w_SetActionToDo(e_Action.e_Action_Stop);
+            }
         }
     }
 }

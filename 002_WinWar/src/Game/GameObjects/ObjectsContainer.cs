@@ -11,7 +11,8 @@ namespace WinWar.Game.GameObjects
 
         /// <summary>
         /// Puts a new object of the type and player in the first free pool slot, at pixel x, y
-        /// (the top left of its cells), standing, at full health, on the map, in the draw order
+        /// (the top left of its cells), standing, at full health (a structure placed during play
+        /// is an unbuilt site), on the map, in the draw order
         /// and in its player's counts, and explores the cells around it. Null when the pool is
         /// full.
         /// </summary>
@@ -34,8 +35,10 @@ namespace WinWar.Game.GameObjects
                 obj.PosY = (short)y;
                 obj.MapX = (short)(x / 16);
                 obj.MapY = (short)(y / 16);
-                obj.Health = ObjectStats.V_HEALTH_MAX[type];
-                obj.Flags = ObjectFlags.AlreadyProduced;
+                // A structure placed during play is a building site, to be built.
+                bool isSite = type >= 32 && !LevelProc.V_IS_LEVEL_LOADING;
+                obj.Health = isSite ? 1 : ObjectStats.V_HEALTH_MAX[type];
+                obj.Flags = isSite ? 0 : ObjectFlags.AlreadyProduced;
                 obj.ResponseTarget = null;
                 obj.PlannedAction = new s_PlannedAction();
                 obj.w_RefreshObjectType();
