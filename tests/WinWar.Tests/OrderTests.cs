@@ -153,5 +153,29 @@ namespace WinWar.Tests
             Assert.Equal(built + 1, GameProc.V_STRUCTS_CNT_2[0]);
             Assert.Equal(0, (int)(peasant.Flags & ObjectFlags.IsInside));
         }
+    
+        [Fact]
+        public void AnUpgradeIsPaidForAndRaisesItsLevelAndTheDamage()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            LevelProc.V_IS_LEVEL_LOADING = true;
+            s_Object smith = ObjectsContainer.w_CreateUnit(12 * 16, 6 * 16, 46, 0);
+            LevelProc.V_IS_LEVEL_LOADING = false;
+            uint gold = LevelProc.V_LEVEL_DATA.V_GOLD[0];
+            Select(smith);
+
+            Assert.True(LevelTests._leftBar.sub_29354(new s_SysEvent { KeyboardState = 0x11 }));
+            LevelTests._netProc.w_ProcessNetwork();
+            Assert.Equal(gold - 500, LevelProc.V_LEVEL_DATA.V_GOLD[0]);
+            RunCycles(300);
+
+            Assert.Equal(1, LevelProc.V_LEVEL_DATA.V_SWORD_LEVEL[0]);
+            Assert.Equal(e_Action.e_Action_Stop, smith.CurrentAction);
+            var footman = (s_Unit)LevelProc.V_OBJECT_MAP_PTR[7, 3];
+            for (int blow = 0; blow < 50; blow++)
+            {
+                Assert.InRange(footman.w_CalculateDamage(), 6, 12);
+            }
+        }
     }
 }

@@ -84,10 +84,12 @@ namespace WinWar.Game {
         }
 
         /// <summary>
-        /// One blow: half the type's damage and up to as much again at random.
+        /// One blow: half the type's damage and up to as much again at random; each level of the
+        /// player's weapons (arrows for archers) adds two.
         /// </summary>
         internal byte w_CalculateDamage() {
-            int damage = ObjectStats.V_ATTACK2[Type];
+            int level = Type == 8 || Type == 9 ? LevelProc.V_LEVEL_DATA.V_ARROW_LEVEL[PlayerId] : LevelProc.V_LEVEL_DATA.V_SWORD_LEVEL[PlayerId];
+            int damage = ObjectStats.V_ATTACK2[Type] + 2 * (level & 0x7f);
             return (byte)(damage / 2 + GameProc.w_Random(0) % (damage - damage / 2 + 1));
         }
 

@@ -25,7 +25,7 @@ namespace WinWar.Game.ActionMenus
         /// <summary>
         /// The command menu of each object's MenuItem: 0 none, 1 and 2 the human and orc units,
         /// 3 and 4 their barracks, 5 and 6 their town halls, 7 and 8 their workers, 9 and 10
-        /// what the workers build; 57 while a target is picked and 58 while a building is placed, each with its cancel
+        /// what the workers build, 11 and 12 their blacksmiths; 57 while a target is picked and 58 while a building is placed, each with its cancel
         /// button.
         /// </summary>
         internal s_ActionMenu[] V_ACTION_MENUS = new s_ActionMenu[59];
@@ -44,8 +44,10 @@ namespace WinWar.Game.ActionMenus
             V_ACTION_MENUS[6] = w_TrainMenu(w_TrainItem(0, 3, 0x19, Strings.aPeon_0));
             V_ACTION_MENUS[7] = w_WorkerMenu(V_ACTION_MENUS[1], 9);
             V_ACTION_MENUS[8] = w_WorkerMenu(V_ACTION_MENUS[2], 10);
-            V_ACTION_MENUS[9] = w_BuildMenu(e_ICONS.e_ICONS_FarmH, e_ICONS.e_ICONS_BarracksH, e_ICONS.e_ICONS_TownHallH, 0);
-            V_ACTION_MENUS[10] = w_BuildMenu(e_ICONS.e_ICONS_FarmO, e_ICONS.e_ICONS_BarracksO, e_ICONS.e_ICONS_TownHallO, 1);
+            V_ACTION_MENUS[9] = w_BuildMenu(e_ICONS.e_ICONS_FarmH, e_ICONS.e_ICONS_BarracksH, e_ICONS.e_ICONS_TownHallH, e_ICONS.e_ICONS_BlacksmithH, 0);
+            V_ACTION_MENUS[10] = w_BuildMenu(e_ICONS.e_ICONS_FarmO, e_ICONS.e_ICONS_BarracksO, e_ICONS.e_ICONS_TownHallO, e_ICONS.e_ICONS_BlacksmithH + 1, 1);
+            V_ACTION_MENUS[11] = w_UpgradeMenu(e_ICONS.e_ICONS_Swor0xd1, e_ICONS.e_ICONS_Shiel0xd1);
+            V_ACTION_MENUS[12] = w_UpgradeMenu(e_ICONS.e_ICONS_Sword1O, e_ICONS.e_ICONS_Shield1O);
             V_ACTION_MENUS[57] = w_CancelMenu(param => NetProc.w_NetSendCommand8(0));
             V_ACTION_MENUS[58] = w_CancelMenu(param => NetProc.w_NetSendCommand5(0));
         }
@@ -63,6 +65,8 @@ namespace WinWar.Game.ActionMenus
                     return (byte)(5 + (obj.Type & 1));
                 case 2:
                     return (byte)(7 + (obj.Type & 1));
+                case 46:
+                    return (byte)(11 + (obj.Type & 1));
                 default:
                     return (byte)(obj.Type < 32 ? 1 + (obj.Type & 1) : 0);
             }
@@ -90,7 +94,7 @@ namespace WinWar.Game.ActionMenus
 
         private static bool w_CanTrain(bool isUnit)
         {
-            return !w_CanCancelTraining(isUnit);
+            return !w_CanCancelTraining(isUnit) && !w_IsCancelUpgAllowed(isUnit);
         }
 
         private static s_ActionMenu w_UnitMenu(e_ICONS move, e_ICONS stop, e_ICONS attack)
@@ -117,19 +121,39 @@ namespace WinWar.Game.ActionMenus
         }
 
         /// <summary>
-        /// What a worker of the race builds: a farm, barracks and a town hall, each placed through
-        /// the building mode; cancel goes back.
+        /// What a worker of the race builds: a farm, barracks, a town hall and a blacksmith, each
+        /// placed through the building mode; cancel goes back.
         /// </summary>
-        private static s_ActionMenu w_BuildMenu(e_ICONS farm, e_ICONS barracks, e_ICONS townHall, int race)
+        private static s_ActionMenu w_BuildMenu(e_ICONS farm, e_ICONS barracks, e_ICONS townHall, e_ICONS blacksmith, int race)
         {
             var items = new[]
             {
                 new s_ActionMenuItem { ButtonIndex = 0, IconId = (int)farm, Hotkey = 0x21, IsAllowProc = w_AllowMenu, OnClick = w_Build, Param = 32 + race, field_D = 1, MsgText = "BUILD FARM" },
                 new s_ActionMenuItem { ButtonIndex = 1, IconId = (int)barracks, Hotkey = 0x30, IsAllowProc = w_AllowMenu, OnClick = w_Build, Param = 34 + race, field_D = 1, MsgText = "BUILD BARRACKS" },
                 new s_ActionMenuItem { ButtonIndex = 2, IconId = (int)townHall, Hotkey = 0x14, IsAllowProc = w_AllowMenu, OnClick = w_Build, Param = 40 + race, field_D = 1, MsgText = "BUILD TOWN HALL" },
+                new s_ActionMenuItem { ButtonIndex = 3, IconId = (int)blacksmith, Hotkey = 0x1F, IsAllowProc = w_AllowMenu, OnClick = w_Build, Param = 46 + race, field_D = 1, MsgText = "BUILD SMITH" },
                 new s_ActionMenuItem { ButtonIndex = 5, IconId = (int)e_ICONS.e_ICONS_Cancel, Hotkey = 0x01, IsAllowProc = w_AllowMenu, OnClick = w_Cancel, MsgText = "CANCEL" }
             };
             return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
+        }
+
+        /// <summary>
+        /// A blacksmith's research: weapons and armor, and the cancel button while it researches.
+        /// </summary>
+        private static s_ActionMenu w_UpgradeMenu(e_ICONS weapons, e_ICONS armor)
+        {
+            var items = new[]
+            {
+                new s_ActionMenuItem { ButtonIndex = 0, IconId = (int)weapons, Hotkey = 0x11, IsAllowProc = w_CanTrain, OnClick = w_Upgrade, Param = 0, field_D = 2, MsgText = "UPGRADE WEAPONS" },
+                new s_ActionMenuItem { ButtonIndex = 1, IconId = (int)armor, Hotkey = 0x1E, IsAllowProc = w_CanTrain, OnClick = w_Upgrade, Param = 9, field_D = 2, MsgText = "UPGRADE ARMOR" },
+                new s_ActionMenuItem { ButtonIndex = 5, IconId = (int)e_ICONS.e_ICONS_Cancel, Hotkey = 0x01, IsAllowProc = w_IsCancelUpgAllowed, OnClick = param => NetProc.w_NetSendCommand13(), MsgText = "CANCEL" }
+            };
+            return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
+        }
+
+        private static void w_Upgrade(int type)
+        {
+            NetProc.w_NetSendCommand11((byte)type);
         }
 
         private static void w_Build(int type)
@@ -186,9 +210,13 @@ namespace WinWar.Game.ActionMenus
             return obj != null && obj.CurrentAction == e_Action.e_Action_Train;
         }
 
+        /// <summary>
+        /// True while the selected structure researches.
+        /// </summary>
         internal static bool w_IsCancelUpgAllowed(bool isUnit)
         {
-            throw new NotImplementedException();
+            s_Object obj = Selection.w_GetFisrtSelectedObject();
+            return obj != null && obj.CurrentAction == e_Action.e_Action_Upgrade;
         }
 
         internal static bool sub_281AC(bool isUnit)
