@@ -33,5 +33,16 @@ namespace WinWar.Tests
 
             Assert.Equal(end, MainProc.V_GAME_MAIN_STATE);
         }
+    
+        [Fact]
+        public void TheGamesRandomNumbersRepeatFromTheSameSeed()
+        {
+            LevelProc.w_SetupRndSeed(1);
+            var first = new[] { GameProc.w_Random(0), GameProc.w_Random(0), GameProc.w_Random(0) };
+            LevelProc.w_SetupRndSeed(1);
+
+            Assert.Equal(first, new[] { GameProc.w_Random(0), GameProc.w_Random(0), GameProc.w_Random(0) });
+            Assert.NotEqual(first[0], first[1]);
+        }
     }
 }

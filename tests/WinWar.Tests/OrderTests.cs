@@ -99,6 +99,10 @@ namespace WinWar.Tests
             Assert.True(LevelTests._leftBar.sub_29354(new s_SysEvent { KeyboardState = 0x19 }));
             LevelTests._netProc.w_ProcessNetwork();
             Assert.Equal(gold - BuildingProc.V_GOLD_COST[2] * 10u, LevelProc.V_LEVEL_DATA.V_GOLD[0]);
+            // While it trains, the allow check hides the button: a press does nothing.
+            Assert.False(LevelTests._leftBar.sub_29354(new s_SysEvent { KeyboardState = 0x19 }));
+            LevelTests._netProc.w_ProcessNetwork();
+            Assert.Equal(gold - BuildingProc.V_GOLD_COST[2] * 10u, LevelProc.V_LEVEL_DATA.V_GOLD[0]);
             RunCycles(400);
 
             Assert.Equal(peasants + 1, GameProc.V_PEASANT_CNT[0]);
@@ -176,6 +180,26 @@ namespace WinWar.Tests
             {
                 Assert.InRange(footman.w_CalculateDamage(), 6, 12);
             }
+        }
+    
+        [Fact]
+        public void ASummoningSpellSpendsManaForEachSummon()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            LevelProc.V_IS_LEVEL_LOADING = true;
+            s_Object conjurer = ObjectsContainer.w_CreateUnit(9 * 16, 7 * 16, 10, 0);
+            LevelProc.V_IS_LEVEL_LOADING = false;
+            conjurer.Mana = 130;
+            int units = GameProc.V_UNITS_CNT[0];
+            Select(conjurer);
+
+            Assert.True(LevelTests._leftBar.sub_29354(new s_SysEvent { KeyboardState = 0x2E }));
+            LevelTests._netProc.w_ProcessNetwork();
+            RunCycles(30);
+
+            Assert.Equal(10, conjurer.Mana);
+            Assert.Equal(units + 2, GameProc.V_UNITS_CNT[0]);
+            Assert.Equal(e_Action.e_Action_Stop, conjurer.CurrentAction);
         }
     }
 }

@@ -89,6 +89,7 @@ namespace WinWar.Game
                 s_Object obj = LevelProc.V_OBJECTS_PTR[i];
                 if ((obj.Flags & ObjectFlags.Inactive207) == 0)
                 {
+                    w_RegainMana(obj);
                     ActionProc.w_ProcessObject(obj);
                 }
             }
@@ -99,6 +100,17 @@ namespace WinWar.Game
             MinimapProc.w_DrawMinimap();
             _leftBarProc.w_ShowLeftBar();
             _endMissionPage.w_CheckEndMission();
+        }
+
+        /// <summary>
+        /// A spellcaster gains a point of mana every fourth cycle, up to 255.
+        /// </summary>
+        internal static void w_RegainMana(s_Object obj)
+        {
+            if (obj.Type >= 10 && obj.Type <= 13 && obj.Mana < 255 && (LevelProc.V_COUNTERS.GameCycles & 3) == 0)
+            {
+                obj.Mana++;
+            }
         }
 
         /// <summary>

@@ -10,7 +10,22 @@ namespace WinWar.Game.ActionMenus
     /// </summary>
     internal class ActionMenuProc
     {
+        /// <summary>
+        /// What each spell needs, by its action: 1 a target, 2 no check of the target, 4 a point
+        /// on the ground will do, 8 the target must be a unit. The other spells are cast where the
+        /// caster stands.
+        /// </summary>
         internal static byte[] V_ACTION_EFFECT = new byte[Enum.GetValues(typeof(e_Action)).Length];
+
+        static ActionMenuProc()
+        {
+            V_ACTION_EFFECT[(int)e_Action.e_Action_Healing] = 1 | 8;
+            V_ACTION_EFFECT[(int)e_Action.e_Action_FarSeeing] = 1 | 4;
+            V_ACTION_EFFECT[(int)e_Action.e_Action_Invisibility] = 1 | 8;
+            V_ACTION_EFFECT[(int)e_Action.e_Action_UnholyArmor] = 1 | 8;
+            V_ACTION_EFFECT[(int)e_Action.e_Action_RainOfFire] = 1 | 4;
+            V_ACTION_EFFECT[(int)e_Action.e_Action_CloudOfPosion] = 1 | 4;
+        }
         internal static int[] word_5A260 = new int[4];
         internal static int[] word_5A2B8 = new int[4];
 
@@ -25,7 +40,8 @@ namespace WinWar.Game.ActionMenus
         /// <summary>
         /// The command menu of each object's MenuItem: 0 none, 1 and 2 the human and orc units,
         /// 3 and 4 their barracks, 5 and 6 their town halls, 7 and 8 their workers, 9 and 10
-        /// what the workers build, 11 and 12 their blacksmiths; 57 while a target is picked and 58 while a building is placed, each with its cancel
+        /// what the workers build, 11 and 12 their blacksmiths, 13 and 14 the conjurer and the
+        /// warlock; 57 while a target is picked and 58 while a building is placed, each with its cancel
         /// button.
         /// </summary>
         internal s_ActionMenu[] V_ACTION_MENUS = new s_ActionMenu[59];
@@ -48,6 +64,10 @@ namespace WinWar.Game.ActionMenus
             V_ACTION_MENUS[10] = w_BuildMenu(e_ICONS.e_ICONS_FarmO, e_ICONS.e_ICONS_BarracksO, e_ICONS.e_ICONS_TownHallO, e_ICONS.e_ICONS_BlacksmithH + 1, 1);
             V_ACTION_MENUS[11] = w_UpgradeMenu(e_ICONS.e_ICONS_Swor0xd1, e_ICONS.e_ICONS_Shiel0xd1);
             V_ACTION_MENUS[12] = w_UpgradeMenu(e_ICONS.e_ICONS_Sword1O, e_ICONS.e_ICONS_Shield1O);
+            V_ACTION_MENUS[13] = w_SpellMenu(V_ACTION_MENUS[1], w_SpellItem(3, e_Action.e_Action_SummonScorpions, e_ICONS.e_ICONS_Scorpion, 0x2E, "SUMMON SCORPIONS"),
+                w_SpellItem(4, e_Action.e_Action_RainOfFire, e_ICONS.e_ICONS_RainOfFire, 0x13, "RAIN OF FIRE"), w_SpellItem(5, e_Action.e_Action_SummonWaterElemental, e_ICONS.e_ICONS_WaterElemental, 0x12, "SUMMON ELEMENTAL"));
+            V_ACTION_MENUS[14] = w_SpellMenu(V_ACTION_MENUS[2], w_SpellItem(3, e_Action.e_Action_SummonSpiders, e_ICONS.e_ICONS_Spider, 0x19, "SUMMON SPIDERS"),
+                w_SpellItem(4, e_Action.e_Action_CloudOfPosion, e_ICONS.e_ICONS_CloudOfPosion, 0x26, "CLOUD OF POISON"), w_SpellItem(5, e_Action.e_Action_SummonDaemon, e_ICONS.e_ICONS_Daemon, 0x20, "SUMMON DAEMON"));
             V_ACTION_MENUS[57] = w_CancelMenu(param => NetProc.w_NetSendCommand8(0));
             V_ACTION_MENUS[58] = w_CancelMenu(param => NetProc.w_NetSendCommand5(0));
         }
@@ -67,6 +87,8 @@ namespace WinWar.Game.ActionMenus
                     return (byte)(7 + (obj.Type & 1));
                 case 46:
                     return (byte)(11 + (obj.Type & 1));
+                case 10:
+                    return (byte)(13 + (obj.Type & 1));
                 default:
                     return (byte)(obj.Type < 32 ? 1 + (obj.Type & 1) : 0);
             }
@@ -149,6 +171,37 @@ namespace WinWar.Game.ActionMenus
                 new s_ActionMenuItem { ButtonIndex = 5, IconId = (int)e_ICONS.e_ICONS_Cancel, Hotkey = 0x01, IsAllowProc = w_IsCancelUpgAllowed, OnClick = param => NetProc.w_NetSendCommand13(), MsgText = "CANCEL" }
             };
             return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
+        }
+
+        /// <summary>
+        /// A spellcaster's menu: the unit buttons and its spells.
+        /// </summary>
+        private static s_ActionMenu w_SpellMenu(s_ActionMenu unitMenu, params s_ActionMenuItem[] spells)
+        {
+            var items = new s_ActionMenuItem[unitMenu.ItemsCount + spells.Length];
+            unitMenu.ItemsPtr.CopyTo(items, 0);
+            spells.CopyTo(items, unitMenu.ItemsCount);
+            return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
+        }
+
+        private static s_ActionMenuItem w_SpellItem(int button, e_Action spell, e_ICONS icon, int hotkey, string text)
+        {
+            return new s_ActionMenuItem { ButtonIndex = button, IconId = (int)icon, Hotkey = hotkey, IsAllowProc = w_AllowMenu, OnClick = w_CastOrder, Param = (int)spell, MsgText = text };
+        }
+
+        /// <summary>
+        /// A spell that needs a target goes through the target mode; any other is cast at once.
+        /// </summary>
+        private static void w_CastOrder(int spell)
+        {
+            if ((V_ACTION_EFFECT[spell] & 1) != 0)
+            {
+                w_TargetOrder(spell);
+            }
+            else
+            {
+                w_Order(spell);
+            }
         }
 
         private static void w_Upgrade(int type)
