@@ -9,6 +9,8 @@ namespace WinWar.Tests
         [Fact]
         public void CallRestoreRunsEachCallbackOnceInOrderThenDropsThem()
         {
+            // Callbacks an earlier test's start left are run and dropped first.
+            RestoreProc.w_CallRestore(0);
             var calls = new List<string>();
             Assert.True(RestoreProc.w_SetupRestore(code => calls.Add("first " + code)));
             Assert.True(RestoreProc.w_SetupRestore(code => calls.Add("second " + code)));
