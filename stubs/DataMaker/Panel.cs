@@ -23,6 +23,8 @@ namespace DataMaker
         internal short Cancel = -1;
         internal int BeforeShow = -1;
         internal int BeforeClose = -1;
+        internal int ClickProc = -1;
+        internal int SomeProc = -1;
 
         /// <summary>
         /// A panel on the image resource background (581 copies the menu background).
@@ -71,6 +73,16 @@ namespace DataMaker
             _controls.Add(new object[] { type, flags, x, y, text, btnId, hotKey, image, pressedImage });
         }
 
+        /// <summary>
+        /// A decrease (type 1) or increase (type 2) button of the panel argument at index
+        /// argument, whose values run from 0 to maxValue - 1.
+        /// </summary>
+        internal void AddStepper(short type, short x, short y, short maxValue, short argument, short image, short pressedImage)
+        {
+            AddControl(type, x, y, -1, argument, 0, image, pressedImage);
+            _controls[_controls.Count - 1][4] = (ushort)maxValue | 0x10000;
+        }
+
         internal byte[] Build()
         {
             var stream = new MemoryStream();
@@ -104,9 +116,9 @@ namespace DataMaker
             writer.Write(imagesOffset);
             writer.Write(Ok);
             writer.Write(Cancel);
-            writer.Write(-1);
+            writer.Write(ClickProc);
             writer.Write(BeforeShow);
-            writer.Write(-1);
+            writer.Write(SomeProc);
             writer.Write(BeforeClose);
             var argumentOffsets = new List<int>();
             foreach (short[] label in _labels)
@@ -135,7 +147,8 @@ namespace DataMaker
                 writer.Write((short)0);
                 writer.Write(imagesOffset + _images.IndexOf((short)control[7]) * 8);
                 writer.Write(imagesOffset + _images.IndexOf((short)control[8]) * 8);
-                writer.Write((int)control[4] < 0 ? 0 : textOffsets[(int)control[4]]);
+                int text = (int)control[4];
+                writer.Write(text < 0 ? 0 : (text & 0x10000) != 0 ? text & 0xFFFF : textOffsets[text]);
                 writer.Write((short)control[5]);
                 writer.Write((short)0);
                 writer.Write((short)control[6]);

@@ -137,6 +137,7 @@ namespace DataMaker
         private const short ButtonPressedImage = 601;
         private const short DialogImage = 603;
         private const short ListImage = 604;
+        private const short GamePanelImage = 605;
         private const short MenuBackground = 581;
 
         /// <summary>
@@ -150,6 +151,7 @@ namespace DataMaker
             Entries[ButtonPressedImage] = Image(130, 15, Frame(130, 15, 250, 80));
             Entries[DialogImage] = Image(200, 80, Frame(200, 80, 250, 24));
             Entries[ListImage] = Image(216, 160, Frame(216, 160, 250, 24));
+            Entries[GamePanelImage] = Image(180, 170, Frame(180, 170, 250, 24));
             for (int id = 246; id <= 249; id++)
             {
                 Entries[id] = Image(14, 14, Frame(14, 14, 250, (byte)(id % 2 == 0 ? 40 : 80)));
@@ -191,20 +193,44 @@ namespace DataMaker
             node.AddControl(Panel.Button, 160, 100, node.Text("Cancel"), 1, (short)'C', ButtonImage, ButtonPressedImage);
             node.AddControl(Panel.Label, 150, 43, number, 32, 0, ButtonImage, ButtonPressedImage);
             Entries[389] = node.Build();
+
+            for (int race = 0; race < 2; race++)
+            {
+                Entries[370 + race] = ButtonsPanel("Game menu", new[] { "Save game", "Load game", "Options", "Restart scenario", "Quit", "Continue" }, 5, 5, 0, GamePanelImage, 25, 22);
+                Entries[393 + race] = ButtonsPanel("Quit", new[] { "Exit program", "Cancel", "Main menu" }, 0, 1, 0, DialogImage, 35, 18);
+                var confirm = new Panel(DialogImage) { Ok = 0, Cancel = 1 };
+                confirm.AddArgumentLabel(100, 16, 0);
+                confirm.AddControl(Panel.Button, 10, 58, confirm.Text("OK"), 0, (short)'O', ButtonImage, ButtonPressedImage);
+                confirm.AddControl(Panel.Button, 110, 58, confirm.Text("Cancel"), 1, (short)'C', ButtonImage, ButtonPressedImage);
+                Entries[376 + race] = confirm.Build();
+                var options = new Panel(GamePanelImage) { Ok = 0, Cancel = 1, ClickProc = 5, SomeProc = 6 };
+                options.AddLabel(0, 90, 4, "Options");
+                string[] names = { "Game speed", "Music", "Sound" };
+                short[] maxValues = { 7, 101, 101 };
+                for (short i = 0; i < 3; i++)
+                {
+                    options.AddLabel(1, 10, (short)(30 + i * 25), names[i]);
+                    options.AddStepper(1, 120, (short)(28 + i * 25), maxValues[i], i, 246, 247);
+                    options.AddStepper(2, 150, (short)(28 + i * 25), maxValues[i], i, 248, 249);
+                }
+                options.AddControl(Panel.Button, 25, 110, options.Text("OK"), 0, (short)'O', ButtonImage, ButtonPressedImage);
+                options.AddControl(Panel.Button, 25, 135, options.Text("Cancel"), 1, (short)'C', ButtonImage, ButtonPressedImage);
+                Entries[378 + race] = options.Build();
+            }
         }
 
         /// <summary>
         /// A page of buttons under a title over the menu background: button i closes the page
         /// with id i, its hot key the first letter; ok and cancel are the ids of Enter and Esc.
         /// </summary>
-        private static byte[] ButtonsPanel(string title, string[] buttons, short ok, short cancel, int lastY = 0)
+        private static byte[] ButtonsPanel(string title, string[] buttons, short ok, short cancel, int lastY = 0, short background = MenuBackground, short x = 95, int step = 20)
         {
-            var panel = new Panel(MenuBackground) { Ok = ok, Cancel = cancel };
-            panel.AddLabel(0, 160, 4, title);
+            var panel = new Panel(background) { Ok = ok, Cancel = cancel };
+            panel.AddLabel(0, (short)(x + 65), 4, title);
             for (int i = 0; i < buttons.Length; i++)
             {
-                int y = lastY != 0 && i == buttons.Length - 1 ? lastY : 20 + i * 20;
-                panel.AddControl(Panel.Button, 95, (short)y, panel.Text("@1" + buttons[i].Substring(0, 1) + "@2" + buttons[i].Substring(1)), (short)i, (short)char.ToUpper(buttons[i][0]), ButtonImage, ButtonPressedImage);
+                int y = lastY != 0 && i == buttons.Length - 1 ? lastY : step + i * step;
+                panel.AddControl(Panel.Button, x, (short)y, panel.Text("@1" + buttons[i].Substring(0, 1) + "@2" + buttons[i].Substring(1)), (short)i, (short)char.ToUpper(buttons[i][0]), ButtonImage, ButtonPressedImage);
             }
             return panel.Build();
         }

@@ -91,14 +91,34 @@ namespace WinWar.Core
             }
         }
 
+        /// <summary>
+        /// Sets the volume of the effects, 0 to 127, on the driver.
+        /// </summary>
         internal static void w_SetSoundVolumeImpl(int volume)
         {
-            throw new NotImplementedException();
+            V_SOUND_VOLUME = Math.Clamp(volume, 0, 127);
+            if (V_IS_SOUND_INITED)
+            {
+                Driver.SetVolume(V_SOUND_VOLUME);
+            }
         }
 
+        /// <summary>
+        /// Turns the effects off, keeping their level, or back on at it, as MusicProc.w_SwitchMusic
+        /// does for the music.
+        /// </summary>
         internal static void w_SwitchSound()
         {
-            throw new NotImplementedException();
+            if (MainProc.V_PREFERENCES.SoundLevel != 0)
+            {
+                V_TEMP_SOUND_LEVEL = MainProc.V_PREFERENCES.SoundLevel;
+                MainProc.V_PREFERENCES.SoundLevel = 0;
+            }
+            else
+            {
+                MainProc.V_PREFERENCES.SoundLevel = V_TEMP_SOUND_LEVEL;
+            }
+            w_SetSoundVolumeImpl(MainProc.V_PREFERENCES.SoundLevel * 127 / 100);
         }
     }
 }

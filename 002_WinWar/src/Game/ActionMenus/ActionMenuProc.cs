@@ -34,7 +34,7 @@ namespace WinWar.Game.ActionMenus
         /// </summary>
         internal s_ActionMenuItem[] M_MENU_BTN =
         {
-            new s_ActionMenuItem { Hotkey = 0x44, OnClick = param => NetProc.w_NetSendCommand14(2), MsgText = "MENU (F10)" }
+            new s_ActionMenuItem { Hotkey = 0x44, OnClick = param => NetProc.w_NetSendCommand14(8), MsgText = "MENU (F10)" }
         };
 
         /// <summary>
