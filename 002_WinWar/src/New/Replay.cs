@@ -125,8 +125,8 @@ namespace WinWar.New
                 _isServer = NetProc.Session.V_SESSION_IS_SERVER;
                 _playerRace = LevelProc.V_LEVEL_DATA.V_PLAYER_RACE;
                 _opponentRace = LevelProc.V_LEVEL_DATA.V_OPPONENT_RACE;
-                _mapType = (short)MainMenuControlSetMap.dword_51620[0];
-                _mapId = (short)MainMenuControlSetMap.dword_5160C[0];
+                _mapType = (short)(int)MainMenuControlSetMap.dword_51620[0];
+                _mapId = (short)(int)MainMenuControlSetMap.dword_5160C[0];
                 _gameSpeed = MainProc.V_PREFERENCES.GameSpeed;
                 _packetSpeed = GameProc.V_PACKET_SPEED;
 
@@ -224,8 +224,8 @@ namespace WinWar.New
                 NetProc.Session.V_SESSION_IS_CONNECTED = true;
                 LevelProc.V_COUNTERS.V_RND_SEED = reader.ReadUInt32();
                 NetProc.Session.V_SESSION_IS_SERVER = reader.ReadBoolean();
-                MainMenuControlSetMap.dword_51620[0] = reader.ReadInt16();
-                MainMenuControlSetMap.dword_5160C[0] = reader.ReadInt16();
+                MainMenuControlSetMap.dword_51620[0] = (int)reader.ReadInt16();
+                MainMenuControlSetMap.dword_5160C[0] = (int)reader.ReadInt16();
                 LevelProc.V_LEVEL_DATA.V_PLAYER_RACE = reader.ReadInt16();
                 LevelProc.V_LEVEL_DATA.V_OPPONENT_RACE = reader.ReadInt16();
                 MainProc.V_PREFERENCES.GameSpeed = reader.ReadInt32();
