@@ -211,9 +211,10 @@ namespace DataMaker
         }
 
         /// <summary>
-        /// One 16-bit offset for each of the 52 object and 12 bullet types, all to one table of
-        /// six scripts by animation index: standing (show frame 0, wait 4 ticks, end), and walking
-        /// one cell (the action's animation call that picks the cell, eight 2-pixel steps, then end).
+        /// One 16-bit offset for each of the 52 object and 12 bullet types. The objects' all go to
+        /// one table of six scripts by animation index: standing (show frame 0, wait 4 ticks, end), and walking
+        /// one cell (the action's animation call that picks the cell, eight 2-pixel steps, then end);
+        /// the bullets' to a table of two: a one-tick step and an eight-tick showing.
         /// </summary>
         private static byte[] AnimationScripts()
         {
@@ -240,6 +241,16 @@ namespace DataMaker
             data.AddRange(stand);
             data.AddRange(walk);
             data.AddRange(act);
+            // The bullets' table: a step of one tick, and a showing of eight.
+            int bullets = data.Count;
+            for (int type = 52; type < 64; type++)
+            {
+                data[type * 2] = (byte)bullets;
+                data[type * 2 + 1] = (byte)(bullets >> 8);
+            }
+            data.AddRange(BitConverter.GetBytes((ushort)(bullets + 4)));
+            data.AddRange(BitConverter.GetBytes((ushort)(bullets + 9)));
+            data.AddRange(new byte[] { 4, 0, 1, 1, 0, 4, 0, 1, 8, 0 });
             return data.ToArray();
         }
 

@@ -201,5 +201,32 @@ namespace WinWar.Tests
             Assert.Equal(units + 2, GameProc.V_UNITS_CNT[0]);
             Assert.Equal(e_Action.e_Action_Stop, conjurer.CurrentAction);
         }
+    
+        [Fact]
+        public void AnArcherShootsFromWhereItStands()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            LevelProc.V_IS_LEVEL_LOADING = true;
+            s_Object archer = ObjectsContainer.w_CreateUnit(7 * 16, 6 * 16, 8, 0);
+            LevelProc.V_IS_LEVEL_LOADING = false;
+            s_Object enemy = ObjectsContainer.w_CreateUnit(7 * 16, 9 * 16, 1, 1);
+            Select(archer);
+
+            Order(0x1E, 7, 9);
+            bool arrowSeen = false;
+            for (int cycle = 0; cycle < 100 && enemy.Health == ObjectStats.V_HEALTH_MAX[1]; cycle++)
+            {
+                RunCycles(1);
+                BulletsContainer.w_ProcessBullets();
+                for (int i = 0; i < BulletsContainer.V_BULLETS_PTR.Lenght; i++)
+                {
+                    arrowSeen |= BulletsContainer.V_BULLETS_PTR[i].Type == e_Bullets.e_Bullets_Arrow && BulletsContainer.V_BULLETS_PTR[i].Flags != BulletFlags.Inactive;
+                }
+            }
+
+            Assert.True(arrowSeen);
+            Assert.InRange(enemy.Health, 1, ObjectStats.V_HEALTH_MAX[1] - 1);
+            Assert.Same(archer, LevelProc.V_OBJECT_MAP_PTR[7, 6]);
+        }
     }
 }

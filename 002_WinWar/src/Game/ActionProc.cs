@@ -4,6 +4,7 @@ using WinWar.Core.Common;
 using WinWar.Core.Game;
 using WinWar.Game.BulletActions;
 using WinWar.Game.GameActions;
+using WinWar.Game.GameObjects;
 using WinWar.WIP.Game;
 using WinWar.Network;
 
@@ -52,6 +53,15 @@ namespace WinWar.Game
             for (var action = e_Action.e_Action_Healing; action <= e_Action.e_Action_CloudOfPosion; action++)
             {
                 V_ACTIONS[(int)action] = spell;
+            }
+            BulletsContainer.V_BULLET_ACTIONS = new BulletActionBase[]
+            {
+                new BulletActionEmpty(), new BulletActionFly(), new BulletActionCatapult(), new BulletActionPoision(),
+                new BulletActionFireball(), new BulletActionStop(), new BulletActionDamage(), new BulletActionUnused()
+            };
+            foreach (var bulletAction in BulletsContainer.V_BULLET_ACTIONS)
+            {
+                bulletAction.Damage = _damage;
             }
             foreach (var gameAction in V_ACTIONS)
             {

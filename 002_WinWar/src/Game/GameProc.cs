@@ -4,6 +4,8 @@ using WinWar.Core.Common;
 using WinWar.Core.VideoSystem;
 using WinWar.Network;
 
+using WinWar.Game.GameObjects;
+
 namespace WinWar.Game
 {
     /// <summary>
@@ -93,6 +95,7 @@ namespace WinWar.Game
                     ActionProc.w_ProcessObject(obj);
                 }
             }
+            BulletsContainer.w_ProcessBullets();
             LevelProc.SortedList.w_SortList_Sort();
             GameSounds.w_ProcessSelectionTimer();
             PaletteProc.sub_33324();
