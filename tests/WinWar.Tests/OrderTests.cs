@@ -131,6 +131,21 @@ namespace WinWar.Tests
             Assert.Same(mine, ((s_Unit)peasant).TargetPointer);
         }
     
+        /// <summary>
+        /// The worker's build button, the farm button, and a tap at cell 6, 6.
+        /// </summary>
+        private static s_Structure PlaceFarm(s_Object worker)
+        {
+            Select(worker);
+            Assert.True(LevelTests._leftBar.sub_29354(new s_SysEvent { KeyboardState = 0x30 }));
+            LevelTests._leftBar.w_ShowLeftBar();
+            Assert.True(LevelTests._leftBar.sub_29354(new s_SysEvent { KeyboardState = 0x21 }));
+            LevelTests._netProc.w_ProcessNetwork();
+            MapControl.V_LEFT_CLICK_PROC_TMP(new s_SysEvent { MouseX = 72 + 6 * 16 + 4, MouseY = 12 + 6 * 16 + 4 });
+            LevelTests._netProc.w_ProcessNetwork();
+            return (s_Structure)LevelProc.V_OBJECT_MAP_PTR[6, 6];
+        }
+
         [Fact]
         public void AWorkerPlacesPaysForAndBuildsAFarm()
         {
@@ -138,15 +153,7 @@ namespace WinWar.Tests
             s_Object peasant = LevelProc.V_OBJECT_MAP_PTR[6, 3];
             uint gold = LevelProc.V_LEVEL_DATA.V_GOLD[0];
             int built = GameProc.V_STRUCTS_CNT_2[0];
-            Select(peasant);
-
-            Assert.True(LevelTests._leftBar.sub_29354(new s_SysEvent { KeyboardState = 0x30 }));
-            LevelTests._leftBar.w_ShowLeftBar();
-            Assert.True(LevelTests._leftBar.sub_29354(new s_SysEvent { KeyboardState = 0x21 }));
-            LevelTests._netProc.w_ProcessNetwork();
-            MapControl.V_LEFT_CLICK_PROC_TMP(new s_SysEvent { MouseX = 72 + 6 * 16 + 4, MouseY = 12 + 6 * 16 + 4 });
-            LevelTests._netProc.w_ProcessNetwork();
-            var farm = (s_Structure)LevelProc.V_OBJECT_MAP_PTR[6, 6];
+            var farm = PlaceFarm(peasant);
             Assert.Equal(32, farm.Type);
             Assert.Equal(gold - BuildingProc.V_GOLD_COST[32] * 10u, LevelProc.V_LEVEL_DATA.V_GOLD[0]);
             Assert.Equal(0, (int)(farm.Flags & ObjectFlags.AlreadyProduced));
@@ -227,6 +234,28 @@ namespace WinWar.Tests
             Assert.True(arrowSeen);
             Assert.InRange(enemy.Health, 1, ObjectStats.V_HEALTH_MAX[1] - 1);
             Assert.Same(archer, LevelProc.V_OBJECT_MAP_PTR[7, 6]);
+        }
+    
+        [Fact]
+        public void AnUnbuiltSiteIsCancelledForThreeQuartersOfItsCost()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            s_Object peasant = LevelProc.V_OBJECT_MAP_PTR[6, 3];
+            uint gold = LevelProc.V_LEVEL_DATA.V_GOLD[0];
+            var farm = PlaceFarm(peasant);
+            for (int cycle = 0; cycle < 200 && (peasant.Flags & ObjectFlags.IsInside) == 0; cycle++)
+            {
+                RunCycles(1);
+            }
+            Assert.NotEqual(0, (int)(peasant.Flags & ObjectFlags.IsInside));
+            Select(farm);
+
+            Assert.True(LevelTests._leftBar.sub_29354(new s_SysEvent { KeyboardState = 0x01 }));
+            LevelTests._netProc.w_ProcessNetwork();
+
+            Assert.Equal(gold - BuildingProc.V_GOLD_COST[32] * 10u / 4, LevelProc.V_LEVEL_DATA.V_GOLD[0]);
+            Assert.Null(LevelProc.V_OBJECT_MAP_PTR[6, 6]);
+            Assert.Equal(0, (int)(peasant.Flags & ObjectFlags.IsInside));
         }
     }
 }

@@ -157,9 +157,27 @@ namespace WinWar.Game
             obj.Health = 0;
         }
 
+        /// <summary>
+        /// An unbuilt site is given up: three quarters of its cost come back, its worker comes
+        /// out, and the site is removed.
+        /// </summary>
         internal void w_CancelBuilding(s_Object obj)
         {
-            throw new NotImplementedException();
+            if (obj == null || (obj.Flags & (ObjectFlags.AlreadyProduced | ObjectFlags.Inactive207)) != 0)
+            {
+                return;
+            }
+            LevelProc.V_LEVEL_DATA.V_GOLD[obj.PlayerId] += (uint)(BuildingProc.V_GOLD_COST[obj.Type] * 30 / 4);
+            LevelProc.V_LEVEL_DATA.V_LUMBER[obj.PlayerId] += (uint)(BuildingProc.V_LUMBER_COST[obj.Type] * 30 / 4);
+            w_DestroyObject(obj);
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            {
+                if (LevelProc.V_OBJECTS_PTR[i] is s_Unit builder && (builder.Flags & ObjectFlags.IsInside) != 0 && builder.TargetPointer == obj
+                    && builder.w_LeaveBuilding(obj))
+                {
+                    builder.w_SetActionToDo(e_Action.e_Action_Stop);
+                }
+            }
         }
 
         /// <summary>

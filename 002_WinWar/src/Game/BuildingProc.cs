@@ -1,6 +1,5 @@
-using System;
 using WinWar.Core;
-using WinWar.WIP.Game;
+using WinWar.Network;
 
 namespace WinWar.Game
 {
@@ -97,14 +96,22 @@ namespace WinWar.Game
             LeftBarProc.V_REFRESH_LEFTBAR = true;
         }
 
+        /// <summary>
+        /// A piece of the current player's road on the cell.
+        /// </summary>
         internal static bool w_BuildRoad(int x, int y)
         {
-            throw new NotImplementedException();
+            LevelProc.V_LOGIC_MAP_PTR.SetTypes(x, y, RoadEntity.word_51DCA[NetProc.V_CURRENT_PLAYER]);
+            return true;
         }
 
+        /// <summary>
+        /// A piece of the unit's player's wall on the cell.
+        /// </summary>
         internal static bool w_BuildWall(s_Object unit, int x, int y)
         {
-            throw new NotImplementedException();
+            new WallEntity().V_WALL_ROAD_PLACE_PROC(x, y, unit.PlayerId);
+            return true;
         }
     }
 }

@@ -1,4 +1,4 @@
-using System;
+using WinWar.Core;
 
 namespace WinWar.Game
 {
@@ -7,9 +7,12 @@ namespace WinWar.Game
     /// </summary>
     internal class WallEntity
     {
+        /// <summary>
+        /// The wall bit of the player's side on the cell: the player's own walls, or the enemy's.
+        /// </summary>
         internal void V_WALL_ROAD_PLACE_PROC(int x, int y, int playerId)
         {
-            throw new NotImplementedException();
+            LevelProc.V_LOGIC_MAP_PTR.SetTypes(x, y, playerId == 0 ? LogicTypes.YourWall : LogicTypes.EnemyWall);
         }
     }
 }

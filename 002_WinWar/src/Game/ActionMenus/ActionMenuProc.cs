@@ -38,11 +38,12 @@ namespace WinWar.Game.ActionMenus
         };
 
         /// <summary>
-        /// The command menu of each object's MenuItem: 0 none, 1 and 2 the human and orc units,
-        /// 3 and 4 their barracks, 5 and 6 their town halls, 7 and 8 their workers, 9 and 10
-        /// what the workers build, 11 and 12 their blacksmiths, 13 and 14 the conjurer and the
-        /// warlock; 57 while a target is picked and 58 while a building is placed, each with its cancel
-        /// button.
+        /// The command menu of each object's MenuItem: 0 other structures, 1 and 2 the human and
+        /// orc units, 3 and 4 their barracks, 5 and 6 their town halls, 7 and 8 their workers,
+        /// 9 and 10 what the workers build, 11 and 12 their blacksmiths, 13 and 14 the conjurer
+        /// and the warlock; 57 while a target is picked and 58 while a building is placed, each
+        /// with its cancel button. A structure's menu also has the cancel button of its unbuilt
+        /// site.
         /// </summary>
         internal s_ActionMenu[] V_ACTION_MENUS = new s_ActionMenu[59];
 
@@ -68,6 +69,14 @@ namespace WinWar.Game.ActionMenus
                 w_SpellItem(4, e_Action.e_Action_RainOfFire, e_ICONS.e_ICONS_RainOfFire, 0x13, "RAIN OF FIRE"), w_SpellItem(5, e_Action.e_Action_SummonWaterElemental, e_ICONS.e_ICONS_WaterElemental, 0x12, "SUMMON ELEMENTAL"));
             V_ACTION_MENUS[14] = w_SpellMenu(V_ACTION_MENUS[2], w_SpellItem(3, e_Action.e_Action_SummonSpiders, e_ICONS.e_ICONS_Spider, 0x19, "SUMMON SPIDERS"),
                 w_SpellItem(4, e_Action.e_Action_CloudOfPosion, e_ICONS.e_ICONS_CloudOfPosion, 0x26, "CLOUD OF POISON"), w_SpellItem(5, e_Action.e_Action_SummonDaemon, e_ICONS.e_ICONS_Daemon, 0x20, "SUMMON DAEMON"));
+            foreach (int menu in new[] { 0, 3, 4, 5, 6, 11, 12 })
+            {
+                var items = new s_ActionMenuItem[V_ACTION_MENUS[menu].ItemsCount + 1];
+                V_ACTION_MENUS[menu].ItemsPtr.CopyTo(items, 0);
+                items[items.Length - 1] = new s_ActionMenuItem { ButtonIndex = 5, IconId = (int)e_ICONS.e_ICONS_Cancel, Hotkey = 0x01, IsAllowProc = w_DenyMenu, OnClick = param => NetProc.w_NetSendCommand10(Selection.w_GetFisrtSelectedObject()), MsgText = "CANCEL" };
+                V_ACTION_MENUS[menu].ItemsPtr = items;
+                V_ACTION_MENUS[menu].ItemsCount = items.Length;
+            }
             V_ACTION_MENUS[57] = w_CancelMenu(param => NetProc.w_NetSendCommand8(0));
             V_ACTION_MENUS[58] = w_CancelMenu(param => NetProc.w_NetSendCommand5(0));
         }
@@ -143,8 +152,8 @@ namespace WinWar.Game.ActionMenus
         }
 
         /// <summary>
-        /// What a worker of the race builds: a farm, barracks, a town hall and a blacksmith, each
-        /// placed through the building mode; cancel goes back.
+        /// What a worker of the race builds: a farm, barracks, a town hall, a blacksmith and roads,
+        /// each placed through the building mode; cancel goes back.
         /// </summary>
         private static s_ActionMenu w_BuildMenu(e_ICONS farm, e_ICONS barracks, e_ICONS townHall, e_ICONS blacksmith, int race)
         {
@@ -154,6 +163,7 @@ namespace WinWar.Game.ActionMenus
                 new s_ActionMenuItem { ButtonIndex = 1, IconId = (int)barracks, Hotkey = 0x30, IsAllowProc = w_AllowMenu, OnClick = w_Build, Param = 34 + race, field_D = 1, MsgText = "BUILD BARRACKS" },
                 new s_ActionMenuItem { ButtonIndex = 2, IconId = (int)townHall, Hotkey = 0x14, IsAllowProc = w_AllowMenu, OnClick = w_Build, Param = 40 + race, field_D = 1, MsgText = "BUILD TOWN HALL" },
                 new s_ActionMenuItem { ButtonIndex = 3, IconId = (int)blacksmith, Hotkey = 0x1F, IsAllowProc = w_AllowMenu, OnClick = w_Build, Param = 46 + race, field_D = 1, MsgText = "BUILD SMITH" },
+                new s_ActionMenuItem { ButtonIndex = 4, IconId = (int)e_ICONS.e_ICONS_Road, Hotkey = 0x13, IsAllowProc = w_AllowMenu, OnClick = w_Build, Param = 52, field_D = 1, MsgText = "BUILD ROAD" },
                 new s_ActionMenuItem { ButtonIndex = 5, IconId = (int)e_ICONS.e_ICONS_Cancel, Hotkey = 0x01, IsAllowProc = w_AllowMenu, OnClick = w_Cancel, MsgText = "CANCEL" }
             };
             return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
@@ -272,9 +282,12 @@ namespace WinWar.Game.ActionMenus
             return obj != null && obj.CurrentAction == e_Action.e_Action_Upgrade;
         }
 
+        /// <summary>
+        /// True while the selected structure trains or researches.
+        /// </summary>
         internal static bool sub_281AC(bool isUnit)
         {
-            throw new NotImplementedException();
+            return w_CanCancelTraining(isUnit) || w_IsCancelUpgAllowed(isUnit);
         }
 
         /// <summary>
