@@ -93,7 +93,7 @@ namespace DataMaker
             for (int player = 0; player < 5; player++)
             {
                 Put(writer, 92 + player * 4, 1000);
-                Put(writer, 112 + player * 4, 1000);
+                Put(writer, 112 + player * 4, 5000);
             }
             Put(writer, 132, race);
             Put(writer, 134, opponentRace);
@@ -110,10 +110,12 @@ namespace DataMaker
             var objects = new List<byte>();
             Place(objects, 2, 2, 40 + race, 0);
             Place(objects, 2, 6, 32 + race, 0);
+            Place(objects, 2, 9, 32 + race, 0);
             Place(objects, 6, 3, 2 + race, 0);
             Place(objects, 6, 4, 2 + race, 0);
             Place(objects, 7, 3, race, 0);
             Place(objects, 7, 4, race, 0);
+            Place(objects, 8, 4, 10 + race, 0);
             Place(objects, 10, 2, 50, 4);
             objects.AddRange(new byte[] { 254, 100 });
             Place(objects, 54, 54, 40 + opponentRace, 1);

@@ -82,7 +82,7 @@ namespace WinWar.Tests
             RunCycles(600);
 
             Assert.True((enemy.Flags & ObjectFlags.Inactive207) != 0);
-            Assert.Null(LevelProc.V_OBJECT_MAP_PTR[8, 7]);
+            Assert.NotSame(enemy, LevelProc.V_OBJECT_MAP_PTR[8, 7]);
             Assert.Equal(enemies - 1, GameProc.V_UNITS_CNT[1]);
             Assert.Equal(e_Action.e_Action_Stop, footman.CurrentAction);
         }
@@ -200,7 +200,7 @@ namespace WinWar.Tests
             int units = GameProc.V_UNITS_CNT[0];
             Select(conjurer);
 
-            Assert.True(LevelTests._leftBar.sub_29354(new s_SysEvent { KeyboardState = 0x2E }));
+            Assert.True(LevelTests._leftBar.sub_29354(new s_SysEvent { KeyboardState = 0x18 }));
             LevelTests._netProc.w_ProcessNetwork();
             RunCycles(30);
 

@@ -86,10 +86,12 @@ namespace WinWar.Game {
         }
 
         /// <summary>
-        /// Takes the sprites of the object's type, the player's own or the other side's.
+        /// Takes the sprites of the object's type, the player's own or the other side's; a type
+        /// that only the other side's sprites have (the monsters) takes those.
         /// </summary>
         internal void w_RefreshObjectType() {
-            SpriteId = (byte)(Type * 2 + (PlayerId == NetProc.V_CURRENT_PLAYER ? 1 : 0));
+            bool own = PlayerId == NetProc.V_CURRENT_PLAYER && MapResources.V_SPRITES_TABLE[Type * 2 + 1] != null;
+            SpriteId = (byte)(Type * 2 + (own ? 1 : 0));
             MenuItem = ActionMenus.ActionMenuProc.w_GetObjectMenu(this);
         }
 

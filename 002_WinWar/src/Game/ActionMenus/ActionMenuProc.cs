@@ -65,7 +65,7 @@ namespace WinWar.Game.ActionMenus
             V_ACTION_MENUS[10] = w_BuildMenu(e_ICONS.e_ICONS_FarmO, e_ICONS.e_ICONS_BarracksO, e_ICONS.e_ICONS_TownHallO, e_ICONS.e_ICONS_BlacksmithH + 1, 1);
             V_ACTION_MENUS[11] = w_UpgradeMenu(e_ICONS.e_ICONS_Swor0xd1, e_ICONS.e_ICONS_Shiel0xd1);
             V_ACTION_MENUS[12] = w_UpgradeMenu(e_ICONS.e_ICONS_Sword1O, e_ICONS.e_ICONS_Shield1O);
-            V_ACTION_MENUS[13] = w_SpellMenu(V_ACTION_MENUS[1], w_SpellItem(3, e_Action.e_Action_SummonScorpions, e_ICONS.e_ICONS_Scorpion, 0x2E, "SUMMON SCORPIONS"),
+            V_ACTION_MENUS[13] = w_SpellMenu(V_ACTION_MENUS[1], w_SpellItem(3, e_Action.e_Action_SummonScorpions, e_ICONS.e_ICONS_Scorpion, 0x18, "SUMMON SCORPIONS"),
                 w_SpellItem(4, e_Action.e_Action_RainOfFire, e_ICONS.e_ICONS_RainOfFire, 0x13, "RAIN OF FIRE"), w_SpellItem(5, e_Action.e_Action_SummonWaterElemental, e_ICONS.e_ICONS_WaterElemental, 0x12, "SUMMON ELEMENTAL"));
             V_ACTION_MENUS[14] = w_SpellMenu(V_ACTION_MENUS[2], w_SpellItem(3, e_Action.e_Action_SummonSpiders, e_ICONS.e_ICONS_Spider, 0x19, "SUMMON SPIDERS"),
                 w_SpellItem(4, e_Action.e_Action_CloudOfPosion, e_ICONS.e_ICONS_CloudOfPosion, 0x26, "CLOUD OF POISON"), w_SpellItem(5, e_Action.e_Action_SummonDaemon, e_ICONS.e_ICONS_Daemon, 0x20, "SUMMON DAEMON"));
