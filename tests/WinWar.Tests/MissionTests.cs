@@ -44,5 +44,23 @@ namespace WinWar.Tests
             Assert.Equal(first, new[] { GameProc.w_Random(0), GameProc.w_Random(0), GameProc.w_Random(0) });
             Assert.NotEqual(first[0], first[1]);
         }
+    
+        [Theory]
+        [InlineData(e_CheatCodes.e_CheatCodes_YoursTruly, e_GameStates.e_GameStates_WinMission)]
+        [InlineData(e_CheatCodes.e_CheatCodes_CrushingDefeat, e_GameStates.e_GameStates_FailMission)]
+        public void ACheatCommandGivesGoldAndEndsTheMission(e_CheatCodes ending, e_GameStates end)
+        {
+            LevelTests.LoadCampaignLevel(0);
+            MainProc.V_GAME_MAIN_STATE = e_GameStates.e_GameStates_PlayMap;
+            uint gold = LevelProc.V_LEVEL_DATA.V_GOLD[0];
+
+            WinWar.Network.NetProc.w_NetSendCommand16(e_CheatCodes.e_CheatCodes_PotOfGold | ending);
+            LevelTests._netProc.w_ProcessNetwork();
+            LevelTests._endMission.w_CheckEndMission();
+
+            Assert.Equal(gold + 10000, LevelProc.V_LEVEL_DATA.V_GOLD[0]);
+            Assert.Equal(end, MainProc.V_GAME_MAIN_STATE);
+            Assert.Equal(0, (int)(LevelProc.V_CHEAT_CODE & ending));
+        }
     }
 }
