@@ -95,6 +95,14 @@ namespace DataMaker
                 Put(writer, 92 + player * 4, 1000);
                 Put(writer, 112 + player * 4, 5000);
             }
+            // The opponent of a campaign or demo level is the computer (AI type 1 at byte 137);
+            // a custom map's opponent may be a network player, so it is left at 0. The AI timers
+            // of barracks and town halls (byte 54 on, by structure type - 32) count idle rounds.
+            data[137] = (byte)(custom ? 0 : 1);
+            Put(writer, 54 + 2 * 2, 150);
+            Put(writer, 54 + 3 * 2, 150);
+            Put(writer, 54 + 8 * 2, 300);
+            Put(writer, 54 + 9 * 2, 300);
             Put(writer, 132, race);
             Put(writer, 134, opponentRace);
             Put(writer, 142, (short)2);
@@ -118,8 +126,12 @@ namespace DataMaker
             Place(objects, 8, 4, 10 + race, 0);
             Place(objects, 10, 2, 50, 4);
             objects.AddRange(new byte[] { 254, 100 });
+            Place(objects, 45, 55, 50, 4);
+            objects.AddRange(new byte[] { 254, 100 });
             Place(objects, 54, 54, 40 + opponentRace, 1);
             Place(objects, 54, 58, 32 + opponentRace, 1);
+            Place(objects, 57, 58, 32 + opponentRace, 1);
+            Place(objects, 49, 50, 34 + opponentRace, 1);
             Place(objects, 52, 55, 2 + opponentRace, 1);
             Place(objects, 51, 55, opponentRace, 1);
             Place(objects, 51, 56, opponentRace, 1);

@@ -10,7 +10,7 @@ namespace WinWar.Tests
 {
     public class OrderTests
     {
-        private static void Select(s_Object obj)
+        internal static void Select(s_Object obj)
         {
             Selection.w_SelectObjects(1, new[] { obj });
             LevelTests._netProc.w_ProcessNetwork();
@@ -32,7 +32,7 @@ namespace WinWar.Tests
             LevelTests._netProc.w_ProcessNetwork();
         }
 
-        private static void RunCycles(int count)
+        internal static void RunCycles(int count)
         {
             for (int cycle = 0; cycle < count; cycle++)
             {
