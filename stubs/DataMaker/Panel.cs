@@ -60,7 +60,7 @@ namespace DataMaker
             _labels.Add(new short[] { 3, x, y, argument });
         }
 
-        internal void AddControl(short type, short x, short y, int text, short btnId, short hotKey, short image, short pressedImage, short flags = 0)
+        internal void AddControl(short type, short x, short y, int text, short btnId, short hotKey, short image, short pressedImage, short flags = 0, short field8 = 0)
         {
             if (!_images.Contains(image))
             {
@@ -70,7 +70,7 @@ namespace DataMaker
             {
                 _images.Add(pressedImage);
             }
-            _controls.Add(new object[] { type, flags, x, y, text, btnId, hotKey, image, pressedImage });
+            _controls.Add(new object[] { type, flags, x, y, text, btnId, hotKey, image, pressedImage, field8 });
         }
 
         /// <summary>
@@ -144,7 +144,7 @@ namespace DataMaker
                 writer.Write((short)control[1]);
                 writer.Write((short)control[2]);
                 writer.Write((short)control[3]);
-                writer.Write((short)0);
+                writer.Write((short)control[9]);
                 writer.Write(imagesOffset + _images.IndexOf((short)control[7]) * 8);
                 writer.Write(imagesOffset + _images.IndexOf((short)control[8]) * 8);
                 int text = (int)control[4];

@@ -175,7 +175,24 @@ namespace DataMaker
                 load.AddControl(Panel.Button, 43, (short)(18 + i * 17), slots[i], (short)i, (short)('1' + i), ButtonImage, ButtonPressedImage);
             }
             load.AddControl(Panel.Button, 43, 140, load.Text("Cancel"), 7, 27, ButtonImage, ButtonPressedImage);
-            Entries[372] = load.Build();
+            Entries[372] = Entries[373] = load.Build();
+
+            // The save page: each slot's button edits the name shown in the text box after it
+            // (at most 24 characters) and, once the name is entered, saves in that slot.
+            var save = new Panel(ListImage) { Ok = 7, Cancel = 7, BeforeShow = 0, BeforeClose = 1 };
+            var saveNames = new int[7];
+            for (int i = 0; i < 7; i++)
+            {
+                saveNames[i] = save.Text("");
+            }
+            save.AddLabel(0, 108, 4, "Save game");
+            for (int i = 0; i < 7; i++)
+            {
+                save.AddControl(10, 43, (short)(18 + i * 17), saveNames[i], (short)i, (short)('1' + i), ButtonImage, ButtonPressedImage, 0, (short)i);
+                save.AddControl(Panel.Label, 48, (short)(22 + i * 17), saveNames[i], 24, 0, ButtonImage, ButtonPressedImage);
+            }
+            save.AddControl(Panel.Button, 43, 140, save.Text("Cancel"), 7, 27, ButtonImage, ButtonPressedImage);
+            Entries[391] = Entries[392] = save.Build();
 
             var message = new Panel(DialogImage) { Ok = 0, Cancel = 0 };
             message.AddArgumentLabel(100, 16, 0);

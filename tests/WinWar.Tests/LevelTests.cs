@@ -28,6 +28,7 @@ namespace WinWar.Tests
         internal static LeftBarProc _leftBar;
         internal static ActionProc _actionProc;
         internal static EndMissionProc _endMission;
+        internal static LevelProc _level;
 
         /// <summary>
         /// Starts the game as the program does, up to a loaded first campaign level of race.
@@ -46,7 +47,7 @@ namespace WinWar.Tests
             var gameMenu = new GameMenu(session, null);
             _netProc = new NetProc(session, gameMenu, _actionProc = new ActionProc(session, endMission), endMission);
             _leftBar = new LeftBarProc();
-            var level = new LevelProc(session, endMission, gameMenu, _leftBar);
+            var level = _level = new LevelProc(session, endMission, gameMenu, _leftBar);
             LevelProc.V_LEVEL_DATA.V_PLAYER_RACE = race;
             LevelProc.V_COUNTERS.IsCustomMap = 0;
             LevelProc.sub_1E100();

@@ -1,5 +1,8 @@
 using WinWar.Game;
 
+using WinWar.Game;
+using WinWar.Game.GameObjects;
+
 namespace WinWar.Core
 {
     /// <summary>
@@ -44,14 +47,59 @@ namespace WinWar.Core
         }
 
         /// <summary>
-        /// After a saved pool is read back: the plain fields of each object, which a save does not
-        /// hold, start afresh, and each slot takes the kind of record its type needs.
+        /// With code set, before a save: each object's references (its attacker, its planned
+        /// target, a unit's target and last target, a structure's effect) go into spare bytes of
+        /// its record as pool codes. Without, after a saved pool is read back: each slot takes a
+        /// fresh record of the kind its type needs, and the references come back from the codes.
         /// </summary>
         internal void sub_24AA8(bool code)
         {
+            if (!code)
+            {
+                for (int i = 0; i < Lenght; i++)
+                {
+                    _items[i] = null;
+                }
+            }
             for (int i = 0; i < Lenght; i++)
             {
-                _items[i] = null;
+                s_Object obj = this[i];
+                if (code)
+                {
+                    obj.WriteInt16(88, w_CodeOrDecodeObj_1(obj.ResponseTarget));
+                    obj.WriteInt16(90, w_CodeOrDecodeObj_1(obj.PlannedAction.Target));
+                    obj.WriteUInt16(68, (ushort)obj.PlannedAction.Flag);
+                }
+                else
+                {
+                    obj.ResponseTarget = w_CodeOrDecodeObj_0(obj.ReadInt16(88));
+                    obj.PlannedAction = new s_PlannedAction { Target = w_CodeOrDecodeObj_0(obj.ReadInt16(90)), Flag = (PlannedActionFlagsEnum)obj.ReadUInt16(68) };
+                }
+                if (obj is s_Unit unit)
+                {
+                    if (code)
+                    {
+                        unit.WriteInt16(78, w_CodeOrDecodeObj_1(unit.TargetPointer));
+                        unit.WriteInt16(80, w_CodeOrDecodeObj_1(unit.LastTarget));
+                    }
+                    else
+                    {
+                        unit.TargetPointer = w_CodeOrDecodeObj_0(unit.ReadInt16(78));
+                        unit.LastTarget = w_CodeOrDecodeObj_0(unit.ReadInt16(80));
+                    }
+                }
+                else if (obj is s_Structure structure)
+                {
+                    if (code)
+                    {
+                        structure.WriteInt16(38, structure.StructureEffect == null ? (short)-1 : structure.StructureEffect.GetOffset());
+                    }
+                    else
+                    {
+                        short effect = structure.ReadInt16(38);
+                        structure.StructureEffect = effect < 0 ? null : BulletsContainer.V_BULLETS_PTR[effect];
+                    }
+                }
             }
         }
     }

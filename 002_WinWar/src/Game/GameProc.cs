@@ -236,15 +236,21 @@ namespace WinWar.Game
         }
 
         /// <summary>
-        /// Puts the objects already in the pool, as a saved game has them, in the draw order.
+        /// Puts the objects already in the pool, as a saved game has them, in the draw order (but
+        /// those inside a building) and in the players' tallies.
         /// </summary>
         internal static void sub_2D058()
         {
             for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
             {
-                if ((LevelProc.V_OBJECTS_PTR[i].Flags & ObjectFlags.Inactive207) == 0)
+                s_Object obj = LevelProc.V_OBJECTS_PTR[i];
+                if ((obj.Flags & ObjectFlags.Inactive207) == 0)
                 {
-                    LevelProc.SortedList.w_SortList_Add(LevelProc.V_OBJECTS_PTR[i]);
+                    if ((obj.Flags & ObjectFlags.IsInside) == 0)
+                    {
+                        LevelProc.SortedList.w_SortList_Add(obj);
+                    }
+                    w_AddNewObject(obj);
                 }
             }
         }

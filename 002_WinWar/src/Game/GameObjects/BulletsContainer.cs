@@ -92,14 +92,26 @@ namespace WinWar.Game.GameObjects
         }
 
         /// <summary>
-        /// After a saved pool is read back: the bullets keep their targets as pool codes, so
-        /// only the plain fields, which a save does not hold, start afresh.
+        /// The bullets keep their attackers and targets as pool codes already; their flight
+        /// (field_10) goes into spare bytes of the record before a save (code set) and comes back
+        /// after a saved pool is read.
         /// </summary>
         internal static void sub_24B88(bool code)
         {
             for (int i = 0; i < V_BULLETS_PTR.Lenght; i++)
             {
-                V_BULLETS_PTR[i].field_10 = new Core.Game.s_Direction();
+                s_Bullet bullet = V_BULLETS_PTR[i];
+                if (code)
+                {
+                    bullet.WriteInt16(16, bullet.field_10.Filed0);
+                    bullet.WriteInt16(18, bullet.field_10.OffsetMax);
+                    bullet.WriteInt16(20, bullet.field_10.OffsetMin);
+                    bullet.WriteUInt16(32, bullet.field_10.Flags);
+                }
+                else
+                {
+                    bullet.field_10 = new s_Direction { Filed0 = bullet.ReadInt16(16), OffsetMax = bullet.ReadInt16(18), OffsetMin = bullet.ReadInt16(20), Flags = bullet.ReadUInt16(32) };
+                }
             }
         }
     }
