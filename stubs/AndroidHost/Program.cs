@@ -6,8 +6,13 @@
 //   key CODE                     a key pressed and released, by its scan code
 //   wait MS                      a pause
 //   shot FILE.png                the view drawn into a PNG file
+//   sound FILE.wav               the last sound played written to a file; its volume and the
+//                                count of sounds played shown
+//   music FILE.mid               the last music played written to a file, and whether it plays
 //   quit                         the end
-// It ends when the activity finishes or the input ends.
+// It works in the files folder, where the game reads its sound setup (CONFIG.WAR); the files
+// it writes are named from the folder it was started in. It ends when the activity finishes or
+// the input ends.
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -27,7 +32,10 @@ namespace AndroidHost
             var launcher = typeof(WinWarApp.Platfrom.MainActivity).Assembly.GetTypes()
                 .First(t => t.GetCustomAttributes(typeof(ActivityAttribute), false).Cast<ActivityAttribute>().Any(a => a.MainLauncher));
             var activity = (Activity)Activator.CreateInstance(launcher);
-            activity.FilesDir = new Java.IO.File(args.Length > 0 ? args[0] : "stubs");
+            string start = Directory.GetCurrentDirectory();
+            string filesFolder = Path.GetFullPath(args.Length > 0 ? args[0] : "stubs");
+            Directory.SetCurrentDirectory(filesFolder);
+            activity.FilesDir = new Java.IO.File(filesFolder);
             activity.PerformCreate(new Bundle());
             View view = activity.ContentView;
             view.Layout(0, 0, 640, 400);
@@ -61,7 +69,15 @@ namespace AndroidHost
                     case "shot":
                         var bitmap = Bitmap.CreateBitmap(view.Width, view.Height, Bitmap.Config.Argb8888);
                         view.Draw(new Canvas(bitmap));
-                        File.WriteAllBytes(words[1], Png(bitmap));
+                        File.WriteAllBytes(Path.Combine(start, words[1]), Png(bitmap));
+                        break;
+                    case "sound":
+                        File.WriteAllBytes(Path.Combine(start, words[1]), Android.Media.MediaPlayer.LastSound ?? new byte[0]);
+                        Console.WriteLine("sound " + (Android.Media.MediaPlayer.LastSound?.Length ?? 0) + " bytes, volume " + Android.Media.MediaPlayer.LastSoundVolume + ", " + Android.Media.MediaPlayer.SoundsStarted + " played");
+                        break;
+                    case "music":
+                        File.WriteAllBytes(Path.Combine(start, words[1]), Android.Media.MediaPlayer.LastMusic ?? new byte[0]);
+                        Console.WriteLine("music " + (Android.Media.MediaPlayer.LastMusic?.Length ?? 0) + " bytes, " + (Android.Media.MediaPlayer.IsMusicPlaying ? "playing" : "stopped") + ", volume " + Android.Media.MediaPlayer.LastMusicVolume);
                         break;
                     case "quit":
                         activity.Finish();

@@ -26,6 +26,7 @@ namespace DataMaker
             Entries[219] = Palette();
             Menus();
             Levels(Path.GetDirectoryName(path));
+            Sounds(Path.GetDirectoryName(Path.GetDirectoryName(Path.GetFullPath(path))));
 
             File.WriteAllBytes(path, Archive());
             Console.WriteLine("wrote " + path);

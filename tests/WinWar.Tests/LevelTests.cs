@@ -29,6 +29,7 @@ namespace WinWar.Tests
         internal static ActionProc _actionProc;
         internal static EndMissionProc _endMission;
         internal static LevelProc _level;
+        internal static TestPlatform.Sound _sound;
 
         /// <summary>
         /// Starts the game as the program does, up to a loaded first campaign level of race.
@@ -36,7 +37,7 @@ namespace WinWar.Tests
         internal static void LoadCampaignLevel(short race)
         {
             ParamsContainer.V_CUR_DIRECTORY = TestPlatform.FilesFolder();
-            var sound = new TestPlatform.Sound();
+            var sound = _sound = new TestPlatform.Sound();
             MainProc.Display = new TestPlatform.Screen();
             SoundProc.Init(sound);
             s_MusicStruct.mp = sound;

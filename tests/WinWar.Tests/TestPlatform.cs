@@ -27,22 +27,51 @@ namespace WinWar.Tests
             }
         }
 
+        internal class Channel : s_SoundChannel
+        {
+            public MemoryStream Played;
+
+            public override bool IsPlaying => false;
+
+            protected override void PlaySound(Stream sound)
+            {
+                sound.Position = 0;
+                Played = new MemoryStream();
+                sound.CopyTo(Played);
+            }
+
+            protected override void Stop()
+            {
+            }
+        }
+
         internal class Sound : ISoundDriver, IMusicPlayer
         {
             public int Volume;
+            public int MusicVolume;
+            public Channel Channel = new Channel();
+            public byte[] Music;
 
-            public void SetVolume(int volume)
+            void ISoundDriver.SetVolume(int volume)
             {
                 Volume = volume;
             }
 
+            void IMusicPlayer.SetVolume(int volume)
+            {
+                MusicVolume = volume;
+            }
+
             public s_SoundChannel CreateChannel()
             {
-                return null;
+                return Channel;
             }
 
             public void Play(Stream stream)
             {
+                var music = new MemoryStream();
+                stream.CopyTo(music);
+                Music = music.ToArray();
             }
 
             public void Stop()
@@ -51,19 +80,27 @@ namespace WinWar.Tests
         }
 
         /// <summary>
-        /// A new files folder holding a copy of stubs/DATA, so what the game writes stays out of
-        /// stubs/.
+        /// The repository's stubs folder, where the game's sound setup (CONFIG.WAR) is.
         /// </summary>
-        internal static string FilesFolder()
+        internal static string Stubs()
         {
             var dir = new DirectoryInfo(System.AppContext.BaseDirectory);
             while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "DATA")))
             {
                 dir = dir.Parent;
             }
+            return Path.Combine(dir.FullName, "stubs");
+        }
+
+        /// <summary>
+        /// A new files folder holding a copy of stubs/DATA, so what the game writes stays out of
+        /// stubs/.
+        /// </summary>
+        internal static string FilesFolder()
+        {
             string folder = Path.Combine(Path.GetTempPath(), "winwar-" + Path.GetRandomFileName());
             Directory.CreateDirectory(Path.Combine(folder, "DATA"));
-            foreach (string file in Directory.GetFiles(Path.Combine(dir.FullName, "stubs", "DATA")))
+            foreach (string file in Directory.GetFiles(Path.Combine(Stubs(), "DATA")))
             {
                 File.Copy(file, Path.Combine(folder, "DATA", Path.GetFileName(file)));
             }

@@ -52,13 +52,19 @@ namespace WinWar.Core
             }
             for (int i = 0; resources[i] != 0; i++)
             {
-                V_SOUNDS.Add(ResourceProc.ExtractResource(resources[i]));
+                // The lists mark some ids with the top bit (33283 is 515 | 0x8000); the resource
+                // is the id without it.
+                V_SOUNDS.Add(ResourceProc.ExtractResource(resources[i] & 0x7FFF));
             }
         }
 
+        /// <summary>
+        /// Plays the loaded sound at index on the channel; with the effects' volume at 0 nothing
+        /// is played.
+        /// </summary>
         internal static void w_PlaySound(int index)
         {
-            if (!V_IS_SOUND_INITED || index >= V_SOUNDS.Count)
+            if (!V_IS_SOUND_INITED || index >= V_SOUNDS.Count || V_SOUND_VOLUME == 0)
             {
                 return;
             }

@@ -57,6 +57,7 @@ namespace WinWar.Game
             MouseProc.w_SetMouseCursor(MouseTypes.Arrow);
             MouseProc.w_ActivateMouse();
             VideoProc.V_VIDEOLAYERS[22].w_ExtendDrawArea();
+            MusicProc.w_LoadMusicResource(LevelProc.V_LEVEL_DATA.MusicId);
             PaletteProc.w_FadeIn(20);
             var clock = System.Diagnostics.Stopwatch.StartNew();
             long nextCycle = 0;
@@ -71,6 +72,7 @@ namespace WinWar.Game
                 VideoProc.w_ProcessScreenImages();
             }
             PaletteProc.w_FadeOut(20);
+            MusicProc.w_UnloadMusic();
             V_IS_INSIDE_GAME_CYCLE = false;
         }
 

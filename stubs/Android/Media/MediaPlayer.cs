@@ -1,6 +1,7 @@
 // Stands in for Android's android.media.MediaPlayer: Android itself doesn't run here, nor does a
-// sound device. It keeps what it is given to play, and a WAV sound plays for as long as its
-// samples last; anything else plays until it is stopped.
+// sound device. It keeps what it is given to play (the last WAV and the last MIDI apart, with
+// their volumes), and a WAV sound plays for as long as its samples last; anything else plays
+// until it is stopped.
 using System;
 using System.Diagnostics;
 
@@ -20,6 +21,14 @@ namespace Android.Media
         public static string LastPlayed { get; private set; }
 
         public static byte[] LastPlayedData { get; private set; }
+
+        public static byte[] LastSound { get; private set; }
+        public static int SoundsStarted { get; private set; }
+        public static float LastSoundVolume { get; private set; }
+        public static byte[] LastMusic { get; private set; }
+        public static float LastMusicVolume { get; private set; }
+        public static bool IsMusicPlaying { get; private set; }
+        private static MediaPlayer _musicPlayer;
 
         public bool IsPlaying
         {
@@ -41,11 +50,28 @@ namespace Android.Media
             LastPlayedData = System.IO.File.ReadAllBytes(_path);
             _duration = WavDuration(LastPlayedData);
             _started = Stopwatch.StartNew();
+            if (_duration == TimeSpan.MaxValue)
+            {
+                LastMusic = LastPlayedData;
+                LastMusicVolume = Volume;
+                IsMusicPlaying = true;
+                _musicPlayer = this;
+            }
+            else
+            {
+                LastSound = LastPlayedData;
+                LastSoundVolume = Volume;
+                SoundsStarted++;
+            }
         }
 
         public void Stop()
         {
             _started = null;
+            if (_musicPlayer == this)
+            {
+                IsMusicPlaying = false;
+            }
         }
 
         public void Reset()
@@ -57,6 +83,10 @@ namespace Android.Media
         public void SetVolume(float leftVolume, float rightVolume)
         {
             Volume = leftVolume;
+            if (_musicPlayer == this)
+            {
+                LastMusicVolume = leftVolume;
+            }
         }
 
         /// <summary>
