@@ -84,16 +84,8 @@ namespace WinWar.Game
                 }
                 return;
             }
-            var structure = (s_Structure)obj;
-            structure.TrainingId = (byte)type;
-            structure.TrainingTimeCur = 0;
-            structure.TrainingTimeMax = TRAINING_STEPS;
-            structure.BuildingTimer = 2;
-            structure.BuildProgress = 0;
-            structure.BuildingFlags = (structure.BuildingFlags & ~BuildingFlags.Cancel) | BuildingFlags.IsBuilding | BuildingFlags.Building | BuildingFlags.Energized;
             LevelProc.V_COUNTERS.V_BUILDING_OBJECTS[obj.PlayerId]++;
-            structure.w_SetActionToDo(e_Action.e_Action_Train);
-            LeftBarProc.V_REFRESH_LEFTBAR = true;
+            ((s_Structure)obj).w_StartWork(type, TRAINING_STEPS, e_Action.e_Action_Train);
         }
 
         /// <summary>

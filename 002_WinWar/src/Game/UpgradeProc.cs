@@ -57,14 +57,7 @@ namespace WinWar.Game
             LevelProc.V_LEVEL_DATA.WriteByte(address, (byte)(level | 0x80));
             var structure = (s_Structure)obj;
             structure.BuildingGoal = address;
-            structure.TrainingId = (byte)type;
-            structure.TrainingTimeCur = 0;
-            structure.TrainingTimeMax = UPGRADE_STEPS;
-            structure.BuildingTimer = 2;
-            structure.BuildProgress = 0;
-            structure.BuildingFlags = (structure.BuildingFlags & ~BuildingFlags.Cancel) | BuildingFlags.IsBuilding | BuildingFlags.Building | BuildingFlags.Energized;
-            structure.w_SetActionToDo(e_Action.e_Action_Upgrade);
-            LeftBarProc.V_REFRESH_LEFTBAR = true;
+            structure.w_StartWork(type, UPGRADE_STEPS, e_Action.e_Action_Upgrade);
         }
     }
 }

@@ -111,5 +111,21 @@ namespace WinWar.Game {
             }
         }
         #endregion
+
+        /// <summary>
+        /// Starts training, researching or building what id names, in steps of two game cycles
+        /// each, under the action given.
+        /// </summary>
+        internal void w_StartWork(int id, byte steps, e_Action action) {
+            TrainingId = (byte)id;
+            TrainingTimeCur = 0;
+            TrainingTimeMax = steps;
+            BuildingTimer = 2;
+            BuildProgress = 0;
+            BuildingFlags = (BuildingFlags & ~BuildingFlags.Cancel) | BuildingFlags.IsBuilding | BuildingFlags.Building | BuildingFlags.Energized;
+            w_SetActionToDo(action);
+            LeftBarProc.V_REFRESH_LEFTBAR = true;
+        }
+
     }
 }

@@ -125,11 +125,7 @@ namespace WinWar.Game {
             if (site != null && (site.Flags & ObjectFlags.AlreadyProduced) == 0 && site.field_4E == 0) {
                 w_EnterBuilding();
                 site.field_4E = 1;
-                site.TrainingTimeCur = 0;
-                site.TrainingTimeMax = 20;
-                site.BuildingTimer = 2;
-                site.BuildingFlags &= ~BuildingFlags.Cancel;
-                site.w_SetActionToDo(e_Action.e_Action_BuildInside);
+                site.w_StartWork(site.Type, 20, e_Action.e_Action_BuildInside);
                 return;
             }
             if ((ResourcesFlag_old & 128) != 0) {
