@@ -45,6 +45,14 @@ namespace DataMaker
         }
 
         /// <summary>
+        /// Ends a group of texts in the text list (a list control shows one group at a time).
+        /// </summary>
+        internal void EndTextGroup()
+        {
+            _texts.Add(null);
+        }
+
+        /// <summary>
         /// A label: type 0 centred on x, 1 from x, 2 ending at x.
         /// </summary>
         internal void AddLabel(short type, short x, short y, string text)
@@ -102,8 +110,11 @@ namespace DataMaker
             var textOffsets = new List<int>();
             foreach (string text in _texts)
             {
-                textOffsets.Add(Position(writer));
-                writer.Write(Encoding.ASCII.GetBytes(text + "\0"));
+                textOffsets.Add(text == null ? -1 : Position(writer));
+                if (text != null)
+                {
+                    writer.Write(Encoding.ASCII.GetBytes(text + "\0"));
+                }
             }
             int textsOffset = Position(writer);
             foreach (int offset in textOffsets)

@@ -139,6 +139,8 @@ namespace DataMaker
         private const short DialogImage = 603;
         private const short ListImage = 604;
         private const short GamePanelImage = 605;
+        private const short SmallButtonImage = 606;
+        private const short SmallButtonPressedImage = 607;
         private const short MenuBackground = 581;
 
         /// <summary>
@@ -153,6 +155,8 @@ namespace DataMaker
             Entries[DialogImage] = Image(200, 80, Frame(200, 80, 250, 24));
             Entries[ListImage] = Image(216, 160, Frame(216, 160, 250, 24));
             Entries[GamePanelImage] = Image(180, 170, Frame(180, 170, 250, 24));
+            Entries[SmallButtonImage] = Image(70, 15, Frame(70, 15, 250, 40));
+            Entries[SmallButtonPressedImage] = Image(70, 15, Frame(70, 15, 250, 80));
             for (int id = 246; id <= 249; id++)
             {
                 Entries[id] = Image(14, 14, Frame(14, 14, 250, (byte)(id % 2 == 0 ? 40 : 80)));
@@ -211,6 +215,65 @@ namespace DataMaker
             node.AddControl(Panel.Button, 160, 100, node.Text("Cancel"), 1, (short)'C', ButtonImage, ButtonPressedImage);
             node.AddControl(Panel.Label, 150, 43, number, 32, 0, ButtonImage, ButtonPressedImage);
             Entries[389] = node.Build();
+
+            // The custom game's pages: the map (a list of the maps of the type picked, and the
+            // type buttons, panel arguments 1 to 4), the races (the player's and the opponent's,
+            // arguments 0 and 1) and the armies (seven counts a side, arguments 0 to 13).
+            var map = new Panel(MenuBackground) { Ok = 0, Cancel = 1, BeforeShow = 6 };
+            foreach (string group in new[] { "Small", "Medium", "Large" })
+            {
+                for (int i = 1; i <= 7; i++)
+                {
+                    map.Text(group + " map " + i);
+                }
+                map.EndTextGroup();
+            }
+            foreach (string random in new[] { "Small or medium", "Any size", "Random small", "Random medium", "Random large" })
+            {
+                map.Text(random);
+            }
+            map.EndTextGroup();
+            map.AddLabel(0, 160, 4, "Map");
+            map.AddControl(5, 20, 16, -1, 0, 0, DialogImage, DialogImage);
+            string[] types = { "Small", "Medium", "Large", "Random" };
+            for (short i = 0; i < 4; i++)
+            {
+                map.AddControl(6, 240, (short)(16 + i * 20), map.Text(types[i]), (short)(i + 1), 0, SmallButtonImage, SmallButtonPressedImage);
+            }
+            map.AddControl(Panel.Button, 20, 108, map.Text("OK"), 0, (short)'O', ButtonImage, ButtonPressedImage);
+            map.AddControl(Panel.Button, 170, 108, map.Text("Cancel"), 1, (short)'C', ButtonImage, ButtonPressedImage);
+            Entries[384] = map.Build();
+
+            for (int side = 0; side < 2; side++)
+            {
+                var races = new Panel(MenuBackground) { Ok = 0, Cancel = 1 };
+                races.AddLabel(0, 160, 4, "Races");
+                string[] sides = side == 0 ? new[] { "Your race", "Opponent" } : new[] { "Opponent", "Your race" };
+                for (short i = 0; i < 2; i++)
+                {
+                    races.AddLabel(1, 60, (short)(32 + i * 25), sides[i]);
+                    races.AddStepper(1, 180, (short)(30 + i * 25), 2, i, 246, 247);
+                    races.AddStepper(2, 210, (short)(30 + i * 25), 2, i, 248, 249);
+                }
+                races.AddControl(Panel.Button, 20, 108, races.Text("OK"), 0, (short)'O', ButtonImage, ButtonPressedImage);
+                races.AddControl(Panel.Button, 170, 108, races.Text("Cancel"), 1, (short)'C', ButtonImage, ButtonPressedImage);
+                Entries[406 + side] = races.Build();
+            }
+
+            var army = new Panel(MenuBackground) { Ok = 0, Cancel = 1, BeforeShow = 17, ClickProc = 18 };
+            army.AddLabel(0, 160, 4, "Armies");
+            for (short i = 0; i < 7; i++)
+            {
+                army.AddStepper(1, 20, (short)(14 + i * 12), 10, i, 246, 247);
+                army.AddStepper(2, 50, (short)(14 + i * 12), 10, i, 248, 249);
+                army.AddStepper(1, 240, (short)(14 + i * 12), 10, (short)(7 + i), 246, 247);
+                army.AddStepper(2, 270, (short)(14 + i * 12), 10, (short)(7 + i), 248, 249);
+            }
+            army.AddArgumentLabel(110, 98, 14);
+            army.AddArgumentLabel(210, 98, 15);
+            army.AddControl(Panel.Button, 20, 110, army.Text("OK"), 0, (short)'O', ButtonImage, ButtonPressedImage);
+            army.AddControl(Panel.Button, 170, 110, army.Text("Cancel"), 1, (short)'C', ButtonImage, ButtonPressedImage);
+            Entries[402] = army.Build();
 
             for (int race = 0; race < 2; race++)
             {
