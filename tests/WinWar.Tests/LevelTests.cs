@@ -53,6 +53,8 @@ namespace WinWar.Tests
             LevelProc.V_COUNTERS.IsCustomMap = 0;
             LevelProc.sub_1E100();
             level.w_LoadLevelData(null);
+            // The level seeds the game's random numbers from the clock; the tests fix the seed.
+            LevelProc.w_SetupRndSeed(1);
         }
 
         [Fact]
