@@ -1,0 +1,80 @@
+using System.Collections.Concurrent;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using WinWar.Network.Drivers;
+using Xunit;
+
+namespace WinWar.Tests
+{
+    public class IpxTests
+    {
+        /// <summary>
+        /// A connection to the relay on this machine, registered, keeping what reaches it.
+        /// </summary>
+        private static s_IpxConnection Connect(int port, BlockingCollection<IpxDataReceivedArgs> received)
+        {
+            var connection = new s_IpxConnection { DestinationIpAddress = IPAddress.Loopback, DestinationPort = port, WarcraftPort = 0x4000 };
+            connection.OnDataReceived += (sender, e) => received.Add(e);
+            connection.Open();
+            connection.w_Ipx_GET_INTERNETWORK_ADDRESS();
+            return connection;
+        }
+
+        [Fact]
+        public void TwoConnectionsReachEachOtherThroughTheServerByNodeAndByBroadcast()
+        {
+            var server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+            new Thread(() => IpxServer.Program.Relay(server)) { IsBackground = true }.Start();
+            int port = ((IPEndPoint)server.Client.LocalEndPoint).Port;
+            var toA = new BlockingCollection<IpxDataReceivedArgs>();
+            var toB = new BlockingCollection<IpxDataReceivedArgs>();
+            s_IpxConnection a = Connect(port, toA);
+            s_IpxConnection b = Connect(port, toB);
+            Assert.False(a.SourceAddress.CompareNode(b.SourceAddress.Node));
+
+            a.Send(new byte[] { 1, 2, 3 }, b.SourceAddress, 4);
+            Assert.True(toB.TryTake(out IpxDataReceivedArgs direct, 2000));
+            Assert.Equal(new byte[] { 1, 2, 3 }, direct.Data);
+            Assert.True(a.SourceAddress.CompareNode(direct.Source.Node));
+            Assert.Equal(0x4000, direct.Destination.SocketNumber);
+
+            b.Send(new byte[] { 9 }, s_IpxAddress.Empty, 4);
+            Assert.True(toA.TryTake(out IpxDataReceivedArgs broadcast, 2000));
+            Assert.Equal(new byte[] { 9 }, broadcast.Data);
+            Assert.False(toB.TryTake(out _, 200));
+            server.Close();
+        }
+    
+        [Fact]
+        public void ThePeerDriverTakesWholePacketsAndDropsTooLongOrCutShortOnes()
+        {
+            var server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+            new Thread(() => IpxServer.Program.Relay(server)) { IsBackground = true }.Start();
+            int port = ((IPEndPoint)server.Client.LocalEndPoint).Port;
+            var a = new s_IpxConnection { DestinationIpAddress = IPAddress.Loopback, DestinationPort = port };
+            var b = new s_IpxConnection { DestinationIpAddress = IPAddress.Loopback, DestinationPort = port };
+            var driverA = new IpxDriver(a);
+            var driverB = new IpxDriver(b);
+            Assert.True(driverA.V_NET_INIT_DRIVER_PROC());
+            Assert.True(driverB.V_NET_INIT_DRIVER_PROC());
+            a.DestinationAddress.AssignNode(b.SourceAddress);
+            var buffer = new WinWar.Core.WarStream(200);
+
+            driverA.V_NET_SEND_DATA_PROC(new byte[] { 7, 8, 9 }, 3);
+            Thread.Sleep(300);
+            Assert.Equal(3, driverB.V_NET_READ_DATA_PROC(buffer));
+            Assert.Equal(8, buffer.ReadByte(1));
+
+            var whole = new WinWar.Network.Packets.WarcraftPacket { WarId = 6, WarType = 1, WarLength = 3 };
+            var tooLong = new byte[whole.Body.Length + 1];
+            whole.Body.CopyTo(tooLong, 0);
+            a.Send(tooLong, b.SourceAddress, 4);
+            var cut = new WinWar.Network.Packets.WarcraftPacket { WarId = 5, WarType = 1, WarLength = 50 };
+            a.Send(cut.Body[..20], b.SourceAddress, 4);
+            Thread.Sleep(300);
+            Assert.Equal(0, driverB.V_NET_READ_DATA_PROC(buffer));
+            server.Close();
+        }
+    }
+}
