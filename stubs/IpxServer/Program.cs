@@ -1,5 +1,5 @@
-// Stands in for an IPX tunnelling server (the kind DOSBox runs with IPXNET STARTSERVER, which
-// needs a screen here): IPX packets come in UDP datagrams. A client registers with a bare header
+// Stands in for an IPX tunnelling server (the kind DOSBox runs with IPXNET STARTSERVER; DOSBox
+// is a program with a window): IPX packets come in UDP datagrams. A client registers with a bare header
 // sent to socket 2 and gets back a header whose destination node is its address (its IP and
 // port); every other packet goes to the client whose node it names, or to all the others when
 // the node is all 0xFF or all 0. Usage: dotnet run --project stubs/IpxServer [PORT] (213 when
