@@ -167,6 +167,7 @@ namespace DataMaker
             Entries[380] = ButtonsPanel("Game type", new[] { "Single player", "Modem", "Network", "Direct link", "Cancel" }, 4, 4);
             Entries[381] = ButtonsPanel("Campaign", new[] { "Orcs", "Humans", "Pick a custom map", "Cancel" }, 3, 3);
             Entries[383] = ButtonsPanel("Custom game", new[] { "Start game", "Cancel", "Races", "Army", "Map" }, 0, 1);
+            Entries[386] = ButtonsPanel("Modem", new[] { "Dial", "Cancel", "Setup modem" }, 0, 1);
 
             var load = new Panel(ListImage) { Ok = 7, Cancel = 7, BeforeShow = 0 };
             var slots = new int[7];
