@@ -50,7 +50,6 @@ namespace WinWar.Tests
             public int Volume;
             public int MusicVolume;
             public Channel Channel = new Channel();
-            public byte[] Music;
 
             void ISoundDriver.SetVolume(int volume)
             {
@@ -69,9 +68,6 @@ namespace WinWar.Tests
 
             public void Play(Stream stream)
             {
-                var music = new MemoryStream();
-                stream.CopyTo(music);
-                Music = music.ToArray();
             }
 
             public void Stop()

@@ -1,6 +1,4 @@
 using WinWar.Game;
-
-using WinWar.Game;
 using WinWar.Game.GameObjects;
 
 namespace WinWar.Core

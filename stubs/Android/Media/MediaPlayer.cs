@@ -16,12 +16,8 @@ namespace Android.Media
         public float Volume { get; private set; } = 1;
 
         /// <summary>
-        /// What was last started, and the bytes it held then.
+        /// The last WAV and the last MIDI started, with their volumes.
         /// </summary>
-        public static string LastPlayed { get; private set; }
-
-        public static byte[] LastPlayedData { get; private set; }
-
         public static byte[] LastSound { get; private set; }
         public static int SoundsStarted { get; private set; }
         public static float LastSoundVolume { get; private set; }
@@ -46,20 +42,19 @@ namespace Android.Media
 
         public void Start()
         {
-            LastPlayed = _path;
-            LastPlayedData = System.IO.File.ReadAllBytes(_path);
-            _duration = WavDuration(LastPlayedData);
+            byte[] data = System.IO.File.ReadAllBytes(_path);
+            _duration = WavDuration(data);
             _started = Stopwatch.StartNew();
             if (_duration == TimeSpan.MaxValue)
             {
-                LastMusic = LastPlayedData;
+                LastMusic = data;
                 LastMusicVolume = Volume;
                 IsMusicPlaying = true;
                 _musicPlayer = this;
             }
             else
             {
-                LastSound = LastPlayedData;
+                LastSound = data;
                 LastSoundVolume = Volume;
                 SoundsStarted++;
             }

@@ -86,6 +86,21 @@ namespace WinWar.Core.Core.Animation
 
         private static s_ImageRectangle titlesTextRect = new s_ImageRectangle(40, 170, 0, 0, 240, 0);
 
+        /// <summary>
+        /// Plays one movie of V_MOVIE_FILES through from its first frame.
+        /// </summary>
+        protected void w_PlayMovie(int movie)
+        {
+            w_ExecDrawProc(new[]
+            {
+                new AnimationData(AnimprocId.Ani_SelectMovieFile, movie),
+                new AnimationData(AnimprocId.Ani_ShowOframe1),
+                new AnimationData(AnimprocId.Ani_PlayFullFlic),
+                new AnimationData(AnimprocId.Ani_CloseMovieFile),
+                new AnimationData(AnimprocId.Ani_Stop)
+            }, true);
+        }
+
         protected bool w_ExecDrawProc(AnimationData[] data, bool clearScreen)
         {
             V_ANIM_BREAK = false;

@@ -1,5 +1,3 @@
-using WinWar.Core.Animation;
-
 namespace WinWar.Core.Core.Animation
 {
     /// <summary>
@@ -14,14 +12,7 @@ namespace WinWar.Core.Core.Animation
 
         internal void w_ShowOuttro()
         {
-            w_ExecDrawProc(new[]
-            {
-                new AnimationData(AnimprocId.Ani_SelectMovieFile, LevelProc.V_LEVEL_DATA.V_PLAYER_RACE == 0 ? 1 : 3),
-                new AnimationData(AnimprocId.Ani_ShowOframe1),
-                new AnimationData(AnimprocId.Ani_PlayFullFlic),
-                new AnimationData(AnimprocId.Ani_CloseMovieFile),
-                new AnimationData(AnimprocId.Ani_Stop)
-            }, true);
+            w_PlayMovie(LevelProc.V_LEVEL_DATA.V_PLAYER_RACE == 0 ? 1 : 3);
         }
 
         protected override void V_LEVEL_INTRO_ANIM_PROC()

@@ -1,4 +1,3 @@
-using WinWar.Core.Animation;
 using WinWar.Core.Api.Common.Enums;
 
 namespace WinWar.Core.Core.Animation
@@ -20,14 +19,7 @@ namespace WinWar.Core.Core.Animation
                 return;
             }
             int movie = (race == Race.Orcs ? 9 : 21) + levelId;
-            w_ExecDrawProc(new[]
-            {
-                new AnimationData(AnimprocId.Ani_SelectMovieFile, movie),
-                new AnimationData(AnimprocId.Ani_ShowOframe1),
-                new AnimationData(AnimprocId.Ani_PlayFullFlic),
-                new AnimationData(AnimprocId.Ani_CloseMovieFile),
-                new AnimationData(AnimprocId.Ani_Stop)
-            }, true);
+            w_PlayMovie(movie);
         }
 
         protected override void V_LEVEL_INTRO_ANIM_PROC()
