@@ -4,6 +4,7 @@
 // standard input, one a line:
 //   down X Y, move X Y, up X Y   a touch at view pixel X, Y
 //   key CODE                     a key pressed and released, by its scan code
+//   keydown CODE, keyup CODE     a key pressed, or released, alone (to hold keys together)
 //   wait MS                      a pause
 //   shot FILE.png                the view drawn into a PNG file
 //   sound FILE.wav               the last sound played written to a file; its volume and the
@@ -61,6 +62,12 @@ namespace AndroidHost
                         break;
                     case "key":
                         activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, int.Parse(words[1])));
+                        activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, int.Parse(words[1])));
+                        break;
+                    case "keydown":
+                        activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, int.Parse(words[1])));
+                        break;
+                    case "keyup":
                         activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, int.Parse(words[1])));
                         break;
                     case "wait":

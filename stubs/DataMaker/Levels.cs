@@ -29,7 +29,8 @@ namespace DataMaker
             {
                 Entries[id] = Level(0, 1, -1);
             }
-            for (int id = 170; id <= 190; id++)
+            // The custom maps: 170 on for one player, 149 on for a linked game.
+            for (int id = 149; id <= 190; id++)
             {
                 Entries[id] = Level(0, 0, -1, true);
             }

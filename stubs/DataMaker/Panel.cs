@@ -91,6 +91,16 @@ namespace DataMaker
             _controls[_controls.Count - 1][4] = (ushort)maxValue | 0x10000;
         }
 
+        /// <summary>
+        /// A combo box centred on x showing, from the text group that starts at text firstText, the
+        /// entry that the panel argument at index argument picks.
+        /// </summary>
+        internal void AddCombo(short x, short y, short argument, int firstText)
+        {
+            AddControl(3, x, y, -1, argument, 0, _background, _background);
+            _controls[_controls.Count - 1][4] = firstText | 0x20000;
+        }
+
         internal byte[] Build()
         {
             var stream = new MemoryStream();
@@ -159,7 +169,7 @@ namespace DataMaker
                 writer.Write(imagesOffset + _images.IndexOf((short)control[7]) * 8);
                 writer.Write(imagesOffset + _images.IndexOf((short)control[8]) * 8);
                 int text = (int)control[4];
-                writer.Write(text < 0 ? 0 : (text & 0x10000) != 0 ? text & 0xFFFF : textOffsets[text]);
+                writer.Write(text < 0 ? 0 : (text & 0x10000) != 0 ? text & 0xFFFF : (text & 0x20000) != 0 ? textsOffset + (text & 0xFFFF) * 4 : textOffsets[text]);
                 writer.Write((short)control[5]);
                 writer.Write((short)0);
                 writer.Write((short)control[6]);

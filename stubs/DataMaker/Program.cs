@@ -167,6 +167,7 @@ namespace DataMaker
             Entries[380] = ButtonsPanel("Game type", new[] { "Single player", "Modem", "Network", "Direct link", "Cancel" }, 4, 4);
             Entries[381] = ButtonsPanel("Campaign", new[] { "Orcs", "Humans", "Pick a custom map", "Cancel" }, 3, 3);
             Entries[383] = ButtonsPanel("Custom game", new[] { "Start game", "Cancel", "Races", "Army", "Map" }, 0, 1);
+            Entries[390] = ButtonsPanel("Linked game", new[] { "Start game", "Cancel", "Races", "Army", "Map" }, 0, 1);
             Entries[386] = ButtonsPanel("Modem", new[] { "Dial", "Cancel", "Setup modem" }, 0, 1);
 
             var load = new Panel(ListImage) { Ok = 7, Cancel = 7, BeforeShow = 0 };
@@ -208,14 +209,19 @@ namespace DataMaker
             var node = new Panel(MenuBackground) { Ok = 0, Cancel = 1, BeforeShow = 0, BeforeClose = 1 };
             int number = node.Text("00");
             node.AddLabel(0, 160, 4, "Network node");
-            node.AddControl(Panel.Button, 30, 100, node.Text("OK"), 0, (short)'O', ButtonImage, ButtonPressedImage);
-            node.AddControl(Panel.Button, 160, 100, node.Text("Cancel"), 1, (short)'C', ButtonImage, ButtonPressedImage);
+            node.AddControl(Panel.Button, 30, 100, node.Text("OK"), 0, (short)'O', SmallButtonImage, SmallButtonPressedImage);
+            node.AddControl(Panel.Button, 160, 100, node.Text("Cancel"), 1, (short)'C', SmallButtonImage, SmallButtonPressedImage);
             node.AddControl(6, 120, 40, -1, 2, 0, 246, 247, 2);
             node.AddControl(6, 186, 40, -1, 3, 0, 248, 249, 2);
-            node.AddControl(Panel.Button, 30, 100, node.Text("OK"), 0, (short)'O', ButtonImage, ButtonPressedImage);
-            node.AddControl(Panel.Button, 160, 100, node.Text("Cancel"), 1, (short)'C', ButtonImage, ButtonPressedImage);
             node.AddControl(Panel.Label, 150, 43, number, 32, 0, ButtonImage, ButtonPressedImage);
             Entries[389] = node.Build();
+
+            // The connection page: its close proc (argument 0) finds the opponent and returns
+            // once the session has started or failed; Esc or C cancels the wait.
+            var connection = new Panel(MenuBackground) { Ok = 0, Cancel = 1, SomeProc = 0 };
+            connection.AddLabel(0, 160, 40, "Looking for the other player...");
+            connection.AddControl(Panel.Button, 95, 100, connection.Text("@1C@2ancel"), 1, (short)'C', ButtonImage, ButtonPressedImage);
+            Entries[397] = connection.Build();
 
             // The custom game's pages: the map (a list of the maps of the type picked, and the
             // type buttons, panel arguments 1 to 4), the races (the player's and the opponent's,
@@ -248,6 +254,9 @@ namespace DataMaker
             for (int side = 0; side < 2; side++)
             {
                 var races = new Panel(MenuBackground) { Ok = 0, Cancel = 1 };
+                int raceNames = races.Text("Humans");
+                races.Text("Orcs");
+                races.EndTextGroup();
                 races.AddLabel(0, 160, 4, "Races");
                 string[] sides = side == 0 ? new[] { "Your race", "Opponent" } : new[] { "Opponent", "Your race" };
                 for (short i = 0; i < 2; i++)
@@ -255,12 +264,16 @@ namespace DataMaker
                     races.AddLabel(1, 60, (short)(32 + i * 25), sides[i]);
                     races.AddStepper(1, 180, (short)(30 + i * 25), 2, i, 246, 247);
                     races.AddStepper(2, 210, (short)(30 + i * 25), 2, i, 248, 249);
+                    races.AddCombo(260, (short)(32 + i * 25), i, raceNames);
                 }
                 races.AddControl(Panel.Button, 20, 108, races.Text("OK"), 0, (short)'O', ButtonImage, ButtonPressedImage);
                 races.AddControl(Panel.Button, 170, 108, races.Text("Cancel"), 1, (short)'C', ButtonImage, ButtonPressedImage);
                 Entries[406 + side] = races.Build();
             }
 
+            // The races' pictures beside a linked game's army page.
+            Entries[472] = Image(120, 60, Frame(120, 60, 250, 40));
+            Entries[473] = Image(120, 60, Frame(120, 60, 250, 80));
             var army = new Panel(MenuBackground) { Ok = 0, Cancel = 1, BeforeShow = 17, ClickProc = 18 };
             army.AddLabel(0, 160, 4, "Armies");
             for (short i = 0; i < 7; i++)
@@ -274,7 +287,8 @@ namespace DataMaker
             army.AddArgumentLabel(210, 98, 15);
             army.AddControl(Panel.Button, 20, 110, army.Text("OK"), 0, (short)'O', ButtonImage, ButtonPressedImage);
             army.AddControl(Panel.Button, 170, 110, army.Text("Cancel"), 1, (short)'C', ButtonImage, ButtonPressedImage);
-            Entries[402] = army.Build();
+            // The linked games' army pages (398 to 401, by the two races) are the same.
+            Entries[398] = Entries[399] = Entries[400] = Entries[401] = Entries[402] = army.Build();
 
             for (int race = 0; race < 2; race++)
             {

@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using WinWar.Network.Drivers;
 using Xunit;
@@ -10,11 +9,12 @@ namespace WinWar.Tests
     public class IpxTests
     {
         /// <summary>
-        /// A connection to the relay on this machine, registered, keeping what reaches it.
+        /// A connection to the IPX server on this machine (UDP port 213, started by .ci/run),
+        /// registered, keeping what reaches it.
         /// </summary>
-        private static s_IpxConnection Connect(int port, BlockingCollection<IpxDataReceivedArgs> received)
+        private static s_IpxConnection Connect(BlockingCollection<IpxDataReceivedArgs> received)
         {
-            var connection = new s_IpxConnection { DestinationIpAddress = IPAddress.Loopback, DestinationPort = port, WarcraftPort = 0x4000 };
+            var connection = new s_IpxConnection { DestinationIpAddress = IPAddress.Loopback, WarcraftPort = 0x4000 };
             connection.OnDataReceived += (sender, e) => received.Add(e);
             connection.Open();
             connection.w_Ipx_GET_INTERNETWORK_ADDRESS();
@@ -24,13 +24,10 @@ namespace WinWar.Tests
         [Fact]
         public void TwoConnectionsReachEachOtherThroughTheServerByNodeAndByBroadcast()
         {
-            var server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
-            new Thread(() => IpxServer.Program.Relay(server)) { IsBackground = true }.Start();
-            int port = ((IPEndPoint)server.Client.LocalEndPoint).Port;
             var toA = new BlockingCollection<IpxDataReceivedArgs>();
             var toB = new BlockingCollection<IpxDataReceivedArgs>();
-            s_IpxConnection a = Connect(port, toA);
-            s_IpxConnection b = Connect(port, toB);
+            s_IpxConnection a = Connect(toA);
+            s_IpxConnection b = Connect(toB);
             Assert.False(a.SourceAddress.CompareNode(b.SourceAddress.Node));
 
             a.Send(new byte[] { 1, 2, 3 }, b.SourceAddress, 4);
@@ -43,17 +40,13 @@ namespace WinWar.Tests
             Assert.True(toA.TryTake(out IpxDataReceivedArgs broadcast, 2000));
             Assert.Equal(new byte[] { 9 }, broadcast.Data);
             Assert.False(toB.TryTake(out _, 200));
-            server.Close();
         }
     
         [Fact]
         public void ThePeerDriverTakesWholePacketsAndDropsTooLongOrCutShortOnes()
         {
-            var server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
-            new Thread(() => IpxServer.Program.Relay(server)) { IsBackground = true }.Start();
-            int port = ((IPEndPoint)server.Client.LocalEndPoint).Port;
-            var a = new s_IpxConnection { DestinationIpAddress = IPAddress.Loopback, DestinationPort = port };
-            var b = new s_IpxConnection { DestinationIpAddress = IPAddress.Loopback, DestinationPort = port };
+            var a = new s_IpxConnection { DestinationIpAddress = IPAddress.Loopback };
+            var b = new s_IpxConnection { DestinationIpAddress = IPAddress.Loopback };
             var driverA = new IpxDriver(a);
             var driverB = new IpxDriver(b);
             Assert.True(driverA.V_NET_INIT_DRIVER_PROC());
@@ -74,7 +67,6 @@ namespace WinWar.Tests
             a.Send(cut.Body[..20], b.SourceAddress, 4);
             Thread.Sleep(300);
             Assert.Equal(0, driverB.V_NET_READ_DATA_PROC(buffer));
-            server.Close();
         }
     }
 }

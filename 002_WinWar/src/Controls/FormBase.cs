@@ -56,7 +56,13 @@ namespace WinWar.Controls
                 @params.AddRange(arg_0);
             }
             var menuResource = ExtractPanel(resourceId);
-            return w_ShowBoxPanel(menuResource, videolayer, x, y, @params);
+            int result = w_ShowBoxPanel(menuResource, videolayer, x, y, @params);
+            if (arg_0 != null)
+            {
+                // The panel edits its argument list; callers read the values back from their array.
+                @params.CopyTo(0, arg_0, 0, arg_0.Length);
+            }
+            return result;
         }
 
         public int w_ShowBoxPanel(int resourceId, int videolayer, int x, int y, List<object> args)

@@ -29,9 +29,16 @@ namespace WinWar.Core
             ArrayCopy(src, 0, dest, 0, count);
         }
 
+        /// <summary>
+        /// Offsets count from each stream's own start, which for a view into a shared body is its
+        /// base offset.
+        /// </summary>
         internal static void ArrayCopy(WarStream src, int srcOffset, WarStream dest, int destOffset, int count)
         {
-            Array.Copy(src.Body, srcOffset, dest.Body, destOffset, count);
+            for (int i = 0; i < count; i++)
+            {
+                dest.WriteByte(destOffset + i, src.ReadByte(srcOffset + i));
+            }
         }
 
         /// <summary>

@@ -63,7 +63,7 @@ namespace WinWar.Game
             long nextCycle = 0;
             while (MainProc.V_GAME_MAIN_STATE == e_GameStates.e_GameStates_PlayMap)
             {
-                _session.w_Session_SyncEvents();
+                _session.w_Session_SyncEvents(true);
                 if (clock.ElapsedMilliseconds >= nextCycle)
                 {
                     nextCycle = clock.ElapsedMilliseconds + 110 - 15 * Math.Min(MainProc.V_PREFERENCES.GameSpeed, 6);

@@ -285,12 +285,17 @@ namespace WinWar.Network
             return 1;
         }
 
-        public void w_Session_SyncEvents()
+        /// <summary>
+        /// Takes and handles one input event: while linked, the side in control's event reaches
+        /// both, unless the input is local (the game's own loop, where each side plays for itself
+        /// and the cycles' command packets carry the orders).
+        /// </summary>
+        public void w_Session_SyncEvents(bool localInput = false)
         {
             s_SysEvent args = new s_SysEvent();
             DemoProc.word_5942C = 1;
             bool r;
-            if (NetProc.V_NET_IS_CONNECTED)
+            if (NetProc.V_NET_IS_CONNECTED && !localInput)
             {
                 if (NetProc.V_NET_IS_SERVER)
                 {

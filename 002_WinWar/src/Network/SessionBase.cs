@@ -362,7 +362,7 @@ namespace WinWar.Network
 		private SyncState w_Session_CheckSyncState(s_PacketData3 packet)
 		{
 			// A packet whose server flag matches this side was sent by this side and is ignored.
-			if ((packet.PacketFlags & PacketFlagsEnum.Unknown7Flag) != PacketFlagsEnum.Empty && ((packet.PacketFlags & PacketFlagsEnum.IsServerFlag) != PacketFlagsEnum.Empty) == this.V_SESSION_IS_SERVER)
+			if ((packet.PacketFlags & PacketFlagsEnum.Unknown7Flag) != 0 && ((packet.PacketFlags & PacketFlagsEnum.IsServerFlag) != 0) == this.V_SESSION_IS_SERVER)
 			{
 				return SyncState.Wait;
 			}

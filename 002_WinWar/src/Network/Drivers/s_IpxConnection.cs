@@ -64,7 +64,8 @@ namespace WinWar.Network.Drivers
 
         /// <summary>
         /// Sends one IPX packet of the type to the destination node, on the game's socket, through
-        /// the server (or, once a session has set it, straight to the other side).
+        /// the server (or, once a session has set it, straight to the other side); a destination
+        /// with no node goes to all.
         /// </summary>
         public void Send(byte[] data, s_IpxAddress destination, byte packetType)
         {
@@ -74,7 +75,12 @@ namespace WinWar.Network.Drivers
             header.PacketSize = (ushort)packet.Length;
             header.Type = packetType;
             header.DestNetwork = destination.Network;
-            destination.Node.CopyTo(header.Body, 10);
+            // No node (the drivers' empty address) is the IPX broadcast node, all 0xFF.
+            bool broadcast = Array.TrueForAll(destination.Node, b => b == 0);
+            for (int i = 0; i < 6; i++)
+            {
+                header.Body[10 + i] = broadcast ? (byte)0xFF : destination.Node[i];
+            }
             header.DestSocket = WarcraftPort;
             header.SrcNetwork = SourceAddress.Network;
             SourceAddress.Node.CopyTo(header.Body, 22);
