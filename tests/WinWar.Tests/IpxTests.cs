@@ -1,7 +1,13 @@
 using System.Collections.Concurrent;
+using System.Linq;
 using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
+using WinWar.Core;
+using WinWar.MainMenu.Pages;
+using WinWar.Network;
 using WinWar.Network.Drivers;
+using WinWar.Network.Packets;
 using Xunit;
 
 namespace WinWar.Tests
@@ -42,6 +48,41 @@ namespace WinWar.Tests
             Assert.False(toB.TryTake(out _, 200));
         }
     
+        [Fact]
+        public void TwoSessionsFindEachOtherAndAgreeOnTheGameInfo()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            MainMenuControlNetType.V_MULTIPLAYER_TYPE = NetTypesEnum.Network;
+            var sessions = new[] { new NetworkSession(EventProc.Instance), new NetworkSession(EventProc.Instance) };
+            foreach (NetworkSession session in sessions)
+            {
+                session.Connection.DestinationIpAddress = IPAddress.Loopback;
+                Assert.True(session.w_Session_InitDriver());
+            }
+
+            // Both sides start as servers in the node page; a tie is broken by the clock's second,
+            // so the test lets the second one join.
+            sessions[1].V_SESSION_IS_SERVER = false;
+            // Each side then reads the other's next packet, as the menus go on to do; meanwhile it
+            // sends again what the other asks for.
+            Task<bool>[] started = sessions.Select(session => Task.Run(() =>
+            {
+                var next = new s_PacketData3();
+                return session.w_Session_Start() && !session.w_Session_GetPacket(true, ref next);
+            })).ToArray();
+            Assert.True(Task.WaitAll(started, 30000));
+            Assert.All(started, start => Assert.True(start.Result));
+            // The client takes the server's time, which seeds both games.
+            Assert.True(sessions[0].V_SESSION_IS_SERVER);
+            Assert.False(sessions[1].V_SESSION_IS_SERVER);
+            Assert.Equal(sessions[0].V_OPPONENT_GAME_INFO.Time, sessions[1].V_OPPONENT_GAME_INFO.Time);
+            Assert.Equal(37, sessions[1].V_OPPONENT_GAME_INFO.WarVersion);
+            foreach (NetworkSession session in sessions)
+            {
+                session.w_Net_CloseSession();
+            }
+        }
+
         [Fact]
         public void ThePeerDriverTakesWholePacketsAndDropsTooLongOrCutShortOnes()
         {
