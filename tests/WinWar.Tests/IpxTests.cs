@@ -4,6 +4,7 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using WinWar.Core;
+using WinWar.Core.Core.Events;
 using WinWar.MainMenu.Pages;
 using WinWar.Network;
 using WinWar.Network.Drivers;
@@ -48,10 +49,22 @@ namespace WinWar.Tests
             Assert.False(toB.TryTake(out _, 200));
         }
     
-        [Fact]
-        public void TwoSessionsFindEachOtherAndAgreeOnTheGameInfo()
+        /// <summary>
+        /// Two sessions of a loaded game through the IPX server, started as the connection page
+        /// starts them, then one round of the linked menus' events each (which also sends again
+        /// what the other side asks for).
+        /// </summary>
+        private static NetworkSession[] StartTwoSessions()
         {
             LevelTests.LoadCampaignLevel(0);
+            // Both games share this process's screen here, so it draws nothing while they look
+            // for each other.
+            foreach (var layer in WinWar.Core.VideoSystem.VideoProc.V_VIDEOLAYERS)
+            {
+                layer.Active_old = 0;
+                layer.SizeX = layer.SizeY = 0;
+            }
+            WinWar.Core.VideoSystem.VideoProc.w_ProcessScreenImages();
             MainMenuControlNetType.V_MULTIPLAYER_TYPE = NetTypesEnum.Network;
             var sessions = new[] { new NetworkSession(EventProc.Instance), new NetworkSession(EventProc.Instance) };
             foreach (NetworkSession session in sessions)
@@ -59,19 +72,29 @@ namespace WinWar.Tests
                 session.Connection.DestinationIpAddress = IPAddress.Loopback;
                 Assert.True(session.w_Session_InitDriver());
             }
-
             // Both sides start as servers in the node page; a tie is broken by the clock's second,
             // so the test lets the second one join.
             sessions[1].V_SESSION_IS_SERVER = false;
-            // Each side then reads the other's next packet, as the menus go on to do; meanwhile it
-            // sends again what the other asks for.
             Task<bool>[] started = sessions.Select(session => Task.Run(() =>
             {
-                var next = new s_PacketData3();
-                return session.w_Session_Start() && !session.w_Session_GetPacket(true, ref next);
+                var sysEvent = new s_SysEvent();
+                return session.w_Session_Start() && !SyncEvent(session, ref sysEvent);
             })).ToArray();
             Assert.True(Task.WaitAll(started, 30000));
             Assert.All(started, start => Assert.True(start.Result));
+            return sessions;
+        }
+
+        private static bool SyncEvent(NetworkSession session, ref s_SysEvent sysEvent)
+        {
+            return session.V_SESSION_IS_SERVER ? session.w_SyncEventServer(ref sysEvent) : session.w_SyncEventClient(ref sysEvent);
+        }
+
+        [Fact]
+        public void TwoSessionsFindEachOtherAndAgreeOnTheGameInfo()
+        {
+            NetworkSession[] sessions = StartTwoSessions();
+
             // The client takes the server's time, which seeds both games.
             Assert.True(sessions[0].V_SESSION_IS_SERVER);
             Assert.False(sessions[1].V_SESSION_IS_SERVER);
@@ -81,6 +104,29 @@ namespace WinWar.Tests
             {
                 session.w_Net_CloseSession();
             }
+        }
+
+        [Fact]
+        public void TheControllingSidesEventAndAGameCommandReachTheOtherSide()
+        {
+            NetworkSession[] sessions = StartTwoSessions();
+
+            // The rounds run one packet behind: now both sides take the server's first event.
+            var events = new[] { new s_SysEvent(), new s_SysEvent() };
+            Task<bool>[] rounds = new[] { 0, 1 }.Select(side => Task.Run(() => SyncEvent(sessions[side], ref events[side]))).ToArray();
+            Assert.True(Task.WaitAll(rounds, 10000));
+            Assert.All(rounds, round => Assert.True(round.Result));
+            Assert.NotEqual(0, events[1].SenderId);
+            Assert.Equal(new[] { events[0].SenderId, events[0].field_2, events[0].MouseX }, new[] { events[1].SenderId, events[1].field_2, events[1].MouseX });
+
+            var order = new s_CommandPacket9 { Command = 9, UnitId = 5, X = 12, Y = 34 };
+            sessions[0].w_SendInGamePacket(11, order);
+            var arrived = new s_CommandPacket();
+            // The server's second event comes first.
+            Assert.Equal(0, sessions[1].w_GetGamePacket(true, arrived));
+            Assert.Equal(1, sessions[1].w_GetGamePacket(true, arrived));
+            var move = new s_CommandPacket9(arrived);
+            Assert.Equal(new[] { 9, 5, 12, 34 }, new int[] { move.Command, move.UnitId, move.X, move.Y });
         }
 
         [Fact]

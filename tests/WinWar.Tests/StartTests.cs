@@ -4,6 +4,8 @@ using System.Threading;
 using Android.OS;
 using Android.Views;
 using WinWar.Core;
+using WinWar.MainMenu.Pages;
+using WinWar.Network;
 using WinWarApp.Platfrom;
 using Xunit;
 
@@ -57,6 +59,21 @@ namespace WinWar.Tests
             Assert.DoesNotContain(e_GameStates.e_GameStates_ShowIntro, second);
             Assert.Contains(e_GameStates.e_GameStates_MainMenu, second);
             Assert.Equal(e_GameStates.e_GameStates_ExitGame, second[second.Count - 1]);
+        }
+
+        [Fact]
+        public void APanelsEditsReachTheArgumentsItsPageGaveIt()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            // The menu's background, as the main menu loads it.
+            ResourceProc.w_ReadResourceHeader(245, 0);
+            ResourceProc.w_ExtractImage(ref WinWar.Controls.FormBase.V_MENU_BACKGROUND, null);
+            var page = new MainMenuControlNetType(new NetworkSession(EventProc.Instance));
+            // The connection page's panel hands its argument list to its close proc (argument 0).
+            var arguments = new object[] { new ParamsBoolDelegate(parameters => { parameters[1] = 7; return true; }), 0 };
+
+            Assert.Equal(0, page.w_ShowBoxPanel_old(397, 16, 0, 70, arguments));
+            Assert.Equal(7, arguments[1]);
         }
     }
 }
