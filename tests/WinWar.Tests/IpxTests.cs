@@ -8,7 +8,6 @@ using WinWar.Core.Core.Events;
 using WinWar.MainMenu.Pages;
 using WinWar.Network;
 using WinWar.Network.Drivers;
-using WinWar.Network.Packets;
 using Xunit;
 
 namespace WinWar.Tests
