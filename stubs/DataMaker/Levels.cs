@@ -82,7 +82,7 @@ namespace DataMaker
         }
 
         /// <summary>
-        /// A level for player race and opponent race: 1000 gold and lumber each, the player's
+        /// A level for player race and opponent race: 5000 gold and lumber each, the player's
         /// town hall, farm, two peasants and two fighters in the top left, the opponent's in the
         /// bottom right, and a gold mine; won by killing all enemies. A custom map keeps its
         /// objects as one spot list of human types, which take the races chosen for the game.
@@ -93,7 +93,7 @@ namespace DataMaker
             var writer = new BinaryWriter(new MemoryStream(data));
             for (int player = 0; player < 5; player++)
             {
-                Put(writer, 92 + player * 4, 1000);
+                Put(writer, 92 + player * 4, 5000);
                 Put(writer, 112 + player * 4, 5000);
             }
             // The opponent of a campaign or demo level is the computer (AI type 1 at byte 137);
@@ -148,7 +148,8 @@ namespace DataMaker
 
         /// <summary>
         /// The logic map: each side's roads, a row and a column through the corner of its town
-        /// hall (the player's at 5, the opponent's at 53), where new buildings may be placed.
+        /// hall (the player's at 5, the opponent's at 53), where new buildings may be placed, and
+        /// a forest of each side, where workers cut lumber.
         /// </summary>
         private static byte[] LogicMap()
         {
@@ -158,7 +159,27 @@ namespace DataMaker
                 logic[(5 * 64 + i) * 2] = logic[(i * 64 + 5) * 2] = 1;
                 logic[(53 * 64 + 63 - i) * 2] = logic[((63 - i) * 64 + 53) * 2] = 2;
             }
+            foreach (var (x, y) in Forests())
+            {
+                logic[(y * 64 + x) * 2] = 0x80;
+            }
             return logic;
+        }
+
+        /// <summary>
+        /// The forest cells: two by five beside the player's farms, and the same beside the
+        /// opponent's town hall.
+        /// </summary>
+        private static IEnumerable<(int, int)> Forests()
+        {
+            for (int y = 0; y < 5; y++)
+            {
+                for (int x = 0; x < 2; x++)
+                {
+                    yield return (x, 6 + y);
+                    yield return (62 + x, 54 + y);
+                }
+            }
         }
 
         /// <summary>
@@ -182,7 +203,7 @@ namespace DataMaker
         }
 
         /// <summary>
-        /// Two 8x8 tiles of 64 bytes each, a light and a dark field.
+        /// Three 8x8 tiles of 64 bytes each, a light and a dark field and a forest.
         /// </summary>
         private static byte[] Tiles()
         {
@@ -191,13 +212,14 @@ namespace DataMaker
             {
                 tiles[i] = 60;
                 tiles[64 + i] = 52;
+                tiles[128 + i] = 20;
             }
             return tiles;
         }
 
         /// <summary>
-        /// Map tile 0 is four light tiles and map tile 1 four dark ones (descriptor 0x20 points at
-        /// the second 8x8 tile).
+        /// Map tile 0 is four light tiles, map tile 1 four dark ones (descriptor 0x20 points at
+        /// the second 8x8 tile) and map tile 2 four forest ones.
         /// </summary>
         private static byte[] TileCellTable()
         {
@@ -205,12 +227,13 @@ namespace DataMaker
             for (int i = 0; i < 4; i++)
             {
                 cells[8 + i * 2] = 0x20;
+                cells[16 + i * 2] = 0x40;
             }
             return cells;
         }
 
         /// <summary>
-        /// A checkerboard of 4x4-cell squares of map tiles 0 and 1.
+        /// A checkerboard of 4x4-cell squares of map tiles 0 and 1, and the forests.
         /// </summary>
         private static byte[] MapTileNumbers()
         {
@@ -221,6 +244,10 @@ namespace DataMaker
                 {
                     map[(y * 64 + x) * 2] = (byte)((x / 4 + y / 4) % 2);
                 }
+            }
+            foreach (var (x, y) in Forests())
+            {
+                map[(y * 64 + x) * 2] = 2;
             }
             return map;
         }

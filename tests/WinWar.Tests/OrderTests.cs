@@ -20,7 +20,7 @@ namespace WinWar.Tests
         /// <summary>
         /// Presses the selected unit's button by its hot key, then taps the target cell.
         /// </summary>
-        private static void Order(byte hotkey, int x, int y)
+        internal static void Order(byte hotkey, int x, int y)
         {
             Assert.True(LevelTests._leftBar.sub_29354(new s_SysEvent { KeyboardState = hotkey }));
             LevelTests._netProc.w_ProcessNetwork();

@@ -137,7 +137,8 @@ namespace WinWar.Game
 
         /// <summary>
         /// Takes a destroyed object out of play: off the map, the tallies, the draw order and
-        /// the selections; a structure leaves an explosion. Its pool slot is free again.
+        /// the selections; a structure leaves an explosion, a unit a corpse (type 51) in its
+        /// pool slot, which is free again.
         /// </summary>
         internal void w_DestroyObject(s_Object obj)
         {
@@ -155,6 +156,11 @@ namespace WinWar.Game
             Selection.w_Unselect(obj);
             obj.Flags = ObjectFlags.Inactive207 | ObjectFlags.Super_20F;
             obj.Health = 0;
+            if (!obj.IsStructure())
+            {
+                obj.Type = 51;
+                obj.Flags |= ObjectFlags.Corpse;
+            }
         }
 
         /// <summary>

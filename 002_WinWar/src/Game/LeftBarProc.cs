@@ -29,7 +29,6 @@ namespace WinWar.Game {
     private static WarImage V_LEFT_MENU_IMG = new WarImage();
     private static s_ImageRectangle V_LEFT_MENU_IMG_RECT = new s_ImageRectangle( 0,   72,   71,  199,   72,  128);
     internal static bool V_REFRESH_LEFTBAR;
-    private static ActionMenuProc _actionMenuContainer = new ActionMenuProc();
     public static s_UnitIcon[] V_ICON_IDEXES = new s_UnitIcon[]{
     new s_UnitIcon(0, 0, Strings.aFootman), new s_UnitIcon(1, 0, Strings.aGrunt_0), new s_UnitIcon(4, 0, Strings.aPeasant_0), new s_UnitIcon(5, 0, Strings.aPeon_0),
     new s_UnitIcon(6, 0, Strings.aCatapult), new s_UnitIcon(7, 0, Strings.aCatapult), new s_UnitIcon(8, 0, Strings.aKnight_0), new s_UnitIcon(9, 0, Strings.aRaider_0),
@@ -44,6 +43,7 @@ namespace WinWar.Game {
     new s_UnitIcon(20, 0, Strings.aTownHall), new s_UnitIcon(21, 0, Strings.aTownHall), new s_UnitIcon(22, 0, Strings.aMill), new s_UnitIcon(23, 0, Strings.aMill),
     new s_UnitIcon(24, 0, Strings.aStables), new s_UnitIcon(25, 0, Strings.aKennel), new s_UnitIcon(26, 0, Strings.aBlacksmith), new s_UnitIcon(27, 0, Strings.aBlacksmith),
     new s_UnitIcon(31, 0, Strings.aStormwind), new s_UnitIcon(32, 0, Strings.aBlackRock), new s_UnitIcon(30, 0, Strings.aGoldMine), new s_UnitIcon(26, 0, Strings.aBlacksmith)};
+    private static ActionMenuProc _actionMenuContainer = new ActionMenuProc();
     private static string[] V_TRAINING_MSG = new string[14]{" footman", " grunt", " peasant", " peon", " catapult crew", " catapult crew", " knight", " raider",
       "n archer", " spearman", " conjurer", "  warlock", " cleric", " necrolyte" };
     private static string[] V_UPGRADE_MSG = new string[10]{"researching weaponry", "researching weaponry", "breeding better stock", "researching new spell",

@@ -15,8 +15,6 @@ namespace WinWar.Game
 
         SkipAnimation = 2,
 
-        IsInside = 4,
-
         Corpse = 8,
 
         Unknown_10 = 0x10,
@@ -31,6 +29,12 @@ namespace WinWar.Game
         Inactive = Inactive207,
 
         Super_20D = 0x2000,
+
+        /// <summary>
+        /// The same bit as Super_20D: an object inside a building, or a corpse already raised;
+        /// the map does not draw it.
+        /// </summary>
+        IsInside = Super_20D,
 
         Super_20F = 0x8000
     }

@@ -5,7 +5,8 @@ namespace WinWar.Game
     /// <summary>
     /// The tables of each object type: units 0 to 31, structures from 32 on (farm, barracks,
     /// church, tower, town hall, mill, stables, blacksmith, the two fortresses and the gold mine,
-    /// a human and an orc one each). Where the code shows no value, a plain one.
+    /// a human and an orc one each), then a piece of road (52) and of wall (53), which the
+    /// building mode places. Where the code shows no value, a plain one.
     /// </summary>
     internal class ObjectStats
     {
@@ -13,19 +14,19 @@ namespace WinWar.Game
         /// The size in map cells: a unit takes one cell, a farm or tower two by two, the
         /// fortresses four by four and the other structures three by three.
         /// </summary>
-        internal static Point[] V_SIZE = new Point[52];
-        internal static Point[] V_PIXEL_SIZE = new Point[52];
-        internal static int[] V_HEALTH_MAX = new int[52];
-        internal static byte[] V_RANGE = new byte[52];
-        internal static byte[] V_IS_UNIT = new byte[52];
-        internal static byte[] V_ATTACK2 = new byte[52];
+        internal static Point[] V_SIZE = new Point[54];
+        internal static Point[] V_PIXEL_SIZE = new Point[54];
+        internal static int[] V_HEALTH_MAX = new int[54];
+        internal static byte[] V_RANGE = new byte[54];
+        internal static byte[] V_IS_UNIT = new byte[54];
+        internal static byte[] V_ATTACK2 = new byte[54];
 
         static ObjectStats()
         {
-            for (int type = 0; type < 52; type++)
+            for (int type = 0; type < 54; type++)
             {
                 short cells = 1;
-                if (type >= 32)
+                if (type >= 32 && type < 52)
                 {
                     cells = type <= 33 || type == 38 || type == 39 ? (short)2 : type == 48 || type == 49 ? (short)4 : (short)3;
                 }

@@ -25,6 +25,8 @@ namespace WinWar.Game
 
         e_ICONS_BarracksO = 17,
 
+        e_ICONS_TowerH = 18,
+
         e_ICONS_TownHallH = 20,
 
         e_ICONS_TownHallO = 21,
@@ -33,8 +35,11 @@ namespace WinWar.Game
 
         e_ICONS_MillO = 23,
 
+        e_ICONS_StablesH = 24,
 
         e_ICONS_BlacksmithH = 26,
+
+        e_ICONS_ChurchH = 28,
 
         e_ICONS_MoveH = 33,
 
@@ -109,5 +114,19 @@ namespace WinWar.Game
         e_ICONS_RainOfFire = 88,
 
         e_ICONS_CloudOfPosion = 92,
+
+        /// <summary>
+        /// The cleric's and the necrolyte's spells, in free places of the icon table (the dark
+        /// vision icon follows far seeing).
+        /// </summary>
+        e_ICONS_Healing = 93,
+
+        e_ICONS_FarSeeing = 94,
+
+        e_ICONS_Invisibility = 96,
+
+        e_ICONS_RaiseDead = 97,
+
+        e_ICONS_UnholyArmor = 98,
     }
 }

@@ -117,8 +117,9 @@ namespace WinWar.Game {
 
         /// <summary>
         /// At the building it was sent to: a worker goes into an unbuilt site that nobody builds
-        /// yet, and builds it; otherwise it hands over the gold it carries, then goes back to its
-        /// mine while that has gold left, or stops.
+        /// yet, and builds it; otherwise it hands over the gold or lumber it carries, counted in
+        /// the level's totals, then goes back to its mine while that has gold left, or to the
+        /// forest cell it cut, or stops.
         /// </summary>
         internal void sub_1CD50() {
             var site = TargetPointer as s_Structure;
@@ -130,11 +131,19 @@ namespace WinWar.Game {
             }
             if ((ResourcesFlag_old & 128) != 0) {
                 LevelProc.V_LEVEL_DATA.V_GOLD[PlayerId] += (uint)GameActions.ActionHarvest.GOLD_PER_TRIP;
+                LevelProc.V_COUNTERS.V_TOTAL_GOLD_MINED[PlayerId] += (uint)GameActions.ActionHarvest.GOLD_PER_TRIP;
+                LeftBarProc.V_REFRESH_LEFTBAR = true;
+            } else if ((ResourcesFlag_old & 32) != 0) {
+                LevelProc.V_LEVEL_DATA.V_LUMBER[PlayerId] += (uint)GameActions.ActionHarvest.LUMBER_PER_TRIP;
+                LevelProc.V_COUNTERS.V_TOTAL_LUMBER_CROPPED[PlayerId] += (uint)GameActions.ActionHarvest.LUMBER_PER_TRIP;
                 LeftBarProc.V_REFRESH_LEFTBAR = true;
             }
+            bool lumber = (ResourcesFlag_old & 160) == 32;
             ResourcesFlag_old = 0;
             if (LastTarget != null && (LastTarget.Flags & ObjectFlags.Inactive207) == 0 && LastTarget.Type == 50) {
                 ActionProc.w_PerformActionPlan(this, 0, LastTarget, 0, e_Action.e_Action_Harvest);
+            } else if (lumber) {
+                ActionProc.w_PerformActionPlan(this, BuildingY, null, BuildingX, e_Action.e_Action_Harvest);
             } else {
                 w_SetActionToDo(e_Action.e_Action_Stop);
             }

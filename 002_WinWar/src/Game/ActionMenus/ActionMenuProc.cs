@@ -40,10 +40,12 @@ namespace WinWar.Game.ActionMenus
         /// <summary>
         /// The command menu of each object's MenuItem: 0 other structures, 1 and 2 the human and
         /// orc units, 3 and 4 their barracks, 5 and 6 their town halls, 7 and 8 their workers,
-        /// 9 and 10 what the workers build, 11 and 12 their blacksmiths, 13 and 14 the conjurer
-        /// and the warlock; 57 while a target is picked and 58 while a building is placed, each
-        /// with its cancel button. A structure's menu also has the cancel button of its unbuilt
-        /// site.
+        /// 9 and 10 the basic structures the workers build, 11 and 12 their blacksmiths, 13 and 14
+        /// the conjurer and the warlock, 15 and 16 the advanced structures the workers build, 17
+        /// and 18 the church and the temple, 19 and 20 their towers, 21 and 22 their mills, 23 and
+        /// 24 the stables and the kennel, 25 and 26 the cleric and the necrolyte; 57 while a target
+        /// is picked and 58 while a building is placed, each with its cancel button. A structure's
+        /// menu also has the cancel button of its unbuilt site.
         /// </summary>
         internal s_ActionMenu[] V_ACTION_MENUS = new s_ActionMenu[59];
 
@@ -51,25 +53,47 @@ namespace WinWar.Game.ActionMenus
         {
             for (int i = 0; i < V_ACTION_MENUS.Length; i++)
             {
-                V_ACTION_MENUS[i] = new s_ActionMenu { ProcessProc = () => false, ItemsPtr = new s_ActionMenuItem[0] };
+                V_ACTION_MENUS[i] = new s_ActionMenu { ProcessProc = w_IsSelectionChanged, ItemsPtr = new s_ActionMenuItem[0] };
             }
             V_ACTION_MENUS[1] = w_UnitMenu(e_ICONS.e_ICONS_MoveH, e_ICONS.e_ICONS_Shiel0xd1, e_ICONS.e_ICONS_Swor0xd1);
             V_ACTION_MENUS[2] = w_UnitMenu(e_ICONS.e_ICONS_MoveO, e_ICONS.e_ICONS_Shield1O, e_ICONS.e_ICONS_Sword1O);
-            V_ACTION_MENUS[3] = w_TrainMenu(w_TrainItem(0, 0, 0x21, Strings.aFootman), w_TrainItem(1, 8, 0x1E, Strings.aArcher));
-            V_ACTION_MENUS[4] = w_TrainMenu(w_TrainItem(0, 1, 0x22, Strings.aGrunt_0), w_TrainItem(1, 9, 0x1F, Strings.aSpearman));
+            V_ACTION_MENUS[3] = w_TrainMenu(w_TrainItem(0, 0, 0x21, Strings.aFootman), w_TrainItem(1, 8, 0x1E, Strings.aArcher), w_TrainItem(2, 6, 0x25, Strings.aKnight_0), w_TrainItem(3, 4, 0x2E, Strings.aCatapult));
+            V_ACTION_MENUS[4] = w_TrainMenu(w_TrainItem(0, 1, 0x22, Strings.aGrunt_0), w_TrainItem(1, 9, 0x1F, Strings.aSpearman), w_TrainItem(2, 7, 0x13, Strings.aRaider_0), w_TrainItem(3, 5, 0x2E, Strings.aCatapult));
             V_ACTION_MENUS[5] = w_TrainMenu(w_TrainItem(0, 2, 0x19, Strings.aPeasant_0));
             V_ACTION_MENUS[6] = w_TrainMenu(w_TrainItem(0, 3, 0x19, Strings.aPeon_0));
-            V_ACTION_MENUS[7] = w_WorkerMenu(V_ACTION_MENUS[1], 9);
-            V_ACTION_MENUS[8] = w_WorkerMenu(V_ACTION_MENUS[2], 10);
-            V_ACTION_MENUS[9] = w_BuildMenu(e_ICONS.e_ICONS_FarmH, e_ICONS.e_ICONS_BarracksH, e_ICONS.e_ICONS_TownHallH, e_ICONS.e_ICONS_BlacksmithH, 0);
-            V_ACTION_MENUS[10] = w_BuildMenu(e_ICONS.e_ICONS_FarmO, e_ICONS.e_ICONS_BarracksO, e_ICONS.e_ICONS_TownHallO, e_ICONS.e_ICONS_BlacksmithH + 1, 1);
-            V_ACTION_MENUS[11] = w_UpgradeMenu(e_ICONS.e_ICONS_Swor0xd1, e_ICONS.e_ICONS_Shiel0xd1);
-            V_ACTION_MENUS[12] = w_UpgradeMenu(e_ICONS.e_ICONS_Sword1O, e_ICONS.e_ICONS_Shield1O);
+            V_ACTION_MENUS[7] = w_WorkerMenu(V_ACTION_MENUS[1], 9, 15);
+            V_ACTION_MENUS[8] = w_WorkerMenu(V_ACTION_MENUS[2], 10, 16);
+            V_ACTION_MENUS[9] = w_BuildMenu(w_BuildItem(0, e_ICONS.e_ICONS_FarmH, 0x21, 32, "FARM"), w_BuildItem(1, e_ICONS.e_ICONS_BarracksH, 0x30, 34, "BARRACKS"),
+                w_BuildItem(2, e_ICONS.e_ICONS_TownHallH, 0x14, 40, "TOWN HALL"), w_BuildItem(3, e_ICONS.e_ICONS_BlacksmithH, 0x1F, 46, "SMITH"), w_BuildItem(4, e_ICONS.e_ICONS_Road, 0x13, 52, "ROAD"));
+            V_ACTION_MENUS[10] = w_BuildMenu(w_BuildItem(0, e_ICONS.e_ICONS_FarmO, 0x21, 33, "FARM"), w_BuildItem(1, e_ICONS.e_ICONS_BarracksO, 0x30, 35, "BARRACKS"),
+                w_BuildItem(2, e_ICONS.e_ICONS_TownHallO, 0x14, 41, "TOWN HALL"), w_BuildItem(3, e_ICONS.e_ICONS_BlacksmithH + 1, 0x1F, 47, "SMITH"), w_BuildItem(4, e_ICONS.e_ICONS_Road, 0x13, 52, "ROAD"));
+            V_ACTION_MENUS[11] = w_TrainMenu(w_UpgradeItem(0, 0, e_ICONS.e_ICONS_Swor0xd1, 0x11, "UPGRADE WEAPONS"), w_UpgradeItem(1, 9, e_ICONS.e_ICONS_Shiel0xd1, 0x1E, "UPGRADE ARMOR"));
+            V_ACTION_MENUS[12] = w_TrainMenu(w_UpgradeItem(0, 0, e_ICONS.e_ICONS_Sword1O, 0x11, "UPGRADE WEAPONS"), w_UpgradeItem(1, 9, e_ICONS.e_ICONS_Shield1O, 0x1E, "UPGRADE ARMOR"));
             V_ACTION_MENUS[13] = w_SpellMenu(V_ACTION_MENUS[1], w_SpellItem(3, e_Action.e_Action_SummonScorpions, e_ICONS.e_ICONS_Scorpion, 0x18, "SUMMON SCORPIONS"),
                 w_SpellItem(4, e_Action.e_Action_RainOfFire, e_ICONS.e_ICONS_RainOfFire, 0x13, "RAIN OF FIRE"), w_SpellItem(5, e_Action.e_Action_SummonWaterElemental, e_ICONS.e_ICONS_WaterElemental, 0x12, "SUMMON ELEMENTAL"));
             V_ACTION_MENUS[14] = w_SpellMenu(V_ACTION_MENUS[2], w_SpellItem(3, e_Action.e_Action_SummonSpiders, e_ICONS.e_ICONS_Spider, 0x19, "SUMMON SPIDERS"),
                 w_SpellItem(4, e_Action.e_Action_CloudOfPosion, e_ICONS.e_ICONS_CloudOfPosion, 0x26, "CLOUD OF POISON"), w_SpellItem(5, e_Action.e_Action_SummonDaemon, e_ICONS.e_ICONS_Daemon, 0x20, "SUMMON DAEMON"));
-            foreach (int menu in new[] { 0, 3, 4, 5, 6, 11, 12 })
+            V_ACTION_MENUS[15] = w_BuildMenu(w_BuildItem(0, e_ICONS.e_ICONS_MillH, 0x26, 42, "LUMBER MILL"), w_BuildItem(1, e_ICONS.e_ICONS_StablesH, 0x1F, 44, "STABLES"),
+                w_BuildItem(2, e_ICONS.e_ICONS_ChurchH, 0x2E, 36, "CHURCH"), w_BuildItem(3, e_ICONS.e_ICONS_TowerH, 0x14, 38, "TOWER"), w_BuildItem(4, e_ICONS.e_ICONS_Wall, 0x11, 53, "WALL"));
+            V_ACTION_MENUS[16] = w_BuildMenu(w_BuildItem(0, e_ICONS.e_ICONS_MillO, 0x26, 43, "LUMBER MILL"), w_BuildItem(1, e_ICONS.e_ICONS_StablesH + 1, 0x25, 45, "KENNEL"),
+                w_BuildItem(2, e_ICONS.e_ICONS_ChurchH + 1, 0x12, 37, "TEMPLE"), w_BuildItem(3, e_ICONS.e_ICONS_TowerH + 1, 0x14, 39, "TOWER"), w_BuildItem(4, e_ICONS.e_ICONS_Wall, 0x11, 53, "WALL"));
+            V_ACTION_MENUS[17] = w_TrainMenu(w_TrainItem(0, 12, 0x2E, Strings.aCleric), w_UpgradeItem(1, 3, e_ICONS.e_ICONS_Healing, 0x23, "RESEARCH HEALING"),
+                w_UpgradeItem(2, 4, e_ICONS.e_ICONS_FarSeeing, 0x21, "RESEARCH FAR SEEING"), w_UpgradeItem(3, 5, e_ICONS.e_ICONS_Invisibility, 0x17, "RESEARCH INVISIBILITY"));
+            V_ACTION_MENUS[18] = w_TrainMenu(w_TrainItem(0, 13, 0x31, Strings.aNecrolyte), w_UpgradeItem(1, 3, e_ICONS.e_ICONS_RaiseDead, 0x13, "RESEARCH RAISE DEAD"),
+                w_UpgradeItem(2, 4, e_ICONS.e_ICONS_FarSeeing + 1, 0x20, "RESEARCH DARK VISION"), w_UpgradeItem(3, 5, e_ICONS.e_ICONS_UnholyArmor, 0x16, "RESEARCH UNHOLY ARMOR"));
+            V_ACTION_MENUS[19] = w_TrainMenu(w_TrainItem(0, 10, 0x2E, Strings.aConjurer), w_UpgradeItem(1, 6, e_ICONS.e_ICONS_Scorpion, 0x18, "RESEARCH SCORPIONS"),
+                w_UpgradeItem(2, 7, e_ICONS.e_ICONS_RainOfFire, 0x13, "RESEARCH RAIN OF FIRE"), w_UpgradeItem(3, 8, e_ICONS.e_ICONS_WaterElemental, 0x12, "RESEARCH ELEMENTAL"));
+            V_ACTION_MENUS[20] = w_TrainMenu(w_TrainItem(0, 11, 0x11, Strings.aWarlock), w_UpgradeItem(1, 6, e_ICONS.e_ICONS_Spider, 0x19, "RESEARCH SPIDERS"),
+                w_UpgradeItem(2, 7, e_ICONS.e_ICONS_CloudOfPosion, 0x26, "RESEARCH CLOUD OF POISON"), w_UpgradeItem(3, 8, e_ICONS.e_ICONS_Daemon, 0x20, "RESEARCH DAEMON"));
+            V_ACTION_MENUS[21] = w_TrainMenu(w_UpgradeItem(0, 1, (e_ICONS)LeftBarProc.V_ICON_IDEXES[8].IconIndex, 0x1E, "UPGRADE ARROWS"));
+            V_ACTION_MENUS[22] = w_TrainMenu(w_UpgradeItem(0, 1, (e_ICONS)LeftBarProc.V_ICON_IDEXES[9].IconIndex, 0x1F, "UPGRADE SPEARS"));
+            V_ACTION_MENUS[23] = w_TrainMenu(w_UpgradeItem(0, 2, e_ICONS.e_ICONS_Horse2, 0x30, "BREED FASTER HORSES"));
+            V_ACTION_MENUS[24] = w_TrainMenu(w_UpgradeItem(0, 2, e_ICONS.e_ICONS_Horse2, 0x30, "BREED FASTER WOLVES"));
+            V_ACTION_MENUS[25] = w_SpellMenu(V_ACTION_MENUS[1], w_SpellItem(3, e_Action.e_Action_Healing, e_ICONS.e_ICONS_Healing, 0x23, "HEALING"),
+                w_SpellItem(4, e_Action.e_Action_FarSeeing, e_ICONS.e_ICONS_FarSeeing, 0x21, "FAR SEEING"), w_SpellItem(5, e_Action.e_Action_Invisibility, e_ICONS.e_ICONS_Invisibility, 0x17, "INVISIBILITY"));
+            V_ACTION_MENUS[26] = w_SpellMenu(V_ACTION_MENUS[2], w_SpellItem(3, e_Action.e_Action_RaiseDead, e_ICONS.e_ICONS_RaiseDead, 0x13, "RAISE DEAD"),
+                w_SpellItem(4, e_Action.e_Action_FarSeeing, e_ICONS.e_ICONS_FarSeeing + 1, 0x20, "DARK VISION"), w_SpellItem(5, e_Action.e_Action_UnholyArmor, e_ICONS.e_ICONS_UnholyArmor, 0x16, "UNHOLY ARMOR"));
+            foreach (int menu in new[] { 0, 3, 4, 5, 6, 11, 12, 17, 18, 19, 20, 21, 22, 23, 24 })
             {
                 var items = new s_ActionMenuItem[V_ACTION_MENUS[menu].ItemsCount + 1];
                 V_ACTION_MENUS[menu].ItemsPtr.CopyTo(items, 0);
@@ -98,6 +122,16 @@ namespace WinWar.Game.ActionMenus
                     return (byte)(11 + (obj.Type & 1));
                 case 10:
                     return (byte)(13 + (obj.Type & 1));
+                case 12:
+                    return (byte)(25 + (obj.Type & 1));
+                case 36:
+                    return (byte)(17 + (obj.Type & 1));
+                case 38:
+                    return (byte)(19 + (obj.Type & 1));
+                case 42:
+                    return (byte)(21 + (obj.Type & 1));
+                case 44:
+                    return (byte)(23 + (obj.Type & 1));
                 default:
                     return (byte)(obj.Type < 32 ? 1 + (obj.Type & 1) : 0);
             }
@@ -109,18 +143,19 @@ namespace WinWar.Game.ActionMenus
         /// </summary>
         private static s_ActionMenuItem w_TrainItem(int button, int type, int hotkey, string name)
         {
-            return new s_ActionMenuItem { ButtonIndex = button, IconId = type < 2 ? type : type + 2, Hotkey = hotkey, IsAllowProc = w_CanTrain, OnClick = param => NetProc.w_NetSendCommand12((byte)param), Param = type, field_D = 1, MsgText = "TRAIN " + name.ToUpper() };
+            return new s_ActionMenuItem { ButtonIndex = button, IconId = LeftBarProc.V_ICON_IDEXES[type].IconIndex, Hotkey = hotkey, IsAllowProc = w_CanTrain, OnClick = param => NetProc.w_NetSendCommand12((byte)param), Param = type, field_D = 1, MsgText = "TRAIN " + name.ToUpper() };
         }
 
         /// <summary>
-        /// The training buttons of a structure, and the cancel button while it trains.
+        /// The training and research buttons of a structure, and the cancel button while it trains
+        /// or researches.
         /// </summary>
         private static s_ActionMenu w_TrainMenu(params s_ActionMenuItem[] trainItems)
         {
             var items = new s_ActionMenuItem[trainItems.Length + 1];
             trainItems.CopyTo(items, 0);
-            items[trainItems.Length] = new s_ActionMenuItem { ButtonIndex = 5, IconId = (int)e_ICONS.e_ICONS_Cancel, Hotkey = 0x01, IsAllowProc = w_CanCancelTraining, OnClick = param => NetProc.w_NetSendCommand13(), MsgText = "CANCEL" };
-            return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
+            items[trainItems.Length] = new s_ActionMenuItem { ButtonIndex = 5, IconId = (int)e_ICONS.e_ICONS_Cancel, Hotkey = 0x01, IsAllowProc = sub_281AC, OnClick = param => NetProc.w_NetSendCommand13(), MsgText = "CANCEL" };
+            return new s_ActionMenu { ProcessProc = w_IsSelectionChanged, ItemsCount = items.Length, ItemsPtr = items };
         }
 
         private static bool w_CanTrain(bool isUnit)
@@ -136,51 +171,51 @@ namespace WinWar.Game.ActionMenus
                 new s_ActionMenuItem { ButtonIndex = 1, IconId = (int)stop, Hotkey = 0x1F, IsAllowProc = w_AllowMenu, OnClick = w_Order, Param = (int)e_Action.e_Action_Stop, MsgText = "STOP" },
                 new s_ActionMenuItem { ButtonIndex = 2, IconId = (int)attack, Hotkey = 0x1E, IsAllowProc = w_AllowMenu, OnClick = w_TargetOrder, Param = (int)e_Action.e_Action_Attack1, MsgText = "ATTACK" }
             };
-            return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
+            return new s_ActionMenu { ProcessProc = w_IsSelectionChanged, ItemsCount = items.Length, ItemsPtr = items };
         }
 
         /// <summary>
-        /// A worker's menu: the unit buttons, harvest, and the menu of what it builds.
+        /// A worker's menu: move and stop, repair, harvest (or return while it carries goods), and
+        /// the menus of the basic and the advanced structures it builds.
         /// </summary>
-        private static s_ActionMenu w_WorkerMenu(s_ActionMenu unitMenu, int buildMenu)
-        {
-            var items = new s_ActionMenuItem[unitMenu.ItemsCount + 2];
-            unitMenu.ItemsPtr.CopyTo(items, 0);
-            items[unitMenu.ItemsCount] = new s_ActionMenuItem { ButtonIndex = 3, IconId = (int)e_ICONS.e_ICONS_Harvest, Hotkey = 0x23, IsAllowProc = w_AllowMenu, OnClick = w_TargetOrder, Param = (int)e_Action.e_Action_Harvest, MsgText = "HARVEST" };
-            items[unitMenu.ItemsCount + 1] = new s_ActionMenuItem { ButtonIndex = 4, IconId = (int)e_ICONS.e_ICONS_BuildBasic, Hotkey = 0x30, IsAllowProc = w_AllowMenu, OnClick = w_SetMenuForSelection, Param = buildMenu, MsgText = "BUILD" };
-            return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
-        }
-
-        /// <summary>
-        /// What a worker of the race builds: a farm, barracks, a town hall, a blacksmith and roads,
-        /// each placed through the building mode; cancel goes back.
-        /// </summary>
-        private static s_ActionMenu w_BuildMenu(e_ICONS farm, e_ICONS barracks, e_ICONS townHall, e_ICONS blacksmith, int race)
+        private static s_ActionMenu w_WorkerMenu(s_ActionMenu unitMenu, int buildMenu, int advancedMenu)
         {
             var items = new[]
             {
-                new s_ActionMenuItem { ButtonIndex = 0, IconId = (int)farm, Hotkey = 0x21, IsAllowProc = w_AllowMenu, OnClick = w_Build, Param = 32 + race, field_D = 1, MsgText = "BUILD FARM" },
-                new s_ActionMenuItem { ButtonIndex = 1, IconId = (int)barracks, Hotkey = 0x30, IsAllowProc = w_AllowMenu, OnClick = w_Build, Param = 34 + race, field_D = 1, MsgText = "BUILD BARRACKS" },
-                new s_ActionMenuItem { ButtonIndex = 2, IconId = (int)townHall, Hotkey = 0x14, IsAllowProc = w_AllowMenu, OnClick = w_Build, Param = 40 + race, field_D = 1, MsgText = "BUILD TOWN HALL" },
-                new s_ActionMenuItem { ButtonIndex = 3, IconId = (int)blacksmith, Hotkey = 0x1F, IsAllowProc = w_AllowMenu, OnClick = w_Build, Param = 46 + race, field_D = 1, MsgText = "BUILD SMITH" },
-                new s_ActionMenuItem { ButtonIndex = 4, IconId = (int)e_ICONS.e_ICONS_Road, Hotkey = 0x13, IsAllowProc = w_AllowMenu, OnClick = w_Build, Param = 52, field_D = 1, MsgText = "BUILD ROAD" },
-                new s_ActionMenuItem { ButtonIndex = 5, IconId = (int)e_ICONS.e_ICONS_Cancel, Hotkey = 0x01, IsAllowProc = w_AllowMenu, OnClick = w_Cancel, MsgText = "CANCEL" }
+                unitMenu.ItemsPtr[0],
+                unitMenu.ItemsPtr[1],
+                new s_ActionMenuItem { ButtonIndex = 2, IconId = (int)e_ICONS.e_ICONS_Repair, Hotkey = 0x13, IsAllowProc = w_AllowMenu, OnClick = w_TargetOrder, Param = (int)e_Action.e_Action_Repair, MsgText = "REPAIR" },
+                new s_ActionMenuItem { ButtonIndex = 3, IconId = (int)e_ICONS.e_ICONS_Harvest, Hotkey = 0x23, IsAllowProc = isUnit => !w_IsCarrying(isUnit), OnClick = w_TargetOrder, Param = (int)e_Action.e_Action_Harvest, MsgText = "HARVEST" },
+                new s_ActionMenuItem { ButtonIndex = 3, IconId = (int)e_ICONS.e_ICONS_Return, Hotkey = 0x23, IsAllowProc = w_IsCarrying, OnClick = w_ReturnOrder, Param = (int)e_Action.e_Action_Return, MsgText = "RETURN GOODS" },
+                new s_ActionMenuItem { ButtonIndex = 4, IconId = (int)e_ICONS.e_ICONS_BuildBasic, Hotkey = 0x30, IsAllowProc = w_AllowMenu, OnClick = w_SetMenuForSelection, Param = buildMenu, MsgText = "BUILD BASIC" },
+                new s_ActionMenuItem { ButtonIndex = 5, IconId = (int)e_ICONS.e_ICONS_BuildAdv, Hotkey = 0x1E, IsAllowProc = w_AllowMenu, OnClick = w_SetMenuForSelection, Param = advancedMenu, MsgText = "BUILD ADVANCED" }
             };
-            return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
+            return new s_ActionMenu { ProcessProc = w_IsSelectionChanged, ItemsCount = items.Length, ItemsPtr = items };
         }
 
         /// <summary>
-        /// A blacksmith's research: weapons and armor, and the cancel button while it researches.
+        /// What a worker builds, each placed through the building mode; cancel goes back.
         /// </summary>
-        private static s_ActionMenu w_UpgradeMenu(e_ICONS weapons, e_ICONS armor)
+        private static s_ActionMenu w_BuildMenu(params s_ActionMenuItem[] buildItems)
         {
-            var items = new[]
-            {
-                new s_ActionMenuItem { ButtonIndex = 0, IconId = (int)weapons, Hotkey = 0x11, IsAllowProc = w_CanTrain, OnClick = w_Upgrade, Param = 0, field_D = 2, MsgText = "UPGRADE WEAPONS" },
-                new s_ActionMenuItem { ButtonIndex = 1, IconId = (int)armor, Hotkey = 0x1E, IsAllowProc = w_CanTrain, OnClick = w_Upgrade, Param = 9, field_D = 2, MsgText = "UPGRADE ARMOR" },
-                new s_ActionMenuItem { ButtonIndex = 5, IconId = (int)e_ICONS.e_ICONS_Cancel, Hotkey = 0x01, IsAllowProc = w_IsCancelUpgAllowed, OnClick = param => NetProc.w_NetSendCommand13(), MsgText = "CANCEL" }
-            };
-            return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
+            var items = new s_ActionMenuItem[buildItems.Length + 1];
+            buildItems.CopyTo(items, 0);
+            items[buildItems.Length] = new s_ActionMenuItem { ButtonIndex = 5, IconId = (int)e_ICONS.e_ICONS_Cancel, Hotkey = 0x01, IsAllowProc = w_AllowMenu, OnClick = w_Cancel, MsgText = "CANCEL" };
+            return new s_ActionMenu { ProcessProc = w_IsSelectionChanged, ItemsCount = items.Length, ItemsPtr = items };
+        }
+
+        private static s_ActionMenuItem w_BuildItem(int button, e_ICONS icon, int hotkey, int type, string name)
+        {
+            return new s_ActionMenuItem { ButtonIndex = button, IconId = (int)icon, Hotkey = hotkey, IsAllowProc = w_AllowMenu, OnClick = w_Build, Param = type, field_D = 1, MsgText = "BUILD " + name };
+        }
+
+        /// <summary>
+        /// The button that researches the upgrade type (UpgradeProc's), shown while the structure
+        /// neither trains nor researches.
+        /// </summary>
+        private static s_ActionMenuItem w_UpgradeItem(int button, int type, e_ICONS icon, int hotkey, string text)
+        {
+            return new s_ActionMenuItem { ButtonIndex = button, IconId = (int)icon, Hotkey = hotkey, IsAllowProc = w_CanTrain, OnClick = w_Upgrade, Param = type, field_D = 2, MsgText = text };
         }
 
         /// <summary>
@@ -191,7 +226,7 @@ namespace WinWar.Game.ActionMenus
             var items = new s_ActionMenuItem[unitMenu.ItemsCount + spells.Length];
             unitMenu.ItemsPtr.CopyTo(items, 0);
             spells.CopyTo(items, unitMenu.ItemsCount);
-            return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
+            return new s_ActionMenu { ProcessProc = w_IsSelectionChanged, ItemsCount = items.Length, ItemsPtr = items };
         }
 
         private static s_ActionMenuItem w_SpellItem(int button, e_Action spell, e_ICONS icon, int hotkey, string text)
@@ -214,6 +249,41 @@ namespace WinWar.Game.ActionMenus
             }
         }
 
+        /// <summary>
+        /// A worker takes what it carries to its player's town hall.
+        /// </summary>
+        private static void w_ReturnOrder(int action)
+        {
+            GameProc.V_ACTION = action;
+            NetProc.w_NetSendCommand9(0, GameProc.V_TOWN_HALL_PTR[NetProc.V_CURRENT_PLAYER], 0);
+        }
+
+        /// <summary>
+        /// True while the selected worker carries gold or lumber.
+        /// </summary>
+        private static bool w_IsCarrying(bool isUnit)
+        {
+            s_Object obj = Selection.w_GetFisrtSelectedObject();
+            return obj != null && (obj.ResourcesFlag_old & 32) != 0;
+        }
+
+        /// <summary>
+        /// True when a selected object's health or mana is not the one the left bar last drew, so
+        /// that the bars are drawn again.
+        /// </summary>
+        private static bool w_IsSelectionChanged()
+        {
+            int i = 0;
+            for (s_Object obj = Selection.w_GetFisrtSelectedObject(); obj != null && i < word_5A2B8.Length; obj = Selection.w_GetNextSelectedObject(), i++)
+            {
+                if (word_5A2B8[i] != obj.Health || word_5A260[i] != obj.Mana)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         private static void w_Upgrade(int type)
         {
             NetProc.w_NetSendCommand11((byte)type);
@@ -230,7 +300,7 @@ namespace WinWar.Game.ActionMenus
             {
                 new s_ActionMenuItem { ButtonIndex = 5, IconId = (int)e_ICONS.e_ICONS_Cancel, Hotkey = 0x01, IsAllowProc = w_AllowMenu, OnClick = onClick, MsgText = "CANCEL" }
             };
-            return new s_ActionMenu { ProcessProc = () => false, ItemsCount = items.Length, ItemsPtr = items };
+            return new s_ActionMenu { ProcessProc = w_IsSelectionChanged, ItemsCount = items.Length, ItemsPtr = items };
         }
 
         private static bool w_AllowMenu(bool isUnit)

@@ -1,11 +1,13 @@
 using WinWar.Core;
+using WinWar.Core.Game;
 using WinWar.Game.GameObjects;
 
 namespace WinWar.Game.GameActions
 {
     /// <summary>
     /// A worker mines gold: it goes to the mine, stays inside for a while, comes out carrying
-    /// gold and takes it back to the town hall, then goes to the mine again.
+    /// gold and takes it back to the town hall, then goes to the mine again. Sent to a forest
+    /// cell, it cuts lumber beside it the same way.
     /// </summary>
     internal class ActionHarvest : AnimationSkipAction
     {
@@ -14,6 +16,7 @@ namespace WinWar.Game.GameActions
         /// worker stays inside.
         /// </summary>
         internal const int GOLD_PER_TRIP = 100;
+        internal const int LUMBER_PER_TRIP = 100;
         private const byte MINING_ROUNDS = 20;
 
         internal override bool ExecuteAction(s_Object obj, int arg)
@@ -25,6 +28,11 @@ namespace WinWar.Game.GameActions
                 {
                     w_LeaveMine(unit);
                 }
+                return true;
+            }
+            if (unit.TargetPointer == null)
+            {
+                w_CutLumber(unit);
                 return true;
             }
             if (this.sub_2EEFC(unit, e_Action.e_Action_Harvest, true))
@@ -51,7 +59,36 @@ namespace WinWar.Game.GameActions
                 obj.w_SetActionToDo2(e_Action.e_Action_Move, e_Action.e_Action_Harvest);
                 return;
             }
+            if (((s_Unit)obj).TargetPointer == null && LevelProc.V_LOGIC_MAP_PTR.CheckMapPoint2(obj.TargetX, obj.TargetY, LogicTypes.Forest))
+            {
+                ((s_Unit)obj).MiningTimer = MINING_ROUNDS;
+                obj.w_SetActionToDo2(e_Action.e_Action_Move, e_Action.e_Action_Harvest);
+                return;
+            }
             obj.w_SetActionToDo(e_Action.e_Action_Stop);
+        }
+
+        /// <summary>
+        /// Beside the forest cell the worker cuts for a while, then carries the lumber home; the
+        /// cell is kept in BuildingX, BuildingY for the way back.
+        /// </summary>
+        private static void w_CutLumber(s_Unit unit)
+        {
+            if (!unit.w_IsTargetInRange2())
+            {
+                ActionProc.w_PerformActionPlan(unit, unit.TargetY, null, unit.TargetX, e_Action.e_Action_Harvest);
+                return;
+            }
+            unit.Direction = unit.w_DirectionToTarget();
+            if (--unit.MiningTimer != 0)
+            {
+                return;
+            }
+            unit.BuildingX = unit.TargetX;
+            unit.BuildingY = unit.TargetY;
+            unit.LastTarget = null;
+            unit.ResourcesFlag_old = 32;
+            w_GoHome(unit);
         }
 
         /// <summary>
@@ -66,6 +103,11 @@ namespace WinWar.Game.GameActions
                 return;
             }
             unit.ResourcesFlag_old = 32 | 128;
+            w_GoHome(unit);
+        }
+
+        private static void w_GoHome(s_Unit unit)
+        {
             s_Object townHall = GameProc.V_TOWN_HALL_PTR[unit.PlayerId];
             if (townHall != null)
             {

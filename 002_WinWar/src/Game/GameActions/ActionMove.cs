@@ -64,19 +64,19 @@ namespace WinWar.Game.GameActions
         }
 
         /// <summary>
-        /// At the target cell, or in reach of the target object for the action that follows
-        /// (next to it for a plain move); slack widens the reach.
+        /// In reach of the target object or cell for the action that follows, or, for a plain
+        /// move, next to the target object or at the target cell; slack widens the reach.
         /// </summary>
         private static bool w_IsArrived(s_Unit unit, int slack)
         {
             var cell = new Point(unit.MapX, unit.MapY);
-            if (unit.TargetPointer == null)
-            {
-                return Math.Max(Math.Abs(unit.MapX - unit.TargetX), Math.Abs(unit.MapY - unit.TargetY)) <= slack;
-            }
             if (unit.ActionToDo != e_Action.e_Action_Stop && unit.ActionToDo != e_Action.e_Action_Wait && slack == 0)
             {
                 return unit.w_IsTargetInRange2();
+            }
+            if (unit.TargetPointer == null)
+            {
+                return Math.Max(Math.Abs(unit.MapX - unit.TargetX), Math.Abs(unit.MapY - unit.TargetY)) <= slack;
             }
             return AiProc.w_GetDistance(cell, unit.TargetPointer) <= 1 + slack;
         }

@@ -10,7 +10,8 @@ namespace WinWar.Game.GameObjects
         internal static byte V_SKELETON_DIRECTION;
 
         /// <summary>
-        /// Puts a new object of the type and player in the first free pool slot, at pixel x, y
+        /// Puts a new object of the type and player in the first free pool slot (a corpse's only
+        /// when no other is free), at pixel x, y
         /// (the top left of its cells), standing, at full health (a structure placed during play
         /// is an unbuilt site), on the map, in the draw order
         /// and in its player's counts, and explores the cells around it. Null when the pool is
@@ -18,12 +19,14 @@ namespace WinWar.Game.GameObjects
         /// </summary>
         internal static s_Object w_CreateUnit(int x, int y, byte type, int playerId)
         {
-            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            for (int i = 0; i < 2 * LevelProc.V_OBJECTS_PTR.Lenght; i++)
             {
-                if ((LevelProc.V_OBJECTS_PTR[i].Flags & ObjectFlags.Inactive207) == 0)
+                ObjectFlags flags = LevelProc.V_OBJECTS_PTR[i % LevelProc.V_OBJECTS_PTR.Lenght].Flags;
+                if ((flags & ObjectFlags.Inactive207) == 0 || (i < LevelProc.V_OBJECTS_PTR.Lenght && (flags & ObjectFlags.Corpse) != 0))
                 {
                     continue;
                 }
+                i %= LevelProc.V_OBJECTS_PTR.Lenght;
                 for (int b = 0; b < s_Object.SIZE; b++)
                 {
                     LevelProc.V_OBJECTS_PTR.WriteByte(i * s_Object.SIZE + b, 0);
