@@ -113,7 +113,7 @@ namespace WinWarApp.Platfrom
                                 && !v16.Contains(target) // новый объект, не в списке
 			                    && target.PlayerId == 0 // наш
 			                    && target.Type == mainObj.Type // такого же класса
-			                    && ((target.Flags & ObjectFlags.Selection0) != 0) // и может быть выделен мышкой
+			                    && ((target.Flags & s_Flags.SELECTABLE) != 0) // и может быть выделен мышкой
 			                    )
                             {
                                 v16.Add(target);
@@ -251,7 +251,7 @@ namespace WinWarApp.Platfrom
             // No bounds check is done here. The offsets come from a tap already inside the map
             // rectangle.
             var target = LevelProc.V_OBJECT_MAP_PTR[x, y];
-            if (target != null && !target.IsStructure() && target.PlayerId == 0 && ((target.Flags & ObjectFlags.Selection0) != 0) && Selection.V_IS_MULTISELECT_ALLOWED)
+            if (target != null && !target.IsStructure() && target.PlayerId == 0 && ((target.Flags & s_Flags.SELECTABLE) != 0) && Selection.V_IS_MULTISELECT_ALLOWED)
             {
                 var objList = sub_2E464(target);
                 Selection.w_SelectObjects(objList.Count, objList.ToArray());

@@ -3,6 +3,7 @@ using Android.Views;
 using WinWar.Core;
 using WinWar.Core.Core.Events;
 using WinWar.Core.VideoSystem;
+using WinWar.Game;
 using WinWarApp.Platfrom;
 using Xunit;
 
@@ -86,6 +87,30 @@ namespace WinWar.Tests
             Assert.Equal(new[] { 4, 5 }, _heard.ConvertAll(e => e.field_2));
             Assert.Equal(100, _heard[0].MouseX);
             Assert.Equal(50, _heard[0].MouseY);
+        }
+
+        [Fact]
+        public void ADoubleTapSelectsTheTappedUnitsKindOnScreen()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            GameProc.V_IS_INSIDE_GAME_CYCLE = true;
+            var touch = new TouchInterface();
+            int x = 72 + 7 * 16 + 8, y = 12 + 3 * 16 + 8;
+            try
+            {
+                for (int tap = 0; tap < 2; tap++)
+                {
+                    touch.ActionDown(x, y);
+                    touch.ActionUp(x, y);
+                }
+            }
+            finally
+            {
+                GameProc.V_IS_INSIDE_GAME_CYCLE = false;
+            }
+            LevelTests._netProc.w_ProcessNetwork();
+
+            Assert.Equal(2, WinWar.WIP.Game.Selection.V_SELECTED_CNT[0]);
         }
     }
 }

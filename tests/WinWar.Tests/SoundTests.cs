@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using WinWar.Core;
 using WinWar.Core.Controls.GameMenu;
+using WinWar.Core.Core.Events;
 using WinWar.Game;
 using WinWar.Utils;
 using Xunit;
@@ -76,11 +77,21 @@ namespace WinWar.Tests
             LoadWithSound();
             s_Object footman = LevelProc.V_OBJECT_MAP_PTR[7, 3];
 
-            GameSounds.w_SelectionSound(footman);
+            // A click on the unit, as the map takes it, selects it and it answers.
+            MouseProc.V_MOUSE_SCREEN_X = 72 + 7 * 16 + 8;
+            MouseProc.V_MOUSE_SCREEN_Y = 12 + 3 * 16 + 8;
+            ScrollProc.w_GetMouseType();
+            MapControl.V_LEFT_CLICK_PROC_TMP(new s_SysEvent { MouseX = MouseProc.V_MOUSE_SCREEN_X, MouseY = MouseProc.V_MOUSE_SCREEN_Y });
 
             byte[] played = LevelTests._sound.Channel.Played.ToArray();
             var answers = new[] { 523, 524, 525, 526, 530 }.Select(id => ((MemoryStream)SoundConverter.GetWav(new MemoryStream(Resource(id)))).ToArray());
             Assert.Contains(answers, answer => answer.SequenceEqual(played));
+            LevelTests._netProc.w_ProcessNetwork();
+            Assert.Same(footman, WinWar.WIP.Game.Selection.w_GetFisrtSelectedObject());
+            // Clicked again within the cool-down, it says nothing.
+            LevelTests._sound.Channel.Played = null;
+            MapControl.V_LEFT_CLICK_PROC_TMP(new s_SysEvent { MouseX = MouseProc.V_MOUSE_SCREEN_X, MouseY = MouseProc.V_MOUSE_SCREEN_Y });
+            Assert.Null(LevelTests._sound.Channel.Played);
         }
 
         [Fact]

@@ -160,11 +160,12 @@ namespace WinWar.Core.Core
         }
 
         /// <summary>
-        /// With a shift key held, the click toggles the object in a selection of at most four;
-        /// otherwise it replaces the selection.
+        /// The clicked object answers; with a shift key held, the click toggles the object in a
+        /// selection of at most four; otherwise it replaces the selection.
         /// </summary>
         internal static void w_ProcessObjectClick(s_Object clickedObject)
         {
+            GameSounds.w_SelectionSound(clickedObject);
             if (KeyboardProc.V_KEY_PRESSED_STATES[0x2A] != 0 || KeyboardProc.V_KEY_PRESSED_STATES[0x36] != 0)
             {
                 var objectList = new s_Object[4];
