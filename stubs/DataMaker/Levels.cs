@@ -85,7 +85,10 @@ namespace DataMaker
         /// A level for player race and opponent race: 5000 gold and lumber each, the player's
         /// town hall, farm, two peasants and two fighters in the top left, the opponent's in the
         /// bottom right, and a gold mine; won by killing all enemies. A custom map keeps its
-        /// objects as one spot list of human types, which take the races chosen for the game.
+        /// objects as one spot list of human types, which take the races chosen for the game,
+        /// without the fighters and the conjurer: its armies are a table of seven spot lists a
+        /// side, one for each entry of the army page (footmen, archers, knights, catapults,
+        /// conjurers, clerics, peasants), nine spots each in a row.
         /// </summary>
         private static byte[] Level(short race, short opponentRace, short nextLevel, bool custom = false)
         {
@@ -122,9 +125,12 @@ namespace DataMaker
             Place(objects, 2, 9, 32 + race, 0);
             Place(objects, 6, 3, 2 + race, 0);
             Place(objects, 6, 4, 2 + race, 0);
-            Place(objects, 7, 3, race, 0);
-            Place(objects, 7, 4, race, 0);
-            Place(objects, 8, 4, 10 + race, 0);
+            if (!custom)
+            {
+                Place(objects, 7, 3, race, 0);
+                Place(objects, 7, 4, race, 0);
+                Place(objects, 8, 4, 10 + race, 0);
+            }
             Place(objects, 10, 2, 50, 4);
             objects.AddRange(new byte[] { 254, 100 });
             Place(objects, 45, 55, 50, 4);
@@ -134,15 +140,36 @@ namespace DataMaker
             Place(objects, 57, 58, 32 + opponentRace, 1);
             Place(objects, 49, 50, 34 + opponentRace, 1);
             Place(objects, 52, 55, 2 + opponentRace, 1);
-            Place(objects, 51, 55, opponentRace, 1);
-            Place(objects, 51, 56, opponentRace, 1);
+            if (!custom)
+            {
+                Place(objects, 51, 55, opponentRace, 1);
+                Place(objects, 51, 56, opponentRace, 1);
+            }
             objects.Add(255);
             if (custom)
             {
-                Put(writer, 220, (short)224);
+                Put(writer, 220, (short)228);
                 Put(writer, 222, (short)-1);
+                int at = 228 + objects.Count;
+                for (int side = 0; side < 2; side++)
+                {
+                    Put(writer, 224 + side * 2, (short)at);
+                    var lists = new List<byte>();
+                    int[] kinds = { 0, 8, 6, 4, 10, 12, 2 };
+                    for (int entry = 0; entry < 7; entry++)
+                    {
+                        Put(writer, at + entry * 2, (short)(at + 14 + lists.Count));
+                        for (int i = 0; i < 9; i++)
+                        {
+                            Place(lists, side == 0 ? 7 + i : 40 + i, (side == 0 ? 6 : 44) + entry, kinds[entry], side);
+                        }
+                        lists.Add(255);
+                    }
+                    lists.CopyTo(data, at + 14);
+                    at += 14 + lists.Count;
+                }
             }
-            objects.CopyTo(data, custom ? 224 : 220);
+            objects.CopyTo(data, custom ? 228 : 220);
             return data;
         }
 

@@ -276,8 +276,10 @@ namespace DataMaker
             Entries[473] = Image(120, 60, Frame(120, 60, 250, 80));
             var army = new Panel(MenuBackground) { Ok = 0, Cancel = 1, BeforeShow = 17, ClickProc = 18 };
             army.AddLabel(0, 160, 4, "Armies");
+            string[] kinds = { "Footmen", "Archers", "Knights", "Catapults", "Conjurers", "Clerics", "Peasants" };
             for (short i = 0; i < 7; i++)
             {
+                army.AddLabel(1, 120, (short)(16 + i * 12), kinds[i]);
                 army.AddStepper(1, 20, (short)(14 + i * 12), 10, i, 246, 247);
                 army.AddStepper(2, 50, (short)(14 + i * 12), 10, i, 248, 249);
                 army.AddStepper(1, 240, (short)(14 + i * 12), 10, (short)(7 + i), 246, 247);

@@ -32,9 +32,10 @@ namespace WinWar.Tests
         internal static TestPlatform.Sound _sound;
 
         /// <summary>
-        /// Starts the game as the program does, up to a loaded first campaign level of race.
+        /// Starts the game as the program does, up to a loaded first campaign level of race, or
+        /// with custom the first small custom map.
         /// </summary>
-        internal static void LoadCampaignLevel(short race)
+        internal static void LoadCampaignLevel(short race, bool custom = false)
         {
             ParamsContainer.V_CUR_DIRECTORY = TestPlatform.FilesFolder();
             var sound = _sound = new TestPlatform.Sound();
@@ -50,7 +51,7 @@ namespace WinWar.Tests
             _leftBar = new LeftBarProc();
             var level = _level = new LevelProc(session, endMission, gameMenu, _leftBar);
             LevelProc.V_LEVEL_DATA.V_PLAYER_RACE = race;
-            LevelProc.V_COUNTERS.IsCustomMap = 0;
+            LevelProc.V_COUNTERS.IsCustomMap = (short)(custom ? 1 : 0);
             LevelProc.sub_1E100();
             level.w_LoadLevelData(null);
             // The level seeds the game's random numbers from the clock; the tests fix the seed.
@@ -116,6 +117,39 @@ namespace WinWar.Tests
             Assert.Same(footman, LevelProc.V_OBJECTS_PTR.w_CodeOrDecodeObj_0(code));
             Assert.Equal(-1, LevelProc.V_OBJECTS_PTR.w_CodeOrDecodeObj_1(null));
             Assert.Null(LevelProc.V_OBJECTS_PTR.w_CodeOrDecodeObj_0(-1));
+        }
+
+        [Fact]
+        public void TheArmyPagesCountsChooseEachSidesStartingArmyOnACustomMap()
+        {
+            int Count(int player, int type)
+            {
+                int count = 0;
+                for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+                {
+                    s_Object obj = LevelProc.V_OBJECTS_PTR[i];
+                    count += (obj.Flags & ObjectFlags.Inactive207) == 0 && obj.PlayerId == player && (obj.Type & ~1) == type ? 1 : 0;
+                }
+                return count;
+            }
+            LoadCampaignLevel(0, true);
+            Assert.Equal((2, 0, 2), (Count(0, 0), Count(0, 8), Count(1, 0)));
+
+            // Three archers more for the player, one footman fewer for the opponent.
+            GameProc.dword_51660[1] = 4;
+            GameProc.dword_51660[7] = 2;
+            try
+            {
+                LoadCampaignLevel(0, true);
+            }
+            finally
+            {
+                GameProc.dword_51660[1] = 1;
+                GameProc.dword_51660[7] = 3;
+            }
+
+            Assert.Equal((2, 3, 1), (Count(0, 0), Count(0, 8), Count(1, 0)));
+            Assert.Equal(8, LevelProc.V_OBJECT_MAP_PTR[9, 7].Type);
         }
     }
 }

@@ -17,7 +17,11 @@ namespace WinWar.Game
         internal static bool V_IS_INSIDE_GAME_CYCLE;
         internal static short V_PACKET_SPEED;
         internal static int V_PREV_GAME_SPEED;
-        internal static int[] dword_51660 = new int[14];
+        /// <summary>
+        /// The starting armies of both sides, seven counts a side as the army page edits them;
+        /// a game alone starts from a linked game's defaults.
+        /// </summary>
+        internal static int[] dword_51660 = (int[])MainMenu.Pages.MainMenuControlNetworkConnection.V_DEFAULT_ARMY.Clone();
         internal static Size[] V_SPRITE_SIZE = new Size[52];
         internal static s_Object[] V_TOWN_HALL_PTR = new s_Object[5];
         internal static int[] V_STRUCTS_CNT = new int[5];

@@ -109,6 +109,6 @@ namespace WinWar.MainMenu.Pages
         /// <summary>
         /// Seven entries per side; the first in each half is 3 and the rest 1.
         /// </summary>
-        static int[] V_DEFAULT_ARMY = new int[] { 3, 1, 1, 1, 1, 1, 1, 3, 1, 1, 1, 1, 1, 1 };
+        internal static int[] V_DEFAULT_ARMY = new int[] { 3, 1, 1, 1, 1, 1, 1, 3, 1, 1, 1, 1, 1, 1 };
     }
 }

@@ -6,6 +6,7 @@ namespace WinWar.Core.Core.Spots
     /// One list of starting objects in the level data, as SpotObject reads them, placed for a
     /// race order: order[p] is the player a spot of player p goes to, and a human type (an even
     /// unit type below 16, or an even structure type from 32 to 47) takes the race of that player.
+    /// With a count, only that many of the first spots are placed.
     /// </summary>
     public class SpotDataSimple : SpotDataBase
     {
@@ -21,11 +22,11 @@ namespace WinWar.Core.Core.Spots
             sub_1E798_2(levelData, V_DIRECT_RACES);
         }
 
-        public void sub_1E798_2(s_LevelData levelData, byte[] order)
+        public void sub_1E798_2(s_LevelData levelData, byte[] order, int count = int.MaxValue)
         {
             levelData.Position = _offset;
             SpotObject spot;
-            while ((spot = SpotObject.Create(levelData)) != null)
+            while (count-- > 0 && (spot = SpotObject.Create(levelData)) != null)
             {
                 int player = spot.playerId < order.Length ? order[spot.playerId] : spot.playerId;
                 int type = spot.type;

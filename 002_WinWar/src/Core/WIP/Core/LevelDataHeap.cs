@@ -28,7 +28,7 @@ namespace WinWar.Core.WIP.Core
         /// <summary>
         /// Places the level's starting objects; a saved game already holds its objects. A custom
         /// map's heap starts with the offsets of its two spot lists (the second -1 when there is
-        /// only one), placed for the races chosen.
+        /// only one), placed for the races chosen, then the offsets of its two armies' tables.
         /// </summary>
         internal void w_ReadLevelHeap(SaveFile file)
         {
@@ -38,7 +38,10 @@ namespace WinWar.Core.WIP.Core
             }
             if (LevelProc.V_COUNTERS.IsCustomMap != 0)
             {
-                new SpotDataCustom(s_LevelData.HeapOffset, _levelData, new SpotsContainer()).sub_1E798_2(_levelData);
+                var armies = new SpotsContainer();
+                new SpotDataCustom(s_LevelData.HeapOffset, _levelData, armies).sub_1E798_2(_levelData);
+                armies.w_ReadArmies(_levelData, s_LevelData.HeapOffset + 4);
+                armies.sub_1E798_2(_levelData);
                 _levelData.Position = 0;
                 return;
             }
