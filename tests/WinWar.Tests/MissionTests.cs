@@ -1,4 +1,5 @@
 using WinWar.Core;
+using WinWar.Core.VideoSystem;
 using WinWar.Game;
 using Xunit;
 
@@ -61,6 +62,47 @@ namespace WinWar.Tests
             Assert.Equal(gold + 10000, LevelProc.V_LEVEL_DATA.V_GOLD[0]);
             Assert.Equal(end, MainProc.V_GAME_MAIN_STATE);
             Assert.Equal(0, (int)(LevelProc.V_CHEAT_CODE & ending));
+        }
+
+        [Fact]
+        public void LeavingALevelWithAMessageOnScreenHidesItsLayer()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            ChatProc.w_ShowMsg("cheat disabled", 0, 36);
+
+            new GameProc(WinWar.Network.NetProc.Session, LevelTests._netProc, LevelTests._endMission, LevelTests._actionProc, LevelTests._leftBar).w_GameUnit_Unload();
+
+            Assert.Equal(0, VideoProc.V_VIDEOLAYERS[13].Active_old);
+            VideoProc.w_ProcessScreenImages();
+        }
+
+        [Fact]
+        public void TheUnlockingCheatIsShownAsEnabledAndTheGoldCheatPaysOnce()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            MainProc.V_GAME_MAIN_STATE = e_GameStates.e_GameStates_PlayMap;
+            uint gold = LevelProc.V_LEVEL_DATA.V_GOLD[0];
+
+            WinWar.Network.NetProc.w_NetSendCommand16(LevelProc.V_CHEAT_CODE | e_CheatCodes.e_CheatCodes_CorwinOfAmber);
+            LevelTests._netProc.w_ProcessNetwork();
+            // The message layer shows what the enabled message draws.
+            var shown = new byte[240 * 10];
+            var message = VideoProc.V_VIDEOLAYERS[13].ImagePtr.BodyPtr;
+            for (int i = 0; i < shown.Length; i++)
+            {
+                shown[i] = message.ReadByte(i);
+            }
+            ChatProc.w_ShowMsg("cheat enabled you wascally wabbit", 0, 36);
+            for (int i = 0; i < shown.Length; i++)
+            {
+                Assert.Equal(message.ReadByte(i), shown[i]);
+            }
+            WinWar.Network.NetProc.w_NetSendCommand16(LevelProc.V_CHEAT_CODE | e_CheatCodes.e_CheatCodes_PotOfGold);
+            LevelTests._netProc.w_ProcessNetwork();
+            WinWar.Network.NetProc.w_NetSendCommand16(LevelProc.V_CHEAT_CODE | e_CheatCodes.e_CheatCodes_IronForge);
+            LevelTests._netProc.w_ProcessNetwork();
+
+            Assert.Equal(gold + 10000, LevelProc.V_LEVEL_DATA.V_GOLD[0]);
         }
     }
 }

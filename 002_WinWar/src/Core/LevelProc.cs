@@ -102,7 +102,7 @@ namespace WinWar.Core
             // Clears every cheat bit outside this mask on each load, so only the masked cheats
             // survive from one mission into the next, whether the mission comes from resources or
             // from a save.
-            V_CHEAT_CODE &= (e_CheatCodes)(-1543503872);
+            V_CHEAT_CODE &= unchecked((e_CheatCodes)(-1543503872));
             AiProc.word_51DE6[0] = BuildingFlags.Unknown100;
             if (NetProc.V_NET_IS_CONNECTED)
             {

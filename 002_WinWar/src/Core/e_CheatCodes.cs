@@ -4,10 +4,11 @@ namespace WinWar.Core
 {
     /// <summary>
     /// One bit per cheat. The bits of 0xA4000000 (CorwinOfAmber, HurryUpGuys and SallyShears) are
-    /// the ones LevelProc keeps from one mission to the next.
+    /// the ones LevelProc keeps from one mission to the next. Unsigned, so that a set with the top
+    /// bit compares as the larger.
     /// </summary>
     [Flags]
-    public enum e_CheatCodes
+    public enum e_CheatCodes : uint
     {
         e_CheatCodes_PotOfGold = 1,
 
@@ -27,6 +28,6 @@ namespace WinWar.Core
 
         e_CheatCodes_HurryUpGuys = 0x20000000,
 
-        e_CheatCodes_CorwinOfAmber = unchecked((int)0x80000000)
+        e_CheatCodes_CorwinOfAmber = 0x80000000
     }
 }

@@ -321,6 +321,8 @@ namespace WinWar.Game
 
         internal static void sub_19ED0()
         {
+            // The message layer goes off with its image.
+            w_ShowMsg(null, 0, 0);
             V_MESSAGE_IMG.w_FreeImage();
         }
 
