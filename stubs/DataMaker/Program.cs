@@ -169,6 +169,7 @@ namespace DataMaker
             Entries[383] = ButtonsPanel("Custom game", new[] { "Start game", "Cancel", "Races", "Army", "Map" }, 0, 1);
             Entries[390] = ButtonsPanel("Linked game", new[] { "Start game", "Cancel", "Races", "Army", "Map" }, 0, 1);
             Entries[386] = ButtonsPanel("Modem", new[] { "Dial", "Cancel", "Setup modem" }, 0, 1);
+            Entries[388] = ButtonsPanel("Direct link", new[] { "OK", "Cancel" }, 0, 1);
 
             var load = new Panel(ListImage) { Ok = 7, Cancel = 7, BeforeShow = 0 };
             var slots = new int[7];
@@ -206,13 +207,16 @@ namespace DataMaker
             message.AddControl(Panel.Button, 35, 58, message.Text("OK"), 0, (short)'O', ButtonImage, ButtonPressedImage);
             Entries[374] = message.Build();
 
+            // The node's number (the panel's first text, which the node page's procs edit) is
+            // blank until the node page's show proc writes it, so the main menu's options page,
+            // which takes this panel without its first four controls and procs, shows nothing.
             var node = new Panel(MenuBackground) { Ok = 0, Cancel = 1, BeforeShow = 0, BeforeClose = 1 };
-            int number = node.Text("00");
+            int number = node.Text(" ");
             node.AddLabel(0, 160, 4, "Network node");
             node.AddControl(Panel.Button, 30, 100, node.Text("OK"), 0, (short)'O', SmallButtonImage, SmallButtonPressedImage);
             node.AddControl(Panel.Button, 160, 100, node.Text("Cancel"), 1, (short)'C', SmallButtonImage, SmallButtonPressedImage);
-            node.AddControl(6, 120, 40, -1, 2, 0, 246, 247, 2);
-            node.AddControl(6, 186, 40, -1, 3, 0, 248, 249, 2);
+            node.AddControl(6, 120, 40, number, 2, 0, 246, 247, 2);
+            node.AddControl(6, 186, 40, number, 3, 0, 248, 249, 2);
             node.AddControl(Panel.Label, 150, 43, number, 32, 0, ButtonImage, ButtonPressedImage);
             Entries[389] = node.Build();
 

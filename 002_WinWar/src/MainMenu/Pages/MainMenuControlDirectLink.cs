@@ -4,7 +4,8 @@ using WinWar.Network;
 namespace WinWar.MainMenu.Pages
 {
     /// <summary>
-    /// Shows the direct link panel with five empty parameter slots; the result is ignored.
+    /// Shows the direct link panel with five empty parameter slots; the result is ignored, and the
+    /// game type page follows.
     /// </summary>
     class MainMenuControlDirectLink : MenuPageBase
     {
@@ -14,6 +15,7 @@ namespace WinWar.MainMenu.Pages
         {
             object[] esp = new object[5];
             w_ShowBoxPanel_old(388, 16, 0, 70, esp);
+            V_CUR_MAIN_MENU = 2;
         }
     }
 }

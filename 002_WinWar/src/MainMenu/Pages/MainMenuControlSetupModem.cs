@@ -3,7 +3,7 @@ using WinWar.Network;
 namespace WinWar.MainMenu.Pages
 {
     /// <summary>
-    /// Modem setup page with no action.
+    /// Modem setup page with no action: back to the modem page.
     /// </summary>
     class MainMenuControlSetupModem : MenuPageBase
     {
@@ -11,6 +11,7 @@ namespace WinWar.MainMenu.Pages
 
         public override void Run()
         {
+            V_CUR_MAIN_MENU = 10;
         }
     }
 }
