@@ -162,8 +162,9 @@ namespace DataMaker
                 Entries[id] = Image(14, 14, Frame(14, 14, 250, (byte)(id % 2 == 0 ? 40 : 80)));
             }
 
-            // The options button is put 17 pixels under the third button, so Quit sits lower.
-            Entries[261] = ButtonsPanel("Main menu", new[] { "Start a new game", "Load existing game", "Replay introduction", "Quit" }, 3, 3, 100);
+            // The options and watch replay buttons are put 17 and 34 pixels under the third button,
+            // so Quit sits lower.
+            Entries[261] = ButtonsPanel("Main menu", new[] { "Start a new game", "Load existing game", "Replay introduction", "Quit" }, 3, 3, 111);
             Entries[380] = ButtonsPanel("Game type", new[] { "Single player", "Modem", "Network", "Direct link", "Cancel" }, 4, 4);
             Entries[381] = ButtonsPanel("Campaign", new[] { "Orcs", "Humans", "Pick a custom map", "Cancel" }, 3, 3);
             Entries[383] = ButtonsPanel("Custom game", new[] { "Start game", "Cancel", "Races", "Army", "Map" }, 0, 1);

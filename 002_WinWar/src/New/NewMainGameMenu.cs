@@ -14,8 +14,8 @@ namespace WinWar.New
         }
 
         /// <summary>
-        /// Adds an Options button 17 pixels below control 2 and reuses its images. It is added on
-        /// every call to the panel passed in.
+        /// Adds an Options button 17 pixels below control 2, and a Watch replay button 17 pixels
+        /// below that, with its images. They are added on every call to the panel passed in.
         /// </summary>
         public override int w_ShowBoxPanel(MenuPanel menuResource, int videolayer, int x, int y, List<object> args)
         {
@@ -29,12 +29,26 @@ namespace WinWar.New
             optionsButton.ImageOffset2 = templateButton.ImageOffset2;
             optionsButton.PosY = (short) (templateButton.PosY + 17);
             menuResource.Controls.Add(optionsButton);
+            var replayButton = new ControlButton(menuResource);
+            replayButton.Text = new MainMenu.s_MenuText() { Text = "@1W@2atch replay" };
+            replayButton.PosX = templateButton.PosX;
+            replayButton.BtnId = 5;
+            replayButton.HotKey = 87;
+            replayButton.ImageOffset1 = templateButton.ImageOffset1;
+            replayButton.ImageOffset2 = templateButton.ImageOffset2;
+            replayButton.PosY = (short) (optionsButton.PosY + 17);
+            menuResource.Controls.Add(replayButton);
             var retval = base.w_ShowBoxPanel(menuResource, videolayer, x, y, args);
             if (retval == 4)
             {
                 // Button id 4 leads to main menu page 17, which MenuDialogProvider fills with
                 // NewOptionsMainMenu.
                 V_CUR_MAIN_MENU = 17;
+            }
+            else if (retval == 5)
+            {
+                // Button id 5 leads to page 18, the replay chooser.
+                V_CUR_MAIN_MENU = 18;
             }
             return retval;
         }

@@ -49,7 +49,7 @@ namespace WinWar.New
 
         /// <summary>
         /// Writes the file only when recording. Any other state just returns to Idle, which also
-        /// ends playback.
+        /// ends playback, and the session Open marked as connected is closed again.
         /// </summary>
         public static void Stop()
         {
@@ -100,6 +100,10 @@ namespace WinWar.New
                     File.WriteAllBytes(Path.Combine(dir, DateTime.Now.ToString("yyyyMMddHHmmss") + ".w1r"), content.ToArray());
                 }
                 catch { }
+            }
+            else if (IsSelectionMode())
+            {
+                NetProc.Session.w_Net_CloseSession();
             }
 
             State = ReplayState.Idle;
