@@ -49,11 +49,11 @@ namespace WinWar.Tests
         }
     
         /// <summary>
-        /// Two sessions of a loaded game through the IPX server, started as the connection page
-        /// starts them, then one round of the linked menus' events each (which also sends again
-        /// what the other side asks for).
+        /// Two sessions of a loaded game through the IPX server (or again the two given), started
+        /// as the connection page starts them, then one round of the linked menus' events each
+        /// (which also sends again what the other side asks for).
         /// </summary>
-        private static NetworkSession[] StartTwoSessions()
+        private static NetworkSession[] StartTwoSessions(NetworkSession[] sessions = null)
         {
             LevelTests.LoadCampaignLevel(0);
             // Both games share this process's screen here, so it draws nothing while they look
@@ -65,7 +65,7 @@ namespace WinWar.Tests
             }
             WinWar.Core.VideoSystem.VideoProc.w_ProcessScreenImages();
             MainMenuControlNetType.V_MULTIPLAYER_TYPE = NetTypesEnum.Network;
-            var sessions = new[] { new NetworkSession(EventProc.Instance), new NetworkSession(EventProc.Instance) };
+            sessions ??= new[] { new NetworkSession(EventProc.Instance), new NetworkSession(EventProc.Instance) };
             foreach (NetworkSession session in sessions)
             {
                 session.Connection.DestinationIpAddress = IPAddress.Loopback;
@@ -99,6 +99,13 @@ namespace WinWar.Tests
             Assert.False(sessions[1].V_SESSION_IS_SERVER);
             Assert.Equal(sessions[0].V_OPPONENT_GAME_INFO.Time, sessions[1].V_OPPONENT_GAME_INFO.Time);
             Assert.Equal(37, sessions[1].V_OPPONENT_GAME_INFO.WarVersion);
+            foreach (NetworkSession session in sessions)
+            {
+                session.w_Net_CloseSession();
+            }
+
+            // Once closed, the same sessions find each other again for another game.
+            StartTwoSessions(sessions);
             foreach (NetworkSession session in sessions)
             {
                 session.w_Net_CloseSession();

@@ -162,9 +162,13 @@ namespace WinWar.Network.Drivers
             return true;
         }
 
+        /// <summary>
+        /// The closed driver lets go of the connection, whose next driver takes its packets.
+        /// </summary>
         internal override void V_NET_CLOSE_CONNECTION()
         {
             var receivedData = V_IPX_RECEIVED_DATA;
+            _connection.OnDataReceived -= OnDataReceived;
         }
 
         internal override int V_NET_READ_DATA_PROC(IIndexer<byte> var_24)
