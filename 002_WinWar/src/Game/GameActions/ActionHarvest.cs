@@ -1,5 +1,4 @@
 using WinWar.Core;
-using WinWar.Core.Game;
 using WinWar.Game.GameObjects;
 
 namespace WinWar.Game.GameActions
@@ -30,7 +29,7 @@ namespace WinWar.Game.GameActions
                 }
                 return true;
             }
-            if (unit.TargetPointer == null)
+            if (unit.TargetPointer == null && LevelProc.V_LOGIC_MAP_PTR.CheckMapPoint2(unit.TargetX, unit.TargetY, LogicTypes.Forest))
             {
                 w_CutLumber(unit);
                 return true;
