@@ -19,25 +19,8 @@ namespace WinWar.New
         /// </summary>
         public override int w_ShowBoxPanel(MenuPanel menuResource, int videolayer, int x, int y, List<object> args)
         {
-            var templateButton = menuResource.Controls[2];
-            var optionsButton = new ControlButton(menuResource);
-            optionsButton.Text = new MainMenu.s_MenuText() { Text = "@1O@2ptions" };
-            optionsButton.PosX = templateButton.PosX;
-            optionsButton.BtnId = 4;
-            optionsButton.HotKey = 79;
-            optionsButton.ImageOffset1 = templateButton.ImageOffset1;
-            optionsButton.ImageOffset2 = templateButton.ImageOffset2;
-            optionsButton.PosY = (short) (templateButton.PosY + 17);
-            menuResource.Controls.Add(optionsButton);
-            var replayButton = new ControlButton(menuResource);
-            replayButton.Text = new MainMenu.s_MenuText() { Text = "@1W@2atch replay" };
-            replayButton.PosX = templateButton.PosX;
-            replayButton.BtnId = 5;
-            replayButton.HotKey = 87;
-            replayButton.ImageOffset1 = templateButton.ImageOffset1;
-            replayButton.ImageOffset2 = templateButton.ImageOffset2;
-            replayButton.PosY = (short) (optionsButton.PosY + 17);
-            menuResource.Controls.Add(replayButton);
+            var optionsButton = w_AddButtonBelow(menuResource, menuResource.Controls[2], "@1O@2ptions", 4, 79);
+            w_AddButtonBelow(menuResource, optionsButton, "@1W@2atch replay", 5, 87);
             var retval = base.w_ShowBoxPanel(menuResource, videolayer, x, y, args);
             if (retval == 4)
             {
@@ -51,6 +34,23 @@ namespace WinWar.New
                 V_CUR_MAIN_MENU = 18;
             }
             return retval;
+        }
+
+        /// <summary>
+        /// A button with the images of the one above it, 17 pixels below it.
+        /// </summary>
+        private static ControlButton w_AddButtonBelow(MenuPanel menuResource, ControlBase above, string text, short btnId, short hotKey)
+        {
+            var button = new ControlButton(menuResource);
+            button.Text = new MainMenu.s_MenuText() { Text = text };
+            button.PosX = above.PosX;
+            button.BtnId = btnId;
+            button.HotKey = hotKey;
+            button.ImageOffset1 = above.ImageOffset1;
+            button.ImageOffset2 = above.ImageOffset2;
+            button.PosY = (short) (above.PosY + 17);
+            menuResource.Controls.Add(button);
+            return button;
         }
     }
 }
