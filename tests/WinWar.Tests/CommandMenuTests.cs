@@ -119,14 +119,14 @@ namespace WinWar.Tests
             int casters = GameProc.V_MAGIC_UNIT_CNT[0];
             Select(church);
 
-            Assert.True(Press(0x2E));
+            Assert.True(Press(0x26));
             RunCycles(300);
             Assert.Equal(casters + 1, GameProc.V_MAGIC_UNIT_CNT[0]);
 
             uint gold = LevelProc.V_LEVEL_DATA.V_GOLD[0];
             Assert.True(Press(0x23));
             // While it researches, the other buttons are hidden.
-            Assert.False(Press(0x2E));
+            Assert.False(Press(0x26));
             RunCycles(300);
             Assert.Equal(gold - 500, LevelProc.V_LEVEL_DATA.V_GOLD[0]);
             Assert.Equal(1, LevelProc.V_LEVEL_DATA.V_MAGIC_11[0]);
