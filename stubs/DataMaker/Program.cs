@@ -17,7 +17,9 @@ namespace DataMaker
 
             Entries[262] = Palette();
             Entries[215] = Font(7);
-            Entries[216] = Font(10);
+            // The small font's nine lines fit the 72-pixel minimap panel from y 6, a line its height
+            // plus one.
+            Entries[216] = Font(6);
             for (int id = 265; id <= 280; id++)
             {
                 Entries[id] = Cursor();
@@ -136,6 +138,7 @@ namespace DataMaker
 
         private const short ButtonImage = 600;
         private const short ButtonPressedImage = 601;
+        private const short WideDialogImage = 602;
         private const short DialogImage = 603;
         private const short ListImage = 604;
         private const short GamePanelImage = 605;
@@ -153,6 +156,7 @@ namespace DataMaker
             Entries[ButtonImage] = Image(130, 15, Frame(130, 15, 250, 40));
             Entries[ButtonPressedImage] = Image(130, 15, Frame(130, 15, 250, 80));
             Entries[DialogImage] = Image(200, 80, Frame(200, 80, 250, 24));
+            Entries[WideDialogImage] = Image(290, 80, Frame(290, 80, 250, 24));
             Entries[ListImage] = Image(216, 160, Frame(216, 160, 250, 24));
             Entries[GamePanelImage] = Image(180, 170, Frame(180, 170, 250, 24));
             Entries[SmallButtonImage] = Image(70, 15, Frame(70, 15, 250, 40));
@@ -301,10 +305,11 @@ namespace DataMaker
             {
                 Entries[370 + race] = ButtonsPanel("Game menu", new[] { "Save game", "Load game", "Options", "Restart scenario", "Quit", "Continue" }, 5, 5, 0, GamePanelImage, 25, 22);
                 Entries[393 + race] = ButtonsPanel("Quit", new[] { "Exit program", "Cancel", "Main menu" }, 0, 1, 0, DialogImage, 35, 18);
-                var confirm = new Panel(DialogImage) { Ok = 0, Cancel = 1 };
-                confirm.AddArgumentLabel(100, 16, 0);
+                // Wide enough for its longest question, the restart's (46 characters).
+                var confirm = new Panel(WideDialogImage) { Ok = 0, Cancel = 1 };
+                confirm.AddArgumentLabel(145, 16, 0);
                 confirm.AddControl(Panel.Button, 10, 58, confirm.Text("OK"), 0, (short)'O', ButtonImage, ButtonPressedImage);
-                confirm.AddControl(Panel.Button, 110, 58, confirm.Text("Cancel"), 1, (short)'C', ButtonImage, ButtonPressedImage);
+                confirm.AddControl(Panel.Button, 150, 58, confirm.Text("Cancel"), 1, (short)'C', ButtonImage, ButtonPressedImage);
                 Entries[376 + race] = confirm.Build();
                 var options = new Panel(GamePanelImage) { Ok = 0, Cancel = 1, ClickProc = 5, SomeProc = 6 };
                 options.AddLabel(0, 90, 4, "Options");

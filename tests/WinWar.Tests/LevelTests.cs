@@ -1,7 +1,9 @@
 using WinWar.Controls;
 using WinWar.Core;
-using WinWar.Core.Core.Sound;
+using WinWar.Core.Core;
 using WinWar.Core.Core.Events;
+using WinWar.Core.Core.Sound;
+using WinWar.Core.VideoSystem;
 using WinWar.Game;
 using WinWar.Game.GameObjects;
 using WinWar.Network;
@@ -117,6 +119,21 @@ namespace WinWar.Tests
             Assert.Same(footman, LevelProc.V_OBJECTS_PTR.w_CodeOrDecodeObj_0(code));
             Assert.Equal(-1, LevelProc.V_OBJECTS_PTR.w_CodeOrDecodeObj_1(null));
             Assert.Null(LevelProc.V_OBJECTS_PTR.w_CodeOrDecodeObj_0(-1));
+        }
+
+        [Fact]
+        public void F6AndF7ShowTheMinimapsStatisticsAndHarvestPages()
+        {
+            LoadCampaignLevel(0);
+            InputHandler.sub_1A328(new s_SysEvent());
+            LevelProc.V_COUNTERS.V_TOTAL_GOLD_MINED[0] = 100;
+            foreach (byte key in new byte[] { 0x40, 0x41 })
+            {
+                EventProc.Instance.w_SetSysEvent(new s_SysEvent { SenderId = 128, field_2 = (int)ListenerTypeEnum.Keyboard, KeyboardState = key });
+                EventProc.Instance.w_ProcessEvents();
+                MinimapProc.w_DrawMinimap();
+                Assert.Equal(1, VideoProc.V_VIDEOLAYERS[16].Active_old);
+            }
         }
 
         [Fact]

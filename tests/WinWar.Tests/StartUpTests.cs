@@ -33,7 +33,7 @@ namespace WinWar.Tests
 
             Assert.Equal(768, PaletteProc.V_PALETTE.Size);
             Assert.Equal(7, TextProc.V_FONT.Height);
-            Assert.Equal(10, TextProc.V_FONT_2.Height);
+            Assert.Equal(6, TextProc.V_FONT_2.Height);
             Assert.Equal(8, VideoProc.V_CURSOR_CUR.BodyPtr.SizeX);
             Assert.Equal(64, VideoProc.V_CURSOR_CUR.BodyPtr.BodyPtr.Size);
         }
