@@ -44,6 +44,7 @@ namespace DataMaker
             {
                 Entries[id] = new byte[] { 1, 0, 1, 0, 0, 0, 0, 0 };
             }
+            Entries[201] = WallFrames();
             Entries[MapTiles] = MapTileNumbers();
             Entries[MapLogic] = LogicMap();
             Entries[214] = AnimationScripts();
@@ -230,33 +231,47 @@ namespace DataMaker
         }
 
         /// <summary>
-        /// Three 8x8 tiles of 64 bytes each, a light and a dark field and a forest.
+        /// Seven 8x8 tiles of 64 bytes each, one colour each: a light and a dark field, a forest,
+        /// a road, a wall, a damaged wall and rubble.
         /// </summary>
         private static byte[] Tiles()
         {
             var tiles = new byte[65536];
-            for (int i = 0; i < 64; i++)
+            byte[] colours = { 60, 52, 20, 110, 220, 160, 36 };
+            for (int i = 0; i < 64 * colours.Length; i++)
             {
-                tiles[i] = 60;
-                tiles[64 + i] = 52;
-                tiles[128 + i] = 20;
+                tiles[i] = colours[i / 64];
             }
             return tiles;
         }
 
         /// <summary>
         /// Map tile 0 is four light tiles, map tile 1 four dark ones (descriptor 0x20 points at
-        /// the second 8x8 tile) and map tile 2 four forest ones.
+        /// the second 8x8 tile), map tile 2 four forest ones, 9 the road and 10 to 12 the wall's
+        /// frames, from whole to rubble.
         /// </summary>
         private static byte[] TileCellTable()
         {
             var cells = new byte[16384];
-            for (int i = 0; i < 4; i++)
+            int[] mapTiles = { 1, 2, 9, 10, 11, 12 };
+            for (int tile = 0; tile < mapTiles.Length; tile++)
             {
-                cells[8 + i * 2] = 0x20;
-                cells[16 + i * 2] = 0x40;
+                for (int i = 0; i < 4; i++)
+                {
+                    cells[mapTiles[tile] * 8 + i * 2] = (byte)(0x20 * (tile + 1));
+                }
             }
             return cells;
+        }
+
+        /// <summary>
+        /// The wall's frames from map tile 10 on (entry 1 is tile 10): the count a size, then two
+        /// words an entry, the second the next frame when hit, with 0x1000 while it is still a wall.
+        /// Whole, damaged, then rubble, the last frame, which is its own next.
+        /// </summary>
+        private static byte[] WallFrames()
+        {
+            return new byte[] { 2, 0, 4, 0, 0, 0, 0, 0, 0, 0, 2, 0x10, 0, 0, 3, 0, 0, 0, 3, 0 };
         }
 
         /// <summary>

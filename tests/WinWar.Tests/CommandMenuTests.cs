@@ -83,32 +83,71 @@ namespace WinWar.Tests
             Assert.Equal((1, 8), (peasant.TargetX, peasant.TargetY));
         }
 
+        private static void Place(int x, int y)
+        {
+            MapControl.V_LEFT_CLICK_PROC_TMP(new s_SysEvent { MouseX = (ushort)(72 + x * 16 + 4), MouseY = (ushort)(12 + y * 16 + 4) });
+            LevelTests._netProc.w_ProcessNetwork();
+            LevelTests._leftBar.w_ShowLeftBar();
+        }
+
         [Fact]
-        public void AWorkerBuildsAnAdvancedStructureAndAWall()
+        public void AWorkerBuildsAnAdvancedStructure()
         {
             LevelTests.LoadCampaignLevel(0);
-            s_Object peasant = LevelProc.V_OBJECT_MAP_PTR[6, 3];
-            uint gold = LevelProc.V_LEVEL_DATA.V_GOLD[0], lumber = LevelProc.V_LEVEL_DATA.V_LUMBER[0];
-            Select(peasant);
+            uint lumber = LevelProc.V_LEVEL_DATA.V_LUMBER[0];
+            Select(LevelProc.V_OBJECT_MAP_PTR[6, 3]);
 
             Assert.True(Press(0x1E));
             Assert.True(Press(0x14));
-            MapControl.V_LEFT_CLICK_PROC_TMP(new s_SysEvent { MouseX = 72 + 6 * 16 + 4, MouseY = 12 + 6 * 16 + 4 });
-            LevelTests._netProc.w_ProcessNetwork();
+            Place(6, 6);
             s_Object tower = LevelProc.V_OBJECT_MAP_PTR[6, 6];
             Assert.Equal(38, tower.Type);
             Assert.Equal(lumber - BuildingProc.V_LUMBER_COST[38] * 10u, LevelProc.V_LEVEL_DATA.V_LUMBER[0]);
             RunCycles(400);
             Assert.NotEqual(0, (int)(tower.Flags & ObjectFlags.AlreadyProduced));
             Assert.Equal(1, GameProc.V_TOWER_CNT[0]);
+        }
 
-            Select(peasant);
-            Assert.True(Press(0x1E));
+        [Fact]
+        public void ARoadShowsAndAWallIsBuiltByTheTownHallThenBrokenToRubble()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            Select(LevelProc.V_OBJECT_MAP_PTR[6, 3]);
+            Assert.True(Press(0x30));
+            Assert.True(Press(0x13));
+            Place(10, 5);
+            Assert.Equal(RoadEntity.V_ROAD_TILE, LevelProc.V_MAP_TILES[10, 5]);
+            Assert.True(Press(0x01));
+
+            // The town hall builds the wall on the cell it keeps; cancelled, three quarters of the
+            // cost come back and the cell is free.
+            s_Object townHall = GameProc.V_TOWN_HALL_PTR[0];
+            uint gold = LevelProc.V_LEVEL_DATA.V_GOLD[0];
+            Select(townHall);
             Assert.True(Press(0x11));
-            MapControl.V_LEFT_CLICK_PROC_TMP(new s_SysEvent { MouseX = 72 + 10 * 16 + 4, MouseY = 12 + 10 * 16 + 4 });
-            LevelTests._netProc.w_ProcessNetwork();
-            Assert.True(LevelProc.V_LOGIC_MAP_PTR.CheckMapPoint2(10, 10, LogicTypes.Wall));
-            Assert.Equal(gold - BuildingProc.V_GOLD_COST[38] * 10u - BuildingProc.V_GOLD_COST[53] * 10u, LevelProc.V_LEVEL_DATA.V_GOLD[0]);
+            Place(8, 7);
+            Assert.True(LevelProc.V_LOGIC_MAP_PTR.CheckMapPoint2(8, 7, LogicTypes.BuildingWall));
+            Assert.True(Press(0x01));
+            RunCycles(10);
+            Assert.Equal(gold - 25, LevelProc.V_LEVEL_DATA.V_GOLD[0]);
+            Assert.False(LevelProc.V_LOGIC_MAP_PTR.CheckMapPoint2(8, 7, LogicTypes.Wall));
+            Assert.True(Press(0x11));
+            Place(8, 7);
+            RunCycles(300);
+            Assert.Equal(e_Action.e_Action_Stop, townHall.CurrentAction);
+            Assert.Equal(MapResources.word_5A442 | 20 << 11, LevelProc.V_MAP_TILES[8, 7]);
+            Assert.True(LevelProc.V_LOGIC_MAP_PTR.CheckMapPoint2(8, 7, LogicTypes.YourWall));
+
+            // Struck to rubble, the cell lets units through.
+            s_Object footman = LevelProc.V_OBJECT_MAP_PTR[8, 4];
+            Select(footman);
+            Order(0x1E, 8, 7);
+            RunCycles(600);
+            Assert.False(LevelProc.V_LOGIC_MAP_PTR.CheckMapPoint2(8, 7, LogicTypes.Wall));
+            Assert.Equal(MapResources.word_5A442 + 2, LevelProc.V_MAP_TILES[8, 7] & 0x7FF);
+            Order(0x32, 8, 7);
+            RunCycles(100);
+            Assert.Same(footman, LevelProc.V_OBJECT_MAP_PTR[8, 7]);
         }
 
         [Fact]

@@ -89,20 +89,25 @@ namespace WinWar.Game
         }
 
         /// <summary>
-        /// A piece of the current player's road on the cell.
+        /// A piece of the current player's road on the cell, shown at once.
         /// </summary>
         internal static bool w_BuildRoad(int x, int y)
         {
             LevelProc.V_LOGIC_MAP_PTR.SetTypes(x, y, RoadEntity.word_51DCA[NetProc.V_CURRENT_PLAYER]);
+            WallEntity.w_SetMapTile(x, y, RoadEntity.V_ROAD_TILE);
             return true;
         }
 
         /// <summary>
-        /// A piece of the unit's player's wall on the cell.
+        /// The structure that ordered it builds a wall on the cell, reserved meanwhile; ActionTrain
+        /// places it when done.
         /// </summary>
         internal static bool w_BuildWall(s_Object unit, int x, int y)
         {
-            new WallEntity().V_WALL_ROAD_PLACE_PROC(x, y, unit.PlayerId);
+            unit.BuildingX = (byte)x;
+            unit.BuildingY = (byte)y;
+            LevelProc.V_LOGIC_MAP_PTR.SetTypes(x, y, LogicTypes.BuildingWall);
+            ((s_Structure)unit).w_StartWork(53, TRAINING_STEPS, e_Action.e_Action_Train);
             return true;
         }
     }

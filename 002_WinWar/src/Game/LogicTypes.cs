@@ -60,7 +60,10 @@ namespace WinWar.Game
 
         CobbledRoad = LogicTypes.YourRoad | LogicTypes.EnemyRoad,
 
-        Wall = LogicTypes.YourWall | LogicTypes.EnemyWall,
+        /// <summary>
+        /// A wall of either side, or a cell reserved for a wall being built.
+        /// </summary>
+        Wall = LogicTypes.YourWall | LogicTypes.EnemyWall | LogicTypes.BuildingWall,
 
         /// <summary>
         /// 12 is 4 | 8, the two wall bits.

@@ -28,7 +28,8 @@ namespace WinWar.Game
         }
 
         /// <summary>
-        /// Writes text on the bottom bar, in the highlight colour when mode is not 0.
+        /// Writes text on the bottom bar, in the highlight colour when mode is not 0; with no text,
+        /// what the selected object is doing (V_OBJECT_MSG, from the left bar).
         /// </summary>
         internal static void w_DrawBottomBar(string text, int mode)
         {
@@ -37,7 +38,7 @@ namespace WinWar.Game
             GraphProc.V_DRAW_COLOR = 12;
             GraphProc.w_DrawRectFill(72, 188, 240, 12);
             TextProc.w_SetTextColor(mode != 0 ? 246 : 243);
-            TextProc.w_PrintString(74, 190, text ?? string.Empty);
+            TextProc.w_PrintString(74, 190, (string.IsNullOrEmpty(text) ? V_OBJECT_MSG : text) ?? string.Empty);
             ParamsContainer.V_IMAGE_PTR = image;
             VideoProc.sub_33A30(72, 188, 311, 199);
         }

@@ -59,8 +59,11 @@ namespace WinWar.Game.ActionMenus
             V_ACTION_MENUS[2] = w_UnitMenu(e_ICONS.e_ICONS_MoveO, e_ICONS.e_ICONS_Shield1O, e_ICONS.e_ICONS_Sword1O);
             V_ACTION_MENUS[3] = w_TrainMenu(w_TrainItem(0, 0, 0x21, Strings.aFootman), w_TrainItem(1, 8, 0x1E, Strings.aArcher), w_TrainItem(2, 6, 0x25, Strings.aKnight_0), w_TrainItem(3, 4, 0x14, Strings.aCatapult));
             V_ACTION_MENUS[4] = w_TrainMenu(w_TrainItem(0, 1, 0x22, Strings.aGrunt_0), w_TrainItem(1, 9, 0x1F, Strings.aSpearman), w_TrainItem(2, 7, 0x13, Strings.aRaider_0), w_TrainItem(3, 5, 0x14, Strings.aCatapult));
-            V_ACTION_MENUS[5] = w_TrainMenu(w_TrainItem(0, 2, 0x19, Strings.aPeasant_0));
-            V_ACTION_MENUS[6] = w_TrainMenu(w_TrainItem(0, 3, 0x19, Strings.aPeon_0));
+            // The town hall builds the walls (ActionTrain's TrainingId 53) on the cells placed.
+            var wall = w_BuildItem(1, e_ICONS.e_ICONS_Wall, 0x11, 53, "WALL");
+            wall.IsAllowProc = w_CanTrain;
+            V_ACTION_MENUS[5] = w_TrainMenu(w_TrainItem(0, 2, 0x19, Strings.aPeasant_0), wall);
+            V_ACTION_MENUS[6] = w_TrainMenu(w_TrainItem(0, 3, 0x19, Strings.aPeon_0), wall);
             V_ACTION_MENUS[7] = w_WorkerMenu(V_ACTION_MENUS[1], 9, 15);
             V_ACTION_MENUS[8] = w_WorkerMenu(V_ACTION_MENUS[2], 10, 16);
             V_ACTION_MENUS[9] = w_BuildMenu(w_BuildItem(0, e_ICONS.e_ICONS_FarmH, 0x21, 32, "FARM"), w_BuildItem(1, e_ICONS.e_ICONS_BarracksH, 0x30, 34, "BARRACKS"),
@@ -74,9 +77,9 @@ namespace WinWar.Game.ActionMenus
             V_ACTION_MENUS[14] = w_SpellMenu(V_ACTION_MENUS[2], w_SpellItem(3, e_Action.e_Action_SummonSpiders, e_ICONS.e_ICONS_Spider, 0x19, "SUMMON SPIDERS"),
                 w_SpellItem(4, e_Action.e_Action_CloudOfPosion, e_ICONS.e_ICONS_CloudOfPosion, 0x26, "CLOUD OF POISON"), w_SpellItem(5, e_Action.e_Action_SummonDaemon, e_ICONS.e_ICONS_Daemon, 0x20, "SUMMON DAEMON"));
             V_ACTION_MENUS[15] = w_BuildMenu(w_BuildItem(0, e_ICONS.e_ICONS_MillH, 0x26, 42, "LUMBER MILL"), w_BuildItem(1, e_ICONS.e_ICONS_StablesH, 0x1F, 44, "STABLES"),
-                w_BuildItem(2, e_ICONS.e_ICONS_ChurchH, 0x23, 36, "CHURCH"), w_BuildItem(3, e_ICONS.e_ICONS_TowerH, 0x14, 38, "TOWER"), w_BuildItem(4, e_ICONS.e_ICONS_Wall, 0x11, 53, "WALL"));
+                w_BuildItem(2, e_ICONS.e_ICONS_ChurchH, 0x23, 36, "CHURCH"), w_BuildItem(3, e_ICONS.e_ICONS_TowerH, 0x14, 38, "TOWER"));
             V_ACTION_MENUS[16] = w_BuildMenu(w_BuildItem(0, e_ICONS.e_ICONS_MillO, 0x26, 43, "LUMBER MILL"), w_BuildItem(1, e_ICONS.e_ICONS_StablesH + 1, 0x25, 45, "KENNEL"),
-                w_BuildItem(2, e_ICONS.e_ICONS_ChurchH + 1, 0x12, 37, "TEMPLE"), w_BuildItem(3, e_ICONS.e_ICONS_TowerH + 1, 0x14, 39, "TOWER"), w_BuildItem(4, e_ICONS.e_ICONS_Wall, 0x11, 53, "WALL"));
+                w_BuildItem(2, e_ICONS.e_ICONS_ChurchH + 1, 0x12, 37, "TEMPLE"), w_BuildItem(3, e_ICONS.e_ICONS_TowerH + 1, 0x14, 39, "TOWER"));
             V_ACTION_MENUS[17] = w_TrainMenu(w_TrainItem(0, 12, 0x26, Strings.aCleric), w_UpgradeItem(1, 3, e_ICONS.e_ICONS_Healing, 0x23, "RESEARCH HEALING"),
                 w_UpgradeItem(2, 4, e_ICONS.e_ICONS_FarSeeing, 0x21, "RESEARCH FAR SEEING"), w_UpgradeItem(3, 5, e_ICONS.e_ICONS_Invisibility, 0x17, "RESEARCH INVISIBILITY"));
             V_ACTION_MENUS[18] = w_TrainMenu(w_TrainItem(0, 13, 0x31, Strings.aNecrolyte), w_UpgradeItem(1, 3, e_ICONS.e_ICONS_RaiseDead, 0x13, "RESEARCH RAISE DEAD"),

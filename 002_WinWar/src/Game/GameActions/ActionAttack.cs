@@ -5,8 +5,8 @@ namespace WinWar.Game.GameActions
 {
     /// <summary>
     /// An ordered attack on an object: the unit goes into reach, then strikes each round of its
-    /// attack animation until the target is gone. An attack on a position with no object takes
-    /// the nearest enemy in sight there, or stops.
+    /// attack animation until the target is gone. An attack on a wall cell strikes the wall; on
+    /// another position with no object it takes the nearest enemy in sight there, or stops.
     /// </summary>
     internal class ActionAttack : AnimationAttackAction
     {
@@ -20,6 +20,19 @@ namespace WinWar.Game.GameActions
         internal override bool ExecuteAction(s_Object obj, int arg)
         {
             var unit = (s_Unit)obj;
+            if (unit.TargetPointer == null && LevelProc.V_LOGIC_MAP_PTR.w_CheckMapPoint(unit.TargetX, unit.TargetY, LogicTypes.LogicType12))
+            {
+                // A wall on the target cell is struck from within reach (AnimateAction's wall
+                // damage) until it is rubble.
+                if (!unit.w_IsTargetInRange2())
+                {
+                    unit.w_SetActionToDo(e_Action.e_Action_Stop);
+                    return true;
+                }
+                unit.Direction = unit.w_DirectionToTarget();
+                this.w_DoSwordSound(unit);
+                return true;
+            }
             if (unit.TargetPointer == null && _action == e_Action.e_Action_AttackPosition)
             {
                 if (!AiProc.w_FindAiTarget(unit, true, e_Action.e_Action_Attack1))
