@@ -212,9 +212,12 @@ namespace DataMaker
             message.AddControl(Panel.Button, 35, 58, message.Text("OK"), 0, (short)'O', ButtonImage, ButtonPressedImage);
             Entries[374] = message.Build();
 
-            // The node's number (the panel's first text, which the node page's procs edit) is
-            // blank until the node page's show proc writes it, so the main menu's options page,
-            // which takes this panel without its first four controls and procs, shows nothing.
+            // The node page's own four controls come first: its OK and Cancel (which the network
+            // page moves to x 10 and 80 and puts its server button above) and the steppers of the
+            // number (the panel's first text, which the node page's procs edit). The main menu's
+            // options page takes this panel without them and its procs, and keeps the number
+            // (blank until the node page writes it) and the last OK and Cancel, which lie where
+            // the network page puts the first ones.
             var node = new Panel(MenuBackground) { Ok = 0, Cancel = 1, BeforeShow = 0, BeforeClose = 1 };
             int number = node.Text(" ");
             node.AddLabel(0, 160, 4, "Network node");
@@ -223,6 +226,8 @@ namespace DataMaker
             node.AddControl(6, 120, 40, number, 2, 0, 246, 247, 2);
             node.AddControl(6, 186, 40, number, 3, 0, 248, 249, 2);
             node.AddControl(Panel.Label, 150, 43, number, 32, 0, ButtonImage, ButtonPressedImage);
+            node.AddControl(Panel.Button, 10, 100, node.Text("OK"), 0, (short)'O', SmallButtonImage, SmallButtonPressedImage);
+            node.AddControl(Panel.Button, 80, 100, node.Text("Cancel"), 1, (short)'C', SmallButtonImage, SmallButtonPressedImage);
             Entries[389] = node.Build();
 
             // The connection page: its close proc (argument 0) finds the opponent and returns
@@ -250,7 +255,8 @@ namespace DataMaker
             }
             map.EndTextGroup();
             map.AddLabel(0, 160, 4, "Map");
-            map.AddControl(5, 20, 16, -1, 0, 0, DialogImage, DialogImage);
+            // The list's rows are as wide as its image, less the 3-pixel margins.
+            map.AddControl(5, 20, 16, -1, 0, 0, DialogImage, DialogImage, 0, 194);
             string[] types = { "Small", "Medium", "Large", "Random" };
             for (short i = 0; i < 4; i++)
             {
@@ -285,17 +291,27 @@ namespace DataMaker
             Entries[473] = Image(120, 60, Frame(120, 60, 250, 80));
             var army = new Panel(MenuBackground) { Ok = 0, Cancel = 1, BeforeShow = 17, ClickProc = 18 };
             army.AddLabel(0, 160, 4, "Armies");
+            // A count c places c - 1 units of its kind, shown between its steppers.
+            int counts = army.Text("0");
+            for (int i = 0; i < 9; i++)
+            {
+                army.Text(i.ToString());
+            }
+            army.EndTextGroup();
             string[] kinds = { "Footmen", "Archers", "Knights", "Catapults", "Conjurers", "Clerics", "Peasants" };
             for (short i = 0; i < 7; i++)
             {
                 army.AddLabel(1, 120, (short)(16 + i * 12), kinds[i]);
                 army.AddStepper(1, 20, (short)(14 + i * 12), 10, i, 246, 247);
+                army.AddCombo(42, (short)(16 + i * 12), i, counts);
                 army.AddStepper(2, 50, (short)(14 + i * 12), 10, i, 248, 249);
                 army.AddStepper(1, 240, (short)(14 + i * 12), 10, (short)(7 + i), 246, 247);
+                army.AddCombo(262, (short)(16 + i * 12), (short)(7 + i), counts);
                 army.AddStepper(2, 270, (short)(14 + i * 12), 10, (short)(7 + i), 248, 249);
             }
-            army.AddArgumentLabel(110, 98, 14);
-            army.AddArgumentLabel(210, 98, 15);
+            // Each side's total (arguments 14 and 15), drawn again after each click.
+            army.AddControl(11, 110, 98, -1, 14, 0, MenuBackground, MenuBackground);
+            army.AddControl(11, 210, 98, -1, 15, 0, MenuBackground, MenuBackground);
             army.AddControl(Panel.Button, 20, 110, army.Text("OK"), 0, (short)'O', ButtonImage, ButtonPressedImage);
             army.AddControl(Panel.Button, 170, 110, army.Text("Cancel"), 1, (short)'C', ButtonImage, ButtonPressedImage);
             // The linked games' army pages (398 to 401, by the two races) are the same.

@@ -3,7 +3,9 @@ using System.Diagnostics;
 using System.Threading;
 using Android.OS;
 using Android.Views;
+using WinWar.Controls;
 using WinWar.Core;
+using WinWar.Game;
 using WinWar.MainMenu.Pages;
 using WinWar.Network;
 using WinWarApp.Platfrom;
@@ -59,6 +61,45 @@ namespace WinWar.Tests
             Assert.DoesNotContain(e_GameStates.e_GameStates_ShowIntro, second);
             Assert.Contains(e_GameStates.e_GameStates_MainMenu, second);
             Assert.Equal(e_GameStates.e_GameStates_ExitGame, second[second.Count - 1]);
+        }
+
+        /// <summary>
+        /// The army page, its panel's archers' increase button pressed twice where the player
+        /// would tap it, then left with Cancel.
+        /// </summary>
+        private class ArmyPage : MainMenuControlSetArmy
+        {
+            internal List<object> Shown;
+            internal string TotalBefore;
+
+            public ArmyPage() : base(new NetworkSession(EventProc.Instance)) { }
+
+            public override int w_ShowBoxPanel(MenuPanel menuResource, int videolayer, int x, int y, List<object> args)
+            {
+                menuResource.SetVideoLayer(videolayer);
+                menuResource.field_6 = Shown = args;
+                TotalBefore = (string)args[14];
+                menuResource.w_MenuPanel_Init();
+                menuResource.w_MenuPanel_Show();
+                ControlBase archersUp = menuResource.Controls.Find(control => control.Type == 2 && control.BtnId == 1);
+                archersUp.w_ProcessMenuButtonClick();
+                archersUp.w_ProcessMenuButtonClick();
+                return 1;
+            }
+        }
+
+        [Fact]
+        public void TheArmyPagesTotalsFollowItsButtons()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            ResourceProc.w_ReadResourceHeader(245, 0);
+            ResourceProc.w_ExtractImage(ref WinWar.Controls.FormBase.V_MENU_BACKGROUND, null);
+            var page = new ArmyPage();
+
+            page.Run();
+
+            Assert.Equal(GameProc.dword_51660[1] + 2, page.Shown[1]);
+            Assert.Equal((int.Parse(page.TotalBefore) + 2).ToString(), page.Shown[14]);
         }
 
         [Fact]

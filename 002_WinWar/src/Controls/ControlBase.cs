@@ -125,7 +125,7 @@ namespace WinWar.Controls
                     else
                     {
                         // menu text
-                        str = control.Text.Text;
+                        str = control is ControlUnknown11 ? (string)Parent.field_6[control.BtnId] : control.Text.Text;
                     }
 
                     var strLen = TextProc.w_GetTextCenterOffset(TextProc.V_FONT_PTR, str);
@@ -180,7 +180,7 @@ namespace WinWar.Controls
                     }
                     else
                     {
-                        str = control.Text.Text;
+                        str = control is ControlUnknown11 ? (string)Parent.field_6[control.BtnId] : control.Text.Text;
                     }
 
                     var strLen = TextProc.w_GetTextCenterOffset(TextProc.V_FONT_PTR, str);

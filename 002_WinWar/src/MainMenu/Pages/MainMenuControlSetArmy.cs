@@ -107,6 +107,12 @@ namespace WinWar.MainMenu.Pages
                     eax += ebx - 1;
             }
             V_STRING_BUFFER3 = eax.ToString();
+            // As the panel's click proc, the totals it shows (arguments 14 and 15) follow.
+            if (edx.Count > 15)
+            {
+                edx[14] = V_STRING_BUFFER2;
+                edx[15] = V_STRING_BUFFER3;
+            }
         }
         void ShowArmyPanel()
         {
