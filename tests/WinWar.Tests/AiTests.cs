@@ -72,5 +72,22 @@ namespace WinWar.Tests
             Assert.Equal(e_Action.e_Action_Move, grunt.CurrentAction);
             Assert.True(LevelProc.V_COUNTERS.AttackWaitTime > LevelProc.V_COUNTERS.GameCycles);
         }
+
+        [Fact]
+        public void TheComputersAttackTimeComesRoundAfterTheCycleCountWraps()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            LevelProc.V_COUNTERS.GameCycles = 65000;
+            LevelProc.V_COUNTERS.AttackWaitTime = 0;
+            OrderTests.RunCycles(20);
+
+            LevelProc.V_IS_LEVEL_LOADING = true;
+            var grunt = (s_Unit)ObjectsContainer.w_CreateUnit(57 * 16, 50 * 16, 1, 1);
+            LevelProc.V_IS_LEVEL_LOADING = false;
+            LevelProc.V_COUNTERS.GameCycles = 1000;
+            OrderTests.RunCycles(20);
+
+            Assert.NotNull(grunt.TargetPointer);
+        }
     }
 }

@@ -53,6 +53,23 @@ namespace WinWar.Tests
         }
 
         [Fact]
+        public void ALoadedGameHasNoObjectMarkedSelected()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            OrderTests.Select(LevelProc.V_OBJECT_MAP_PTR[7, 4]);
+            var stream = new MemoryStream();
+            Assert.True(new SaveFile(stream).WriteHeader("test"));
+            new SaveFile(stream).w_SaveGame();
+
+            LevelTests.LoadCampaignLevel(0);
+            var loaded = new SaveFile(new MemoryStream(stream.ToArray()));
+            Assert.True(loaded.ReadHeader());
+            LevelTests._level.w_LoadLevelData(loaded.w_SaveFile_Open());
+
+            Assert.DoesNotContain(Enumerable.Range(0, LevelProc.V_OBJECTS_PTR.Lenght), i => (LevelProc.V_OBJECTS_PTR[i].Flags & ObjectFlags.Selection0) != 0);
+        }
+
+        [Fact]
         public void AFileWithoutTheGamesHeaderIsNotLoaded()
         {
             Assert.False(new SaveFile(new MemoryStream(new byte[20])).ReadHeader());

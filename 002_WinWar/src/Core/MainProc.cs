@@ -38,6 +38,8 @@ namespace WinWar.Core
 
         public MainProc(NewSettingsProvider newSettings2, EventProc eventManager) : base(new NetworkSession(eventManager))
         {
+            // The Windows and DOS code pages that the settings and language files may name.
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             if (newSettings2 == null)
                 NewSettings2 = new NewSettingsProvider();
             else

@@ -82,7 +82,9 @@ namespace WinWar.Game
             {
                 return;
             }
-            LevelProc.V_COUNTERS.AttackWaitTime = LevelProc.V_COUNTERS.GameCycles + ATTACK_WAIT;
+            // In the 16 bits of the cycle count, so the time is reached again after the count
+            // wraps.
+            LevelProc.V_COUNTERS.AttackWaitTime = (ushort)(LevelProc.V_COUNTERS.GameCycles + ATTACK_WAIT);
             s_Object target = null;
             int nearest = int.MaxValue;
             for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)

@@ -103,6 +103,11 @@ namespace WinWar.WIP.Game
         {
             w_Deselect(0);
             w_Deselect(1);
+            // Objects keep the flags they were saved with, so a loaded one may still be marked.
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            {
+                LevelProc.V_OBJECTS_PTR[i].Flags &= ~ObjectFlags.Selection0;
+            }
             LeftBarProc.w_SelectObject3(null);
             V_IS_MULTISELECT_ALLOWED = true;
         }
