@@ -139,7 +139,7 @@ namespace WinWar.Tests
             Assert.True(LevelProc.V_LOGIC_MAP_PTR.CheckMapPoint2(8, 7, LogicTypes.YourWall));
 
             // Struck to rubble, the cell lets units through.
-            s_Object footman = LevelProc.V_OBJECT_MAP_PTR[8, 4];
+            s_Object footman = LevelProc.V_OBJECT_MAP_PTR[7, 4];
             Select(footman);
             Order(0x1E, 8, 7);
             RunCycles(600);

@@ -23,14 +23,17 @@ namespace WinWar.Game.GameActions
             if (unit.TargetPointer == null && LevelProc.V_LOGIC_MAP_PTR.w_CheckMapPoint(unit.TargetX, unit.TargetY, LogicTypes.LogicType12))
             {
                 // A wall on the target cell is struck from within reach (AnimateAction's wall
-                // damage) until it is rubble.
+                // damage) until it is rubble, with the mana check of any other attack.
                 if (!unit.w_IsTargetInRange2())
                 {
                     unit.w_SetActionToDo(e_Action.e_Action_Stop);
                     return true;
                 }
-                unit.Direction = unit.w_DirectionToTarget();
-                this.w_DoSwordSound(unit);
+                if (this.w_IsEnoughManaToAttack(unit))
+                {
+                    unit.Direction = unit.w_DirectionToTarget();
+                    this.w_DoSwordSound(unit);
+                }
                 return true;
             }
             if (unit.TargetPointer == null && _action == e_Action.e_Action_AttackPosition)
