@@ -88,6 +88,28 @@ namespace WinWar.Tests
         }
     
         [Fact]
+        public void AUnitOrderedAtAnObjectThatWalksAwayFollowsIt()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            s_Object footman = LevelProc.V_OBJECT_MAP_PTR[7, 3];
+            s_Object conjurer = LevelProc.V_OBJECT_MAP_PTR[8, 4];
+            Select(footman);
+            Order(0x32, 7, 8);
+            RunCycles(300);
+            Order(0x1E, 8, 4);
+            Select(conjurer);
+            Order(0x32, 8, 0);
+            for (int cycle = 0; cycle < 600 && conjurer.Health == ObjectStats.V_HEALTH_MAX[conjurer.Type]; cycle++)
+            {
+                RunCycles(1);
+            }
+
+            Assert.Same(conjurer, LevelProc.V_OBJECT_MAP_PTR[8, 0]);
+            Assert.InRange(conjurer.Health, 1, ObjectStats.V_HEALTH_MAX[conjurer.Type] - 1);
+            Assert.Equal(1, AiProc.w_GetDistance(new Point(footman.MapX, footman.MapY), conjurer));
+        }
+
+        [Fact]
         public void TrainingPaysAndMakesAUnitBesideTheStructure()
         {
             LevelTests.LoadCampaignLevel(0);

@@ -6,7 +6,7 @@ namespace WinWar.Game.GameActions
 {
     /// <summary>
     /// Walks a unit cell by cell along its planned route to TargetX, TargetY or to its target
-    /// object, then starts the action that was planned to follow.
+    /// object, wherever that has gone, then starts the action that was planned to follow.
     /// </summary>
     internal class ActionMove : GameActionBase
     {
@@ -26,6 +26,13 @@ namespace WinWar.Game.GameActions
             {
                 w_Arrive(unit);
                 return;
+            }
+            if (unit.TargetPointer != null && (unit.TargetX != unit.TargetPointer.MapX || unit.TargetY != unit.TargetPointer.MapY))
+            {
+                // The target object has moved: the walk heads for its new cell.
+                unit.TargetX = (byte)unit.TargetPointer.MapX;
+                unit.TargetY = (byte)unit.TargetPointer.MapY;
+                unit.RoutePointIndex = 20;
             }
             var next = new Point();
             if (!RouteProc.w_PlanRoute(unit))
