@@ -273,7 +273,7 @@ namespace WinWarApp.Platfrom
                 _isScroll = false;
                 return false;
             }
-            if (InGame(x, y))
+            if (InGame(x, y) || _isSelection)
             {
                 DateTime tapTime = DateTime.Now;
                 int offsetX = (x - 72) / 16; // 16 - это ширина картинки из массива

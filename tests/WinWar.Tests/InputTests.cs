@@ -112,5 +112,25 @@ namespace WinWar.Tests
 
             Assert.Equal(2, WinWar.WIP.Game.Selection.V_SELECTED_CNT[0]);
         }
+
+        [Fact]
+        public void ALongPressLiftedOffTheMapEndsTheBoxSelection()
+        {
+            LevelTests.LoadCampaignLevel(0);
+            GameProc.V_IS_INSIDE_GAME_CYCLE = true;
+            var touch = new TouchInterface();
+            try
+            {
+                touch.ActionDown(72 + 7 * 16 + 8, 12 + 3 * 16 + 8);
+                touch.LongPress();
+                touch.ActionUp(30, 100);
+            }
+            finally
+            {
+                GameProc.V_IS_INSIDE_GAME_CYCLE = false;
+            }
+
+            Assert.False(KeyboardProc.IsKeyPressed(29));
+        }
     }
 }
