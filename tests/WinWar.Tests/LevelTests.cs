@@ -31,6 +31,7 @@ namespace WinWar.Tests
         internal static ActionProc _actionProc;
         internal static EndMissionProc _endMission;
         internal static LevelProc _level;
+        internal static GameMenu _gameMenu;
         internal static TestPlatform.Sound _sound;
 
         /// <summary>
@@ -48,7 +49,7 @@ namespace WinWar.Tests
             new StartUp(events).Init();
             var session = new NetworkSession(events);
             var endMission = _endMission = new EndMissionProc(session);
-            var gameMenu = new GameMenu(session, null);
+            var gameMenu = _gameMenu = new GameMenu(session, null);
             _netProc = new NetProc(session, gameMenu, _actionProc = new ActionProc(session, endMission), endMission);
             _leftBar = new LeftBarProc();
             var level = _level = new LevelProc(session, endMission, gameMenu, _leftBar);
@@ -105,6 +106,28 @@ namespace WinWar.Tests
             Assert.Equal(0, LevelProc.V_MAP_VISIBILITY.ReadUInt16((3 * 64 + 7) * 2) & VisibilityProc.V_VISIBILITY_PATTERN[0]);
             Assert.NotEqual(0, LevelProc.V_MAP_VISIBILITY.ReadUInt16((30 * 64 + 30) * 2) & VisibilityProc.V_VISIBILITY_PATTERN[0]);
             Assert.NotEqual(0, LevelProc.V_MAP_VISIBILITY.ReadUInt16((3 * 64 + 7) * 2) & VisibilityProc.V_VISIBILITY_PATTERN[1]);
+        }
+
+        [Fact]
+        public void AnInGameDialogDimsTheScreenToGrey()
+        {
+            LoadCampaignLevel(0);
+            GameProc.V_IS_INSIDE_GAME_CYCLE = true;
+            try
+            {
+                _gameMenu.w_ShowBoxButtons(true, true);
+                _gameMenu.w_ShowBoxButtons(false, true);
+            }
+            finally
+            {
+                GameProc.V_IS_INSIDE_GAME_CYCLE = false;
+            }
+
+            for (int i = 0; i < 128 * 3; i += 3)
+            {
+                Assert.Equal(PaletteProc.V_PALETTE2[i], PaletteProc.V_PALETTE2[i + 1]);
+                Assert.Equal(PaletteProc.V_PALETTE2[i], PaletteProc.V_PALETTE2[i + 2]);
+            }
         }
 
         [Fact]

@@ -114,17 +114,16 @@ namespace WinWar.Controls
             while (editing)
             {
                 bool hasEvent = false;
-                // When connected, events come from the session sync, so hasEvent stays false and
-                // keystrokes are never applied in that case.
+                // When connected, events come from the session sync.
                 if (NetProc.V_NET_IS_CONNECTED)
                 {
                     if (NetProc.V_NET_IS_SERVER)
                     {
-                        NetProc.Session.w_SyncEventServer(ref sysEvent);
+                        hasEvent = NetProc.Session.w_SyncEventServer(ref sysEvent);
                     }
                     else
                     {
-                        NetProc.Session.w_SyncEventClient(ref sysEvent);
+                        hasEvent = NetProc.Session.w_SyncEventClient(ref sysEvent);
                     }
                 }
                 else

@@ -68,7 +68,10 @@ namespace WinWar.Flic
                 return false;
 
             if (!this.V_ARHIVE_FILE_PTR.CanRead || this.V_ARHIVE_FILE_PTR.Length < 128)
+            {
+                this.V_ARHIVE_FILE_PTR.Close();
                 return false;
+            }
 
             this.V_FLIC_HEADER = new s_FlicHeader(new BinaryReader(this.V_ARHIVE_FILE_PTR));
 
@@ -79,6 +82,7 @@ namespace WinWar.Flic
             else
             {
                 this.V_ARC_FILE_OPENED = false;
+                this.V_ARHIVE_FILE_PTR.Close();
             }
             return this.V_ARC_FILE_OPENED;
 

@@ -197,14 +197,17 @@ namespace WinWar.Game
                 LevelProc.V_LOGIC_MAP_PTR.ResetCell(x, y, LogicTypes.LogicAccessTile);
             }
 
-            // Flag 0x2000 also advances the cells above and below. Clearing word_55206 during the
-            // calls stops them cascading further, so only direct neighbours change.
+            // Flag 0x2000 also advances the cells above and below that are on the map. Clearing
+            // word_55206 during the calls stops them cascading further, so only direct neighbours
+            // change.
             if (word_55206 != 0 && (varC & 0x2000) != 0)
             {
                 word_55206 = 0;
 
-                sub_2C2C4(x, y - 1);
-                sub_2C2C4(x, y + 1);
+                if (y > 0)
+                    sub_2C2C4(x, y - 1);
+                if (y < 63)
+                    sub_2C2C4(x, y + 1);
 
                 word_55206 = 1;
             }

@@ -88,7 +88,7 @@ namespace WinWar.Game
                 {
                     SoundProc.w_DoObjectSound(e_Phrases.e_Phrases_Stables, null);
                 }
-                else if (obj.Type >= 19 || obj.Type == 4 || obj.Type == 4)
+                else if (obj.Type >= 19 || obj.Type == 4 || obj.Type == 5)
                 {
                     SoundProc.w_DoObjectSound(e_Phrases.e_Phrases_Silent, null);
                 }

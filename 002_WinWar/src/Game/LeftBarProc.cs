@@ -524,7 +524,9 @@ namespace WinWar.Game {
       } else {
         V_IS_MENU_BTN_PRESSED = true;
       }
-      w_DrawLeftMenu(eax);
+      ParamsContainer.V_IMAGE_PTR = V_LEFT_MENU_IMG;
+      w_DrawObjButton(V_ACTIVE_BTN, V_IS_MENU_BTN_PRESSED);
+      DrawAreaProc.sub_328C0(V_ACTIVE_BTN_RECT_PTR);
     }
 
     private void sub_28600(s_SysEvent eax) {
@@ -556,6 +558,7 @@ namespace WinWar.Game {
         if (V_IS_MENU_BTN_PRESSED) {
           return;
         }
+        V_IS_MENU_BTN_PRESSED = true;
         w_DrawObjButton(V_ACTIVE_BTN, true);
       }
       DrawAreaProc.sub_328C0(V_ACTIVE_BTN_RECT_PTR);

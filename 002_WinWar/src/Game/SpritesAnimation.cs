@@ -79,6 +79,7 @@ namespace WinWar.Game
                             obj.SpeedTimer = pause;
                             return false;
                         case 0:
+                            obj.SpriteAnimationPointer--;
                             obj.SpeedTimer++;
                             return true;
                         case 1:

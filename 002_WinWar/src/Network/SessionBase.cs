@@ -136,6 +136,9 @@ namespace WinWar.Network
 				if (localPacket == null)
 				{
 					ErrorProc.w_PrintConsole("Packet Error:1");
+					// A miss reads as an empty packet.
+					ebp = new s_PacketData3 { PacketFlags = PacketFlagsEnum.Empty };
+					return false;
 				}
 				ebp = localPacket.PacketData;
 				return false;

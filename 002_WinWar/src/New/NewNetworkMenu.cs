@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using System.Net.Sockets;
 using WinWar.Controls;
 using WinWar.Core;
 using WinWar.Core.New;
@@ -82,11 +83,11 @@ namespace WinWar.New
                    
                     
                 }
-                // A literal IP is used as is. Otherwise the first DNS result is mapped to IPv4;
+                // A literal IP is used as is. Otherwise the first IPv4 address DNS gives is taken;
                 // DNS failures throw from here.
                 if (!IPAddress.TryParse(host, out _session.Connection.DestinationIpAddress))
                 {
-                    _session.Connection.DestinationIpAddress = Dns.GetHostEntry(host).AddressList[0].MapToIPv4();
+                    _session.Connection.DestinationIpAddress = Dns.GetHostAddresses(host, AddressFamily.InterNetwork)[0];
                 }
                 if (_canAccessSettings)
                 {

@@ -250,7 +250,8 @@ namespace WinWar.New
 
                     action.Command = new s_CommandPacket();
 
-                    Array.Copy(reader.ReadBytes(action.Command.Body.Length), 0, action.Command.Body, 0, action.Command.Body.Length);
+                    byte[] body = reader.ReadBytes(action.Command.Body.Length);
+                    Array.Copy(body, 0, action.Command.Body, 0, body.Length);
 
                     _replayActions.Add(action);
                 }

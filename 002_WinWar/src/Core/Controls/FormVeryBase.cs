@@ -152,7 +152,7 @@ namespace WinWar.Core.Controls
         internal bool w_ShowReconnectPanel(string message, int esi, int ebx)
         {
             w_ShowBoxButtons(true, true);
-            int dialogResult = w_ShowBoxPanel_old(esi, 17, 70, 0, message);
+            int dialogResult = w_ShowBoxPanel_old(esi, ebx, 17, 70, message);
             w_ShowBoxButtons(false, true);
             return dialogResult == 0;
         }
@@ -187,8 +187,8 @@ namespace WinWar.Core.Controls
                 // table.
                 c &= 63;
 
-                PaletteProc.V_PALETTE2[j + 2] = 0;
-                PaletteProc.V_PALETTE2[j + 1] = 0;
+                PaletteProc.V_PALETTE2[j + 2] = (byte)c;
+                PaletteProc.V_PALETTE2[j + 1] = (byte)c;
                 PaletteProc.V_PALETTE2[j + 0] = (byte)c;
 
                 // Only the lower 128 colors are used as targets; a later color with the same gray

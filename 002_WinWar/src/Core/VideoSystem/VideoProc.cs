@@ -96,14 +96,14 @@ namespace WinWar.Core.VideoSystem
 
         internal static void sub_187D4(int x, WarImage image, s_ImageRectangle rect, int y)
         {
-            // Rows above y 40 are pushed down so drawing starts at row 40; with y 30, diff is 10,
-            // y becomes 40 and SizeY grows by 10.
+            // Rows above y 40 are cut off so drawing starts at row 40; with y 30, diff is 10,
+            // y becomes 40 and the image's first 10 rows are skipped.
             Int32 diff = 40 - y;
 
             if (diff > 0)
             {
                 y += diff;
-                image.SizeY += (short)diff;
+                rect.Top += (short)diff;
             }
 
             // The height is cut so the last drawn row is 167; with y 40 that is 128 rows.
@@ -673,8 +673,8 @@ namespace WinWar.Core.VideoSystem
         public static Boolean InLayer(Int32 x, Int32 y, Int32 layerId)
         {
             s_VideoLayer layer = V_VIDEOLAYERS[layerId];
-            // The bounds are inclusive, so a point at PosX + SizeX still counts as inside.
-            return x >= layer.PosX && y >= layer.PosY && x <= layer.PosX + layer.SizeX && y <= layer.PosY + layer.SizeY;
+            // The last column and row inside are PosX + SizeX - 1 and PosY + SizeY - 1.
+            return x >= layer.PosX && y >= layer.PosY && x < layer.PosX + layer.SizeX && y < layer.PosY + layer.SizeY;
         }
     }
 }

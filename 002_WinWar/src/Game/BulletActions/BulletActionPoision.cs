@@ -11,7 +11,7 @@ namespace WinWar.Game.BulletActions
 			bullet.PosY += ActionProc.V_WIND_DIRECTION_Y;
 			// Leaving the 1024-pixel map, which also covers a negative position wrapping to a
 			// large value, ends the cloud.
-			if (bullet.PosX < 1024 && bullet.PosY < 1024)
+			if ((ushort)bullet.PosX < 1024 && (ushort)bullet.PosY < 1024)
 			{
 				// Deals 5 splash damage each tick until LifeTime reaches 0.
 				Damage.w_SplashDamage(bullet, false, 3, 3, false, 5);

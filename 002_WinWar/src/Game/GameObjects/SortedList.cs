@@ -95,9 +95,8 @@ namespace WinWar.Game.GameObjects {
                             V_MAP_OBJECT_LIST[v2 + 1] = V_MAP_OBJECT_LIST[v2];
                             V_MAP_OBJECT_LIST[v2] = temp;
                             v2--;
-                            // Stops before comparing at index 0, so an element moved back to slot
-                            // 1 is never compared with slot 0.
-                            if (v2 <= 0)
+                            // Stops once the element has reached slot 0.
+                            if (v2 < 0)
                                 break;
                             fl_25 = 0;
                             if ((V_MAP_OBJECT_LIST[v2 + 1].Flags & ObjectFlags.Inactive207) == 0) {

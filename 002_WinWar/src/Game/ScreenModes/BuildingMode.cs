@@ -252,6 +252,11 @@ namespace WinWar.Game.ScreenModes {
         /// <param name="x">The x.</param>
         /// <param name="y">The y.</param>
         internal static void w_NetAct_BuildStructure(int x, int y) {
+            // A placement that arrives after the mode was left, such as a second click sent before
+            // the first came back, places nothing.
+            if (!w_IsBuidingMode()) {
+                return;
+            }
             byte building_type = V_BUILDING_TYPE[NetProc.V_CURRENT_PLAYER];
             // The check runs again on receipt because the map may have changed since the frame was
             // drawn.

@@ -190,6 +190,7 @@ namespace WinWar.MainMenu.Pages
             SaveFile esp2 = new SaveFile(eax2);
             if (esp2.WriteHeader(edi2))
                 return esp2;
+            eax2.Close();
             return null;
         }
     }

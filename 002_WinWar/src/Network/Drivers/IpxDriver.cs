@@ -228,7 +228,10 @@ namespace WinWar.Network.Drivers
 
         internal override void V_NET_PURGE_SOCKET_PROC()
         {
-            V_IPX_RECEIVED_DATA.Clear();
+            lock (_locker)
+            {
+                V_IPX_RECEIVED_DATA.Clear();
+            }
         }
     }
 }
