@@ -3,6 +3,7 @@ using WinWar.Core.Core.Events;
 using WinWar.Game;
 using WinWar.Game.GameObjects;
 using WinWar.Game.ScreenModes;
+using WinWar.Network;
 using WinWar.WIP.Game;
 using Xunit;
 
@@ -176,6 +177,11 @@ namespace WinWar.Tests
             uint gold = LevelProc.V_LEVEL_DATA.V_GOLD[0];
             int built = GameProc.V_STRUCTS_CNT_2[0];
             var farm = PlaceFarm(peasant);
+            // A second site's placement that comes back after the first, as a second click's does
+            // in a linked game, places nothing and charges nothing.
+            NetProc.w_NetSendCommand6(4, 9);
+            LevelTests._netProc.w_ProcessNetwork();
+            Assert.Null(LevelProc.V_OBJECT_MAP_PTR[4, 9]);
             Assert.Equal(32, farm.Type);
             Assert.Equal(gold - BuildingProc.V_GOLD_COST[32] * 10u, LevelProc.V_LEVEL_DATA.V_GOLD[0]);
             Assert.Equal(0, (int)(farm.Flags & ObjectFlags.AlreadyProduced));
