@@ -15,12 +15,17 @@ namespace WinWar.Tests
     public class IpxTests
     {
         /// <summary>
-        /// A connection to the IPX server on this machine (UDP port 213, started by .ci/run),
+        /// The IPX server's port on this machine, as .ci/run starts it.
+        /// </summary>
+        private const int ServerPort = 2130;
+
+        /// <summary>
+        /// A connection to the IPX server on this machine (started by .ci/run),
         /// registered, keeping what reaches it.
         /// </summary>
         private static s_IpxConnection Connect(BlockingCollection<IpxDataReceivedArgs> received)
         {
-            var connection = new s_IpxConnection { DestinationIpAddress = IPAddress.Loopback, WarcraftPort = 0x4000 };
+            var connection = new s_IpxConnection { DestinationIpAddress = IPAddress.Loopback, DestinationPort = ServerPort, WarcraftPort = 0x4000 };
             connection.OnDataReceived += (sender, e) => received.Add(e);
             connection.Open();
             connection.w_Ipx_GET_INTERNETWORK_ADDRESS();
@@ -69,6 +74,7 @@ namespace WinWar.Tests
             foreach (NetworkSession session in sessions)
             {
                 session.Connection.DestinationIpAddress = IPAddress.Loopback;
+                session.Connection.DestinationPort = ServerPort;
                 Assert.True(session.w_Session_InitDriver());
             }
             // Both sides start as servers in the node page; a tie is broken by the clock's second,
@@ -138,8 +144,8 @@ namespace WinWar.Tests
         [Fact]
         public void ThePeerDriverTakesWholePacketsAndDropsTooLongOrCutShortOnes()
         {
-            var a = new s_IpxConnection { DestinationIpAddress = IPAddress.Loopback };
-            var b = new s_IpxConnection { DestinationIpAddress = IPAddress.Loopback };
+            var a = new s_IpxConnection { DestinationIpAddress = IPAddress.Loopback, DestinationPort = ServerPort };
+            var b = new s_IpxConnection { DestinationIpAddress = IPAddress.Loopback, DestinationPort = ServerPort };
             var driverA = new IpxDriver(a);
             var driverB = new IpxDriver(b);
             Assert.True(driverA.V_NET_INIT_DRIVER_PROC());
