@@ -60,92 +60,86 @@ namespace WinWarApp.Platfrom
             // Walks square rings outward from the main unit across the visible 15x11 cell window
             // and collects at most four of our selectable units of the same type, main unit
             // included.
-            List<s_Object> v16 = new List<s_Object>(); // результирующий список юнитов
+            List<s_Object> units = new List<s_Object>(); // результирующий список юнитов
             int xLeft = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X;
             int yTop = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y;
             int xRight = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X + 15;
             int yBottom = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y + 11;
 
-            v16.Add(mainObj); // добавляем первый наш юнит
+            units.Add(mainObj); // добавляем первый наш юнит
 
-            Point v11 = new Point(1, 1);
-            int x = 0;
-            int y = 0;
-            int tx = 0;
-            int ty = 0;
-            x = mainObj.MapX - 1;
-            y = 0;
-            tx = mainObj.MapY - 1;
-            ty = 0;
-            // With both terms zero this always starts the ring walk in direction 0.
-            int v15 = word_552C8[(y | (ty * 2))];
+            Point ringSize = new Point(1, 1);
+            int x = mainObj.MapX - 1;
+            int y = mainObj.MapY - 1;
+            // The ring walk always starts in direction 0.
+            int startDirection = word_552C8[0];
 
 
 
             while (true)
             {
-                int v8 = v15;
+                int direction = startDirection;
                 // Each ring is two cells longer per side than the previous one: 3, 5, 7 and so on.
-                v11.X = (short)(v11.X + 2);
-                v11.Y = (short)(v11.Y + 2);
+                ringSize.X = (short)(ringSize.X + 2);
+                ringSize.Y = (short)(ringSize.Y + 2);
                 bool isInScreen = false;
                 do
                 {
-                    int step = 0; // это циклы числяр глпшек вдоль края карты
-                    if ((v8 & 1) != 0)
+                    int step; // это циклы числяр глпшек вдоль края карты
+                    if ((direction & 1) != 0)
                     {
-                        step = v11.Y;
+                        step = ringSize.Y;
                     }
                     else
                     {
-                        step = v11.X;
+                        step = ringSize.X;
                     }
 
                     // Walks one side of the ring. Cells outside the visible window are skipped but
                     // still stepped through, so the ring keeps its shape near the screen edge.
                     for (int n = 0; n < step; n += 1)
                     {
-                        if (x >= xLeft && x < xRight && tx >= yTop && tx < yBottom)
+                        if (x >= xLeft && x < xRight && y >= yTop && y < yBottom)
                         {
                             isInScreen = true;
-                            s_Object target = LevelProc.V_OBJECT_MAP_PTR[x, tx];
+                            s_Object target = LevelProc.V_OBJECT_MAP_PTR[x, y];
                             if (target != null
-                                && !v16.Contains(target) // новый объект, не в списке
+                                && !units.Contains(target) // новый объект, не в списке
 			                    && target.PlayerId == 0 // наш
 			                    && target.Type == mainObj.Type // такого же класса
 			                    && ((target.Flags & s_Flags.SELECTABLE) != 0) // и может быть выделен мышкой
 			                    )
                             {
-                                v16.Add(target);
+                                units.Add(target);
                                 // Four is the cap, the main unit plus three more.
-                                if (v16.Count == 4)
+                                if (units.Count == 4)
                                 {
-                                    return v16;
+                                    return units;
                                 }
                             }
                         }
 
-                        x += word_5515C[v8].X;
-                        tx += word_5515C[v8].Y;
+                        x += word_5515C[direction].X;
+                        y += word_5515C[direction].Y;
                     }
                     // The loop overshoots by one step, which is undone so the next side starts on
                     // the corner.
-                    x -= word_5515C[v8].X;
-                    tx -= word_5515C[v8].Y;
-                    v8 += 1;
-                    v8 &= 3;
-                } while (v8 != v15);
+                    x -= word_5515C[direction].X;
+                    y -= word_5515C[direction].Y;
+                    direction += 1;
+                    direction &= 3;
+                } while (direction != startDirection);
 
                 // A whole ring with no visible cell means every larger ring is off-screen too, so
                 // the search stops here.
                 if (!isInScreen)
                 {
-                    return v16;
+                    return units;
                 }
 
                 // да, там именно такая полжка Х на Y, здесь
-                x -= word_552B8[v8].X;
-                tx -= word_552B8[v8].Y;
+                x -= word_552B8[direction].X;
+                y -= word_552B8[direction].Y;
             }
         }
 
@@ -162,7 +156,7 @@ namespace WinWarApp.Platfrom
                 && !_isSelection // если уже выделять начато, то не надо перезапускать выделение
                 )
             {
-                KeyboardProc.w_KeyboardSubroutine(29); // нажимаем control
+                KeyboardProc.w_KeyboardSubroutine((int)KCODE.CONTROL); // нажимаем control
                 // Gives the game time to register control before the button press arrives.
                 Thread.Sleep(50);
                 MouseProc.w_MouseSubroutine(Core.Mouse.MouseEventEnum.LeftButtonDown, _startX, _startY);
@@ -243,10 +237,10 @@ namespace WinWarApp.Platfrom
             return false;
         }
 
-        private bool DoubleClick(int mapOffestX, int mapOffestY)
+        private bool DoubleClick(int mapOffsetX, int mapOffsetY)
         {
-            int x = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X + mapOffestX;
-            int y = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y + mapOffestY;
+            int x = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X + mapOffsetX;
+            int y = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y + mapOffsetY;
 
             // No bounds check is done here. The offsets come from a tap already inside the map
             // rectangle.
@@ -309,8 +303,8 @@ namespace WinWarApp.Platfrom
 
             else if (VideoProc.InLayer(x, y, 15))
             {
-                KeyboardProc.w_KeyboardSubroutine((0x1c));
-                KeyboardProc.w_KeyboardSubroutine((0x9c));
+                KeyboardProc.w_KeyboardSubroutine(0x1c);
+                KeyboardProc.w_KeyboardSubroutine(0x9c);
                 return false;
             }
 
