@@ -38,12 +38,12 @@ namespace WinWar.Controls
         {
             var str = this.sub_163A8();
             var len = TextProc.w_GetTextCenterOffset(TextProc.V_FONT_PTR, str);
-            TextProc.w_PrintString((int)(this.PosX - len / 2), (int)this.PosY, str);
+            TextProc.w_PrintString(this.PosX - len / 2, this.PosY, str);
         }
 
         public string sub_163A8()
         {
-            return LocalizationProvider.SelectedLocal.GetMenu(this.Strings[(int)this.Parent.field_6[(int)this.BtnId]]);
+            return LocalizationProvider.SelectedLocal.GetMenu(this.Strings[(int)this.Parent.field_6[this.BtnId]]);
         }
     }
 }

@@ -29,14 +29,14 @@ namespace WinWar.Controls
 
         private void w_DecreaseNumValue()
         {
-            int btnId = (int)this.Parent.field_6[(int)this.BtnId];
+            int btnId = (int)this.Parent.field_6[this.BtnId];
             if (btnId > 0)
             {
-                this.Parent.field_6[(int)this.BtnId] = btnId - 1;
+                this.Parent.field_6[this.BtnId] = btnId - 1;
             }
             else if ((this.Flags & 1) != 0)
             {
-                this.Parent.field_6[(int)this.BtnId] = this.MaxVal - 1;
+                this.Parent.field_6[this.BtnId] = this.MaxVal - 1;
             }
         }
     }

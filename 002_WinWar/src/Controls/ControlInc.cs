@@ -39,15 +39,15 @@ namespace WinWar.Controls
         private void w_IncreaseNumValue()
         {
             var maxIndex = this.MaxVal - 1;
-            var current = (int)this.Parent.field_6[(int)this.BtnId];
+            var current = (int)this.Parent.field_6[this.BtnId];
             if (maxIndex > current)
             {
-                this.Parent.field_6[(int)this.BtnId] = current + 1;
+                this.Parent.field_6[this.BtnId] = current + 1;
                 return;
             }
             else if ((this.Flags & 1) != 0)
             {
-                this.Parent.field_6[(int)this.BtnId] = 0;
+                this.Parent.field_6[this.BtnId] = 0;
                 return;
             }
             return;

@@ -23,7 +23,7 @@ namespace WinWar.Controls
 
         internal override void Draw()
         {
-            TextProc.w_PrintString((int)PosX, (int)PosY, Text.Text);
+            TextProc.w_PrintString(PosX, PosY, Text.Text);
         }
     }
 }

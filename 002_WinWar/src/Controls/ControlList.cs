@@ -42,7 +42,7 @@ namespace WinWar.Controls
             {
                 if (mouseY >= top && mouseY <= bottom)
                 {
-                    this.Parent.field_6[(int)this.BtnId] = i;
+                    this.Parent.field_6[this.BtnId] = i;
                     this.Parent.w_DrawListControl();
                     return;
                 }

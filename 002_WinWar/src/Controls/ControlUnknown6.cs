@@ -12,7 +12,7 @@ namespace WinWar.Controls
         internal override void w_ProcessMenuButtonClick()
         {
             this.w_Control_ClearText();
-            ((MenuDelegate)this.Parent.field_6[(int)this.BtnId]).Invoke(this.Parent);
+            ((MenuDelegate)this.Parent.field_6[this.BtnId]).Invoke(this.Parent);
             this.w_Control_DrawText();
             this.Parent.w_DrawListControl();
         }

@@ -445,7 +445,7 @@ namespace WinWar.Controls
             }
             // The list's selected index is kept in the panel arguments at the list's BtnId. It is
             // clamped at 0 at the bottom, and at the top it is pulled back by one step.
-            int index = (int)panel.field_6[(int)listBox.BtnId] + delta;
+            int index = (int)panel.field_6[listBox.BtnId] + delta;
             if (index < 0)
             {
                 index = 0;
@@ -454,7 +454,7 @@ namespace WinWar.Controls
             {
                 index--;
             }
-            panel.field_6[(int)listBox.BtnId] = index;
+            panel.field_6[listBox.BtnId] = index;
             panel.w_DrawListControl();
         }
     }

@@ -594,8 +594,8 @@ namespace WinWar.Core
         internal static void sub_330A0(ushort x, ushort y)
         {
             VideoProc.V_VIDEOLAYERS[V_MOUSE_VIDEOLAYER].w_ExtendDrawAreaIfNeeded();
-            VideoProc.V_VIDEOLAYERS[V_MOUSE_VIDEOLAYER].PosX = (short)((int)x - VideoProc.V_CURSOR_2.PosX);
-            VideoProc.V_VIDEOLAYERS[V_MOUSE_VIDEOLAYER].PosY = (short)((int)y - VideoProc.V_CURSOR_2.PosY);
+            VideoProc.V_VIDEOLAYERS[V_MOUSE_VIDEOLAYER].PosX = (short)(x - VideoProc.V_CURSOR_2.PosX);
+            VideoProc.V_VIDEOLAYERS[V_MOUSE_VIDEOLAYER].PosY = (short)(y - VideoProc.V_CURSOR_2.PosY);
             VideoProc.V_VIDEOLAYERS[V_MOUSE_VIDEOLAYER].w_ExtendDrawAreaIfNeeded();
             EventProc.V_MOUSE_X = x;
             EventProc.V_MOUSE_Y = y;

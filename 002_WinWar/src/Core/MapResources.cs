@@ -118,8 +118,8 @@ namespace WinWar.Core
             }
             // The 0x2000 bit is added only to the opponent mask, so entries carrying it load for
             // the opponent slot whatever the races are.
-            int var_6 = word_52214[(int)levelData.V_OPPONENT_RACE] | 0x2000;
-            int var_A = word_52214[(int)levelData.V_PLAYER_RACE];
+            int var_6 = word_52214[levelData.V_OPPONENT_RACE] | 0x2000;
+            int var_A = word_52214[levelData.V_PLAYER_RACE];
             for (int i = 0; i < 72; i++)
             {
                 int eax = var_6 | var_A;

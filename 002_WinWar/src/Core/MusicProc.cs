@@ -34,7 +34,7 @@ namespace WinWar.Core
                 if(V_PREV_MUSIC != musicId)
                 {
                     V_PREV_MUSIC = musicId;
-                    int eax = V_MUSIC_OFFSET_BY_CARD[(int)MainProc.V_CONFIG.MusicType];
+                    int eax = V_MUSIC_OFFSET_BY_CARD[MainProc.V_CONFIG.MusicType];
                     musicId += eax - 2;
                     ResourceProc.w_ReadResourceHeader(musicId, 0);
                     V_MUSIC_RES_PTR = ResourceProc.w_ExtractResource(V_MUSIC_RES_PTR, 0);

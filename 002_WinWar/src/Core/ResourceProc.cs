@@ -104,7 +104,7 @@ namespace WinWar.Core
         {
             var size = w_ReadResourceHeader(resourceId, 0);
 
-            return w_ExtractResource((WarStream)null, 0);
+            return w_ExtractResource(null, 0);
         }
 
         internal static WarStream w_ExtractResource(WarStream eax, int edx)
@@ -114,7 +114,7 @@ namespace WinWar.Core
 
         internal static byte[] w_ExtractResource(int size)
         {
-            return w_ExtractResource((WarStream)null, size).Body;
+            return w_ExtractResource(null, size).Body;
         }
 
         internal static T w_ExtractResource2<T>(T eax, int edx) where T : IResourceBase

@@ -19,7 +19,7 @@ namespace WinWar.Game
         /// </summary>
         internal void w_DoDamage(s_Unit attacker, s_Object target, byte damage)
         {
-            if (((ObjectFlags) target.Flags & ObjectFlags.Inactive207) != 0)
+            if ((target.Flags & ObjectFlags.Inactive207) != 0)
             {
                 return;
             }

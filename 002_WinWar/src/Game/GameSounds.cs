@@ -25,7 +25,7 @@ namespace WinWar.Game
             {
                 // The player race value indexes V_UNIT_PHRASES, so 0 picks the human list and 1
                 // the orc list.
-                SoundProc.w_LoadSoundResources(V_UNIT_PHRASES[(int)LevelProc.V_LEVEL_DATA.V_PLAYER_RACE]);
+                SoundProc.w_LoadSoundResources(V_UNIT_PHRASES[LevelProc.V_LEVEL_DATA.V_PLAYER_RACE]);
             }
             else
             {
@@ -66,12 +66,12 @@ namespace WinWar.Game
             {
                 // Re-clicking the same object while the cooldown runs plays nothing and leaves the
                 // annoy count unchanged.
-                if ((object)obj == (object)V_SELECTED_OBJECT && V_SELECTION_SND_TIMER != 0)
+                if (obj == V_SELECTED_OBJECT && V_SELECTION_SND_TIMER != 0)
                 {
                     return;
                 }
                 V_SELECTION_SND_TIMER = 60;
-                if ((object)obj != (object)V_SELECTED_OBJECT)
+                if (obj != V_SELECTED_OBJECT)
                 {
                     V_SELECTED_OBJECT = obj;
                     V_CLICK_ANNOYING_CNT = 0;
@@ -163,7 +163,7 @@ namespace WinWar.Game
                     s_Object obj = LevelProc.V_OBJECT_MAP_PTR[j + startX, i + startY];
                     // Only visible, non-inactive objects whose owner has a nonzero first alliance
                     // entry count as a threat.
-                    if (obj != null && !obj.Flags.HasFlag(ObjectFlags.Inactive207) && RouteProc.V_ALLIANCES[(int)obj.PlayerId][0] != 0 && obj.InvisibleCounter == 0)
+                    if (obj != null && !obj.Flags.HasFlag(ObjectFlags.Inactive207) && RouteProc.V_ALLIANCES[obj.PlayerId][0] != 0 && obj.InvisibleCounter == 0)
                     {
                         enemyNear = true;
                         break;

@@ -155,7 +155,7 @@ namespace WinWar.Game
                 MapResources.V_SPRITES_TABLE[esi.SpriteId].sub_3ABB0(image, ref spriteOffset, eax, ref x, ref spriteUnk1, ref spriteUnk2);
                 // Screen X of the sprite: map pixel position minus scroll plus the per-type sprite
                 // anchor.
-                int edi = esi.PosX - scrollX + GameProc.V_SPRITE_SIZE[(int)esi.Type].SizeX;
+                int edi = esi.PosX - scrollX + GameProc.V_SPRITE_SIZE[esi.Type].SizeX;
                 // Mirrored directions measure the frame offset from the opposite edge, so the
                 // image width is subtracted.
                 if (esi.Direction >= 5)
@@ -176,7 +176,7 @@ namespace WinWar.Game
                 {
                     continue;
                 }
-                eax = esi.PosY - scrollY - (spriteUnk2 / 2) + x + GameProc.V_SPRITE_SIZE[(int)esi.Type].SizeY;
+                eax = esi.PosY - scrollY - (spriteUnk2 / 2) + x + GameProc.V_SPRITE_SIZE[esi.Type].SizeY;
                 if (eax >= 176)
                 {
                     continue;
@@ -237,7 +237,7 @@ namespace WinWar.Game
                 esi.Flags &= ~ObjectFlags.Unknown_10;
                 // Coordinates are viewport-relative; +72 and +12 move them to the map's screen
                 // position.
-                off_55288[(int)esi.Direction](edi + 72, image, rect, y + 12);
+                off_55288[esi.Direction](edi + 72, image, rect, y + 12);
                 if (esi.Type >= ObjectTypes.Mud && esi is s_Structure)
                 {
                     s_Structure ebx = (s_Structure)esi;
@@ -245,8 +245,8 @@ namespace WinWar.Game
                     {
                         // Places the effect at the middle of the structure's footprint (size*8 is
                         // half of size*16 pixels), 16 pixels above centre for Y.
-                        ebx.StructureEffect.PosX = (short)(ebx.MapX * 16 + ObjectStats.V_SIZE[(int)ebx.Type].X * 8);
-                        ebx.StructureEffect.PosY = (short)(ebx.MapY * 16 + ObjectStats.V_SIZE[(int)ebx.Type].Y * 8 - 16);
+                        ebx.StructureEffect.PosX = (short)(ebx.MapX * 16 + ObjectStats.V_SIZE[ebx.Type].X * 8);
+                        ebx.StructureEffect.PosY = (short)(ebx.MapY * 16 + ObjectStats.V_SIZE[ebx.Type].Y * 8 - 16);
                         w_DrawBullet(ebx.StructureEffect, scrollX, scrollY);
                     }
                 }
@@ -276,12 +276,12 @@ namespace WinWar.Game
                         ((((LevelProc.byte_5A7C9 != 0 && esi.Type < ObjectTypes.Mud) && esi.PlayerId == 0))
                         || ((esi.InvisibleCounter != 0 || esi.UnholyArmorCounter != 0) && esi.PlayerId == 0)))
                     {
-                        dl_debug.Left = (short)((esi.PosX - scrollX + GameProc.V_SPRITE_SIZE[(int)esi.Type].SizeX) - 1
-                            - (ObjectStats.V_PIXEL_SIZE[(int)esi.Type].X / 2));
-                        dl_debug.Top = (short)((esi.PosY - scrollY + GameProc.V_SPRITE_SIZE[(int)esi.Type].SizeY) - 1
-                            - (ObjectStats.V_PIXEL_SIZE[(int)esi.Type].Y / 2));
-                        dl_debug.Right = (short)(dl_debug.Left + ObjectStats.V_PIXEL_SIZE[(int)esi.Type].X);
-                        dl_debug.Bottom = (short)(dl_debug.Top + ObjectStats.V_PIXEL_SIZE[(int)esi.Type].Y);
+                        dl_debug.Left = (short)((esi.PosX - scrollX + GameProc.V_SPRITE_SIZE[esi.Type].SizeX) - 1
+                            - (ObjectStats.V_PIXEL_SIZE[esi.Type].X / 2));
+                        dl_debug.Top = (short)((esi.PosY - scrollY + GameProc.V_SPRITE_SIZE[esi.Type].SizeY) - 1
+                            - (ObjectStats.V_PIXEL_SIZE[esi.Type].Y / 2));
+                        dl_debug.Right = (short)(dl_debug.Left + ObjectStats.V_PIXEL_SIZE[esi.Type].X);
+                        dl_debug.Bottom = (short)(dl_debug.Top + ObjectStats.V_PIXEL_SIZE[esi.Type].Y);
 
                         // Pass 0 draws the selection frame (player colour, or 219 for the
                         // byte_5A7C9 case); passes 1 and 2 draw outer spell frames in colours 114
@@ -297,7 +297,7 @@ namespace WinWar.Game
                             {
                                 if (((esi.Flags & ObjectFlags.Selection0) != 0 && !New.Replay.IsSelectionMode()) || New.Replay.IsSelected(esi))
                                 {
-                                    GraphProc.V_DRAW_COLOR = (byte)MinimapProc.V_MINIMAP_COLORS[(int)esi.PlayerId];
+                                    GraphProc.V_DRAW_COLOR = (byte)MinimapProc.V_MINIMAP_COLORS[esi.PlayerId];
                                 }
                                 else
                                 {

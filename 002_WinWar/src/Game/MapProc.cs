@@ -14,8 +14,8 @@ namespace WinWar.Game
             // Fills a V_SIZE.X by V_SIZE.Y block of cells from the top-left cell, marking each
             // cell with the owner and the structure; the grid is 64 cells wide.
             int ebp = ecx.MapY * 64 + ecx.MapX;
-            short si = ObjectStats.V_SIZE[(int)ecx.Type].X;
-            short dx = ObjectStats.V_SIZE[(int)ecx.Type].Y;
+            short si = ObjectStats.V_SIZE[ecx.Type].X;
+            short dx = ObjectStats.V_SIZE[ecx.Type].Y;
             for (int i = 0; i < si; i++)
             {
                 for (int j = 0; j < dx; j++)
@@ -61,7 +61,7 @@ namespace WinWar.Game
         {
             // Clears the whole footprint, removing the owner's object bit and the Structure bit
             // from each cell's logic flags.
-            Point dl = ObjectStats.V_SIZE[(int)obj.Type].Clone();
+            Point dl = ObjectStats.V_SIZE[obj.Type].Clone();
             for (int i = 0; i < dl.Y; i++)
             {
                 for (int j = 0; j < dl.X; j++)
@@ -70,7 +70,7 @@ namespace WinWar.Game
                     int y = obj.MapY + i;
                     LevelProc.V_OBJECT_MAP_PTR[x, y] = null;
                     LevelProc.V_LOGIC_MAP_PTR.ResetCell(x, y,
-                        (LogicTypes)(~(int)(LevelProc.V_LOGIC_MAP_PTR.V_PLAYER_OBJECT_BITS[(int)obj.PlayerId] | LogicTypes.Structure)));
+                        ~(LevelProc.V_LOGIC_MAP_PTR.V_PLAYER_OBJECT_BITS[obj.PlayerId] | LogicTypes.Structure));
                 }
             }
         }

@@ -200,7 +200,7 @@ namespace WinWar.Game
                         // corner (3, 6); object sizes come from ObjectStats in tiles.
                         int drawX = obj.MapX + V_MINIMAP_RECT2.Left;
                         int drawY = obj.MapY + V_MINIMAP_RECT2.Top;
-                        GraphProc.w_DrawRectFill(drawX, drawY, ObjectStats.V_SIZE[(int)obj.Type].X, ObjectStats.V_SIZE[(int)obj.Type].Y);
+                        GraphProc.w_DrawRectFill(drawX, drawY, ObjectStats.V_SIZE[obj.Type].X, ObjectStats.V_SIZE[obj.Type].Y);
                     }
                 }
             }

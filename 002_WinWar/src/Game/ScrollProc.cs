@@ -234,8 +234,8 @@ namespace WinWar.Game
                     continue;
                 }
 
-                int width = ObjectStats.V_PIXEL_SIZE[(int)obj.Type].X;
-                int height = ObjectStats.V_PIXEL_SIZE[(int)obj.Type].Y;
+                int width = ObjectStats.V_PIXEL_SIZE[obj.Type].X;
+                int height = ObjectStats.V_PIXEL_SIZE[obj.Type].Y;
                 int dist_x = obj.PosX - scroll_map_x;
                 // Objects outside the 240x176 view are skipped before the exact hit test.
                 if (dist_x > 240 || (dist_x + width) < 0)
@@ -560,7 +560,7 @@ namespace WinWar.Game
             // Draws one column of 11 tiles starting at the top visible row.
             for (int i = 0; i < 11; ++i)
             {
-                MapResources.w_DrawMapCell((int)LevelProc.V_MAP_TILES[x, y + i], x, y + i);
+                MapResources.w_DrawMapCell(LevelProc.V_MAP_TILES[x, y + i], x, y + i);
             }
         }
     }

@@ -19,7 +19,7 @@ namespace WinWar.Game
         public static void w_LoadSpeedData()
         {
             ResourceProc.w_ReadResourceHeader(214, 0);
-            V_ANIMATION_TIMINGS = ResourceProc.w_ExtractResource((WarStream)null, 0);
+            V_ANIMATION_TIMINGS = ResourceProc.w_ExtractResource(null, 0);
         }
 
         internal static void w_SetupObjectSpeed(s_Object obj, e_Action action)
@@ -38,7 +38,7 @@ namespace WinWar.Game
             // Bullet types come after the 52 object type entries in the same table.
             int tableOffset = V_ANIMATION_TIMINGS.ReadInt16(((int)bul.Type + 52) * 2);
             bul.SpriteAnimationPointer = V_ANIMATION_TIMINGS.ReadUInt16(tableOffset + actionOffset * 2);
-            bul.SpeedTimer = (byte)1;
+            bul.SpeedTimer = 1;
         }
 
         internal static void w_SpritesAnimation_Free()

@@ -130,12 +130,12 @@ namespace WinWar.Game {
                 return;
             }
             if ((ResourcesFlag_old & 128) != 0) {
-                LevelProc.V_LEVEL_DATA.V_GOLD[PlayerId] += (uint)GameActions.ActionHarvest.GOLD_PER_TRIP;
-                LevelProc.V_COUNTERS.V_TOTAL_GOLD_MINED[PlayerId] += (uint)GameActions.ActionHarvest.GOLD_PER_TRIP;
+                LevelProc.V_LEVEL_DATA.V_GOLD[PlayerId] += GameActions.ActionHarvest.GOLD_PER_TRIP;
+                LevelProc.V_COUNTERS.V_TOTAL_GOLD_MINED[PlayerId] += GameActions.ActionHarvest.GOLD_PER_TRIP;
                 LeftBarProc.V_REFRESH_LEFTBAR = true;
             } else if ((ResourcesFlag_old & 32) != 0) {
-                LevelProc.V_LEVEL_DATA.V_LUMBER[PlayerId] += (uint)GameActions.ActionHarvest.LUMBER_PER_TRIP;
-                LevelProc.V_COUNTERS.V_TOTAL_LUMBER_CROPPED[PlayerId] += (uint)GameActions.ActionHarvest.LUMBER_PER_TRIP;
+                LevelProc.V_LEVEL_DATA.V_LUMBER[PlayerId] += GameActions.ActionHarvest.LUMBER_PER_TRIP;
+                LevelProc.V_COUNTERS.V_TOTAL_LUMBER_CROPPED[PlayerId] += GameActions.ActionHarvest.LUMBER_PER_TRIP;
                 LeftBarProc.V_REFRESH_LEFTBAR = true;
             }
             bool lumber = (ResourcesFlag_old & 160) == 32;

@@ -118,7 +118,7 @@ namespace WinWar.Network
 
         internal static void w_NetSendCommand5(int evnt)
         {
-            w_NetSendCommand5((s_SysEvent)null);
+            w_NetSendCommand5(null);
         }
         internal static void w_NetSendCommand5(s_SysEvent evnt)
         {
@@ -656,7 +656,7 @@ namespace WinWar.Network
 
             if ((cheats & e_CheatCodes.e_CheatCodes_PotOfGold) != 0)
             {
-                LevelProc.V_CHEAT_CODE &= (e_CheatCodes)~(uint)e_CheatCodes.e_CheatCodes_PotOfGold;
+                LevelProc.V_CHEAT_CODE &= ~e_CheatCodes.e_CheatCodes_PotOfGold;
                 for (int i = 0; i < 5; i++)
                 {
                     LevelProc.V_LEVEL_DATA.V_LUMBER[i] += 5000;

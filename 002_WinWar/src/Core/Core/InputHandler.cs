@@ -171,7 +171,7 @@ namespace WinWar.Core.Core
                 var objectList = new s_Object[4];
                 // Existing selections are kept only for units of player 0 while multiselect is
                 // allowed; otherwise shift-click selects just the clicked object.
-                bool isMultiSelectAllowed = Selection.V_IS_MULTISELECT_ALLOWED && clickedObject.PlayerId == 0 && ObjectStats.V_IS_UNIT[(int)clickedObject.Type] != 0;
+                bool isMultiSelectAllowed = Selection.V_IS_MULTISELECT_ALLOWED && clickedObject.PlayerId == 0 && ObjectStats.V_IS_UNIT[clickedObject.Type] != 0;
 
                 var obj = WinWar.WIP.Game.Selection.w_GetFisrtSelectedObject();
                 int counter = 0;

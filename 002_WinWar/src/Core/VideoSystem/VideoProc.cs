@@ -146,9 +146,9 @@ namespace WinWar.Core.VideoSystem
 
             rect.Left = 0;
             rect.Top = 0;
-            rect.Width = (short)ebx.SizeX;
+            rect.Width = ebx.SizeX;
             rect.Right = (short)(ebx.SizeX - 1);
-            rect.Height = (short)ebx.SizeY;
+            rect.Height = ebx.SizeY;
             rect.Bottom = (short)(ebx.SizeY - 1);
 
             w_ImageOverImage(eax, ebx, rect, edx);
@@ -251,8 +251,8 @@ namespace WinWar.Core.VideoSystem
             rect3.Right = rect.Right;
             rect3.Bottom = rect.Bottom;
 
-            rect3.Width = (Int16)image.SizeX;
-            rect3.Height = (Int16)image.SizeY;
+            rect3.Width = image.SizeX;
+            rect3.Height = image.SizeY;
 
             rect2.Left = (short)tmpX;
             rect2.Top = (short)y;

@@ -50,7 +50,7 @@ namespace WinWar.Core.VideoSystem
         /// </summary>
         internal void w_ExtendDrawArea()
         {
-            short tmp = (short)(this.PosX);
+            short tmp = this.PosX;
             if (this.PosX < VideoProc.V_DRAW_AREA.Left)
             {
                 VideoProc.V_DRAW_AREA.Left = tmp;

@@ -53,7 +53,7 @@ namespace WinWar.Game.BulletActions
 			bullet.Type = e_Bullets.e_Bullets_StructDestroying;
 			bullet.Flags = BulletFlags.Active;
 			bullet.Action = Game.Enums.e_BulletAction.e_BulletAction_Empty;
-			Point size = ObjectStats.V_SIZE[(int)obj.Type];
+			Point size = ObjectStats.V_SIZE[obj.Type];
 			// Centres the effect on the structure: footprint in tiles times 8 is half its pixel
 			// size, raised 8 pixels.
 			bullet.PosX = (short)(obj.MapX * 16 + size.X * 8);

@@ -23,7 +23,7 @@ namespace WinWar.Game.GameActions
 			string result = BuildingProc.w_PayForBuilding(obj.PlayerId, true, type);
 			if (!string.IsNullOrEmpty(result))
 			{
-				if (obj.PlayerId == (byte)0)
+				if (obj.PlayerId == 0)
 				{
 					MapFrameProc.w_PrepareMessage(result, 36);
 				}

@@ -21,7 +21,7 @@ namespace WinWar.Game.GameActions
             }
             else
             {
-                isMelee = ObjectStats.V_RANGE[(int)obj.Type] <= 1;
+                isMelee = ObjectStats.V_RANGE[obj.Type] <= 1;
             }
             // Always returns the result of the shared attack routine, using e_Action_sub_20FAC as
             // the follow-up action.

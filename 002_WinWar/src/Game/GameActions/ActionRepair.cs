@@ -29,7 +29,7 @@ namespace WinWar.Game.GameActions
                 unit.sub_1CD50();
                 return true;
             }
-            if (target.Health == ObjectStats.V_HEALTH_MAX[(int)target.Type])
+            if (target.Health == ObjectStats.V_HEALTH_MAX[target.Type])
             {
                 unit.w_SetActionToDo(e_Action.e_Action_Stop);
                 return true;
@@ -40,9 +40,9 @@ namespace WinWar.Game.GameActions
             {
                 obj.Direction = unit.w_DirectionToTarget();
                 target.Health += 8;
-                if (target.Health > ObjectStats.V_HEALTH_MAX[(int)target.Type])
+                if (target.Health > ObjectStats.V_HEALTH_MAX[target.Type])
                 {
-                    target.Health = ObjectStats.V_HEALTH_MAX[(int)target.Type];
+                    target.Health = ObjectStats.V_HEALTH_MAX[target.Type];
                 }
 
                 // After the increment BuildingTimeCur is at least 1 unless it was negative, so the

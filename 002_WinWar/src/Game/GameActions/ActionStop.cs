@@ -12,7 +12,7 @@ namespace WinWar.Game.GameActions
             // Idle AI runs first, so a plan it sets is picked up by the check below on the same
             // tick.
             this.w_ProcessIdleAi(obj);
-            if (obj.PlannedAction.Target != null || (int)obj.PlannedAction.Flag != 0)
+            if (obj.PlannedAction.Target != null || obj.PlannedAction.Flag != 0)
             {
                 AiAttack.sub_298A0(obj);
             }

@@ -23,7 +23,7 @@ namespace WinWar.Game.GameActions
         internal override void PlanAction(s_Object obj)
         {
             s_Unit unit = (s_Unit)obj;
-            if (LevelProc.V_LEVEL_DATA.V_AI_TYPE[(int)obj.PlayerId] == 1)
+            if (LevelProc.V_LEVEL_DATA.V_AI_TYPE[obj.PlayerId] == 1)
             {
                 obj.w_SetActionToDo2(e_Action.e_Action_Move, e_Action.e_Action_AttackPosition);
                 return;
@@ -37,7 +37,7 @@ namespace WinWar.Game.GameActions
             }
             else
             {
-                isMelleTypeUnit = ObjectStats.V_RANGE[(int)obj.Type] <= 1;
+                isMelleTypeUnit = ObjectStats.V_RANGE[obj.Type] <= 1;
             }
             // A melee unit with a response target moves before attacking; everything else attacks
             // in place then waits.

@@ -21,9 +21,9 @@ namespace WinWar.Game.GameActions
                 obj.BuildingFlags &= ~BuildingFlags.IsBuilding;
                 // On cancel the refund is the table cost times 30/4. With a cost of 4, that gives
                 // 30 back.
-                int gold = BuildingProc.V_GOLD_COST[(int)structure.TrainingId] * 30 / 4;
+                int gold = BuildingProc.V_GOLD_COST[structure.TrainingId] * 30 / 4;
                 LevelProc.V_LEVEL_DATA.V_GOLD[structure.PlayerId] += (uint)gold;
-                int lumber = BuildingProc.V_LUMBER_COST[(int)structure.TrainingId] * 30 / 4;
+                int lumber = BuildingProc.V_LUMBER_COST[structure.TrainingId] * 30 / 4;
                 LevelProc.V_LEVEL_DATA.V_LUMBER[structure.PlayerId] += (uint)lumber;
                 if (structure.TrainingId == 53)
                 {

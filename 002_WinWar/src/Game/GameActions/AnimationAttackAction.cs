@@ -206,7 +206,7 @@ namespace WinWar.Game.GameActions
 				{
 					// Alliance value 0 counts the object as hostile.
 					s_Object target = LevelProc.V_OBJECT_MAP_PTR[endX + i, startY + ix];
-					if (target != null && RouteProc.V_ALLIANCES[(int)unit.PlayerId][(int)target.PlayerId] == 0)
+					if (target != null && RouteProc.V_ALLIANCES[unit.PlayerId][target.PlayerId] == 0)
 					{
 						counter--;
 						if (counter == -1)
@@ -224,7 +224,7 @@ namespace WinWar.Game.GameActions
 		{
 			unit.Direction = unit.w_DirectionToTarget();
 			byte directionOffsetSelector = 0;
-			byte directionFinal = (byte)(((int)unit.Direction + AnimationAttackAction.V_DIRECTION_OFFSET[directionOffsetSelector]) & 7);
+			byte directionFinal = (byte)((unit.Direction + AnimationAttackAction.V_DIRECTION_OFFSET[directionOffsetSelector]) & 7);
 			int newX = unit.MapX + SpritesAnimation.V_DIRECTION_PXL_X[directionFinal];
 			int newY = unit.MapY + SpritesAnimation.V_DIRECTION_PXL_Y[directionFinal];
 			// The step must stay on the map and land on a tile with none of the four logic flags

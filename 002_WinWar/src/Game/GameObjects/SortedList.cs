@@ -61,7 +61,7 @@ namespace WinWar.Game.GameObjects {
                 while (V_MAP_OBJECT_LIST[v1] != null) {
                     // Matched by reference; only the first occurrence is removed and the rest are
                     // shifted down.
-                    if ((object)V_MAP_OBJECT_LIST[v1] == (object)obj) {
+                    if (V_MAP_OBJECT_LIST[v1] == obj) {
                         while (V_MAP_OBJECT_LIST[v1 + 1] != null) {
                             V_MAP_OBJECT_LIST[v1] = V_MAP_OBJECT_LIST[v1 + 1];
                             v1++;

@@ -208,7 +208,7 @@ namespace WinWar.Game.ScreenModes {
                         // placement is valid, colour 218 draws it when it is not. Example: a 3 by
                         // 3 building goes from 1,1 to 46,46.
                         w_DrawLineNo(1, 1, (UInt16)(size.X * 16 - 2), (UInt16)(size.Y * 16 - 2));
-                        w_DrawLineNo((UInt16)(size.X * 16 - 2), 1, (UInt16)1, (UInt16)(size.Y * 16 - 2));
+                        w_DrawLineNo((UInt16)(size.X * 16 - 2), 1, 1, (UInt16)(size.Y * 16 - 2));
                     }
                     s_PaletteAnimation h = LevelProc.V_LEVEL_DATA.Heap.stru_628A0[15];
                     // The palette is only swapped at this point in the animation cycle, so grey
@@ -515,7 +515,7 @@ namespace WinWar.Game.ScreenModes {
                             fX -= deltaX;
                             y1 += b;
                         }
-                        addrX = (Int32)(y1 * ParamsContainer.V_IMAGE_PTR.SizeX + x1);
+                        addrX = y1 * ParamsContainer.V_IMAGE_PTR.SizeX + x1;
                         addr.WriteByte(addrX, GraphProc.V_DRAW_COLOR);
                         fX += deltaX;
                         x1++;
@@ -527,7 +527,7 @@ namespace WinWar.Game.ScreenModes {
                             fX -= deltaY;
                             x1 += b;
                         }
-                        addrX = (Int32)(y1 * ParamsContainer.V_IMAGE_PTR.SizeX + x1);
+                        addrX = y1 * ParamsContainer.V_IMAGE_PTR.SizeX + x1;
                         addr.WriteByte(addrX, GraphProc.V_DRAW_COLOR);
                         fX += deltaX;
                         y1++;

@@ -52,7 +52,7 @@ namespace WinWar.MainMenu.Pages
                     break;
             }
             // In load mode with any multiplayer type, the value 2 marks a multiplayer load.
-            if ((MainMenuProc.word_593D4 != 0) && (int)V_MULTIPLAYER_TYPE != 0)
+            if ((MainMenuProc.word_593D4 != 0) && V_MULTIPLAYER_TYPE != 0)
             {
                 MainMenuProc.word_593D4 = 2;
             }

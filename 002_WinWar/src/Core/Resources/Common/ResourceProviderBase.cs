@@ -20,7 +20,7 @@ namespace WinWar.Core.Resources.Common
         {
             s_Font font = new s_Font();
 
-            WarStream str = ((Api.New.IResourcesProvider)LocalizationProvider.SelectedLocal).GetResource(resourceId);
+            WarStream str = LocalizationProvider.SelectedLocal.GetResource(resourceId);
 
             // Header is 4 bytes: first char index, BytesX, height, field_3. The char table starts
             // after it.
