@@ -246,9 +246,9 @@ namespace WinWar.Controls
                 {
                     if (ctl.Type != 5)
                     {
-                        (ctl).ImageOffset1 = null;
+                        ctl.ImageOffset1 = null;
                     }
-                    (ctl).ImageOffset2 = null;
+                    ctl.ImageOffset2 = null;
                 }
             }
         }

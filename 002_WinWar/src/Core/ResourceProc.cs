@@ -95,14 +95,14 @@ namespace WinWar.Core
 
         public static T ReadResource<T>(int resourceId) where T : WarStream
         {
-            var size = w_ReadResourceHeader(resourceId, 0);
+            w_ReadResourceHeader(resourceId, 0);
 
             return w_ExtractResource<T>(null, 0);
         }
 
         public static WarStream ExtractResource(int resourceId)
         {
-            var size = w_ReadResourceHeader(resourceId, 0);
+            w_ReadResourceHeader(resourceId, 0);
 
             return w_ExtractResource(null, 0);
         }

@@ -244,7 +244,6 @@ namespace WinWar.Core
             int j = 0;
             for (; V_CHAR_BYTES_Y > i; i++)
             {
-                j = 0;
                 j = chDesc.Width;
                 for (int k = 0; k < V_CHAR_BYTES_X; k++)
                 {

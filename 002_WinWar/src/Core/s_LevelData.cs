@@ -84,7 +84,7 @@ namespace WinWar.Core
         public e_Technologies Technologies
         {
             // This reuses bytes 0-3, the same storage that UnitAllowed_old exposes.
-            get { return (e_Technologies)(ReadUInt32(0)); }
+            get { return (e_Technologies)ReadUInt32(0); }
             set { WriteUInt32(0, (UInt32)value); }
         }
 

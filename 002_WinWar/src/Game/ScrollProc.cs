@@ -154,7 +154,7 @@ namespace WinWar.Game
         {
             // Centres the view by moving back half the visible area, 7 columns and 5 rows, so the
             // given tile ends up near the middle.
-            w_SetMapScrollPos((x - 7), (y - 5));
+            w_SetMapScrollPos(x - 7, y - 5);
         }
 
         /// <summary>
@@ -388,7 +388,7 @@ namespace WinWar.Game
             while (LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y != V_MAP_SCROLL_Y2)
             {
                 // Moving down draws the row just under the previous 11-row view before advancing.
-                sub_12564((V_MAP_SCROLL_Y2 + 11));
+                sub_12564(V_MAP_SCROLL_Y2 + 11);
                 V_MAP_SCROLL_Y2++;
             }
         }
@@ -426,7 +426,7 @@ namespace WinWar.Game
             {
                 // The column that newly comes into view on the right is 15 columns past the old
                 // left edge.
-                sub_12594((V_MAP_SCROLL_X2 + 15));
+                sub_12594(V_MAP_SCROLL_X2 + 15);
                 V_MAP_SCROLL_X2++;
             }
         }

@@ -14,7 +14,6 @@ namespace WinWar.Game.GameActions
 
 		internal override void PlanAction(s_Object obj)
 		{
-			s_Unit u = (s_Unit)obj;
 			obj.w_SetActionToDo(e_Action.e_Action_Stop);
 			// The building type is 40 or 41, picked by the low bit of the unit's own type.
 			byte type = (byte)(40 + (obj.Type & 0x01));

@@ -22,7 +22,6 @@ namespace WinWar.Game.GameActions
         /// </summary>
         internal override void PlanAction(s_Object obj)
         {
-            s_Unit unit = (s_Unit)obj;
             if (LevelProc.V_LEVEL_DATA.V_AI_TYPE[obj.PlayerId] == 1)
             {
                 obj.w_SetActionToDo2(e_Action.e_Action_Move, e_Action.e_Action_AttackPosition);

@@ -48,7 +48,7 @@ namespace WinWar.MainMenu.Pages
                 case 1:
                     // A connected session is closed before returning to the main menu; offline,
                     // Cancel goes back to page 4.
-                    if ((_session.V_SESSION_IS_CONNECTED == true || FormBase.word_5176A))
+                    if (_session.V_SESSION_IS_CONNECTED == true || FormBase.word_5176A)
                     {
                         _session.w_Net_CloseSession();
                         V_CUR_MAIN_MENU = 0;

@@ -73,7 +73,7 @@ namespace WinWar.MainMenu.Pages
 
         private void w_SelectNode_BeforeShow(s_MenuResource menu)
         {
-            menu.field_16[0].Text = (IpxDriver.V_NETWORK_NODE).ToString("d2");
+            menu.field_16[0].Text = IpxDriver.V_NETWORK_NODE.ToString("d2");
             // Kept for the inc and dec buttons, which edit this same text field.
             V_NETWORK_NODE_PANEL_RES = menu;
         }

@@ -73,7 +73,6 @@ namespace WinWar.Core.Core.Sound
             SoundProc.V_SOUND_RES_INDEX = 0;
             MusicProc.V_PREV_MUSIC = 0;
 
-            var loadFailed = false;
             if (MainProc.V_CONFIG.SoundType != -1)
             {
                 if (MainProc.V_CONFIG.SoundType >= SoundProc.V_SOUND_DRIVERS.Length)
@@ -81,10 +80,7 @@ namespace WinWar.Core.Core.Sound
                     ErrorProc.w_PrintConsole("SND:1");
                 }
 
-                if (SoundProc.w_InitSoundCard(String.Empty, MainProc.V_CONFIG.anonymous_1, MainProc.V_CONFIG.anonymous_2, MainProc.V_CONFIG.anonymous_3, MainProc.V_CONFIG.anonymous_4))
-                {
-                    loadFailed = true;
-                }
+                SoundProc.w_InitSoundCard(String.Empty, MainProc.V_CONFIG.anonymous_1, MainProc.V_CONFIG.anonymous_2, MainProc.V_CONFIG.anonymous_3, MainProc.V_CONFIG.anonymous_4);
             }
 
             if (MainProc.V_CONFIG.MusicType != -1)
@@ -94,10 +90,7 @@ namespace WinWar.Core.Core.Sound
                     ErrorProc.w_PrintConsole("SND:1");
                 }
                 MusicProc.V_MUSIC_RES_PTR = MemoryProc.w_AllocMemoryBuf(30000);
-                if (MusicProc.w_InitMusicCard(String.Empty, MainProc.V_CONFIG.anonymous_6, MainProc.V_CONFIG.anonymous_7, MainProc.V_CONFIG.anonymous_8, MainProc.V_CONFIG.anonymous_9))
-                {
-                    loadFailed = true;
-                }
+                MusicProc.w_InitMusicCard(String.Empty, MainProc.V_CONFIG.anonymous_6, MainProc.V_CONFIG.anonymous_7, MainProc.V_CONFIG.anonymous_8, MainProc.V_CONFIG.anonymous_9);
             }
         }
 
