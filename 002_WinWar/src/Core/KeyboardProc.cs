@@ -30,7 +30,7 @@ namespace WinWar.Core
             int key = scanCode & 0x7F;
             bool isPressed = (scanCode & 0x80) == 0;
             V_KEY_PRESSED_STATES[key] = (byte)(isPressed ? 1 : 0);
-            byte shiftBit = key == 0x36 ? (byte)1 : key == 0x2A ? (byte)2 : key == 0x1D ? (byte)4 : key == 0x38 ? (byte)8 : (byte)0;
+            byte shiftBit = key == (int)KeyboardKeys.RightShift ? (byte)1 : key == (int)KeyboardKeys.LeftShift ? (byte)2 : key == (int)KCODE.CONTROL ? (byte)4 : key == 0x38 ? (byte)8 : (byte)0;
             if (shiftBit != 0)
             {
                 V_SHIFT_STATE = (byte)(isPressed ? V_SHIFT_STATE | shiftBit : V_SHIFT_STATE & ~shiftBit);

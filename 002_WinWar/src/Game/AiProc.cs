@@ -109,7 +109,7 @@ namespace WinWar.Game
             for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
             {
                 s_Object obj = LevelProc.V_OBJECTS_PTR[i];
-                if ((obj.Flags & ObjectFlags.Inactive207) == 0 && obj.PlayerId == unit.PlayerId && obj.Type < 32 && obj.Type != 2 && obj.Type != 3
+                if ((obj.Flags & ObjectFlags.Inactive207) == 0 && obj.PlayerId == unit.PlayerId && obj.Type < ObjectTypes.Mud && obj.Type != 2 && obj.Type != 3
                     && obj.CurrentAction == e_Action.e_Action_Stop)
                 {
                     obj.PlannedAction.Target = target;

@@ -40,7 +40,7 @@ namespace WinWar.Game
             // rest count as structures for score and kill counters.
             if (damage >= target.Health)
             {
-                if (target.Type < 32)
+                if (target.Type < ObjectTypes.Mud)
                 {
                     ScoreProc.w_KillUnit(attacker.PlayerId, (s_Unit)target);
                     LevelProc.V_COUNTERS.V_UNITS_KILLED[attacker.PlayerId]++;
@@ -95,7 +95,7 @@ namespace WinWar.Game
                         {
                             // Types 32..50 take a further quarter, so 40 off-centre becomes 2.
                             // Integer division can reach 0, which w_DoDamage then ignores.
-                            if (target.Type >= 32 && target.Type <= 50)
+                            if (target.Type >= ObjectTypes.Mud && target.Type <= 50)
                             {
                                 newDamage = (byte)(newDamage / 4);
                             }

@@ -235,7 +235,7 @@ namespace WinWar.Game
         /// </summary>
         internal static void w_MakeConfirmationSound(s_Object obj)
         {
-            if (obj != null && obj.PlayerId == 0 && obj.Type < 32)
+            if (obj != null && obj.PlayerId == 0 && obj.Type < ObjectTypes.Mud)
             {
                 SoundProc.w_DoObjectSound(e_Phrases.e_Phrases_Hello, obj);
             }

@@ -223,7 +223,7 @@ namespace WinWar.Game {
         resNumber = WIP.Game.Selection.V_SELECTED_CNT[0] + 1;
       } else if (V_LEFTBAT_CUR_OBJECT.PlayerId != 0 && !New.Replay.IsSelectionMode()) {
         resNumber = 0;
-      } else if (V_LEFTBAT_CUR_OBJECT.Type >= 32) {
+      } else if (V_LEFTBAT_CUR_OBJECT.Type >= ObjectTypes.Mud) {
         if ((V_LEFTBAT_CUR_OBJECT.Flags & ObjectFlags.AlreadyProduced) == 0 || (V_LEFTBAT_CUR_OBJECT.BuildingFlags & BuildingFlags.Building) != 0) {
           resNumber = 2;
         }
@@ -295,7 +295,7 @@ namespace WinWar.Game {
       }
       if (V_LEFTBAT_CUR_OBJECT != null) {
         sub_287F0();
-        if (V_LEFTBAT_CUR_OBJECT.Type >= 32) {
+        if (V_LEFTBAT_CUR_OBJECT.Type >= ObjectTypes.Mud) {
           byte_5A2E2 = ((s_Structure)V_LEFTBAT_CUR_OBJECT).field_4E;
         }
       }
@@ -616,7 +616,7 @@ namespace WinWar.Game {
         return;
       }
       string text = string.Empty;
-      if (V_LEFTBAT_CUR_OBJECT.Type >= 32) {
+      if (V_LEFTBAT_CUR_OBJECT.Type >= ObjectTypes.Mud) {
         if ((V_LEFTBAT_CUR_OBJECT.BuildingFlags & BuildingFlags.Building) != 0) {
           s_Structure spl = (s_Structure)V_LEFTBAT_CUR_OBJECT;
           if (spl.CurrentAction == e_Action.e_Action_Train) {

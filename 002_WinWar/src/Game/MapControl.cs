@@ -273,7 +273,7 @@ namespace WinWar.Game
                 {
                     if (((esi.Flags & ObjectFlags.Selection0) != 0 && !New.Replay.IsSelectionMode())
                         || New.Replay.IsSelected(esi) ||
-                        ((((LevelProc.byte_5A7C9 != 0 && esi.Type < ObjectTypes.Mud) && esi.PlayerId == 0))
+                        ((LevelProc.byte_5A7C9 != 0 && esi.Type < ObjectTypes.Mud && esi.PlayerId == 0)
                         || ((esi.InvisibleCounter != 0 || esi.UnholyArmorCounter != 0) && esi.PlayerId == 0)))
                     {
                         dl_debug.Left = (short)((esi.PosX - scrollX + GameProc.V_SPRITE_SIZE[esi.Type].SizeX) - 1
@@ -636,7 +636,7 @@ namespace WinWar.Game
             context.V_RIGHT_CLICK_PROC_PTR = V_RIGHT_CLICK_PROC_TMP;
             if (!w_IsTargetMode() && !w_IsBuidingMode())
             {
-                if (KeyboardProc.V_KEY_PRESSED_STATES[29] != 0 ||
+                if (KeyboardProc.V_KEY_PRESSED_STATES[(int)KCODE.CONTROL] != 0 ||
                     KeyboardProc.V_KEY_PRESSED_STATES[113] != 0)
                 {
                     context.V_LEFT_CLICK_PROC_PTR = SelectionFrame.w_SelectWithFrameEvent;

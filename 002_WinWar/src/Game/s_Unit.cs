@@ -99,7 +99,7 @@ namespace WinWar.Game {
         internal void w_AskForHelp() {
             for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++) {
                 s_Object obj = LevelProc.V_OBJECTS_PTR[i];
-                if ((obj.Flags & (ObjectFlags.Inactive207 | ObjectFlags.IsInside)) == 0 && obj.PlayerId == PlayerId && obj.Type < 32
+                if ((obj.Flags & (ObjectFlags.Inactive207 | ObjectFlags.IsInside)) == 0 && obj.PlayerId == PlayerId && obj.Type < ObjectTypes.Mud
                     && obj.Type != 2 && obj.Type != 3 && obj.CurrentAction == e_Action.e_Action_Stop
                     && Math.Max(Math.Abs(obj.MapX - MapX), Math.Abs(obj.MapY - MapY)) <= 4) {
                     ActionProc.w_PerformActionPlan(obj, TargetPointer.MapY, TargetPointer, TargetPointer.MapX, e_Action.e_Action_Attack1);

@@ -47,8 +47,8 @@ namespace WinWar.Network
             w_ClearNetData();
             do
             {
-                if ((KeyboardProc.V_KEY_PRESSED_STATES[1] |
-                         KeyboardProc.V_KEY_PRESSED_STATES[29] |
+                if ((KeyboardProc.V_KEY_PRESSED_STATES[(int)KCODE.ESC] |
+                         KeyboardProc.V_KEY_PRESSED_STATES[(int)KCODE.CONTROL] |
                          KeyboardProc.V_KEY_PRESSED_STATES[113]) !=
                     0)
                 {

@@ -166,7 +166,7 @@ namespace WinWar.Core.Core
         internal static void w_ProcessObjectClick(s_Object clickedObject)
         {
             GameSounds.w_SelectionSound(clickedObject);
-            if (KeyboardProc.V_KEY_PRESSED_STATES[0x2A] != 0 || KeyboardProc.V_KEY_PRESSED_STATES[0x36] != 0)
+            if (KeyboardProc.V_KEY_PRESSED_STATES[(int)KeyboardKeys.LeftShift] != 0 || KeyboardProc.V_KEY_PRESSED_STATES[(int)KeyboardKeys.RightShift] != 0)
             {
                 var objectList = new s_Object[4];
                 // Existing selections are kept only for units of player 0 while multiselect is

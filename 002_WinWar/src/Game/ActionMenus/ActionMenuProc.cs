@@ -136,7 +136,7 @@ namespace WinWar.Game.ActionMenus
                 case 44:
                     return (byte)(23 + (obj.Type & 1));
                 default:
-                    return (byte)(obj.Type < 32 ? 1 + (obj.Type & 1) : 0);
+                    return (byte)(obj.Type < ObjectTypes.Mud ? 1 + (obj.Type & 1) : 0);
             }
         }
 

@@ -71,7 +71,7 @@ namespace WinWar.Game.GameActions
                     unit.w_SetActionToDo2(e_Action.e_Action_Stop, e_Action.e_Action_Wait);
                     return;
                 }
-                if (target.Type >= 32 && target.Type <= 50)
+                if (target.Type >= ObjectTypes.Mud && target.Type <= 50)
                 {
                     MapFrameProc.w_PrepareMessage("Cannot cast on buildings.", 36);
                     ActionProc.V_CUR_ACTION = 0;
@@ -133,7 +133,7 @@ namespace WinWar.Game.GameActions
         {
             var target = unit.TargetPointer;
             // Buildings can never be healed, whether this is a check or a cast.
-            if (target.Type >= 32 && target.Type <= 50)
+            if (target.Type >= ObjectTypes.Mud && target.Type <= 50)
             {
                 // no healing on buildings
                 return false;
@@ -145,8 +145,8 @@ namespace WinWar.Game.GameActions
             }
 
             int health = 0;
-            // On type 28 healing does damage, as much as the target's current health.
-            if (target.Type == 28)
+            // On a daemon healing does damage, as much as the target's current health.
+            if (target.Type == (byte)e_ObjectType.e_ObjectType_Daemon)
             {
                 health = target.Health;
             }
@@ -166,7 +166,7 @@ namespace WinWar.Game.GameActions
                 {
                     health = unit.Mana / 3;
                 }
-                if (target.Type == 28)
+                if (target.Type == (byte)e_ObjectType.e_ObjectType_Daemon)
                 {
                     target.Health -= (short)health;
                 }

@@ -80,7 +80,7 @@ namespace WinWar.Game.GameActions
         {
             // Types 32 and above are treated as repairable targets. Anything else only gets a move
             // followed by a wait.
-            if (((s_Unit)obj).TargetPointer != null && ((s_Unit)obj).TargetPointer.Type >= 32)
+            if (((s_Unit)obj).TargetPointer != null && ((s_Unit)obj).TargetPointer.Type >= ObjectTypes.Mud)
             {
                 obj.w_SetActionToDo2(e_Action.e_Action_Move, e_Action.e_Action_Repair);
                 return;

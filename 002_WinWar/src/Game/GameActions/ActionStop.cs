@@ -50,7 +50,7 @@ namespace WinWar.Game.GameActions
                 }
                 AiPeasant.w_Ai_Peasant((s_Unit)obj);
             }
-            else if (obj.Type >= 32 && obj.Type <= 50)
+            else if (obj.Type >= ObjectTypes.Mud && obj.Type <= 50)
             {
                 if (!isAiPlayer)
                 {

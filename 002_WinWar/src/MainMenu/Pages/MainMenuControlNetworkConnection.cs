@@ -31,7 +31,7 @@ namespace WinWar.MainMenu.Pages
             {
                 // If the driver fails, either of these two held keys goes to page 0; otherwise the
                 // failure page 15 is shown.
-                if (KeyboardProc.V_KEY_PRESSED_STATES[1] != 0 || KeyboardProc.V_KEY_PRESSED_STATES[46] != 0)
+                if (KeyboardProc.V_KEY_PRESSED_STATES[(int)KCODE.ESC] != 0 || KeyboardProc.V_KEY_PRESSED_STATES[46] != 0)
                 {
                     V_CUR_MAIN_MENU = 0;
                 }
