@@ -85,33 +85,33 @@ namespace WinWar.Game
         /// </summary>
         private static void w_FlushTilesBufToVideo()
         {
-            WarStream es = VideoProc.V_SCREEN_PAGE.BodyPtr;
+            WarStream screen = VideoProc.V_SCREEN_PAGE.BodyPtr;
             // 3912 = 12 * 320 + 72, the first pixel of the map viewport on the screen page.
-            es.Position = 3912;
+            screen.Position = 3912;
             // The tile buffer is 256 pixels wide, so the source offset is scrollY*16 rows of 256
             // plus scrollX*16 columns; e.g. scroll (2,1) gives (256+2)*16 = 4128.
-            long edx = (LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y * 256 + LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X) * 16;
+            long tilesOffset = (LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y * 256 + LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X) * 16;
             for (int i = 0; i < 176; i++)
             {
                 WarStream tiles = MapResources.V_TILES_SCREEN_BUF;
                 // Masking with 0xFFFF wraps the offset into the 64 KB tile buffer, so rows can
                 // start near its end.
-                tiles.Position = (int)(edx + i * 256) & 0xFFFF;
-                int cx = 240;
+                tiles.Position = (int)(tilesOffset + i * 256) & 0xFFFF;
+                int count = 240;
                 // A 240-pixel row that runs past the buffer end is split: the tail is copied
                 // first, then the rest is taken from offset 0.
-                if ((tiles.Position + cx) >= tiles.Size)
+                if ((tiles.Position + count) >= tiles.Size)
                 {
-                    cx = tiles.Size - tiles.Position;
-                    SystemProc.ArrayCopy(tiles, tiles.Position, es, es.Position, cx);
-                    es.Position += cx;
-                    cx = 240 - cx;
+                    count = tiles.Size - tiles.Position;
+                    SystemProc.ArrayCopy(tiles, tiles.Position, screen, screen.Position, count);
+                    screen.Position += count;
+                    count = 240 - count;
                     tiles.Position = 0;
                 }
-                SystemProc.ArrayCopy(tiles, tiles.Position, es, es.Position, cx);
+                SystemProc.ArrayCopy(tiles, tiles.Position, screen, screen.Position, count);
                 // Steps the destination to the next screen row: 240 copied pixels plus 80 skipped
                 // make 320.
-                es.Position += 80 + cx;
+                screen.Position += 80 + count;
             }
         }
 
@@ -120,134 +120,134 @@ namespace WinWar.Game
         /// </summary>
         private static void w_DrawMapObjects()
         {
-            s_ImageRectangle dl_debug = new s_ImageRectangle();
+            s_ImageRectangle frame = new s_ImageRectangle();
             WarImage image = new WarImage();
-            int x = 0,    y = 0,    spriteOffset = 0;
-            int spriteUnk1 = 0, spriteUnk2 = 0;
+            int offsetY = 0,    screenY = 0,    offsetX = 0;
+            int boxSizeX = 0, boxSizeY = 0;
             int scrollX = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X * 16;
             int scrollY = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y * 16;
             // SortedList ends with a null entry, and objects are drawn in list order, so later
             // entries cover earlier ones.
             for (int sortedIndex = 0; LevelProc.SortedList[sortedIndex] != null; sortedIndex++) //  0058:02CC
             {
-                s_Object esi = LevelProc.SortedList[sortedIndex];
+                s_Object obj = LevelProc.SortedList[sortedIndex];
                 // Unknown_10 is set on every object and cleared only once the object is actually
                 // drawn; the frame pass below uses it to skip objects left undrawn.
-                esi.Flags |= ObjectFlags.Unknown_10;
-                if ((esi.Flags & ObjectFlags.Super_20D) != 0)
+                obj.Flags |= ObjectFlags.Unknown_10;
+                if ((obj.Flags & ObjectFlags.Super_20D) != 0)
                 {
                     continue;
                 }
-                if ((esi.BuildingFlags_old & 0x100) != 0)
+                if ((obj.BuildingFlags_old & 0x100) != 0)
                 {
                     continue;
                 }
-                if (esi.InvisibleCounter != 0)
+                if (obj.InvisibleCounter != 0)
                 {
                     // An invisible object is still drawn when it belongs to player 0.
-                    if (esi.PlayerId != 0) {
+                    if (obj.PlayerId != 0) {
                         continue;
                     }
                 }
 
 
-                int eax = esi.SpriteOffset + word_552A8[esi.Direction];
-                MapResources.V_SPRITES_TABLE[esi.SpriteId].sub_3ABB0(image, ref spriteOffset, eax, ref x, ref spriteUnk1, ref spriteUnk2);
+                int eax = obj.SpriteOffset + word_552A8[obj.Direction];
+                MapResources.V_SPRITES_TABLE[obj.SpriteId].sub_3ABB0(image, ref offsetX, eax, ref offsetY, ref boxSizeX, ref boxSizeY);
                 // Screen X of the sprite: map pixel position minus scroll plus the per-type sprite
                 // anchor.
-                int edi = esi.PosX - scrollX + GameProc.V_SPRITE_SIZE[esi.Type].SizeX;
+                int screenX = obj.PosX - scrollX + GameProc.V_SPRITE_SIZE[obj.Type].SizeX;
                 // Mirrored directions measure the frame offset from the opposite edge, so the
                 // image width is subtracted.
-                if (esi.Direction >= 5)
+                if (obj.Direction >= 5)
                 {
-                    eax = spriteUnk1 / 2;
-                    eax = eax - spriteOffset;
+                    eax = boxSizeX / 2;
+                    eax = eax - offsetX;
                     eax = eax - image.SizeX;
-                    edi += eax;
+                    screenX += eax;
                 }
                 else
                 {
-                    eax = spriteUnk1 / 2;
-                    edi += spriteOffset - eax;
+                    eax = boxSizeX / 2;
+                    screenX += offsetX - eax;
                 }
                 // Rejects sprites fully right of or below the 240x176 viewport, then those fully
                 // left of or above it.
-                if (edi >= 240)
+                if (screenX >= 240)
                 {
                     continue;
                 }
-                eax = esi.PosY - scrollY - (spriteUnk2 / 2) + x + GameProc.V_SPRITE_SIZE[esi.Type].SizeY;
+                eax = obj.PosY - scrollY - (boxSizeY / 2) + offsetY + GameProc.V_SPRITE_SIZE[obj.Type].SizeY;
                 if (eax >= 176)
                 {
                     continue;
                 }
-                y = eax;
-                if (edi + image.SizeX <= 0)
+                screenY = eax;
+                if (screenX + image.SizeX <= 0)
                 {
                     continue;
                 }
-                if (y + image.SizeY <= 0)
+                if (screenY + image.SizeY <= 0)
                 {
                     continue;
                 }
-                // A negative edi means the sprite is partly off the left edge; rect.Left then
-                // skips those columns and edi moves to 0. The same is done for the top.
-                int scrWidth = -edi; // 0053A08C
+                // A negative screenX means the sprite is partly off the left edge; rect.Left then
+                // skips those columns and screenX moves to 0. The same is done for the top.
+                int offscreen = -screenX; // 0053A08C
                 s_ImageRectangle rect = new s_ImageRectangle();
-                rect.Left = (short)scrWidth;
-                if (scrWidth < 0)
+                rect.Left = (short)offscreen;
+                if (offscreen < 0)
                 {
                     rect.Left = 0;
                     eax = image.SizeX;
                 }
                 else
                 {
-                    edi += scrWidth;
-                    eax = image.SizeX - scrWidth;
+                    screenX += offscreen;
+                    eax = image.SizeX - offscreen;
                 }
                 rect.Width = (short)eax;
-                scrWidth = -y;
-                rect.Top = (short)scrWidth;
-                if (scrWidth < 0)
+                offscreen = -screenY;
+                rect.Top = (short)offscreen;
+                if (offscreen < 0)
                 {
                     rect.Top = 0;
                     eax = image.SizeY;
                 }
                 else
                 {
-                    y += scrWidth;
-                    eax = image.SizeY - scrWidth;
+                    screenY += offscreen;
+                    eax = image.SizeY - offscreen;
                 }
                 rect.Height = (short)eax;
                 // Trims width and height so the sprite ends at the right and bottom viewport
                 // edges.
-                eax = 240 - edi;
+                eax = 240 - screenX;
                 if (rect.Width >= eax)
                 {
-                    rect.Width = (short)(240 - edi);
+                    rect.Width = (short)(240 - screenX);
                 }
 
-                eax = 176 - y;
+                eax = 176 - screenY;
                 if (rect.Height >= eax)
                 {
-                    rect.Height = (short)(176 - y);
+                    rect.Height = (short)(176 - screenY);
                 }
                 rect.Right = (short)(rect.Left + rect.Width  - 1);
                 rect.Bottom = (short)(rect.Top + rect.Height - 1);
-                esi.Flags &= ~ObjectFlags.Unknown_10;
+                obj.Flags &= ~ObjectFlags.Unknown_10;
                 // Coordinates are viewport-relative; +72 and +12 move them to the map's screen
                 // position.
-                off_55288[esi.Direction](edi + 72, image, rect, y + 12);
-                if (esi.Type >= ObjectTypes.Mud && esi is s_Structure)
+                off_55288[obj.Direction](screenX + 72, image, rect, screenY + 12);
+                if (obj.Type >= ObjectTypes.Mud && obj is s_Structure)
                 {
-                    s_Structure ebx = (s_Structure)esi;
-                    if (ebx.StructureEffect != null)
+                    s_Structure structure = (s_Structure)obj;
+                    if (structure.StructureEffect != null)
                     {
                         // Places the effect at the middle of the structure's footprint (size*8 is
                         // half of size*16 pixels), 16 pixels above centre for Y.
-                        ebx.StructureEffect.PosX = (short)(ebx.MapX * 16 + ObjectStats.V_SIZE[ebx.Type].X * 8);
-                        ebx.StructureEffect.PosY = (short)(ebx.MapY * 16 + ObjectStats.V_SIZE[ebx.Type].Y * 8 - 16);
-                        w_DrawBullet(ebx.StructureEffect, scrollX, scrollY);
+                        structure.StructureEffect.PosX = (short)(structure.MapX * 16 + ObjectStats.V_SIZE[structure.Type].X * 8);
+                        structure.StructureEffect.PosY = (short)(structure.MapY * 16 + ObjectStats.V_SIZE[structure.Type].Y * 8 - 16);
+                        w_DrawBullet(structure.StructureEffect, scrollX, scrollY);
                     }
                 }
             }
@@ -268,40 +268,40 @@ namespace WinWar.Game
             // first pass.
             for (int sortedIndex = 0; LevelProc.SortedList[sortedIndex] != null; sortedIndex++)
             {
-                s_Object esi = LevelProc.SortedList[sortedIndex];
-                if ((esi.Flags & ObjectFlags.Unknown_10) == 0)
+                s_Object obj = LevelProc.SortedList[sortedIndex];
+                if ((obj.Flags & ObjectFlags.Unknown_10) == 0)
                 {
-                    if (((esi.Flags & ObjectFlags.Selection0) != 0 && !New.Replay.IsSelectionMode())
-                        || New.Replay.IsSelected(esi) ||
-                        ((LevelProc.byte_5A7C9 != 0 && esi.Type < ObjectTypes.Mud && esi.PlayerId == 0)
-                        || ((esi.InvisibleCounter != 0 || esi.UnholyArmorCounter != 0) && esi.PlayerId == 0)))
+                    if (((obj.Flags & ObjectFlags.Selection0) != 0 && !New.Replay.IsSelectionMode())
+                        || New.Replay.IsSelected(obj) ||
+                        ((LevelProc.byte_5A7C9 != 0 && obj.Type < ObjectTypes.Mud && obj.PlayerId == 0)
+                        || ((obj.InvisibleCounter != 0 || obj.UnholyArmorCounter != 0) && obj.PlayerId == 0)))
                     {
-                        dl_debug.Left = (short)((esi.PosX - scrollX + GameProc.V_SPRITE_SIZE[esi.Type].SizeX) - 1
-                            - (ObjectStats.V_PIXEL_SIZE[esi.Type].X / 2));
-                        dl_debug.Top = (short)((esi.PosY - scrollY + GameProc.V_SPRITE_SIZE[esi.Type].SizeY) - 1
-                            - (ObjectStats.V_PIXEL_SIZE[esi.Type].Y / 2));
-                        dl_debug.Right = (short)(dl_debug.Left + ObjectStats.V_PIXEL_SIZE[esi.Type].X);
-                        dl_debug.Bottom = (short)(dl_debug.Top + ObjectStats.V_PIXEL_SIZE[esi.Type].Y);
+                        frame.Left = (short)((obj.PosX - scrollX + GameProc.V_SPRITE_SIZE[obj.Type].SizeX) - 1
+                            - (ObjectStats.V_PIXEL_SIZE[obj.Type].X / 2));
+                        frame.Top = (short)((obj.PosY - scrollY + GameProc.V_SPRITE_SIZE[obj.Type].SizeY) - 1
+                            - (ObjectStats.V_PIXEL_SIZE[obj.Type].Y / 2));
+                        frame.Right = (short)(frame.Left + ObjectStats.V_PIXEL_SIZE[obj.Type].X);
+                        frame.Bottom = (short)(frame.Top + ObjectStats.V_PIXEL_SIZE[obj.Type].Y);
 
                         // Pass 0 draws the selection frame (player colour, or 219 for the
                         // byte_5A7C9 case); passes 1 and 2 draw outer spell frames in colours 114
                         // and 116 for invisibility or unholy armour.
-                        for (int unk = 0; unk < 3; unk++)
+                        for (int pass = 0; pass < 3; pass++)
                         {
-                            if (dl_debug.Left >= 240 || dl_debug.Right < 0 || dl_debug.Top >= 176
-                                || dl_debug.Bottom < 0)
+                            if (frame.Left >= 240 || frame.Right < 0 || frame.Top >= 176
+                                || frame.Bottom < 0)
                             {
                                 break;
                             }
-                            if (unk == 0)
+                            if (pass == 0)
                             {
-                                if (((esi.Flags & ObjectFlags.Selection0) != 0 && !New.Replay.IsSelectionMode()) || New.Replay.IsSelected(esi))
+                                if (((obj.Flags & ObjectFlags.Selection0) != 0 && !New.Replay.IsSelectionMode()) || New.Replay.IsSelected(obj))
                                 {
-                                    GraphProc.V_DRAW_COLOR = (byte)MinimapProc.V_MINIMAP_COLORS[esi.PlayerId];
+                                    GraphProc.V_DRAW_COLOR = (byte)MinimapProc.V_MINIMAP_COLORS[obj.PlayerId];
                                 }
                                 else
                                 {
-                                    if (LevelProc.byte_5A7C9 == 0 || esi.Type < ObjectTypes.Mud)
+                                    if (LevelProc.byte_5A7C9 == 0 || obj.Type < ObjectTypes.Mud)
                                     {
                                         continue;
                                     }
@@ -310,19 +310,19 @@ namespace WinWar.Game
                             }
                             else
                             {
-                                if (esi.InvisibleCounter == 0 && esi.UnholyArmorCounter == 0)
+                                if (obj.InvisibleCounter == 0 && obj.UnholyArmorCounter == 0)
                                 {
                                     break;
                                 }
-                                if (esi.UnholyArmorCounter != 0 && esi.PlayerId != 0)
+                                if (obj.UnholyArmorCounter != 0 && obj.PlayerId != 0)
                                 {
                                     continue;
                                 }
-                                if (unk == 1)
+                                if (pass == 1)
                                 {
                                     // The pass-1 frame appears only while InvisibleCounter is
                                     // above 750 or UnholyArmorCounter is above 250.
-                                    if (esi.InvisibleCounter <= 750 && esi.UnholyArmorCounter <= 250)
+                                    if (obj.InvisibleCounter <= 750 && obj.UnholyArmorCounter <= 250)
                                     {
                                         continue;
                                     }
@@ -335,23 +335,23 @@ namespace WinWar.Game
                             }
                             // Clips the frame to 0..239 by 0..175 and draws only edges that were
                             // not clipped, so a frame crossing the border stays open on that side.
-                            int x1 = dl_debug.Left;
+                            int x1 = frame.Left;
                             if (x1 < 0)
                             {
                                 x1 = 0;
                             }
-                            int x2 = dl_debug.Right;
+                            int x2 = frame.Right;
                             if (x2 >= 239)
                             {
                                 x2 = 239;
                             }
 
-                            int y1 = dl_debug.Top;
+                            int y1 = frame.Top;
                             if (y1 < 0)
                             {
                                 y1 = 0;
                             }
-                            int y2 = dl_debug.Bottom;
+                            int y2 = frame.Bottom;
                             if (y2 >= 175)
                             {
                                 y2 = 175;
@@ -359,11 +359,11 @@ namespace WinWar.Game
                             int height = (y2 - y1) + 1;
                             if (height > 0)
                             {
-                                if (x1 == dl_debug.Left)
+                                if (x1 == frame.Left)
                                 {
                                     GraphProc.w_DrawLineVert(x1 + 72, y1 + 12, height);
                                 }
-                                if (dl_debug.Right == x2)
+                                if (frame.Right == x2)
                                 {
                                     GraphProc.w_DrawLineVert(x2 + 72, y1 + 12, height);
                                 }
@@ -371,11 +371,11 @@ namespace WinWar.Game
                             int width = (x2 - x1) + 1; // width = (x2  - x1) + 1
                             if (width > 0)
                             {
-                                if (y1 == dl_debug.Top)
+                                if (y1 == frame.Top)
                                 {
                                     GraphProc.w_DrawLineHor(x1 + 72, y1 + 12, width);
                                 }
-                                if (y2 == dl_debug.Bottom)
+                                if (y2 == frame.Bottom)
                                 {
                                     GraphProc.w_DrawLineHor(x1 + 72, y2 + 12, width);
                                 }
@@ -389,29 +389,29 @@ namespace WinWar.Game
         /// <summary>
         /// 0058:0627
         /// </summary>
-        private static void w_DrawBullet(s_Bullet esi, int scrollX, int scrollY)
+        private static void w_DrawBullet(s_Bullet bullet, int scrollX, int scrollY)
         {
             // A bullet with either of the two low flag bits set is not drawn.
-            if ((esi.Flags & (BulletFlags)0x3) != 0)
+            if ((bullet.Flags & (BulletFlags)0x3) != 0)
             {
                 return;
             }
 
             WarImage image = new WarImage();
-            int edi = 0;    //SpriteScrOffsetX?
-            int ebx = 0;    //SpriteScrOffsetY?
-            int x = 0;
-            int y = 0;
-            int eax = word_552A8[esi.Direction] + esi.SpriteOffset;
-            MapResources.V_BULLET_SPRITES[(int)esi.Type].sub_3ABB0(image, ref edi, eax, ref ebx, ref x, ref y); //  006275E0
-            int posx = esi.PosX - scrollX - (x / 2);
-            posx = edi + posx;
+            int offsetX = 0;
+            int offsetY = 0;
+            int boxSizeX = 0;
+            int boxSizeY = 0;
+            int frame = word_552A8[bullet.Direction] + bullet.SpriteOffset;
+            MapResources.V_BULLET_SPRITES[(int)bullet.Type].sub_3ABB0(image, ref offsetX, frame, ref offsetY, ref boxSizeX, ref boxSizeY); //  006275E0
+            int posx = bullet.PosX - scrollX - (boxSizeX / 2);
+            posx = offsetX + posx;
             if (posx >= 240)
             {
                 return;
             }
-            int posy = esi.PosY - scrollY - (y / 2);
-            posy += ebx;
+            int posy = bullet.PosY - scrollY - (boxSizeY / 2);
+            posy += offsetY;
             if (posy >= 176)
             {
                 return;
@@ -420,19 +420,19 @@ namespace WinWar.Game
             {
                 return;
             }
-            s_ImageRectangle dxEbx = new s_ImageRectangle();
-            dxEbx.Left = (short)posx;
+            s_ImageRectangle rect = new s_ImageRectangle();
+            rect.Left = (short)posx;
             // The rectangle always starts at 0,0 with the full image size; posx and posy are
             // passed as they are, so no clipping is done here.
-            dxEbx.Left = 0;
-            dxEbx.Width = image.SizeX;
+            rect.Left = 0;
+            rect.Width = image.SizeX;
 
-            dxEbx.Top = (short)posy;
-            dxEbx.Top = 0;
-            dxEbx.Height = image.SizeY;
-            dxEbx.Right = (short)(dxEbx.Left + dxEbx.Width  - 1);
-            dxEbx.Bottom = (short)(dxEbx.Top + dxEbx.Height - 1);
-            off_55288[esi.Direction](posx + 72, image, dxEbx, posy + 12);
+            rect.Top = (short)posy;
+            rect.Top = 0;
+            rect.Height = image.SizeY;
+            rect.Right = (short)(rect.Left + rect.Width  - 1);
+            rect.Bottom = (short)(rect.Top + rect.Height - 1);
+            off_55288[bullet.Direction](posx + 72, image, rect, posy + 12);
         }
 
         /// <summary>
@@ -442,18 +442,18 @@ namespace WinWar.Game
         {
             // Starts at the viewport origin and shades 15x11 cells of 16 pixels, which covers the
             // 240x176 viewport.
-            int edi = 3912;
-            for (int ebp = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y; ebp < LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y + 11; ebp++)
+            int videoPtr = 3912;
+            for (int mapY = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y; mapY < LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y + 11; mapY++)
             {
-                for (int esi = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X; esi < LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X + 15; esi++)
+                for (int mapX = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X; mapX < LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X + 15; mapX++)
                 {
                     // The visibility map is 64 cells wide with two bytes per cell.
-                    w_ShowCellShanow(LevelProc.V_MAP_VISIBILITY.ReadUInt16((ebp * 64 + esi) * 2), edi);
-                    edi += 16;
+                    w_ShowCellShanow(LevelProc.V_MAP_VISIBILITY.ReadUInt16((mapY * 64 + mapX) * 2), videoPtr);
+                    videoPtr += 16;
                 }
                 // Moves to the next cell row: 16 pixel rows of 320 minus the 240 pixels already
                 // stepped gives 5120-240 = 4880.
-                edi += 4880;    //320*15.25
+                videoPtr += 4880;    //320*15.25
             }
         }
 
@@ -462,7 +462,7 @@ namespace WinWar.Game
         /// </summary>
         private static void w_ShowCellShanow(ushort visibility, int videoPtr)
         {
-            int esi;
+            int patternOffset;
             // Only the low 5 bits choose the shadow pattern; 0 means no shadow and 10 means full
             // black.
             visibility &= 0x001F;
@@ -477,133 +477,133 @@ namespace WinWar.Game
             }
             // Each pattern has four 16-bit entries, one for each 8x8 quarter of the cell:
             // top-left, top-right, bottom-left, bottom-right.
-            esi = visibility * 8;
-            visibility = MapResources.dword_5858C.ReadUInt16(esi);
-            esi += 2;
+            patternOffset = visibility * 8;
+            visibility = MapResources.dword_5858C.ReadUInt16(patternOffset);
+            patternOffset += 2;
             sub_1018F(visibility, videoPtr);
 
-            visibility = MapResources.dword_5858C.ReadUInt16(esi);
-            esi += 2;
+            visibility = MapResources.dword_5858C.ReadUInt16(patternOffset);
+            patternOffset += 2;
             sub_1018F(visibility, videoPtr + 8);
 
-            visibility = MapResources.dword_5858C.ReadUInt16(esi);
-            esi += 2;
+            visibility = MapResources.dword_5858C.ReadUInt16(patternOffset);
+            patternOffset += 2;
             sub_1018F(visibility, videoPtr + 320 * 8);
 
-            visibility = MapResources.dword_5858C.ReadUInt16(esi);
+            visibility = MapResources.dword_5858C.ReadUInt16(patternOffset);
             sub_1018F(visibility, videoPtr + 8 + 320 * 8);
         }
 
         /// <summary>
         /// 0058:052B
         /// </summary>
-        /// <param name="eax"></param>
-        private static void sub_1016A(int eax)
+        /// <param name="videoPtr"></param>
+        private static void sub_1016A(int videoPtr)
         {
             // Fills a 16x16 block with zeros, writing four 32-bit words per row.
-            int ecx = 0;
-            while (ecx < 16)
+            int row = 0;
+            while (row < 16)
             {
-                VideoProc.V_SCREEN_PAGE.BodyPtr.WriteUInt32(eax, 0);
-                eax += 4;
-                VideoProc.V_SCREEN_PAGE.BodyPtr.WriteUInt32(eax, 0);
-                eax += 4;
-                VideoProc.V_SCREEN_PAGE.BodyPtr.WriteUInt32(eax, 0);
-                eax += 4;
-                VideoProc.V_SCREEN_PAGE.BodyPtr.WriteUInt32(eax, 0);
-                eax += 320 - 12;
-                ecx++;
+                VideoProc.V_SCREEN_PAGE.BodyPtr.WriteUInt32(videoPtr, 0);
+                videoPtr += 4;
+                VideoProc.V_SCREEN_PAGE.BodyPtr.WriteUInt32(videoPtr, 0);
+                videoPtr += 4;
+                VideoProc.V_SCREEN_PAGE.BodyPtr.WriteUInt32(videoPtr, 0);
+                videoPtr += 4;
+                VideoProc.V_SCREEN_PAGE.BodyPtr.WriteUInt32(videoPtr, 0);
+                videoPtr += 320 - 12;
+                row++;
             }
         }
 
         /// <summary>
         /// 0058:057E
         /// </summary>
-        private static void sub_1018F(ushort eax, int edx)
+        private static void sub_1018F(ushort pattern, int videoPtr)
         {
             // Bits 5..15 select an 8x8 tile in dword_58570, and an empty selector draws nothing;
             // after doubling, the offset is the selector value * 2, e.g. 0x20 gives 64, one tile.
-            int esi = eax & 0xFFE0;
-            byte al;
-            if (esi == 0)
+            int tileOffset = pattern & 0xFFE0;
+            byte pixel;
+            if (tileOffset == 0)
             {
                 return;
             }
-            esi = esi * 2;
+            tileOffset = tileOffset * 2;
             // The low two bits choose the flip: 0 draws as stored, 2 mirrors horizontally, 1 flips
             // vertically, and 3 rotates by 180 degrees. Zero bytes are left transparent.
-            if ((eax & 0x0003) == 0)
+            if ((pattern & 0x0003) == 0)
             {
                 for (int i = 0; i < 8; i++)
                 {
                     for (int j = 0; j < 8; j++)
                     {
-                        al = MapResources.dword_58570.ReadByte(esi);
-                        esi++;
-                        if (al != 0)
+                        pixel = MapResources.dword_58570.ReadByte(tileOffset);
+                        tileOffset++;
+                        if (pixel != 0)
                         {
-                            VideoProc.V_SCREEN_PAGE.BodyPtr.WriteByte(edx, al);
+                            VideoProc.V_SCREEN_PAGE.BodyPtr.WriteByte(videoPtr, pixel);
                         }
-                        edx++;
+                        videoPtr++;
                     }
-                    edx = edx + 320 - 8;
+                    videoPtr = videoPtr + 320 - 8;
                 }
                 return;
             }
-            if ((eax & 0x0001) == 0)
+            if ((pattern & 0x0001) == 0)
             {                
-                esi = esi + 8 - 1;
+                tileOffset = tileOffset + 8 - 1;
                 for (int i = 0; i < 8; i++)
                 {
                     for (int j = 0; j < 8; j++)
                     {
-                        al = MapResources.dword_58570.ReadByte(esi);
-                        esi--;
-                        if (al != 0)
+                        pixel = MapResources.dword_58570.ReadByte(tileOffset);
+                        tileOffset--;
+                        if (pixel != 0)
                         {
-                            VideoProc.V_SCREEN_PAGE.BodyPtr.WriteByte(edx, al);
+                            VideoProc.V_SCREEN_PAGE.BodyPtr.WriteByte(videoPtr, pixel);
                         }
-                        edx++;
+                        videoPtr++;
                     }
-                    esi += 16;
-                    edx = edx + 320 - 8;
+                    tileOffset += 16;
+                    videoPtr = videoPtr + 320 - 8;
                 }
                 return;
             }
-            if ((eax & 0x0002) == 0)
+            if ((pattern & 0x0002) == 0)
             {
-                esi = esi + 8 * 7;
+                tileOffset = tileOffset + 8 * 7;
                 for (int i = 0; i < 8; i++)
                 {
                     for (int j = 0; j < 8; j++)
                     {
-                        al = MapResources.dword_58570.ReadByte(esi);
-                        esi++;
-                        if (al != 0)
+                        pixel = MapResources.dword_58570.ReadByte(tileOffset);
+                        tileOffset++;
+                        if (pixel != 0)
                         {
-                            VideoProc.V_SCREEN_PAGE.BodyPtr.WriteByte(edx, al);
+                            VideoProc.V_SCREEN_PAGE.BodyPtr.WriteByte(videoPtr, pixel);
                         }
-                        edx++;
+                        videoPtr++;
                     }
-                    esi -= 16;
-                    edx = edx + 320 - 8;
+                    tileOffset -= 16;
+                    videoPtr = videoPtr + 320 - 8;
                 }
                 return;
             }
-            esi = esi + 8 * 8 - 1;
+            tileOffset = tileOffset + 8 * 8 - 1;
             for (int i = 0; i < 8; i++)
             {
                 for (int j = 0; j < 8; j++)
                 {
-                    al = MapResources.dword_58570.ReadByte(esi);
-                    esi--;
-                    if (al != 0)
+                    pixel = MapResources.dword_58570.ReadByte(tileOffset);
+                    tileOffset--;
+                    if (pixel != 0)
                     {
-                        VideoProc.V_SCREEN_PAGE.BodyPtr.WriteByte(edx, al);
+                        VideoProc.V_SCREEN_PAGE.BodyPtr.WriteByte(videoPtr, pixel);
                     }
-                    edx++;
+                    videoPtr++;
                 }
-                edx = edx + 320 - 8;
+                videoPtr = videoPtr + 320 - 8;
             }
              
         }
@@ -611,14 +611,14 @@ namespace WinWar.Game
         /// <summary>
         /// 0058:0260
         /// </summary>
-        /// <param name="eax"></param>
-        public static void w_CenterMapRightClick(s_SysEvent eax)
+        /// <param name="sysEvent"></param>
+        public static void w_CenterMapRightClick(s_SysEvent sysEvent)
         {
             // Converts the mouse position into a map cell: subtract the viewport origin (72,12),
             // divide by the 16-pixel cell size, and add the scroll position.
-            int esi = (MouseProc.V_MOUSE_SCREEN_X - 0x48) / 16 + LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X;
-            int edi = (MouseProc.V_MOUSE_SCREEN_Y - 0x0C) / 16 + LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y;
-            ScrollProc.w_SetMapCenterScrollPos(esi, edi);
+            int mapX = (MouseProc.V_MOUSE_SCREEN_X - 0x48) / 16 + LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X;
+            int mapY = (MouseProc.V_MOUSE_SCREEN_Y - 0x0C) / 16 + LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y;
+            ScrollProc.w_SetMapCenterScrollPos(mapX, mapY);
         }
 
         protected override s_ImageRectangle GetBorders()
@@ -631,8 +631,8 @@ namespace WinWar.Game
 
         public override void MouseMove(Core.WIP.Core.InputHandlers.InputContext context)
         {
-            // Outside target and building modes, holding key 29 or 113 switches the left click to
-            // frame selection; otherwise the saved click handlers and scroll cursor are restored.
+            // Outside target and building modes, holding control or key 113 switches the left click
+            // to frame selection; otherwise the saved click handlers and scroll cursor are restored.
             context.V_RIGHT_CLICK_PROC_PTR = V_RIGHT_CLICK_PROC_TMP;
             if (!w_IsTargetMode() && !w_IsBuidingMode())
             {
