@@ -118,11 +118,11 @@ namespace WinWar.Core
             }
             // The 0x2000 bit is added only to the opponent mask, so entries carrying it load for
             // the opponent slot whatever the races are.
-            int var_6 = word_52214[levelData.V_OPPONENT_RACE] | 0x2000;
-            int var_A = word_52214[levelData.V_PLAYER_RACE];
+            int opponentMask = word_52214[levelData.V_OPPONENT_RACE] | 0x2000;
+            int playerMask = word_52214[levelData.V_PLAYER_RACE];
             for (int i = 0; i < 72; i++)
             {
-                int eax = var_6 | var_A;
+                int eax = opponentMask | playerMask;
                 int val = word_52218[i];
                 // The entry matches neither side, so both of its slots are cleared.
                 if ((val & eax) == 0)
@@ -147,27 +147,27 @@ namespace WinWar.Core
 
                     eax = (word_52218[i] & 0x0FFF);
                     // The header result is passed on to w_CloneSprites below.
-                    int ebp = ResourceProc.w_ReadResourceHeader(eax, 0);
+                    int size = ResourceProc.w_ReadResourceHeader(eax, 0);
                     s_SpritesContainer old = ResourceProc.w_ExtractResource<s_SpritesContainer>();
-                    s_SpritesContainer esi = old;
+                    s_SpritesContainer opponentSprites = old;
 
-                    if ((word_52218[i] & var_6) != 0)
+                    if ((word_52218[i] & opponentMask) != 0)
                     {
                         // When both sides use the entry, the opponent slot gets the w_CloneSprites
                         // result instead of the same instance that the player slot holds.
-                        if ((word_52218[i] & var_A) != 0)
+                        if ((word_52218[i] & playerMask) != 0)
                         {
-                            esi = old.w_CloneSprites(ebp);
+                            opponentSprites = old.w_CloneSprites(size);
                         }
 
-                        V_SPRITES_TABLE[i * 2] = esi;
+                        V_SPRITES_TABLE[i * 2] = opponentSprites;
                     }
                     else
                     {
                         V_SPRITES_TABLE[i * 2] = null;
                     }
 
-                    if ((word_52218[i] & var_A) != 0)
+                    if ((word_52218[i] & playerMask) != 0)
                     {
                         V_SPRITES_TABLE[i * 2 + 1] = old;
                     }
@@ -184,14 +184,14 @@ namespace WinWar.Core
         /// Returns false only for 0x0127 outside level 0x85, 0x0129 outside 0x7D, 0x012A outside
         /// 0x7E and 0x86, and 0x0146 outside 0x8D.
         /// </summary>
-        private static bool sub_1CB04(int eax)
+        private static bool sub_1CB04(int resourceId)
         {
-            var var_2202 = LevelProc.V_COUNTERS.V_CUR_LEVEL_ID;
+            var levelId = LevelProc.V_COUNTERS.V_CUR_LEVEL_ID;
             // The equality tests must come before the range tests. Otherwise 0x0127 would pass the
             // check below 0x0128, and 0x0129 and 0x012A would pass the check below 0x0145.
-            if (eax == 0x0127)
+            if (resourceId == 0x0127)
             {
-                if (var_2202 == 0x85)
+                if (levelId == 0x85)
                 {
                     return true;
                 }
@@ -199,14 +199,14 @@ namespace WinWar.Core
                 return false;
             }
 
-            if (eax < 0x0128)
+            if (resourceId < 0x0128)
             {
                 return true;
             }
 
-            if (eax == 0x0129)
+            if (resourceId == 0x0129)
             {
-                if (var_2202 == 0x7D)
+                if (levelId == 0x7D)
                 {
                     return true;
                 }
@@ -214,9 +214,9 @@ namespace WinWar.Core
                 return false;
             }
 
-            if (eax == 0x012A)
+            if (resourceId == 0x012A)
             {
-                if (var_2202 == 0x7E || var_2202 == 0x86)
+                if (levelId == 0x7E || levelId == 0x86)
                 {
                     return true;
                 }
@@ -224,14 +224,14 @@ namespace WinWar.Core
                 return false;
             }
 
-            if (eax < 0x0145)
+            if (resourceId < 0x0145)
             {
                 return true;
             }
 
-            if (eax == 0x0146)
+            if (resourceId == 0x0146)
             {
-                if (var_2202 == 0x8D)
+                if (levelId == 0x8D)
                 {
                     return true;
                 }
@@ -262,50 +262,50 @@ namespace WinWar.Core
         {
             // The tile number is masked to 11 bits, 0 to 2047, before being scaled to the 8-byte
             // entry.
-            int eax = (tileNum & 0x7FF) * 8;
+            int entryOffset = (tileNum & 0x7FF) * 8;
             // The buffer is 256 bytes wide and offsets wrap at 65536. For example, x 3 and y 2
             // give (2 * 256 + 3) * 16 = 8240, which is row 32, column 48.
-            int esi = ((y * 256 + x) * 16) & 65535;
-            int edx = esi;
+            int cellOffset = ((y * 256 + x) * 16) & 65535;
+            int destOffset = cellOffset;
 
-            short val = dword_5858C.ReadInt16(eax);
-            eax += 2;
-            w_DrawTile8x8(new TileDescriptor(val), edx);
-            edx = (esi + 8) & 65535;
-            val = dword_5858C.ReadInt16(eax);
-            eax += 2;
-            w_DrawTile8x8(new TileDescriptor(val), edx);
+            short val = dword_5858C.ReadInt16(entryOffset);
+            entryOffset += 2;
+            w_DrawTile8x8(new TileDescriptor(val), destOffset);
+            destOffset = (cellOffset + 8) & 65535;
+            val = dword_5858C.ReadInt16(entryOffset);
+            entryOffset += 2;
+            w_DrawTile8x8(new TileDescriptor(val), destOffset);
             // 0x800 is 8 rows of 256 bytes, which reaches the lower pair of tiles.
-            edx = (esi + 0x800) & 65535;
-            val = dword_5858C.ReadInt16(eax);
-            eax += 2;
-            w_DrawTile8x8(new TileDescriptor(val), edx);
-            edx = (esi + 0x800 + 8) & 65535;
-            val = dword_5858C.ReadInt16(eax);
-            w_DrawTile8x8(new TileDescriptor(val), edx);
+            destOffset = (cellOffset + 0x800) & 65535;
+            val = dword_5858C.ReadInt16(entryOffset);
+            entryOffset += 2;
+            w_DrawTile8x8(new TileDescriptor(val), destOffset);
+            destOffset = (cellOffset + 0x800 + 8) & 65535;
+            val = dword_5858C.ReadInt16(entryOffset);
+            w_DrawTile8x8(new TileDescriptor(val), destOffset);
         }
 
         /// <summary>
         /// tile.Data is a multiple of 32, so tile.Data * 2 lands on a 64-byte tile. For example,
         /// descriptor 0x0043 gives Type 3 and source offset 0x80.
         /// </summary>
-        private static void w_DrawTile8x8(TileDescriptor tile, int edx)
+        private static void w_DrawTile8x8(TileDescriptor tile, int destOffset)
         {
-            int esi = (tile.Data * 2);
+            int srcOffset = (tile.Data * 2);
             // Type bit 1 mirrors each row left to right and bit 0 draws the rows bottom to top.
             // Both bits clear is a plain copy.
             if ((tile.Type & 3) == 0)
             {
                 for (int count = 0; count < 8; count++)
                 {
-                    int val = dword_58570.ReadInt32(esi);
-                    V_TILES_SCREEN_BUF.WriteInt32(edx, val);
-                    val = dword_58570.ReadInt32(esi + 4);
-                    V_TILES_SCREEN_BUF.WriteInt32(edx + 4, val);
-                    esi += 8;
+                    int val = dword_58570.ReadInt32(srcOffset);
+                    V_TILES_SCREEN_BUF.WriteInt32(destOffset, val);
+                    val = dword_58570.ReadInt32(srcOffset + 4);
+                    V_TILES_SCREEN_BUF.WriteInt32(destOffset + 4, val);
+                    srcOffset += 8;
                     // The destination steps one 256-byte row and wraps at 65536, the same as the
                     // cell offset.
-                    edx = (edx + 256) & 65535;
+                    destOffset = (destOffset + 256) & 65535;
                 }
             }
             else
@@ -316,18 +316,18 @@ namespace WinWar.Core
                     {
                         // Mirrors the 8-byte row: the two halves swap places and the bytes of each
                         // half are reversed.
-                        int val = dword_58570.ReadInt32(esi + 4);
+                        int val = dword_58570.ReadInt32(srcOffset + 4);
                         byte[] arr = System.BitConverter.GetBytes(val);
                         System.Array.Reverse(arr);
                         val = System.BitConverter.ToInt32(arr, 0);
-                        V_TILES_SCREEN_BUF.WriteInt32(edx, val);
-                        val = dword_58570.ReadInt32(esi);
+                        V_TILES_SCREEN_BUF.WriteInt32(destOffset, val);
+                        val = dword_58570.ReadInt32(srcOffset);
                         arr = System.BitConverter.GetBytes(val);
                         System.Array.Reverse(arr);
                         val = System.BitConverter.ToInt32(arr, 0);
-                        V_TILES_SCREEN_BUF.WriteInt32(edx + 4, val);
-                        esi += 8;
-                        edx = (edx + 256) & 65535;
+                        V_TILES_SCREEN_BUF.WriteInt32(destOffset + 4, val);
+                        srcOffset += 8;
+                        destOffset = (destOffset + 256) & 65535;
                     }
                 }
                 else
@@ -335,34 +335,34 @@ namespace WinWar.Core
                     if ((tile.Type & 2) == 0)
                     {
                         // Starts at row 7 and steps backward, which flips the tile vertically.
-                        esi += 56;//+= (7 * 8);
+                        srcOffset += 56;//+= (7 * 8);
                         for (int count = 0; count < 8; count++)
                         {
-                            int val = dword_58570.ReadInt32(esi);
-                            V_TILES_SCREEN_BUF.WriteInt32(edx, val);
-                            val = dword_58570.ReadInt32(esi + 4);
-                            V_TILES_SCREEN_BUF.WriteInt32(edx + 4, val);
-                            esi -= 8;
-                            edx = (edx + 256) & 65535;
+                            int val = dword_58570.ReadInt32(srcOffset);
+                            V_TILES_SCREEN_BUF.WriteInt32(destOffset, val);
+                            val = dword_58570.ReadInt32(srcOffset + 4);
+                            V_TILES_SCREEN_BUF.WriteInt32(destOffset + 4, val);
+                            srcOffset -= 8;
+                            destOffset = (destOffset + 256) & 65535;
                         }
                     }
                     else
                     {
-                        esi += 56; //+= (7 * 8);
+                        srcOffset += 56; //+= (7 * 8);
                         for (int count = 0; count < 8; count++)
                         {
-                            int val = dword_58570.ReadInt32(esi + 4);
+                            int val = dword_58570.ReadInt32(srcOffset + 4);
                             byte[] arr = System.BitConverter.GetBytes(val);
                             System.Array.Reverse(arr);
                             val = System.BitConverter.ToInt32(arr, 0);
-                            V_TILES_SCREEN_BUF.WriteInt32(edx, val);
-                            val = dword_58570.ReadInt32(esi);
+                            V_TILES_SCREEN_BUF.WriteInt32(destOffset, val);
+                            val = dword_58570.ReadInt32(srcOffset);
                             arr = System.BitConverter.GetBytes(val);
                             System.Array.Reverse(arr);
                             val = System.BitConverter.ToInt32(arr, 0);
-                            V_TILES_SCREEN_BUF.WriteInt32(edx + 4, val);
-                            esi -= 8;
-                            edx = (edx + 256) & 65535;
+                            V_TILES_SCREEN_BUF.WriteInt32(destOffset + 4, val);
+                            srcOffset -= 8;
+                            destOffset = (destOffset + 256) & 65535;
                         }
                     }
                 }
@@ -375,40 +375,40 @@ namespace WinWar.Core
         /// </summary>
         public static void w_DrawMapCell(int tileNum, int x, int y, int width)
         {
-            int eax = (tileNum & 0x7FF) * 8;
-            int esi = ((y * width + x) * 16);
-            int edx = esi;
+            int entryOffset = (tileNum & 0x7FF) * 8;
+            int cellOffset = ((y * width + x) * 16);
+            int destOffset = cellOffset;
 
-            short val = dword_5858C.ReadInt16(eax);
-            eax += 2;
-            w_DrawTile8x8(new TileDescriptor(val), edx, width);
-            edx = (esi + 8);
-            val = dword_5858C.ReadInt16(eax);
-            eax += 2;
-            w_DrawTile8x8(new TileDescriptor(val), edx, width);
+            short val = dword_5858C.ReadInt16(entryOffset);
+            entryOffset += 2;
+            w_DrawTile8x8(new TileDescriptor(val), destOffset, width);
+            destOffset = (cellOffset + 8);
+            val = dword_5858C.ReadInt16(entryOffset);
+            entryOffset += 2;
+            w_DrawTile8x8(new TileDescriptor(val), destOffset, width);
             // 8 * width skips 8 rows to reach the lower pair of tiles.
-            edx = (esi + 8 * width);
-            val = dword_5858C.ReadInt16(eax);
-            eax += 2;
-            w_DrawTile8x8(new TileDescriptor(val), edx, width);
-            edx = (esi + 8 * width + 8);
-            val = dword_5858C.ReadInt16(eax);
-            w_DrawTile8x8(new TileDescriptor(val), edx, width);
+            destOffset = (cellOffset + 8 * width);
+            val = dword_5858C.ReadInt16(entryOffset);
+            entryOffset += 2;
+            w_DrawTile8x8(new TileDescriptor(val), destOffset, width);
+            destOffset = (cellOffset + 8 * width + 8);
+            val = dword_5858C.ReadInt16(entryOffset);
+            w_DrawTile8x8(new TileDescriptor(val), destOffset, width);
         }
 
-        private static void w_DrawTile8x8(TileDescriptor tile, int edx, int width)
+        private static void w_DrawTile8x8(TileDescriptor tile, int destOffset, int width)
         {
-            int esi = (tile.Data * 2);
+            int srcOffset = (tile.Data * 2);
             if ((tile.Type & 3) == 0)
             {
                 for (int count = 0; count < 8; count++)
                 {
-                    int val = dword_58570.ReadInt32(esi);
-                    V_TILES_SCREEN_BUF.WriteInt32(edx, val);
-                    val = dword_58570.ReadInt32(esi + 4);
-                    V_TILES_SCREEN_BUF.WriteInt32(edx + 4, val);
-                    esi += 8;
-                    edx = edx + width;
+                    int val = dword_58570.ReadInt32(srcOffset);
+                    V_TILES_SCREEN_BUF.WriteInt32(destOffset, val);
+                    val = dword_58570.ReadInt32(srcOffset + 4);
+                    V_TILES_SCREEN_BUF.WriteInt32(destOffset + 4, val);
+                    srcOffset += 8;
+                    destOffset = destOffset + width;
                 }
             }
             else
@@ -417,52 +417,52 @@ namespace WinWar.Core
                 {
                     for (int count = 0; count < 8; count++)
                     {
-                        int val = dword_58570.ReadInt32(esi + 4);
+                        int val = dword_58570.ReadInt32(srcOffset + 4);
                         byte[] arr = System.BitConverter.GetBytes(val);
                         System.Array.Reverse(arr);
                         val = System.BitConverter.ToInt32(arr, 0);
-                        V_TILES_SCREEN_BUF.WriteInt32(edx, val);
-                        val = dword_58570.ReadInt32(esi);
+                        V_TILES_SCREEN_BUF.WriteInt32(destOffset, val);
+                        val = dword_58570.ReadInt32(srcOffset);
                         arr = System.BitConverter.GetBytes(val);
                         System.Array.Reverse(arr);
                         val = System.BitConverter.ToInt32(arr, 0);
-                        V_TILES_SCREEN_BUF.WriteInt32(edx + 4, val);
-                        esi += 8;
-                        edx = edx + width;
+                        V_TILES_SCREEN_BUF.WriteInt32(destOffset + 4, val);
+                        srcOffset += 8;
+                        destOffset = destOffset + width;
                     }
                 }
                 else
                 {
                     if ((tile.Type & 2) == 0)
                     {
-                        esi += 56;//+= (7 * 8);
+                        srcOffset += 56;//+= (7 * 8);
                         for (int count = 0; count < 8; count++)
                         {
-                            int val = dword_58570.ReadInt32(esi);
-                            V_TILES_SCREEN_BUF.WriteInt32(edx, val);
-                            val = dword_58570.ReadInt32(esi + 4);
-                            V_TILES_SCREEN_BUF.WriteInt32(edx + 4, val);
-                            esi -= 8;
-                            edx = edx + width;
+                            int val = dword_58570.ReadInt32(srcOffset);
+                            V_TILES_SCREEN_BUF.WriteInt32(destOffset, val);
+                            val = dword_58570.ReadInt32(srcOffset + 4);
+                            V_TILES_SCREEN_BUF.WriteInt32(destOffset + 4, val);
+                            srcOffset -= 8;
+                            destOffset = destOffset + width;
                         }
                     }
                     else
                     {
-                        esi += 56;//+= (7 * 8);
+                        srcOffset += 56;//+= (7 * 8);
                         for (int count = 0; count < 8; count++)
                         {
-                            int val = dword_58570.ReadInt32(esi + 4);
+                            int val = dword_58570.ReadInt32(srcOffset + 4);
                             byte[] arr = System.BitConverter.GetBytes(val);
                             System.Array.Reverse(arr);
                             val = System.BitConverter.ToInt32(arr, 0);
-                            V_TILES_SCREEN_BUF.WriteInt32(edx, val);
-                            val = dword_58570.ReadInt32(esi);
+                            V_TILES_SCREEN_BUF.WriteInt32(destOffset, val);
+                            val = dword_58570.ReadInt32(srcOffset);
                             arr = System.BitConverter.GetBytes(val);
                             System.Array.Reverse(arr);
                             val = System.BitConverter.ToInt32(arr, 0);
-                            V_TILES_SCREEN_BUF.WriteInt32(edx + 4, val);
-                            esi -= 8;
-                            edx = edx + width;
+                            V_TILES_SCREEN_BUF.WriteInt32(destOffset + 4, val);
+                            srcOffset -= 8;
+                            destOffset = destOffset + width;
                         }
                     }
                 }
@@ -502,19 +502,19 @@ namespace WinWar.Core
     {
         internal ushort Size;
         internal ushort Length;
-        internal void sub_2B8E0(int resIndex, ref WarStream edx)
+        internal void sub_2B8E0(int resIndex, ref WarStream buffer)
         {
             // The buffer is four bytes smaller than the header size, which matches the four bytes
             // read into k.
-            int eax = ResourceProc.w_ReadResourceHeader(resIndex, 0);
-            eax -= 4;
-            edx = MemoryProc.w_AllocMemoryBuf(eax);
+            int size = ResourceProc.w_ReadResourceHeader(resIndex, 0);
+            size -= 4;
+            buffer = MemoryProc.w_AllocMemoryBuf(size);
             WarStream k = ResourceProc.w_ExtractResource<WarStream>(null, 4);
             this.Size = k.ReadUInt16(0);
             Length = k.ReadUInt16(2);
             // Stored as one less than the count read. A count of 0 wraps to 65535.
             this.Length--;
-            ResourceProc.w_ExtractResource(edx);
+            ResourceProc.w_ExtractResource(buffer);
         }
     }
 }
