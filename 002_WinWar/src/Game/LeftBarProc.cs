@@ -194,14 +194,14 @@ namespace WinWar.Game {
     }
 
     private static void sub_287F0() {
-      s_Object esi = Selection.w_GetFisrtSelectedObject();
+      s_Object obj = Selection.w_GetFisrtSelectedObject();
       int i = 0;
-      while (esi != null) {
+      while (obj != null) {
         // Caches each selected object's health and mana by selection order. The arrays must be at
         // least as large as the largest selection.
-        ActionMenuProc.word_5A2B8[i] = esi.Health;
-        ActionMenuProc.word_5A260[i] = esi.Mana;
-        esi = Selection.w_GetNextSelectedObject();
+        ActionMenuProc.word_5A2B8[i] = obj.Health;
+        ActionMenuProc.word_5A260[i] = obj.Mana;
+        obj = Selection.w_GetNextSelectedObject();
         i++;
       }
     }
@@ -326,15 +326,15 @@ namespace WinWar.Game {
       }
       // Mana runs 0–255 and is scaled to a 27-pixel bar, so 128 mana gives 128*27/255 = 13 pixels.
       // The 255 cap can never trigger, because the result is at most 27.
-      int esi = V_LEFTBAT_CUR_OBJECT.Mana * 27 / 255;
-      if (esi > 255) {
-        esi = 255;
+      int width = V_LEFTBAT_CUR_OBJECT.Mana * 27 / 255;
+      if (width > 255) {
+        width = 255;
       }
-      if (esi == 0) {
-        esi = 1;
+      if (width == 0) {
+        width = 1;
       }
-      GraphProc.V_DRAW_COLOR = 223;
-      GraphProc.w_DrawRectFill(37, 9, esi, 3);
+      GraphProc.V_DRAW_COLOR = (byte)e_Colors.e_Colors_Green;
+      GraphProc.w_DrawRectFill(37, 9, width, 3);
     }
 
     private static void w_DrawBuildProgress() {
@@ -343,32 +343,32 @@ namespace WinWar.Game {
       }
       // BuildProgress runs 0–255 and is scaled to a 62-pixel bar, so 128 gives 31 pixels. Any
       // non-zero progress shows at least 1 pixel.
-      int esi = ((s_Structure)V_LEFTBAT_CUR_OBJECT).BuildProgress * 62 / 255;
-      if (esi > 255) {
-        esi = 255;
+      int width = ((s_Structure)V_LEFTBAT_CUR_OBJECT).BuildProgress * 62 / 255;
+      if (width > 255) {
+        width = 255;
       }
-      if (esi == 0) {
-        esi = 1;
+      if (width == 0) {
+        width = 1;
       }
-      GraphProc.V_DRAW_COLOR = 223;
-      GraphProc.w_DrawRectFill(4, 37, esi, 5);
+      GraphProc.V_DRAW_COLOR = (byte)e_Colors.e_Colors_Green;
+      GraphProc.w_DrawRectFill(4, 37, width, 5);
       V_COMPLETE_PERCENT_IMG.w_DrawImage(15, 37);
     }
 
     private static void w_DrawHealthBar(int x, s_Object obj, int y) {
       int esi = obj.Health;
-      int ebx = esi * 100 / ObjectStats.V_HEALTH_MAX[obj.Type];
-      if (ebx != 0) {
-        int edx = 0;
+      int percent = esi * 100 / ObjectStats.V_HEALTH_MAX[obj.Type];
+      if (percent != 0) {
+        int index = 0;
         // V_SYSTEM_COLORS holds (threshold, color) pairs checked in order. The first pair whose
         // threshold is at or below the health percentage supplies the color: 75% and above uses
         // 223, 50–74% uses 221, and anything lower stops at the 0 threshold and uses 222. The scan
-        // ends at that 0 entry only because ebx is non-zero here; the 0 threshold also keeps the
-        // index inside the array.
-        while (ebx < V_SYSTEM_COLORS[edx]) {
-          edx += 2;
+        // ends at that 0 entry only because percent is non-zero here; the 0 threshold also keeps
+        // the index inside the array.
+        while (percent < V_SYSTEM_COLORS[index]) {
+          index += 2;
         }
-        GraphProc.V_DRAW_COLOR = V_SYSTEM_COLORS[edx + 1];
+        GraphProc.V_DRAW_COLOR = V_SYSTEM_COLORS[index + 1];
         // Bar width is scaled to 27 pixels of full health. For example, 60 of 120 health gives
         // 60*27/120 = 13 pixels. A unit with any health left gets at least 1 pixel, and a computed
         // 0% draws nothing at all.
@@ -383,16 +383,16 @@ namespace WinWar.Game {
       }
     }
 
-    internal bool sub_29354(s_SysEvent eax) {
+    internal bool sub_29354(s_SysEvent sysEvent) {
       if (word_5A2D6 != 0) {
         return false;
       }
       // The hotkey is compared as (extended state << 8) | key, matching how the Hotkey values are
       // packed.
-      int esi = eax.KeyboardStateEx * 256 + eax.KeyboardState;
+      int hotkey = sysEvent.KeyboardStateEx * 256 + sysEvent.KeyboardState;
       // The game menu button hotkey works even with nothing selected; unit buttons need an owned
       // selection.
-      if (_actionMenuContainer.M_MENU_BTN[0].Hotkey == esi) {
+      if (_actionMenuContainer.M_MENU_BTN[0].Hotkey == hotkey) {
         _actionMenuContainer.M_MENU_BTN[0].OnClick(_actionMenuContainer.M_MENU_BTN[0].Param);
         return true;
       }
@@ -405,29 +405,29 @@ namespace WinWar.Game {
       if (V_LEFTBAT_CUR_OBJECT.PlayerId != 0) {
         return false;
       }
-      for (int ecx = 0; ecx < _actionMenuContainer.V_ACTION_MENUS[V_SELECTED_MENU].ItemsCount; ecx++) {
-        ActionMenus.s_ActionMenuItem edi = _actionMenuContainer.V_ACTION_MENUS[V_SELECTED_MENU].ItemsPtr[ecx];
-        if (w_CheckObjButtonVisibility(edi))
-        if (edi.Hotkey == esi) {
-          edi.OnClick(edi.Param);
+      for (int i = 0; i < _actionMenuContainer.V_ACTION_MENUS[V_SELECTED_MENU].ItemsCount; i++) {
+        ActionMenus.s_ActionMenuItem item = _actionMenuContainer.V_ACTION_MENUS[V_SELECTED_MENU].ItemsPtr[i];
+        if (w_CheckObjButtonVisibility(item))
+        if (item.Hotkey == hotkey) {
+          item.OnClick(item.Param);
           return true;
         }
       }
       return false;
     }
 
-    private void w_DrawObjButtons(s_ActionMenu esi) {
-      for (int i = 0; i < esi.ItemsCount; i++) {
+    private void w_DrawObjButtons(s_ActionMenu menu) {
+      for (int i = 0; i < menu.ItemsCount; i++) {
         bool isPressed = true;
         // A button looks pressed only while a press is in progress (word_5A2DA), the pointer is
         // over that same button, and the mouse is still inside it.
-        if (word_5A2DA == 0 || V_ACTIVE_BTN != esi.ItemsPtr[i] || !V_IS_MENU_BTN_PRESSED) {
+        if (word_5A2DA == 0 || V_ACTIVE_BTN != menu.ItemsPtr[i] || !V_IS_MENU_BTN_PRESSED) {
           isPressed = false;
         }
-        w_DrawObjButton(esi.ItemsPtr[i], isPressed);
+        w_DrawObjButton(menu.ItemsPtr[i], isPressed);
       }
-      if (esi.AdditionalProc != null && (V_LEFTBAT_CUR_OBJECT.Flags & ObjectFlags.AlreadyProduced) != 0) {
-        esi.AdditionalProc();
+      if (menu.AdditionalProc != null && (V_LEFTBAT_CUR_OBJECT.Flags & ObjectFlags.AlreadyProduced) != 0) {
+        menu.AdditionalProc();
       }
     }
 
@@ -439,58 +439,58 @@ namespace WinWar.Game {
           VideoProc.w_ImageOverImage(3, V_MENU_BTN_IMG, V_GAME_MENU_BTN_RECT, 116);
         }
       } else if (w_CheckObjButtonVisibility(menuItem)) {
-        short esi = stru_514E4[menuItem.ButtonIndex].Left;
+        short x = stru_514E4[menuItem.ButtonIndex].Left;
         // Button rectangles are in screen coordinates, and the left menu image starts at screen y
         // 72. Subtracting 72 converts a rectangle to image-local coordinates. The icon then sits 2
         // pixels inside the frame and shifts down 1 more when pressed.
-        int ecx = stru_514E4[menuItem.ButtonIndex].Top - 72;
+        int y = stru_514E4[menuItem.ButtonIndex].Top - 72;
         WarImage imgPtr = null;
         if (isPressed) {
           imgPtr = V_BUTTON_PRESSED_FRAME_IMG;
         } else {
           imgPtr = V_BUTTON_FRAME_IMG;
         }
-        VideoProc.w_DrawImageOverImage(esi, imgPtr, ecx);
-        int eax = esi + 2;
-        ecx += 2;
+        VideoProc.w_DrawImageOverImage(x, imgPtr, y);
+        int iconX = x + 2;
+        y += 2;
         if (isPressed) {
-          ecx++;
+          y++;
         }
         WarImage iconImage = new WarImage();
         ResourceProc.w_FillImageWithSprite(V_ICON_SPRITES_PTR, iconImage, menuItem.IconId);
-        VideoProc.w_DrawImageOverImage(eax, iconImage, ecx);
+        VideoProc.w_DrawImageOverImage(iconX, iconImage, y);
       }
     }
 
-    private static bool w_CheckObjButtonVisibility(ActionMenus.s_ActionMenuItem edx) {
+    private static bool w_CheckObjButtonVisibility(ActionMenus.s_ActionMenuItem menuItem) {
       // An unproduced object shows only the buttons whose allow check is w_DenyMenu, presumably
       // the cancel-construction button.
       if ((V_LEFTBAT_CUR_OBJECT.Flags & ObjectFlags.AlreadyProduced) == 0) {
-        return edx.IsAllowProc == ActionMenuProc.w_DenyMenu;
+        return menuItem.IsAllowProc == ActionMenuProc.w_DenyMenu;
       }
       // Bit 16 of BuildingFlags_old restricts the menu to the cancel-training, cancel-upgrade and
       // sub_281AC buttons while it is set.
-      if ((V_LEFTBAT_CUR_OBJECT.BuildingFlags_old & 16) != 0 && edx.IsAllowProc != ActionMenuProc.w_CanCancelTraining
-          && edx.IsAllowProc != ActionMenuProc.w_IsCancelUpgAllowed && edx.IsAllowProc != ActionMenuProc.sub_281AC) {
+      if ((V_LEFTBAT_CUR_OBJECT.BuildingFlags_old & 16) != 0 && menuItem.IsAllowProc != ActionMenuProc.w_CanCancelTraining
+          && menuItem.IsAllowProc != ActionMenuProc.w_IsCancelUpgAllowed && menuItem.IsAllowProc != ActionMenuProc.sub_281AC) {
         return false;
       }
       // The allow check receives true for units (type 31 or below) and false for structures.
-      return edx.IsAllowProc(V_LEFTBAT_CUR_OBJECT.Type <= 31);
+      return menuItem.IsAllowProc(V_LEFTBAT_CUR_OBJECT.Type <= 31);
     }
 
     internal static int sub_2941C() {
       return word_5A2D6;
     }
 
-    internal static void w_SelectObject3(s_Object edx) {
+    internal static void w_SelectObject3(s_Object obj) {
       if (word_5A2DA != 0) {
         word_5A2DA = 0;
         Core.Core.InputHandler.sub_1A328(null);
       }
-      V_LEFTBAR_PREV_OBJ = edx;
+      V_LEFTBAR_PREV_OBJ = obj;
     }
 
-    internal static void w_LeftBar_RightClick(s_SysEvent eax) {
+    internal static void w_LeftBar_RightClick(s_SysEvent sysEvent) {
       // A right click cancels, in priority order: target mode, then building placement, then the
       // current menu.
       if (ScreenModes.TargetMode.w_IsTargetMode()) {
@@ -502,7 +502,7 @@ namespace WinWar.Game {
       }
     }
 
-    internal void w_LeftBar_LeftClick(s_SysEvent eax) {
+    internal void w_LeftBar_LeftClick(s_SysEvent sysEvent) {
       if (word_5A2D6 != 0) {
         return;
       }
@@ -519,7 +519,7 @@ namespace WinWar.Game {
       word_5A2DA = 1;
       // The press only counts as "pressed" if it starts inside the button. Moving in and out
       // afterwards toggles the look through w_DrawLeftMenu.
-      if (eax.MouseX < V_ACTIVE_BTN_RECT_PTR.Left || eax.MouseX > V_ACTIVE_BTN_RECT_PTR.Right || eax.MouseY < V_ACTIVE_BTN_RECT_PTR.Top || eax.MouseY > V_ACTIVE_BTN_RECT_PTR.Bottom) {
+      if (sysEvent.MouseX < V_ACTIVE_BTN_RECT_PTR.Left || sysEvent.MouseX > V_ACTIVE_BTN_RECT_PTR.Right || sysEvent.MouseY < V_ACTIVE_BTN_RECT_PTR.Top || sysEvent.MouseY > V_ACTIVE_BTN_RECT_PTR.Bottom) {
         V_IS_MENU_BTN_PRESSED = false;
       } else {
         V_IS_MENU_BTN_PRESSED = true;
@@ -529,9 +529,9 @@ namespace WinWar.Game {
       DrawAreaProc.sub_328C0(V_ACTIVE_BTN_RECT_PTR);
     }
 
-    private void sub_28600(s_SysEvent eax) {
-      w_DrawLeftMenu(eax);
-      Core.Core.InputHandler.sub_1A328(eax);
+    private void sub_28600(s_SysEvent sysEvent) {
+      w_DrawLeftMenu(sysEvent);
+      Core.Core.InputHandler.sub_1A328(sysEvent);
       word_5A2DA = 0;
       // OnClick fires only if the mouse is released inside the button it was pressed on. The
       // button is redrawn unpressed and flushed first, so the action runs with the UI already
@@ -544,11 +544,11 @@ namespace WinWar.Game {
       }
     }
 
-    private void w_DrawLeftMenu(s_SysEvent eax) {
+    private void w_DrawLeftMenu(s_SysEvent sysEvent) {
       ParamsContainer.V_IMAGE_PTR = V_LEFT_MENU_IMG;
       // Redraws only when the inside/outside state actually changes, so the same state is not
       // repainted on every move.
-      if (eax.MouseX < V_ACTIVE_BTN_RECT_PTR.Left || eax.MouseX > V_ACTIVE_BTN_RECT_PTR.Right || eax.MouseY < V_ACTIVE_BTN_RECT_PTR.Top || eax.MouseY > V_ACTIVE_BTN_RECT_PTR.Bottom) {
+      if (sysEvent.MouseX < V_ACTIVE_BTN_RECT_PTR.Left || sysEvent.MouseX > V_ACTIVE_BTN_RECT_PTR.Right || sysEvent.MouseY < V_ACTIVE_BTN_RECT_PTR.Top || sysEvent.MouseY > V_ACTIVE_BTN_RECT_PTR.Bottom) {
         if (!V_IS_MENU_BTN_PRESSED) {
           return;
         }
@@ -618,28 +618,28 @@ namespace WinWar.Game {
       string text = string.Empty;
       if (V_LEFTBAT_CUR_OBJECT.Type >= ObjectTypes.Mud) {
         if ((V_LEFTBAT_CUR_OBJECT.BuildingFlags & BuildingFlags.Building) != 0) {
-          s_Structure spl = (s_Structure)V_LEFTBAT_CUR_OBJECT;
-          if (spl.CurrentAction == e_Action.e_Action_Train) {
+          s_Structure structure = (s_Structure)V_LEFTBAT_CUR_OBJECT;
+          if (structure.CurrentAction == e_Action.e_Action_Train) {
             // Training ids 0–31 are units and index V_TRAINING_MSG, which holds only 14 names. The
             // article comes from the table: "training a" + "n archer" gives "training an archer".
             // Id 53 is a wall.
-            if (spl.TrainingId <= 31) {
+            if (structure.TrainingId <= 31) {
               MapFrameProc.V_OBJECT_MSG = text;
-              text = "training a" + V_TRAINING_MSG[spl.TrainingId];
-            } else if (spl.TrainingId == 53) {
+              text = "training a" + V_TRAINING_MSG[structure.TrainingId];
+            } else if (structure.TrainingId == 53) {
               text = "building a wall";
             }
-          } else if (spl.CurrentAction == e_Action.e_Action_Upgrade) {
+          } else if (structure.CurrentAction == e_Action.e_Action_Upgrade) {
             // TrainingId indexes V_UPGRADE_MSG for upgrades, so it must be below 10.
-            text = V_UPGRADE_MSG[spl.TrainingId];
+            text = V_UPGRADE_MSG[structure.TrainingId];
           }
         }
         // Repair cost is one unit per 8 missing health, plus one. For example, 20 missing health
         // gives 20/8 + 1 = 3. It is shown only when nothing is being trained or researched.
-        int designValue = ObjectStats.V_HEALTH_MAX[V_LEFTBAT_CUR_OBJECT.Type] - V_LEFTBAT_CUR_OBJECT.Health;
-        if (string.IsNullOrEmpty(text) && designValue != 0) {
+        int missingHealth = ObjectStats.V_HEALTH_MAX[V_LEFTBAT_CUR_OBJECT.Type] - V_LEFTBAT_CUR_OBJECT.Health;
+        if (string.IsNullOrEmpty(text) && missingHealth != 0) {
           MapFrameProc.V_OBJECT_MSG = text;
-          text = string.Format("full repairs will cost {0} gold & lumber", designValue / 8 + 1);
+          text = string.Format("full repairs will cost {0} gold & lumber", missingHealth / 8 + 1);
         }
       } else {
         if (V_LEFTBAT_CUR_OBJECT.Type == 2 || V_LEFTBAT_CUR_OBJECT.Type == 3) {
