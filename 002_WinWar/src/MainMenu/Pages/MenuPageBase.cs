@@ -32,86 +32,86 @@ namespace WinWar.MainMenu.Pages
         /// Slot index 0..6 maps to save1..save7; linked games use ".net" so they stay apart from
         /// single-player saves.
         /// </summary>
-        public string sub_14740(int edx)
+        public string sub_14740(int slot)
         {
-            string es = ".sav";
+            string extension = ".sav";
             if (_session.V_SESSION_IS_CONNECTED || MainMenuProc.word_593D4 == 2)
             {
-                es = ".net";
+                extension = ".net";
             }
-            string fn = "save" + (edx + 1) + es;
-            return Path.Combine(ParamsContainer.V_CUR_DIRECTORY, fn);
+            string fileName = "save" + (slot + 1) + extension;
+            return Path.Combine(ParamsContainer.V_CUR_DIRECTORY, fileName);
         }
         public void sub_147A8(s_MenuResource menu)
         {
-            for (int esi = 0; esi < 7; esi += 1)
+            for (int slot = 0; slot < 7; slot += 1)
             {
-                Stream hFileName = FileProc.w_FileOpen(sub_14740(esi), "rb");
-                if (hFileName != null)
+                Stream file = FileProc.w_FileOpen(sub_14740(slot), "rb");
+                if (file != null)
                 {
-                    BinaryReader sp = new BinaryReader(hFileName);
+                    BinaryReader reader = new BinaryReader(file);
                     // Files of 44 bytes or less are treated as empty slots and their names are
                     // left as they were.
-                    if (hFileName.Length > 44)
+                    if (file.Length > 44)
                     {
                         byte[] buff = new byte[32];
-                        sp.Read(buff, 0, buff.Length);
-                        FormBase.byte_592E8[esi] = System.Text.Encoding.ASCII.GetString(buff).Split('\0')[0];
+                        reader.Read(buff, 0, buff.Length);
+                        FormBase.byte_592E8[slot] = System.Text.Encoding.ASCII.GetString(buff).Split('\0')[0];
                         // Skip 8 bytes after the 32-byte name to reach the tag, which must match
                         // for the name to show.
-                        sp.BaseStream.Position += 8;
-                        uint eax = sp.ReadUInt32();
-                        if (eax == 829579607u)
+                        reader.BaseStream.Position += 8;
+                        uint tag = reader.ReadUInt32();
+                        if (tag == 829579607u)
                         {
                             if (FormBase.V_IS_LOAD_MODE)
                             {
-                                string edi = (esi + 1) + ". " + FormBase.byte_592E8[esi];
-                                menu.field_16[esi].Text = edi;
+                                string text = (slot + 1) + ". " + FormBase.byte_592E8[slot];
+                                menu.field_16[slot].Text = text;
                             }
                             else
                             {
-                                menu.field_16[esi].Text = FormBase.byte_592E8[esi];
+                                menu.field_16[slot].Text = FormBase.byte_592E8[slot];
                             }
                         }
                     }
-                    sp.Close();
+                    reader.Close();
                 }
                 else
                 {
-                    FormBase.byte_592E8[esi] = string.Empty;
+                    FormBase.byte_592E8[slot] = string.Empty;
                 }
             }
         }
-        protected SaveFile sub_1498C(int eax, ref bool edi, int edx)
+        protected SaveFile sub_1498C(int videolayer, ref bool cancelled, int resourceId)
         {
-            MenuDelegate esi = new MenuDelegate(sub_147A8);
+            MenuDelegate readSlots = new MenuDelegate(sub_147A8);
             FormBase.V_IS_LOAD_MODE = true;
-            int ebx = w_ShowBoxPanel_veryold(edx, 23, eax, 52, new object[] { esi });
+            int slot = w_ShowBoxPanel_veryold(resourceId, 23, videolayer, 52, new object[] { readSlots });
             // Results of 7 or more mean cancel.
-            if (ebx >= 7)
+            if (slot >= 7)
             {
-                edi = true;
+                cancelled = true;
                 return null;
             }
             else
             {
-                edi = false;
+                cancelled = false;
             }
             // The client never opens the file; only the controlling side loads.
             if (_session.V_SESSION_IS_CONNECTED && !NetProc.V_NET_IS_SERVER)
                 return null;
-            if (string.IsNullOrEmpty(FormBase.byte_592E8[ebx]))
+            if (string.IsNullOrEmpty(FormBase.byte_592E8[slot]))
                 return null;
-            Stream hFileName = FileProc.w_FileOpen(sub_14740(ebx), "rb");
-            if (hFileName == null)
+            Stream file = FileProc.w_FileOpen(sub_14740(slot), "rb");
+            if (file == null)
                 return null;
-            if (hFileName.Length > 44)
+            if (file.Length > 44)
             {
-                SaveFile si = new SaveFile(hFileName);
-                if (si.ReadHeader())
-                    return si;
+                SaveFile saveFile = new SaveFile(file);
+                if (saveFile.ReadHeader())
+                    return saveFile;
             }
-            hFileName.Close();
+            file.Close();
             return null;
         }
         protected void w_ShowSystemControlMsg()
@@ -120,23 +120,23 @@ namespace WinWar.MainMenu.Pages
             {
                 ParamsContainer.V_IMAGE_PTR = MainMenuProc.V_SYS_CONTROL_IMG;
                 VideoProc.w_ClearImage(0);
-                string eax = string.Empty;
+                string text = string.Empty;
                 if (NetProc.V_NET_IS_SERVER)
                 {
-                    eax = "Your";
+                    text = "Your";
                 }
                 else
                 {
-                    eax = "Enemy";
+                    text = "Enemy";
                 }
-                eax += " system has control";
+                text += " system has control";
                 if (!NetProc.V_NET_IS_SERVER)
-                    eax += " (Ctrl-Esc to disconnect)";
+                    text += " (Ctrl-Esc to disconnect)";
                 V_CUR_FONT_PTR = V_FONT;
                 w_SetTextColor(243);
-                int ebx = w_GetTextCenterOffset(V_CUR_FONT_PTR, eax);
+                int width = w_GetTextCenterOffset(V_CUR_FONT_PTR, text);
                 // Centered on a 320-pixel line.
-                w_PrintString((320 - ebx) / 2, 0, eax);
+                w_PrintString((320 - width) / 2, 0, text);
                 VideoProc.V_VIDEOLAYERS[15].Active = true;
             }
             else
@@ -152,45 +152,45 @@ namespace WinWar.MainMenu.Pages
             }
         }
         /// <summary>
-        /// Result 7 or above sets ebp to 1; the client never writes and gets null.
+        /// Result 7 or above sets cancelled to 1; the client never writes and gets null.
         /// </summary>
-        protected SaveFile w_ShowSaveGameMenu(int videolayer, int edx, ref int ebp)
+        protected SaveFile w_ShowSaveGameMenu(int videolayer, int resourceId, ref int cancelled)
         {
             uint eax = 0;
             string edi = "1raW";
             uint esi = 0;
-            MenuDelegate ebx = new MenuDelegate(sub_147A8);
-            MenuDelegate ecx = ReadSaveNames;
-            ebp = 0;
+            MenuDelegate readSlots = new MenuDelegate(sub_147A8);
+            MenuDelegate readNames = ReadSaveNames;
+            cancelled = 0;
             FormBase.V_IS_LOAD_MODE = false;
-            int esp1 = w_ShowBoxPanel_old(edx, videolayer, 53, 23, new object[] { ebx, ecx, eax, edi, esi });
+            int slot = w_ShowBoxPanel_old(resourceId, videolayer, 53, 23, new object[] { readSlots, readNames, eax, edi, esi });
             if (_session.V_SESSION_IS_CONNECTED && !NetProc.V_NET_IS_SERVER)
             {
-                if (esp1 >= 7)
+                if (slot >= 7)
                 {
-                    ebp = 1;
+                    cancelled = 1;
                 }
                 return null;
             }
-            if (esp1 >= 7)
+            if (slot >= 7)
             {
-                ebp = 1;
+                cancelled = 1;
                 return null;
             }
-            if (string.IsNullOrEmpty(FormBase.byte_592E8[esp1]))
+            if (string.IsNullOrEmpty(FormBase.byte_592E8[slot]))
             {
                 // An empty name is replaced so the slot reads as used next time.
-                FormBase.byte_592E8[esp1] = "NO NAME";
+                FormBase.byte_592E8[slot] = "NO NAME";
             }
-            string edi2 = FormBase.byte_592E8[esp1];
+            string name = FormBase.byte_592E8[slot];
             // "wb+" overwrites the slot's file.
-            Stream eax2 = FileProc.w_FileOpen(sub_14740(esp1), "wb+");
-            if (eax2 == null)
+            Stream file = FileProc.w_FileOpen(sub_14740(slot), "wb+");
+            if (file == null)
                 return null;
-            SaveFile esp2 = new SaveFile(eax2);
-            if (esp2.WriteHeader(edi2))
-                return esp2;
-            eax2.Close();
+            SaveFile saveFile = new SaveFile(file);
+            if (saveFile.WriteHeader(name))
+                return saveFile;
+            file.Close();
             return null;
         }
     }
