@@ -20,7 +20,7 @@ namespace WinWar.MainMenu.Pages
         public MainMenuControlSetArmy(NetworkSession session) : base(session) { }
         public override void Run()
         {
-            bool eax = NetProc.V_NET_IS_SERVER;
+            bool wasServer = NetProc.V_NET_IS_SERVER;
             // Fill the total strings before the panel first shows.
             CountArmyTotals(GameProc.dword_51660.ToList().Cast<object>().ToList());
             if (_session.V_SESSION_IS_CONNECTED)
@@ -71,7 +71,7 @@ namespace WinWar.MainMenu.Pages
                     if (word_593CE == false)
                         break;
                 }
-                if (NetProc.V_NET_IS_SERVER != eax)
+                if (NetProc.V_NET_IS_SERVER != wasServer)
                 {
                     NetProc.V_NET_IS_SERVER = !NetProc.V_NET_IS_SERVER;
                     w_ShowSystemControlMsg();
@@ -88,104 +88,104 @@ namespace WinWar.MainMenu.Pages
         /// <summary>
         /// Totals per side, counting each of the seven entries above 1; e.g. 3,1,1,1,1,1,1 gives 2.
         /// </summary>
-        void CountArmyTotals(List<object> edx)
+        void CountArmyTotals(List<object> args)
         {
-            int eax = 0;
-            int ebx;
-            for (int esi = 0; esi < 7; esi += 1)
+            int total = 0;
+            int count;
+            for (int i = 0; i < 7; i += 1)
             {
-                ebx = (int)edx[esi];
-                if (ebx > 1)
-                    eax += ebx - 1;
+                count = (int)args[i];
+                if (count > 1)
+                    total += count - 1;
             }
-            V_STRING_BUFFER2 = eax.ToString();
-            eax = 0;
-            for (int esi = 0; esi < 7; esi += 1)
+            V_STRING_BUFFER2 = total.ToString();
+            total = 0;
+            for (int i = 0; i < 7; i += 1)
             {
-                ebx = (int)edx[esi + 7];
-                if (ebx > 1)
-                    eax += ebx - 1;
+                count = (int)args[i + 7];
+                if (count > 1)
+                    total += count - 1;
             }
-            V_STRING_BUFFER3 = eax.ToString();
+            V_STRING_BUFFER3 = total.ToString();
             // As the panel's click proc, the totals it shows (arguments 14 and 15) follow.
-            if (edx.Count > 15)
+            if (args.Count > 15)
             {
-                edx[14] = V_STRING_BUFFER2;
-                edx[15] = V_STRING_BUFFER3;
+                args[14] = V_STRING_BUFFER2;
+                args[15] = V_STRING_BUFFER3;
             }
         }
         void ShowArmyPanel()
         {
-            object[] esp = new object[19];
+            object[] args = new object[19];
             for (int i = 0; i < GameProc.dword_51660.Length; i++)
-                esp[i] = GameProc.dword_51660[i];
-            esp[14] = V_STRING_BUFFER2;
-            esp[15] = V_STRING_BUFFER3;
-            esp[16] = new MenuDelegate(ToggleRaceImage);
-            esp[17] = new MenuDelegate(w_SetArmyVerticalText);
-            esp[18] = new ParamsDelegate(CountArmyTotals);
-            int ebp = 0;
+                args[i] = GameProc.dword_51660[i];
+            args[14] = V_STRING_BUFFER2;
+            args[15] = V_STRING_BUFFER3;
+            args[16] = new MenuDelegate(ToggleRaceImage);
+            args[17] = new MenuDelegate(w_SetArmyVerticalText);
+            args[18] = new ParamsDelegate(CountArmyTotals);
+            int panelId = 0;
             if (_session.V_SESSION_IS_CONNECTED)
             {
                 if (_session.V_SESSION_IS_SERVER)
                 {
                     // Linked panel id is 398 + 2*left race + right race, with the host's race on
                     // the left; 402 is used offline.
-                    ebp = 398 + V_LEVEL_DATA.V_PLAYER_RACE * 2 + V_LEVEL_DATA.V_OPPONENT_RACE;
+                    panelId = 398 + V_LEVEL_DATA.V_PLAYER_RACE * 2 + V_LEVEL_DATA.V_OPPONENT_RACE;
                 }
                 else
                 {
-                    ebp = 398 + V_LEVEL_DATA.V_OPPONENT_RACE * 2 + V_LEVEL_DATA.V_PLAYER_RACE;
+                    panelId = 398 + V_LEVEL_DATA.V_OPPONENT_RACE * 2 + V_LEVEL_DATA.V_PLAYER_RACE;
                 }
             }
             else
             {
-                ebp = 402;
+                panelId = 402;
             }
             if (V_SET_ARMY_IS_HIDDEN)
             {
                 SetImageArea();
             }
-            if (w_ShowBoxPanel_old(ebp, 16, 0, 70, esp) == 0)
+            if (w_ShowBoxPanel_old(panelId, 16, 0, 70, args) == 0)
             {
                 // Any change among the 14 counts triggers the total check.
-                bool eax = false;
+                bool changed = false;
                 for (int i = 0; i < GameProc.dword_51660.Length; i++)
                 {
-                    if ((int)esp[i] != GameProc.dword_51660[i])
+                    if ((int)args[i] != GameProc.dword_51660[i])
                     {
-                        eax = true;
+                        changed = true;
                         break;
                     }
                 }
-                if (eax)
+                if (changed)
                 {
-                    int ebp2 = 0, edi;
-                    for (int esi = 0; esi < 7; esi += 1)
+                    int firstTotal = 0, secondTotal;
+                    for (int entry = 0; entry < 7; entry += 1)
                     {
-                        int ebx = (int)esp[esi];
-                        if (ebx > 1)
+                        int count = (int)args[entry];
+                        if (count > 1)
                         {
-                            ebp2 += ebx - 1;
+                            firstTotal += count - 1;
                         }
                     }
-                    edi = 0;
-                    for (int esi = 0; esi < 7; esi += 1)
+                    secondTotal = 0;
+                    for (int entry = 0; entry < 7; entry += 1)
                     {
-                        int ebx = (int)esp[esi + 7];
-                        if (ebx > 1)
-                            edi += ebx - 1;
+                        int count = (int)args[entry + 7];
+                        if (count > 1)
+                            secondTotal += count - 1;
                     }
                     // A zero total for the first side is always refused; for the second side only
                     // when linked.
-                    if (ebp2 == 0 || (edi == 0 && _session.V_SESSION_IS_CONNECTED))
+                    if (firstTotal == 0 || (secondTotal == 0 && _session.V_SESSION_IS_CONNECTED))
                     {
                         w_ShowBoxPanel_old(374, 17, 16, 70, new object[] { "Army total was zero!\nThe changes could not be made." });
                     }
                     else
                     {
                         for (int i = 0; i < GameProc.dword_51660.Length; i++)
-                            GameProc.dword_51660[i] = (int)esp[i];
+                            GameProc.dword_51660[i] = (int)args[i];
                         word_593CE = true;
                     }
                     // Page 5 is set after any edit, even a refused one, but only an applied edit
