@@ -16,25 +16,23 @@ namespace WinWar.Core
         internal static int V_IS_FADE_FREE = 0;
 
         /// <summary>
-        /// Registers edx colours starting at index eax, which is 3 * edx bytes from byte offset 3 *
-        /// eax. For example, eax = 16 and edx = 4 copies bytes 48 to 59.
+        /// Registers colorCount colours starting at index firstColor, which is 3 * colorCount bytes
+        /// from byte offset 3 * firstColor. For example, firstColor = 16 and colorCount = 4 copies
+        /// bytes 48 to 59.
         /// </summary>
-        public static void w_RegisterPalette(int eax, WarStream ebx, int edx)
+        public static void w_RegisterPalette(int firstColor, WarStream palette, int colorCount)
         {
-            int i;
-            int count;
-            int edx2 = edx * 3;
+            int offset;
+            int byteCount = colorCount * 3;
 
-            i = eax;
-            count = eax * 3;
-            SystemProc.ArrayCopy(ebx, count, V_SYS_PALETTE1, count, edx2);
-            SystemProc.ArrayCopy(ebx, count, V_SYS_PALETTE2, count, edx2);
-            edx2 = i;
-            ebx.Position = count;
-            w_RegisterSysPalette(ebx, edx2, edx);
+            offset = firstColor * 3;
+            SystemProc.ArrayCopy(palette, offset, V_SYS_PALETTE1, offset, byteCount);
+            SystemProc.ArrayCopy(palette, offset, V_SYS_PALETTE2, offset, byteCount);
+            palette.Position = offset;
+            w_RegisterSysPalette(palette, firstColor, colorCount);
         }
 
-        internal static void w_FadeIn(int edi)
+        internal static void w_FadeIn(int steps)
         {
             // Saves the current palette as the fade target, then shows all black before the screen
             // is redrawn, so the image never appears at full brightness.
@@ -44,26 +42,26 @@ namespace WinWar.Core
             VideoProc.V_VIDEOLAYERS[2].Active = false;
             VideoProc.w_ProcessScreenImages();
 
-            // Steps run from 0 to edi inclusive, so the last step lands exactly on the target. edi
-            // must not be 0, because it is the divisor.
-            for (int i = 0; i <= edi; i++)
+            // Steps run from 0 to steps inclusive, so the last step lands exactly on the target.
+            // steps must not be 0, because it is the divisor.
+            for (int i = 0; i <= steps; i++)
             {
-                w_MakeFadeEffect(0, i, edi, 255);
+                w_MakeFadeEffect(0, i, steps, 255);
             }
 
             V_IS_FADE_FREE = 0;
         }
 
-        internal static void w_FadeOut(int edi)
+        internal static void w_FadeOut(int steps)
         {
             // Fades from the current palette toward black, then restores SYS_PALETTE1 after the
             // redraw.
             SystemProc.ArrayCopy(V_SYS_PALETTE2, V_SYS_PALETTE1, 768);
             SystemProc.memset_(V_PALETTE2, 768, 0);
 
-            for (int i = 0; i <= edi; i++)
+            for (int i = 0; i <= steps; i++)
             {
-                w_MakeFadeEffect(0, i, edi, 255);
+                w_MakeFadeEffect(0, i, steps, 255);
             }
 
             VideoProc.V_VIDEOLAYERS[2].Active = true;
@@ -73,48 +71,44 @@ namespace WinWar.Core
         }
 
         /// <summary>
-        /// Linear blend: src + (dst - src) * ebx / ecx per channel. For example, src 200, dst 0,
+        /// Linear blend: src + (dst - src) * step / steps per channel. For example, src 200, dst 0,
         /// step 1 of 4 gives 200 - 50 = 150.
         /// </summary>
-        internal static void w_MakeFadeEffect(int colorStart, int ebx, int ecx, int colorEnd)
+        internal static void w_MakeFadeEffect(int colorStart, int step, int steps, int colorEnd)
         {
-            int ecx2;
-            int colorStart2 = colorStart;
-            int colorEnd2 = colorEnd;
-            int ebx2 = ebx;
-            int ecx3 = ecx;
+            int delta;
 
-            for (int i = colorStart; i <= colorEnd2; i++)
+            for (int i = colorStart; i <= colorEnd; i++)
             {
-                ebx = i * 3;
-                ecx2 = ebx2;
-                ecx = (V_PALETTE2.Body[ebx] - V_SYS_PALETTE1.Body[ebx]) * ecx2 / ecx3;
-                V_SYS_PALETTE2.Body[ebx] = (byte)(V_SYS_PALETTE1.Body[ebx] + ecx);
-                ecx = (V_PALETTE2.Body[ebx + 1] - V_SYS_PALETTE1.Body[ebx + 1]) * ecx2 / ecx3;
-                V_SYS_PALETTE2.Body[ebx + 1] = (byte)(V_SYS_PALETTE1.Body[ebx + 1] + ecx);
-                ecx = (V_PALETTE2.Body[ebx + 2] - V_SYS_PALETTE1.Body[ebx + 2]) * ecx2 / ecx3;
-                V_SYS_PALETTE2.Body[ebx + 2] = (byte)(V_SYS_PALETTE1.Body[ebx + 2] + ecx);
+                int offset = i * 3;
+                delta = (V_PALETTE2.Body[offset] - V_SYS_PALETTE1.Body[offset]) * step / steps;
+                V_SYS_PALETTE2.Body[offset] = (byte)(V_SYS_PALETTE1.Body[offset] + delta);
+                delta = (V_PALETTE2.Body[offset + 1] - V_SYS_PALETTE1.Body[offset + 1]) * step / steps;
+                V_SYS_PALETTE2.Body[offset + 1] = (byte)(V_SYS_PALETTE1.Body[offset + 1] + delta);
+                delta = (V_PALETTE2.Body[offset + 2] - V_SYS_PALETTE1.Body[offset + 2]) * step / steps;
+                V_SYS_PALETTE2.Body[offset + 2] = (byte)(V_SYS_PALETTE1.Body[offset + 2] + delta);
             }
 
-            V_SYS_PALETTE2.Position = colorStart2 * 3;
-            w_RegisterSysPalette(V_SYS_PALETTE2, colorStart2, colorEnd2 - colorStart2 + 1);
+            V_SYS_PALETTE2.Position = colorStart * 3;
+            w_RegisterSysPalette(V_SYS_PALETTE2, colorStart, colorEnd - colorStart + 1);
         }
 
         /// <summary>
-        /// Sends arg_8 triples from arg_0.Position to the video palette, starting at colour arg_4.
-        /// arg_8 must be at least 1, because a count of 0 never reaches 0 again in the do-while.
+        /// Sends colorCount triples from palette.Position to the video palette, starting at colour
+        /// firstColor. colorCount must be at least 1, because a count of 0 never reaches 0 again in
+        /// the do-while.
         /// </summary>
-        internal static void w_RegisterSysPalette(WarStream arg_0, int arg_4, int arg_8)
+        internal static void w_RegisterSysPalette(WarStream palette, int firstColor, int colorCount)
         {
-            VideoPalette.Instance.SetIndex(arg_4);
-            int count = arg_8 * 3;
-            int stream_pos = arg_0.Position;
+            VideoPalette.Instance.SetIndex(firstColor);
+            int count = colorCount * 3;
+            int position = palette.Position;
 
             do
             {
-                var s = arg_0.Body[stream_pos];
-                stream_pos++;
-                VideoPalette.Instance.WriteVal(s);
+                var value = palette.Body[position];
+                position++;
+                VideoPalette.Instance.WriteVal(value);
                 count--;
             } while (count != 0);
         }
@@ -125,8 +119,8 @@ namespace WinWar.Core
         /// </summary>
         internal static void sub_33324()
         {
-            int dword_32F77 = 0;
-            int dword_32F74 = 256;
+            int lastColor = 0;
+            int firstColor = 256;
 
             for (int i = 0; i < 16; i++)
             {
@@ -176,27 +170,27 @@ namespace WinWar.Core
                         V_SYS_PALETTE2.WriteByte(c + 2, tmpBuffer[2]);
                     }
 
-                    if (dword_32F77 < animation.EndColor)
+                    if (lastColor < animation.EndColor)
                     {
-                        dword_32F77 = animation.EndColor;
+                        lastColor = animation.EndColor;
                     }
 
-                    if (dword_32F74 > animation.StartColor)
+                    if (firstColor > animation.StartColor)
                     {
-                        dword_32F74 = animation.StartColor;
+                        firstColor = animation.StartColor;
                     }
                 }
             }
 
             // Nothing changed this tick, so the hardware palette is left alone.
-            if (dword_32F74 > dword_32F77) { return; }
+            if (firstColor > lastColor) { return; }
 
-            int count = dword_32F77 - dword_32F74 + 1;
-            V_SYS_PALETTE2.Position = dword_32F74 * 3;
-            w_RegisterSysPalette(V_SYS_PALETTE2, dword_32F74, count);
+            int count = lastColor - firstColor + 1;
+            V_SYS_PALETTE2.Position = firstColor * 3;
+            w_RegisterSysPalette(V_SYS_PALETTE2, firstColor, count);
         }
 
-        private static void sub_33220(int eax)
+        private static void sub_33220(int index)
         {
         }
     }
