@@ -17,59 +17,59 @@ namespace WinWar.Game.GameObjects {
             private s_Object[] V_MAP_OBJECT_LIST = new s_Object[200];
 
             internal void w_SortList_Add(s_Object newObject) {
-                Int32 v1 = 0;
+                Int32 index = 0;
                 if (V_MAP_OBJECT_LIST[0] != null) {
                     while (true) {
-                        s_Object ecx = V_MAP_OBJECT_LIST[v1];
-                        Int64 fl_34 = 0;
-                        if ((ecx.Flags & ObjectFlags.Inactive207) != 0) {
-                            fl_34 = 0;
+                        s_Object listed = V_MAP_OBJECT_LIST[index];
+                        Int64 listedRow = 0;
+                        if ((listed.Flags & ObjectFlags.Inactive207) != 0) {
+                            listedRow = 0;
                         } else {
-                            fl_34 = ecx.MapY;
+                            listedRow = listed.MapY;
                         }
-                        Int64 fl_31 = 0;
+                        Int64 newRow = 0;
                         if ((newObject.Flags & ObjectFlags.Inactive207) != 0) {
-                            fl_31 = 0;
+                            newRow = 0;
                         } else {
-                            fl_31 = newObject.MapY;
+                            newRow = newObject.MapY;
                         }
                         // The new object goes before the first object whose row is not lower.
                         // Later ones are shifted up one slot by swapping them through until the
                         // null.
-                        if (fl_31 <= fl_34) {
+                        if (newRow <= listedRow) {
                             do {
-                                s_Object temp = V_MAP_OBJECT_LIST[v1];
-                                V_MAP_OBJECT_LIST[v1++] = newObject;
+                                s_Object temp = V_MAP_OBJECT_LIST[index];
+                                V_MAP_OBJECT_LIST[index++] = newObject;
                                 newObject = temp;
-                            } while (V_MAP_OBJECT_LIST[v1] != null);
+                            } while (V_MAP_OBJECT_LIST[index] != null);
                             break;
                         }
-                        v1++;
-                        if (V_MAP_OBJECT_LIST[v1] == null) {
+                        index++;
+                        if (V_MAP_OBJECT_LIST[index] == null) {
                             break;
                         }
                     }
                 }
                 // The terminator is written after the last position, so adding to an empty list
                 // gives list[0] = obj and list[1] = null.
-                V_MAP_OBJECT_LIST[v1 + 1] = null;
-                V_MAP_OBJECT_LIST[v1] = newObject;
+                V_MAP_OBJECT_LIST[index + 1] = null;
+                V_MAP_OBJECT_LIST[index] = newObject;
             }
 
             internal void w_SortList_Remove(s_Object obj) {
-                Int32 v1 = 0;
-                while (V_MAP_OBJECT_LIST[v1] != null) {
+                Int32 index = 0;
+                while (V_MAP_OBJECT_LIST[index] != null) {
                     // Matched by reference; only the first occurrence is removed and the rest are
                     // shifted down.
-                    if (V_MAP_OBJECT_LIST[v1] == obj) {
-                        while (V_MAP_OBJECT_LIST[v1 + 1] != null) {
-                            V_MAP_OBJECT_LIST[v1] = V_MAP_OBJECT_LIST[v1 + 1];
-                            v1++;
+                    if (V_MAP_OBJECT_LIST[index] == obj) {
+                        while (V_MAP_OBJECT_LIST[index + 1] != null) {
+                            V_MAP_OBJECT_LIST[index] = V_MAP_OBJECT_LIST[index + 1];
+                            index++;
                         }
-                        V_MAP_OBJECT_LIST[v1] = null;
+                        V_MAP_OBJECT_LIST[index] = null;
                         break;
                     }
-                    v1++;
+                    index++;
                 }
             }
 
@@ -78,43 +78,43 @@ namespace WinWar.Game.GameObjects {
             /// rows that changed after insertion.
             /// </summary>
             internal void w_SortList_Sort() {
-                Int32 v1 = 0;
-                while (v1 + 1 < V_MAP_OBJECT_LIST.Length && V_MAP_OBJECT_LIST[v1] != null && V_MAP_OBJECT_LIST[v1+1] != null) {
-                    Int64 fl_25 = 0;
-                    if ((V_MAP_OBJECT_LIST[v1+1].Flags & ObjectFlags.Inactive207) == 0) {
-                        fl_25 = V_MAP_OBJECT_LIST[v1+1].MapY;
+                Int32 index = 0;
+                while (index + 1 < V_MAP_OBJECT_LIST.Length && V_MAP_OBJECT_LIST[index] != null && V_MAP_OBJECT_LIST[index+1] != null) {
+                    Int64 nextRow = 0;
+                    if ((V_MAP_OBJECT_LIST[index+1].Flags & ObjectFlags.Inactive207) == 0) {
+                        nextRow = V_MAP_OBJECT_LIST[index+1].MapY;
                     }
-                    Int64 fl_30 = 0;
-                    if ((V_MAP_OBJECT_LIST[v1].Flags & ObjectFlags.Inactive207) == 0) {
-                        fl_30 = V_MAP_OBJECT_LIST[v1].MapY;
+                    Int64 row = 0;
+                    if ((V_MAP_OBJECT_LIST[index].Flags & ObjectFlags.Inactive207) == 0) {
+                        row = V_MAP_OBJECT_LIST[index].MapY;
                     }
-                    if (fl_25 < fl_30) {
-                        Int32 v2 = v1;
-                        while (fl_25 < fl_30) {
-                            s_Object temp = V_MAP_OBJECT_LIST[v2 + 1];
-                            V_MAP_OBJECT_LIST[v2 + 1] = V_MAP_OBJECT_LIST[v2];
-                            V_MAP_OBJECT_LIST[v2] = temp;
-                            v2--;
+                    if (nextRow < row) {
+                        Int32 back = index;
+                        while (nextRow < row) {
+                            s_Object temp = V_MAP_OBJECT_LIST[back + 1];
+                            V_MAP_OBJECT_LIST[back + 1] = V_MAP_OBJECT_LIST[back];
+                            V_MAP_OBJECT_LIST[back] = temp;
+                            back--;
                             // Stops once the element has reached slot 0.
-                            if (v2 < 0)
+                            if (back < 0)
                                 break;
-                            fl_25 = 0;
-                            if ((V_MAP_OBJECT_LIST[v2 + 1].Flags & ObjectFlags.Inactive207) == 0) {
-                                fl_25 = V_MAP_OBJECT_LIST[v2 + 1].MapY;
+                            nextRow = 0;
+                            if ((V_MAP_OBJECT_LIST[back + 1].Flags & ObjectFlags.Inactive207) == 0) {
+                                nextRow = V_MAP_OBJECT_LIST[back + 1].MapY;
                             }
-                            fl_30 = 0;
-                            if ((V_MAP_OBJECT_LIST[v2].Flags & ObjectFlags.Inactive207) == 0) {
-                                fl_30 = V_MAP_OBJECT_LIST[v2].MapY;
+                            row = 0;
+                            if ((V_MAP_OBJECT_LIST[back].Flags & ObjectFlags.Inactive207) == 0) {
+                                row = V_MAP_OBJECT_LIST[back].MapY;
                             }
                         }
                     }
-                    v1++;
+                    index++;
                 }
             }
 
             public void Clear() {
-                for (Int32 v1 = 0; v1 < V_MAP_OBJECT_LIST.Length; v1++) {
-                    V_MAP_OBJECT_LIST[v1] = null;
+                for (Int32 index = 0; index < V_MAP_OBJECT_LIST.Length; index++) {
+                    V_MAP_OBJECT_LIST[index] = null;
                 }
             }
 
