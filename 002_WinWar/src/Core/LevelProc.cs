@@ -35,20 +35,20 @@ namespace WinWar.Core
         }
 
         /// <summary>
-        /// Loads a mission from the save stream when esi is non-null, otherwise from level
+        /// Loads a mission from the save stream when saveFile is non-null, otherwise from level
         /// resources. The save is read strictly in order: preferences, level data, counters, then
         /// map buffers, objects, bullets and heap. Any change to the order of reads here or in the
         /// called loaders breaks existing save files.
         /// </summary>
-        internal void w_LoadLevelData(SaveFile esi)
+        internal void w_LoadLevelData(SaveFile saveFile)
         {
             int num = 0;
             V_IS_LEVEL_LOADING = true;
-            if (esi != null)
+            if (saveFile != null)
             {
-                esi.w_SaveFile_Read(MainProc.V_PREFERENCES, MainProc.V_PREFERENCES.Size);
-                esi.w_SaveFile_Read(V_LEVEL_DATA, V_LEVEL_DATA.Size);
-                esi.w_SaveFile_Read(V_COUNTERS, V_COUNTERS.Size);
+                saveFile.w_SaveFile_Read(MainProc.V_PREFERENCES, MainProc.V_PREFERENCES.Size);
+                saveFile.w_SaveFile_Read(V_LEVEL_DATA, V_LEVEL_DATA.Size);
+                saveFile.w_SaveFile_Read(V_COUNTERS, V_COUNTERS.Size);
                 WinWar.Core.Controls.GameMenu.GameMenuOptions.w_SetVolume(MainProc.V_PREFERENCES.MusicLevel, MainProc.V_PREFERENCES.SoundLevel);
                 // Reseeding from the saved seed makes a loaded game continue the same random
                 // sequence it had when saved.
@@ -115,27 +115,27 @@ namespace WinWar.Core
             MapResources.sub_2B91C(V_LEVEL_DATA);
             // Counters are reset only for a fresh mission. A loaded game keeps the counters it
             // read from the save.
-            if (esi == null)
+            if (saveFile == null)
             {
                 w_ResetCounters();
             }
-            w_LoadLevelResources(esi);
+            w_LoadLevelResources(saveFile);
             SpritesAnimation.w_LoadSpeedData();
             MapResources.sub_1CB90(V_LEVEL_DATA);
             // Passing true keeps the statistics restored from the save and clears only the
             // per-player tallies that are rebuilt from the objects.
-            w_InitData(esi != null);
-            sub_2D4B8(esi);
-            V_LEVEL_DATA.Heap.w_ReadLevelHeap(esi);
-            if (esi != null)
+            w_InitData(saveFile != null);
+            sub_2D4B8(saveFile);
+            V_LEVEL_DATA.Heap.w_ReadLevelHeap(saveFile);
+            if (saveFile != null)
             {
                 // Called only after every block of the save has been read.
-                esi.sub_249E0();
+                saveFile.sub_249E0();
             }
             // A fresh custom map centres the view on a unit of player 0, since the level's own
             // scroll position does not apply to a randomly chosen map. The view stays where it was
             // if player 0 has no active object.
-            if (V_COUNTERS.IsCustomMap != 0 && esi == null)
+            if (V_COUNTERS.IsCustomMap != 0 && saveFile == null)
             {
                 Point point = new Point();
                 sub_1B12C(point);
@@ -274,17 +274,17 @@ namespace WinWar.Core
         /// fresh mission. It also recomputes sprite sizes for the 52 object types from their stat
         /// sizes times 8, for example 2x2 becomes 16x16.
         /// </summary>
-        public static void sub_2D4B8(SaveFile ecx)
+        public static void sub_2D4B8(SaveFile saveFile)
         {
             LevelProc.byte_5A7C9 = 0;
             SortedList.Clear();
             ActionProc.V_CUR_ACTION = 0;
             GameProc.V_ACTION = 0;
-            if (ecx != null)
+            if (saveFile != null)
             {
-                ecx.w_SaveFile_Read(LevelProc.V_OBJECTS_PTR, LevelProc.V_OBJECTS_PTR.Size);
+                saveFile.w_SaveFile_Read(LevelProc.V_OBJECTS_PTR, LevelProc.V_OBJECTS_PTR.Size);
                 LevelProc.V_OBJECTS_PTR.sub_24AA8(false);
-                ecx.w_SaveFile_Read(BulletsContainer.V_BULLETS_PTR, BulletsContainer.V_BULLETS_PTR.Size);
+                saveFile.w_SaveFile_Read(BulletsContainer.V_BULLETS_PTR, BulletsContainer.V_BULLETS_PTR.Size);
                 BulletsContainer.sub_24B88(false);
                 // In a saved game, bullet slots 0 and 1 hold the building smoke and fire effects.
                 // The fresh path puts them there as well, because those are the first two free
@@ -358,7 +358,7 @@ namespace WinWar.Core
         /// from resources. This must run after V_LEVEL_DATA is final, because it reads its resource
         /// ids.
         /// </summary>
-        internal void w_LoadLevelResources(SaveFile esi)
+        internal void w_LoadLevelResources(SaveFile saveFile)
         {
             Selection.V_ACTION_MOUSE_CURSOR = MouseTypes.Arrow;
             SelectionFrame.V_IS_SELECTION_FRAME = false;
@@ -399,13 +399,13 @@ namespace WinWar.Core
             VideoProc.V_VIDEOLAYERS[22].ImagePtr = null;
             VideoProc.V_VIDEOLAYERS[22].ProcessProc = MapControl.w_ProccessMapScr;
             VideoProc.V_VIDEOLAYERS[22].Active_old = 1;
-            if (esi != null)
+            if (saveFile != null)
             {
-                esi.w_SaveFile_Read(V_MAP_TILES, V_MAP_TILES.Size);
-                esi.w_SaveFile_Read(V_LOGIC_MAP_PTR, V_LOGIC_MAP_PTR.Size);
-                esi.w_SaveFile_Read(V_OBJECT_MAP_PTR, V_OBJECT_MAP_PTR.Size);
+                saveFile.w_SaveFile_Read(V_MAP_TILES, V_MAP_TILES.Size);
+                saveFile.w_SaveFile_Read(V_LOGIC_MAP_PTR, V_LOGIC_MAP_PTR.Size);
+                saveFile.w_SaveFile_Read(V_OBJECT_MAP_PTR, V_OBJECT_MAP_PTR.Size);
                 V_OBJECT_MAP_PTR.sub_24A68();
-                esi.w_SaveFile_Read(V_MAP_VISIBILITY, V_MAP_VISIBILITY.Size);
+                saveFile.w_SaveFile_Read(V_MAP_VISIBILITY, V_MAP_VISIBILITY.Size);
             }
             else
             {
@@ -430,7 +430,7 @@ namespace WinWar.Core
             ScrollProc.w_SetMapScrollPos(LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X, LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y);
         }
 
-        internal static void w_InitData(bool ecx)
+        internal static void w_InitData(bool isLoaded)
         {
             for (int i = 0; i < 5; i++)
             {
@@ -448,7 +448,7 @@ namespace WinWar.Core
                 GameProc.V_PEASANT_CNT[i] = 0;
                 GameProc.V_NEUTRAL_UNIT_CNT[i] = 0;
                 GameProc.V_MAGIC_UNIT_CNT[i] = 0;
-                if (!ecx)
+                if (!isLoaded)
                 {
                     V_COUNTERS.TownHallPos[i].X = 0;
                     V_COUNTERS.TownHallPos[i].Y = 0;
@@ -548,12 +548,12 @@ namespace WinWar.Core
             return V_LOGOUNIT_IS_KEY_PRESSED == 1;
         }
 
-        private void w_LogoUnit_TimerEvt(Core.Events.s_SysEvent eax)
+        private void w_LogoUnit_TimerEvt(Core.Events.s_SysEvent sysEvent)
         {
             V_WAIT_KEY_COUNTER--;
         }
 
-        private void w_LogoUnit_MouseClickEvt(Core.Events.s_SysEvent eax)
+        private void w_LogoUnit_MouseClickEvt(Core.Events.s_SysEvent sysEvent)
         {
             V_LOGOUNIT_IS_KEY_PRESSED = 1;
         }
@@ -660,10 +660,10 @@ namespace WinWar.Core
             }
         }
 
-        private static void w_ChangeMouseButtonState(ushort eax, ushort edx)
+        private static void w_ChangeMouseButtonState(ushort senderId, ushort listener)
         {
-            V_MOUSE_BUTTON_EVENT.SenderId = eax;
-            V_MOUSE_BUTTON_EVENT.field_2 = edx;
+            V_MOUSE_BUTTON_EVENT.SenderId = senderId;
+            V_MOUSE_BUTTON_EVENT.field_2 = listener;
             EventProc.Instance.w_SetSysEvent(V_MOUSE_BUTTON_EVENT);
         }
 
@@ -671,26 +671,26 @@ namespace WinWar.Core
         /// Nothing happens when the cursor is already the requested one. That is why initialisation
         /// first sets the index to Empty, which forces the first change.
         /// </summary>
-        internal static void w_SetMouseCursor(MouseTypes eax)
+        internal static void w_SetMouseCursor(MouseTypes mouseType)
         {
-            if (V_CURSOR_INDEX != eax)
+            if (V_CURSOR_INDEX != mouseType)
             {
-                V_CURSOR_INDEX = eax;
-                sub_317B0(V_CURSORS[(int)eax]);
+                V_CURSOR_INDEX = mouseType;
+                sub_317B0(V_CURSORS[(int)mouseType]);
             }
         }
 
-        private static void sub_317B0(s_Cursor edx)
+        private static void sub_317B0(s_Cursor cursor)
         {
             VideoProc.V_VIDEOLAYERS[V_MOUSE_VIDEOLAYER].w_ExtendDrawAreaIfNeeded();
-            VideoProc.V_CURSOR_2.PosX = edx.PosX;
-            VideoProc.V_CURSOR_2.PosY = edx.PosY;
-            VideoProc.V_CURSOR_2.BodyPtr.SizeX = edx.BodyPtr.SizeX;
-            VideoProc.V_CURSOR_2.BodyPtr.SizeY = edx.BodyPtr.SizeY;
-            VideoProc.V_CURSOR_2.BodyPtr.BodyPtr = edx.BodyPtr.BodyPtr;
-            VideoProc.V_VIDEOLAYERS[V_MOUSE_VIDEOLAYER].ImagePtr = edx.BodyPtr;
-            VideoProc.V_VIDEOLAYERS[V_MOUSE_VIDEOLAYER].SizeX = edx.BodyPtr.SizeX;
-            VideoProc.V_VIDEOLAYERS[V_MOUSE_VIDEOLAYER].SizeY = edx.BodyPtr.SizeY;
+            VideoProc.V_CURSOR_2.PosX = cursor.PosX;
+            VideoProc.V_CURSOR_2.PosY = cursor.PosY;
+            VideoProc.V_CURSOR_2.BodyPtr.SizeX = cursor.BodyPtr.SizeX;
+            VideoProc.V_CURSOR_2.BodyPtr.SizeY = cursor.BodyPtr.SizeY;
+            VideoProc.V_CURSOR_2.BodyPtr.BodyPtr = cursor.BodyPtr.BodyPtr;
+            VideoProc.V_VIDEOLAYERS[V_MOUSE_VIDEOLAYER].ImagePtr = cursor.BodyPtr;
+            VideoProc.V_VIDEOLAYERS[V_MOUSE_VIDEOLAYER].SizeX = cursor.BodyPtr.SizeX;
+            VideoProc.V_VIDEOLAYERS[V_MOUSE_VIDEOLAYER].SizeY = cursor.BodyPtr.SizeY;
             // The layer is repositioned only if the new hotspot no longer lines up with the stored
             // mouse position.
             if (VideoProc.V_VIDEOLAYERS[V_MOUSE_VIDEOLAYER].PosX + VideoProc.V_CURSOR_2.PosX != V_MOUSE_POSX || VideoProc.V_VIDEOLAYERS[V_MOUSE_VIDEOLAYER].PosY + VideoProc.V_CURSOR_2.PosY != V_MOUSE_POSY)
