@@ -107,9 +107,9 @@ namespace WinWar.Core
             return w_ExtractResource(null, 0);
         }
 
-        internal static WarStream w_ExtractResource(WarStream eax, int edx)
+        internal static WarStream w_ExtractResource(WarStream output, int size)
         {
-            return w_ExtractResource<WarStream>(eax, edx);
+            return w_ExtractResource<WarStream>(output, size);
         }
 
         internal static byte[] w_ExtractResource(int size)
@@ -117,21 +117,21 @@ namespace WinWar.Core
             return w_ExtractResource(null, size).Body;
         }
 
-        internal static T w_ExtractResource2<T>(T eax, int edx) where T : IResourceBase
+        internal static T w_ExtractResource2<T>(T output, int size) where T : IResourceBase
         {
-            return _file.w_ExtractResource<T>(eax, edx);
+            return _file.w_ExtractResource<T>(output, size);
         }
 
-        internal static T w_ExtractResource<T>(T eax, int edx) where T : IResourceBase
+        internal static T w_ExtractResource<T>(T output, int size) where T : IResourceBase
         {
-            if (eax != null) { eax.Position = 0; }
+            if (output != null) { output.Position = 0; }
 
-            return _file.w_ExtractResource<T>(eax, edx);
+            return _file.w_ExtractResource<T>(output, size);
         }
 
-        internal static T w_ExtractResource<T>(T eax) where T : IResourceBase
+        internal static T w_ExtractResource<T>(T output) where T : IResourceBase
         {
-            return w_ExtractResource<T>(eax, 0);
+            return w_ExtractResource<T>(output, 0);
         }
 
         internal static T w_ExtractResource<T>() where T : IResourceBase
@@ -144,27 +144,27 @@ namespace WinWar.Core
             return _file.w_ExtractResource<T>(size);
         }
 
-        internal static void w_FillImageWithSprite(WarStream eax, WarImage ebx, int ecx)
+        internal static void w_FillImageWithSprite(WarStream sprites, WarImage image, int index)
         {
             // Sprite headers are 8 bytes each, after a 4-byte prefix. For example, sprite 2 is
             // read from offset 20.
-            s_Sprite sprite = new s_Sprite(eax.Body, ecx * 8 + 4);
-            ebx.SizeX = sprite.SizeX;
-            ebx.SizeY = sprite.SizeY;
-            ebx.BodyPtr = new WarStream(eax, sprite.BodyOffset);
+            s_Sprite sprite = new s_Sprite(sprites.Body, index * 8 + 4);
+            image.SizeX = sprite.SizeX;
+            image.SizeY = sprite.SizeY;
+            image.BodyPtr = new WarStream(sprites, sprite.BodyOffset);
         }
 
-        internal static void w_ExtractImage(ref WarImage eax, WarStream edx)
+        internal static void w_ExtractImage(ref WarImage image, WarStream body)
         {
-            eax = w_ExtractResource<WarImage>(eax, 4);
-            eax.BodyPtr = w_ExtractResource(edx, 0);
+            image = w_ExtractResource<WarImage>(image, 4);
+            image.BodyPtr = w_ExtractResource(body, 0);
         }
 
-        internal static MenuPanel w_ExtractMenuRes(int eax)
+        internal static MenuPanel w_ExtractMenuRes(int resourceId)
         {
             // The value returned by the header read is used as the size of the buffer.
-            eax = w_ReadResourceHeader(eax, 0);
-            return new MenuPanel(w_ExtractResource<LocalizationStream>(new LocalizationStream(eax), 0));
+            int size = w_ReadResourceHeader(resourceId, 0);
+            return new MenuPanel(w_ExtractResource<LocalizationStream>(new LocalizationStream(size), 0));
         }
     }
 }

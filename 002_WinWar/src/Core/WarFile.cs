@@ -67,26 +67,26 @@ namespace WinWar.Core
         }
 
         /// <summary>
-        /// Reads size bytes of the current entry, or all that is left when size is 0, into eax
-        /// from its Position on, or into a new T of that size when eax is null.
+        /// Reads size bytes of the current entry, or all that is left when size is 0, into output
+        /// from its Position on, or into a new T of that size when output is null.
         /// </summary>
-        internal T w_ExtractResource<T>(T eax, int size) where T : IResourceBase
+        internal T w_ExtractResource<T>(T output, int size) where T : IResourceBase
         {
             int count = size == 0 ? _entry.Length - _entryPos : size;
-            if (eax == null)
+            if (output == null)
             {
-                eax = (T)Activator.CreateInstance(typeof(T), count);
+                output = (T)Activator.CreateInstance(typeof(T), count);
             }
             else
             {
-                count = Math.Min(count, eax.Size - eax.Position);
+                count = Math.Min(count, output.Size - output.Position);
             }
             for (int i = 0; i < count; i++)
             {
-                eax.WriteByte(eax.Position + i, _entry[_entryPos + i]);
+                output.WriteByte(output.Position + i, _entry[_entryPos + i]);
             }
             _entryPos += count;
-            return eax;
+            return output;
         }
 
         internal T w_ExtractResource<T>(int size) where T : IResourceBase
