@@ -20,7 +20,7 @@ namespace WinWar.MainMenu.Pages
         {
             // Remember which side had control on entry so it can be handed back after the
             // exchange.
-            bool eax = NetProc.V_NET_IS_SERVER;
+            bool wasServer = NetProc.V_NET_IS_SERVER;
             word_51768 = 0;
             ShowMapPanel();
             if (_session.V_SESSION_IS_CONNECTED)
@@ -38,7 +38,7 @@ namespace WinWar.MainMenu.Pages
                 }
                 // An odd number of hand-offs leaves control flipped, so flip once more to restore
                 // the entry owner.
-                if (NetProc.V_NET_IS_SERVER != eax)
+                if (NetProc.V_NET_IS_SERVER != wasServer)
                 {
                     NetProc.V_NET_IS_SERVER = !NetProc.V_NET_IS_SERVER;
                     w_ShowSystemControlMsg();
@@ -68,28 +68,28 @@ namespace WinWar.MainMenu.Pages
         /// </summary>
         static void SelectMapType(s_MenuResource menu, int type)
         {
-            int ebx = (int)menu.field_6[5];
-            menu.field_6[7 + ebx] = menu.field_6[0];
+            int oldType = (int)menu.field_6[5];
+            menu.field_6[7 + oldType] = menu.field_6[0];
             menu.field_6[0] = menu.field_6[7 + type];
             menu.field_6[5] = type;
-            int ebp = 0;
+            int index = 0;
             // Assumes the panel has a control of type 5; without one this runs past the end of the
             // list.
-            while (menu.Controls[ebp].Type != 5) { ebp += 1; }
-            ControlList ebp2 = (ControlList)menu.Controls[ebp];
-            ebp = 0;
+            while (menu.Controls[index].Type != 5) { index += 1; }
+            ControlList list = (ControlList)menu.Controls[index];
+            index = 0;
             // field_1A holds null-separated groups, one per type; skip "type" groups, e.g. type 2
             // skips two null terminators.
             while (--type != -1)
             {
-                while (menu.field_1A[ebp] != null) { ebp += 1; }
-                ebp += 1;
+                while (menu.field_1A[index] != null) { index += 1; }
+                index += 1;
             }
-            ebp2.TextItems.Clear();
-            while (menu.field_1A[ebp] != null)
+            list.TextItems.Clear();
+            while (menu.field_1A[index] != null)
             {
-                ebp2.TextItems.Add(menu.field_1A[ebp]);
-                ebp += 1;
+                list.TextItems.Add(menu.field_1A[index]);
+                index += 1;
             }
         }
 
@@ -104,25 +104,25 @@ namespace WinWar.MainMenu.Pages
         {
             // 11 = 5 + 6 entries of the two tables, copied so edits can be compared with the old
             // values.
-            object[] eax = new object[11];
+            object[] args = new object[11];
             for (int i = 0; i < dword_5160C.Length; i++)
-                eax[i] = dword_5160C[i];
+                args[i] = dword_5160C[i];
             for (int i = 0; i < dword_51620.Length; i++)
-                eax[i + dword_5160C.Length] = dword_51620[i];
-            if (w_ShowBoxPanel_old(384, 16, 0, 70, eax) == 0)
+                args[i + dword_5160C.Length] = dword_51620[i];
+            if (w_ShowBoxPanel_old(384, 16, 0, 70, args) == 0)
             {
                 // Only the map id and map type are compared; a change marks the pass as changed
                 // and sends the menu back to page 5.
-                if ((int)dword_5160C[0] != (int)eax[0] || (int)eax[dword_5160C.Length] != (int)dword_51620[0])
+                if ((int)dword_5160C[0] != (int)args[0] || (int)args[dword_5160C.Length] != (int)dword_51620[0])
                 {
                     for (int i = 0; i < dword_5160C.Length; i++)
-                        dword_5160C[i] = eax[i];
+                        dword_5160C[i] = args[i];
                     for (int i = 0; i < dword_51620.Length; i++)
-                        dword_51620[i] = eax[i + dword_5160C.Length];
+                        dword_51620[i] = args[i + dword_5160C.Length];
                     word_593CE = true;
                     MainMenuProc.byte_593DB = 5;
-                    V_COUNTERS.V_CUSTOM_MAP_TYPE = (short)(int)eax[dword_5160C.Length];
-                    V_COUNTERS.V_CUSTOM_MAP_ID = (short)(int)eax[0];
+                    V_COUNTERS.V_CUSTOM_MAP_TYPE = (short)(int)args[dword_5160C.Length];
+                    V_COUNTERS.V_CUSTOM_MAP_ID = (short)(int)args[0];
                 }
             }
         }
