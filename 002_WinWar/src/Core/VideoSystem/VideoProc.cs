@@ -67,26 +67,26 @@ namespace WinWar.Core.VideoSystem
         /// With resourceId -1 the image is a zero-filled buffer of rect's size; otherwise it is
         /// read from the resource and rect only sets the layer's position and size.
         /// </summary>
-        internal static void w_RegisterScreenImage(ref WarImage edi, int layerId, int resourceId, s_ImageRectangle rect, ProcessImageDelegate aProcessProc)
+        internal static void w_RegisterScreenImage(ref WarImage image, int layerId, int resourceId, s_ImageRectangle rect, ProcessImageDelegate aProcessProc)
         {
             if (resourceId != -1)
             {
                 ResourceProc.w_ReadResourceHeader(resourceId, 0);
-                ResourceProc.w_ExtractImage(ref edi, null);
+                ResourceProc.w_ExtractImage(ref image, null);
             }
             else
             {
-                edi.SizeX = rect.Width;
-                edi.SizeY = rect.Height;
-                edi.BodyPtr = MemoryProc.w_AllocMemoryBuf(rect.Width * rect.Height);
-                SystemProc.memset_(edi.BodyPtr, rect.Width * rect.Height, 0);
+                image.SizeX = rect.Width;
+                image.SizeY = rect.Height;
+                image.BodyPtr = MemoryProc.w_AllocMemoryBuf(rect.Width * rect.Height);
+                SystemProc.memset_(image.BodyPtr, rect.Width * rect.Height, 0);
             }
 
             V_VIDEOLAYERS[layerId].PosX = rect.Left;
             V_VIDEOLAYERS[layerId].PosY = rect.Top;
             V_VIDEOLAYERS[layerId].SizeX = rect.Width;
             V_VIDEOLAYERS[layerId].SizeY = rect.Height;
-            V_VIDEOLAYERS[layerId].ImagePtr = edi;
+            V_VIDEOLAYERS[layerId].ImagePtr = image;
             V_VIDEOLAYERS[layerId].ProcessProc = aProcessProc;
             V_VIDEOLAYERS[layerId].Active_old = 1;
 
@@ -140,18 +140,18 @@ namespace WinWar.Core.VideoSystem
             V_DRAW_AREA.Height = (short)(V_DRAW_AREA.Bottom - V_DRAW_AREA.Top + 1);
         }
 
-        internal static void w_DrawImageOverImage(int eax, WarImage ebx, int edx)
+        internal static void w_DrawImageOverImage(int x, WarImage image, int y)
         {
             s_ImageRectangle rect = new s_ImageRectangle();
 
             rect.Left = 0;
             rect.Top = 0;
-            rect.Width = ebx.SizeX;
-            rect.Right = (short)(ebx.SizeX - 1);
-            rect.Height = ebx.SizeY;
-            rect.Bottom = (short)(ebx.SizeY - 1);
+            rect.Width = image.SizeX;
+            rect.Right = (short)(image.SizeX - 1);
+            rect.Height = image.SizeY;
+            rect.Bottom = (short)(image.SizeY - 1);
 
-            w_ImageOverImage(eax, ebx, rect, edx);
+            w_ImageOverImage(x, image, rect, y);
         }
 
         internal static void w_DrawUnitMirr(int x, WarImage image, s_ImageRectangle rect, int y)
@@ -406,16 +406,16 @@ namespace WinWar.Core.VideoSystem
             SystemProc.memset_(ParamsContainer.V_IMAGE_PTR.BodyPtr, ParamsContainer.V_IMAGE_PTR.SizeX * ParamsContainer.V_IMAGE_PTR.SizeY, color);
         }
 
-        internal static void w_ClearScreenImage(Int32 eax)
+        internal static void w_ClearScreenImage(Int32 layerId)
         {
-            V_VIDEOLAYERS[eax].PosX = 0;
-            V_VIDEOLAYERS[eax].PosY = 0;
-            V_VIDEOLAYERS[eax].SizeX = 320;
-            V_VIDEOLAYERS[eax].SizeY = 200;
-            V_VIDEOLAYERS[eax].ImagePtr = null;
+            V_VIDEOLAYERS[layerId].PosX = 0;
+            V_VIDEOLAYERS[layerId].PosY = 0;
+            V_VIDEOLAYERS[layerId].SizeX = 320;
+            V_VIDEOLAYERS[layerId].SizeY = 200;
+            V_VIDEOLAYERS[layerId].ImagePtr = null;
             // A layer with no image that fills the current draw area with color 0.
-            V_VIDEOLAYERS[eax].ProcessProc = w_DrawClearImage;
-            V_VIDEOLAYERS[eax].Active_old = 1;
+            V_VIDEOLAYERS[layerId].ProcessProc = w_DrawClearImage;
+            V_VIDEOLAYERS[layerId].Active_old = 1;
         }
 
         /// <summary>
@@ -512,20 +512,14 @@ namespace WinWar.Core.VideoSystem
         /// Mirrored transparent copy: reads each source row right to left and skips 0 bytes. Height
         /// and width must be at least 1, since the do-while loops run once before testing.
         /// </summary>
-        private static void sub_400E4(WarStream arg_0, WarStream arg_4, Int32 arg_8, Int32 arg_C, Int32 arg_10, Int32 arg_14)
+        private static void sub_400E4(WarStream src, WarStream dst, Int32 srcSkip, Int32 dstSkip, Int32 width, Int32 height)
         {
-            Int32 n_y = arg_14;
-            Int32 n_x = arg_10;
-
-            WarStream src = arg_0;
-
             // Moves to the last byte of the first row.
-            src.Position += n_x - 1;
-            WarStream dst = arg_4;
+            src.Position += width - 1;
 
             do
             {
-                Int32 counter = n_x;
+                Int32 counter = width;
                 do
                 {
                     byte tmp = src.PeekByte();
@@ -542,19 +536,16 @@ namespace WinWar.Core.VideoSystem
                     counter--;
                 } while (counter != 0);
 
-                src.Position += arg_8;
-                dst.Position += arg_C;
+                src.Position += srcSkip;
+                dst.Position += dstSkip;
 
-                n_y--;
-            } while (n_y != 0);
+                height--;
+            } while (height != 0);
 
         }
 
-        private static void w_CopyVideoBytesTrans(WarStream arg_0, WarStream arg_4, Int32 arg_8, Int32 arg_C, Int32 width, Int32 height)
+        private static void w_CopyVideoBytesTrans(WarStream src, WarStream dst, Int32 srcSkip, Int32 dstSkip, Int32 width, Int32 height)
         {
-            WarStream src = arg_0;
-            WarStream dst = arg_4;
-
             for (int y = 0; y < height; y++)
             {
                 for (int x = 0; x < width; x++)
@@ -569,15 +560,13 @@ namespace WinWar.Core.VideoSystem
                         dst.Position++;
                     }
                 }
-                src.Position += arg_8;
-                dst.Position += arg_C;
+                src.Position += srcSkip;
+                dst.Position += dstSkip;
             }
         }
 
-        private static void w_CopyVideoBytes(WarStream arg_0, WarStream arg_4, Int32 arg_8, Int32 arg_C, Int32 width, Int32 height)
+        private static void w_CopyVideoBytes(WarStream src, WarStream dst, Int32 srcSkip, Int32 dstSkip, Int32 width, Int32 height)
         {
-            WarStream src = arg_0;
-            WarStream dst = arg_4;
             for (int y = 0; y < height; y++)
             {
                 // Copies two bytes at a time, and one more byte when the width is odd.
@@ -598,8 +587,8 @@ namespace WinWar.Core.VideoSystem
                     }
                     dst.WriteByte(src.ReadByte());
                 }
-                src.Position += arg_8;
-                dst.Position += arg_C;
+                src.Position += srcSkip;
+                dst.Position += dstSkip;
             }
         }
 
