@@ -65,7 +65,7 @@ namespace WinWar.Game
         /// Bullet pixel position divided by 16 gives the tile. The area is centred on it and
         /// clipped to the 64x64 map.
         /// </summary>
-        internal void w_SplashDamage(s_Bullet bullet, bool var_1C, int sizeX, int sizeY, bool arg_0, byte damage)
+        internal void w_SplashDamage(s_Bullet bullet, bool isCentred, int sizeX, int sizeY, bool hitsWalls, byte damage)
         {
             int cornerX = bullet.PosX / 16 - sizeX / 2;
             int cornerY = bullet.PosY / 16 - sizeY / 2;
@@ -82,7 +82,7 @@ namespace WinWar.Game
                         var newDamage = damage;
                         // In centred mode only cell (1,1) takes full damage and the others take a
                         // quarter, e.g. 40 becomes 10.
-                        if (var_1C)
+                        if (isCentred)
                         {
                             if (j != 1 || i != 1)
                             {
@@ -108,7 +108,7 @@ namespace WinWar.Game
                         }
                         else
                         {
-                            if (arg_0)
+                            if (hitsWalls)
                             {
                                 w_DoWallDamage(x, y, newDamage);
                             }
@@ -138,23 +138,23 @@ namespace WinWar.Game
                 damage = 20;
             }
 
-            int ebp = LevelProc.V_MAP_TILES[targetX, targetY] >> 11;
+            int hitPoints = LevelProc.V_MAP_TILES[targetX, targetY] >> 11;
 
-            ebp -= damage;
+            hitPoints -= damage;
             // Hit points at or below zero advance the tile to its next damage frame and refill by
             // 20. A single hit moves the tile at most one frame.
-            if (ebp <= 0)
+            if (hitPoints <= 0)
             {
                 sub_2C2C4(targetX, targetY);
-                ebp += 20;
+                hitPoints += 20;
             }
 
             // The low 11 bits are kept, and sub_2C2C4 may just have changed them, so the tile word
             // must be reread here.
             LevelProc.V_MAP_TILES[targetX, targetY] = (ushort)(LevelProc.V_MAP_TILES[targetX, targetY] & 0x7ff);
 
-            ebp <<= 11;
-            LevelProc.V_MAP_TILES[targetX, targetY] = (ushort)(LevelProc.V_MAP_TILES[targetX, targetY] | ebp);
+            hitPoints <<= 11;
+            LevelProc.V_MAP_TILES[targetX, targetY] = (ushort)(LevelProc.V_MAP_TILES[targetX, targetY] | hitPoints);
         }
 
         /// <summary>
@@ -162,37 +162,37 @@ namespace WinWar.Game
         /// </summary>
         private void sub_2C2C4(int x, int y)
         {
-            int edx = LevelProc.V_MAP_TILES[x, y] & 0b_0000_0111_1111_1111;
+            int frame = LevelProc.V_MAP_TILES[x, y] & 0b_0000_0111_1111_1111;
             // Converts the tile to an index relative to the wall tileset. An index past the table
             // leaves the tile unchanged.
-            edx -= MapResources.word_5A442;
+            frame -= MapResources.word_5A442;
 
-            if (MapResources.dword_5A434.Length <= edx)
+            if (MapResources.dword_5A434.Length <= frame)
             {
                 return;
             }
 
-            edx += 1;
+            frame += 1;
 
-            int eax = edx * MapResources.dword_5A434.Size;
+            int entryOffset = frame * MapResources.dword_5A434.Size;
 
-            int varC = MapResources.dword_55150.ReadUInt16(eax * 2 + 2);
+            int entry = MapResources.dword_55150.ReadUInt16(entryOffset * 2 + 2);
 
-            int var_8 = varC & 0b_0000_1111_1111_1111;
+            int tile = entry & 0b_0000_1111_1111_1111;
 
             // A tile whose next frame is itself is final, so nothing changes.
-            if (edx == var_8)
+            if (frame == tile)
             {
                 return;
             }
 
-            var_8 += MapResources.word_5A442 - 1;
+            tile += MapResources.word_5A442 - 1;
 
-            var_8 |= (LevelProc.V_MAP_TILES[x, y] & 0xF800);
+            tile |= (LevelProc.V_MAP_TILES[x, y] & 0xF800);
 
-            LevelProc.V_MAP_TILES[x, y] = (ushort)var_8;
+            LevelProc.V_MAP_TILES[x, y] = (ushort)tile;
 
-            if ((varC & 0x1000) == 0)
+            if ((entry & 0x1000) == 0)
             {
                 LevelProc.V_LOGIC_MAP_PTR.ResetCell(x, y, LogicTypes.LogicAccessTile);
             }
@@ -200,7 +200,7 @@ namespace WinWar.Game
             // Flag 0x2000 also advances the cells above and below that are on the map. Clearing
             // word_55206 during the calls stops them cascading further, so only direct neighbours
             // change.
-            if (word_55206 != 0 && (varC & 0x2000) != 0)
+            if (word_55206 != 0 && (entry & 0x2000) != 0)
             {
                 word_55206 = 0;
 
@@ -233,7 +233,7 @@ namespace WinWar.Game
                 return;
             }
 
-            MapResources.w_DrawMapCell(var_8, x, y);
+            MapResources.w_DrawMapCell(tile, x, y);
         }
 
         private static int word_55206 = 1;

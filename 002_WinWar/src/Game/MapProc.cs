@@ -8,20 +8,20 @@ namespace WinWar.Game
         /// <summary>
         /// 0047:025C
         /// </summary>
-        /// <param name="ecx"></param>
-        internal static void w_CreateStructure(s_Object ecx)
+        /// <param name="obj"></param>
+        internal static void w_CreateStructure(s_Object obj)
         {
             // Fills a V_SIZE.X by V_SIZE.Y block of cells from the top-left cell, marking each
             // cell with the owner and the structure; the grid is 64 cells wide.
-            int ebp = ecx.MapY * 64 + ecx.MapX;
-            short si = ObjectStats.V_SIZE[ecx.Type].X;
-            short dx = ObjectStats.V_SIZE[ecx.Type].Y;
-            for (int i = 0; i < si; i++)
+            int cell = obj.MapY * 64 + obj.MapX;
+            short width = ObjectStats.V_SIZE[obj.Type].X;
+            short height = ObjectStats.V_SIZE[obj.Type].Y;
+            for (int i = 0; i < width; i++)
             {
-                for (int j = 0; j < dx; j++)
+                for (int j = 0; j < height; j++)
                 {
-                    LevelProc.V_LOGIC_MAP_PTR.SetPlayerStructure(ecx.MapX + i, ecx.MapY + j, ecx.PlayerId);
-                    LevelProc.V_OBJECT_MAP_PTR[ebp + j * 64 + i] = ecx;
+                    LevelProc.V_LOGIC_MAP_PTR.SetPlayerStructure(obj.MapX + i, obj.MapY + j, obj.PlayerId);
+                    LevelProc.V_OBJECT_MAP_PTR[cell + j * 64 + i] = obj;
                 }
             }
         }
@@ -32,13 +32,13 @@ namespace WinWar.Game
         /// <param name="obj"></param>
         internal static void w_RemoveObjectFromMap(s_Object obj)
         {
-            int esi = obj.MapY * 64 + obj.MapX;
+            int cell = obj.MapY * 64 + obj.MapX;
             LevelProc.V_LOGIC_MAP_PTR.ResetActive(obj.MapX, obj.MapY);
             // Clears the cell only if it still holds this object, so an object placed there later
             // is not erased.
-            if (LevelProc.V_OBJECT_MAP_PTR[esi] == obj)
+            if (LevelProc.V_OBJECT_MAP_PTR[cell] == obj)
             {
-                LevelProc.V_OBJECT_MAP_PTR[esi] = null;
+                LevelProc.V_OBJECT_MAP_PTR[cell] = null;
             }
         }
 
@@ -48,9 +48,9 @@ namespace WinWar.Game
         /// <param name="obj"></param>
         internal static void w_PutObjectToMap(s_Object obj)
         {
-            int eax = obj.MapY * 64 + obj.MapX;
+            int cell = obj.MapY * 64 + obj.MapX;
             LevelProc.V_LOGIC_MAP_PTR.SetActive(obj.MapX, obj.MapY);
-            LevelProc.V_OBJECT_MAP_PTR[eax] = obj;
+            LevelProc.V_OBJECT_MAP_PTR[cell] = obj;
         }
 
         /// <summary>
@@ -61,10 +61,10 @@ namespace WinWar.Game
         {
             // Clears the whole footprint, removing the owner's object bit and the Structure bit
             // from each cell's logic flags.
-            Point dl = ObjectStats.V_SIZE[obj.Type].Clone();
-            for (int i = 0; i < dl.Y; i++)
+            Point size = ObjectStats.V_SIZE[obj.Type].Clone();
+            for (int i = 0; i < size.Y; i++)
             {
-                for (int j = 0; j < dl.X; j++)
+                for (int j = 0; j < size.X; j++)
                 {
                     int x = obj.MapX + j;
                     int y = obj.MapY + i;
