@@ -216,7 +216,7 @@ namespace WinWar.Game
         /// <summary>
         /// sub_25EF0
         /// </summary>
-        private static void w_GetMapMouseType(ref MouseTypes ebp /*MouseTypes*/)
+        private static void w_GetMapMouseType(ref MouseTypes mouseType)
         {
             // Tiles are 16 pixels. The map view starts 72 pixels in from the left and 12 pixels
             // down, so the mouse is converted to map pixels.
@@ -236,16 +236,16 @@ namespace WinWar.Game
 
                 int width = ObjectStats.V_PIXEL_SIZE[obj.Type].X;
                 int height = ObjectStats.V_PIXEL_SIZE[obj.Type].Y;
-                int dist_x = obj.PosX - scroll_map_x;
+                int distance = obj.PosX - scroll_map_x;
                 // Objects outside the 240x176 view are skipped before the exact hit test.
-                if (dist_x > 240 || (dist_x + width) < 0)
+                if (distance > 240 || (distance + width) < 0)
                 {
                     continue;
                 }
 
                 // ebx:16
-                dist_x = obj.PosY - scroll_map_y;
-                if (dist_x > 176 || (height + dist_x) < 0)
+                distance = obj.PosY - scroll_map_y;
+                if (distance > 176 || (height + distance) < 0)
                 {
                     continue;
                 }
@@ -254,7 +254,7 @@ namespace WinWar.Game
                 {
                     if (BuildingMode.w_IsBuidingMode())
                     {
-                        ebp = MouseTypes.Arrow;
+                        mouseType = MouseTypes.Arrow;
                     }
                     else if (TargetMode.w_IsTargetMode())
                     {
@@ -262,20 +262,20 @@ namespace WinWar.Game
                         // red.
                         if (obj.PlayerId == 0)
                         {
-                            ebp = MouseTypes.TargetGreen;
+                            mouseType = MouseTypes.TargetGreen;
                         }
                         else if (obj.PlayerId != 4)
                         {
-                            ebp = MouseTypes.TargetRed;
+                            mouseType = MouseTypes.TargetRed;
                         }
                         else
                         {
-                            ebp = MouseTypes.TargetYellow;
+                            mouseType = MouseTypes.TargetYellow;
                         }
                     }
                     else
                     {
-                        ebp = MouseTypes.Info;
+                        mouseType = MouseTypes.Info;
                     }
 
                     V_OBJ_UNDER_CURSOR = obj;
@@ -358,9 +358,9 @@ namespace WinWar.Game
         /// <summary>
         /// sub_25C90
         /// </summary>
-        private static void w_ScrollMapUp(int eax)
+        private static void w_ScrollMapUp(int rows)
         {
-            LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y -= (short)eax;
+            LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y -= (short)rows;
             if (LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y < 0)
             {
                 LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y = 0;
@@ -377,9 +377,9 @@ namespace WinWar.Game
         /// <summary>
         /// sub_25D00
         /// </summary>
-        private static void w_ScrollMapDown(int eax)
+        private static void w_ScrollMapDown(int rows)
         {
-            LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y += (short)eax;
+            LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y += (short)rows;
             if (LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y > V_MAP_SCROLL_Y_MAX)
             {
                 LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y = V_MAP_SCROLL_Y_MAX;
@@ -396,9 +396,9 @@ namespace WinWar.Game
         /// <summary>
         /// sub_24E00
         /// </summary>
-        private static void w_ScrollMapLeft(int eax)
+        private static void w_ScrollMapLeft(int columns)
         {
-            LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X -= (short)eax;
+            LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X -= (short)columns;
             if (LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X < 0)
             {
                 LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X = 0;
@@ -414,9 +414,9 @@ namespace WinWar.Game
         /// <summary>
         /// sub_25D70
         /// </summary>
-        private static void w_ScrollMapRight(int eax)
+        private static void w_ScrollMapRight(int columns)
         {
-            LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X += (short)eax;
+            LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X += (short)columns;
             if (LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X > V_MAP_SCROLL_X_MAX)
             {
                 LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X = V_MAP_SCROLL_X_MAX;
@@ -523,25 +523,25 @@ namespace WinWar.Game
         /// <summary>
         /// sub_256E0
         /// </summary>
-        internal static void w_SetTargetScroll(bool eax)
+        internal static void w_SetTargetScroll(bool enabled)
         {
             // Changing either mode resets the delay, so the next tick reacts at once.
-            byte_5A0E4 = eax;
+            byte_5A0E4 = enabled;
             word_5A0E0 = 0;
         }
 
         /// <summary>
         /// sub_25700
         /// </summary>
-        internal static void w_SetClickScroll(bool eax)
+        internal static void w_SetClickScroll(bool enabled)
         {
-            byte_5A0E5 = eax;
+            byte_5A0E5 = enabled;
             word_5A0E0 = 0;
         }
 
-        private static void sub_12564(int ebx)
+        private static void sub_12564(int y)
         {
-            MapResources.w_DrawMapRow(LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X, ebx);
+            MapResources.w_DrawMapRow(LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X, y);
         }
 
         /// <summary>
