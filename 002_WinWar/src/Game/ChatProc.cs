@@ -97,11 +97,11 @@ namespace WinWar.Game
 
                         // The parser works on a copy of the current cheat flags. The toggled
                         // result is sent as a command rather than applied here.
-                        var edx = LevelProc.V_CHEAT_CODE;
+                        var cheats = LevelProc.V_CHEAT_CODE;
 
-                        if (w_ParseCheatCode(V_CHAT_MSG_STR.ToString(), ref edx))
+                        if (w_ParseCheatCode(V_CHAT_MSG_STR.ToString(), ref cheats))
                         {
-                            NetProc.w_NetSendCommand16(edx);
+                            NetProc.w_NetSendCommand16(cheats);
                         }
                         else
                         {
@@ -223,7 +223,7 @@ namespace WinWar.Game
         /// on the tick its counter reaches zero. A counter already at 0 is left alone, so it never
         /// wraps.
         /// </summary>
-        internal static void sub_19F94(s_SysEvent eax)
+        internal static void sub_19F94(s_SysEvent sysEvent)
         {
             if (MapFrameProc.word_5951C != 0)
             {
@@ -330,16 +330,16 @@ namespace WinWar.Game
         /// Matching is case-insensitive because input is lowered first. Fixed codes are tried
         /// before the level-jump codes.
         /// </summary>
-        private static bool w_ParseCheatCode(string str, ref e_CheatCodes edx)
+        private static bool w_ParseCheatCode(string str, ref e_CheatCodes cheats)
         {
             str = str.ToLower();
 
-            if (sub_12A2C(str, ref edx))
+            if (sub_12A2C(str, ref cheats))
             {
                 return true;
             }
 
-            return sub_1295C(str, ref edx);
+            return sub_1295C(str, ref cheats);
         }
 
         /// <summary>
