@@ -21,7 +21,7 @@ namespace WinWar.Core.Controls
         {
         }
 
-        public void w_ShowBoxButtons(bool visibility, bool edx)
+        public void w_ShowBoxButtons(bool visibility, bool grayScreen)
         {
             if (!GameProc.V_IS_INSIDE_GAME_CYCLE)
                 return;
@@ -38,7 +38,7 @@ namespace WinWar.Core.Controls
 
                 sub_19B80();
 
-                if (edx)
+                if (grayScreen)
                     sub_1A4B8();
 
                 V_INTERFACE_IMG.SizeX = 320;
@@ -149,10 +149,10 @@ namespace WinWar.Core.Controls
             PaletteProc.w_RegisterPalette(128, PaletteProc.V_PALETTE, 128);
         }
 
-        internal bool w_ShowReconnectPanel(string message, int esi, int ebx)
+        internal bool w_ShowReconnectPanel(string message, int resourceId, int videolayer)
         {
             w_ShowBoxButtons(true, true);
-            int dialogResult = w_ShowBoxPanel_old(esi, ebx, 17, 70, message);
+            int dialogResult = w_ShowBoxPanel_old(resourceId, videolayer, 17, 70, message);
             w_ShowBoxButtons(false, true);
             return dialogResult == 0;
         }
@@ -170,10 +170,10 @@ namespace WinWar.Core.Controls
         /// Builds a table from gray level 0..63 to a palette index below 128, and writes the gray
         /// level of each color into V_PALETTE2.
         /// </summary>
-        static void sub_1A3C0(byte[] eax)
+        static void sub_1A3C0(byte[] table)
         {
-            for (int i = 0; i < eax.Length; i++)
-                eax[i] = 0xFF;
+            for (int i = 0; i < table.Length; i++)
+                table[i] = 0xFF;
 
             for (int i = 0; i < 0x100; i++)
             {
@@ -194,7 +194,7 @@ namespace WinWar.Core.Controls
                 // Only the lower 128 colors are used as targets; a later color with the same gray
                 // overwrites an earlier one.
                 if (i < 128)
-                    eax[c] = (byte)i;
+                    table[c] = (byte)i;
             }
 
             PaletteProc.w_RegisterPalette(0, PaletteProc.V_PALETTE2, 256);
@@ -207,13 +207,13 @@ namespace WinWar.Core.Controls
                 found = true;
                 for (int i = 0; i < 64; i++)
                 {
-                    if (eax[i] == 0xFF)
+                    if (table[i] == 0xFF)
                     {
                         found = false;
-                        if (i != 0 && eax[i - 1] != 0xFF)
-                            eax[i] = eax[i - 1];
-                        else if (i != 63 && eax[i + 1] != 0xFF)
-                            eax[i] = eax[i + 1];
+                        if (i != 0 && table[i - 1] != 0xFF)
+                            table[i] = table[i - 1];
+                        else if (i != 63 && table[i + 1] != 0xFF)
+                            table[i] = table[i + 1];
                     }
                 }
             }
