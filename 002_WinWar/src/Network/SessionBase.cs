@@ -115,9 +115,9 @@ namespace WinWar.Network
 
 		/// <summary>
 		/// Returns true only when the session was ended, by Ctrl/Break+Esc, by a Disconnect packet
-		/// or by sub_1A9A4; otherwise the packet is placed in ebp and false is returned.
+		/// or by sub_1A9A4; otherwise the packet is placed in packet and false is returned.
 		/// </summary>
-		internal bool w_Session_GetPacket(bool remotePacket, ref s_PacketData3 ebp)
+		internal bool w_Session_GetPacket(bool remotePacket, ref s_PacketData3 packet)
 		{
 			bool read_eof_error = false;
 			// Retry budget, counted in 50-tick timeouts: 15 normally, 60 while game control is
@@ -137,10 +137,10 @@ namespace WinWar.Network
 				{
 					ErrorProc.w_PrintConsole("Packet Error:1");
 					// A miss reads as an empty packet.
-					ebp = new s_PacketData3 { PacketFlags = PacketFlagsEnum.Empty };
+					packet = new s_PacketData3 { PacketFlags = PacketFlagsEnum.Empty };
 					return false;
 				}
-				ebp = localPacket.PacketData;
+				packet = localPacket.PacketData;
 				return false;
 			}
 
@@ -151,7 +151,7 @@ namespace WinWar.Network
 				s_PacketDataExt remotePacket_ = w_GetRemotePacket(this.V_NET_PACKET_REMOTE_ID);
 				if (remotePacket_ != null)
 				{
-					ebp = remotePacket_.PacketData;
+					packet = remotePacket_.PacketData;
 					V_HAS_RECEIVED_PACKET = false;
 					V_NET_PACKET_REMOTE_ID++;
 					return false;
@@ -159,11 +159,11 @@ namespace WinWar.Network
 			}
 
 		    s_PacketDataExt tempPacket = V_REMOTE_PACKETS.GetCurrent();
-            ebp = tempPacket.PacketData;
+            packet = tempPacket.PacketData;
 
 			// Deadline for this wait; each expiry resends a WaitNextPacket request and uses one
 			// try.
-			int esi = SystemProc.j___clock_() + 50;
+			int deadline = SystemProc.j___clock_() + 50;
 
             while (true)
 			{
@@ -211,7 +211,7 @@ namespace WinWar.Network
 						// slot; the flag marks it for delivery on the following call.
 						V_REMOTE_PACKETS.GetNextIndex();
 						tempPacket = V_REMOTE_PACKETS.GetCurrent();
-						ebp = tempPacket.PacketData;
+						packet = tempPacket.PacketData;
 						V_HAS_RECEIVED_PACKET = true;
 					}
 				}
@@ -226,16 +226,16 @@ namespace WinWar.Network
 
 				// Request a resend after a failed read followed by an empty one, or when the
 				// deadline passes; only the deadline case consumes a try.
-				if (read_eof_error && readResult == DataReadResult.Empty || esi < SystemProc.j___clock_())
+				if (read_eof_error && readResult == DataReadResult.Empty || deadline < SystemProc.j___clock_())
 				{
 					read_eof_error = false;
 					V_SYNC_INFO_PACKET.PacketData.PacketSize = 4;
 					V_SYNC_INFO_PACKET.PacketData.PacketFlags = PacketFlagsEnum.WaitNextPacket;
 					V_SYNC_INFO_PACKET.PacketData.PacketId = V_NET_PACKET_REMOTE_ID;
 					_driver.w_Net_SendWithCRC(V_SYNC_INFO_PACKET, 8);
-					if (esi < SystemProc.j___clock_())
+					if (deadline < SystemProc.j___clock_())
 					{
-						esi = SystemProc.j___clock_() + 50;
+						deadline = SystemProc.j___clock_() + 50;
 						num_tries--;
 						// The tries run from the initial value down to -1, so 16 timeouts pass (61
 						// when locked) before sub_1A9A4 is consulted.
@@ -296,14 +296,14 @@ namespace WinWar.Network
 		/// <summary>
 		/// Steps an index through the 10-slot local ring: 9 wraps to 0.
 		/// </summary>
-		internal static int w_GetNextPacket2Id(ref ushort eax)
+		internal static int w_GetNextPacket2Id(ref ushort val)
 		{
-			eax += 1;
-			if (eax == 10)
+			val += 1;
+			if (val == 10)
 			{
-				eax = 0;
+				val = 0;
 			}
-			return eax;
+			return val;
 		}
 
 		private bool sub_1A9A4()
