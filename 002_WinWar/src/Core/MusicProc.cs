@@ -34,8 +34,8 @@ namespace WinWar.Core
                 if(V_PREV_MUSIC != musicId)
                 {
                     V_PREV_MUSIC = musicId;
-                    int eax = V_MUSIC_OFFSET_BY_CARD[MainProc.V_CONFIG.MusicType];
-                    musicId += eax - 2;
+                    int offset = V_MUSIC_OFFSET_BY_CARD[MainProc.V_CONFIG.MusicType];
+                    musicId += offset - 2;
                     ResourceProc.w_ReadResourceHeader(musicId, 0);
                     V_MUSIC_RES_PTR = ResourceProc.w_ExtractResource(V_MUSIC_RES_PTR, 0);
                 }
@@ -105,7 +105,7 @@ namespace WinWar.Core
         {
             // The old volume is captured before clamping, so that turning sound on or off can be
             // detected below.
-            int var_10 = V_MIDI_VOLUME;
+            int oldVolume = V_MIDI_VOLUME;
             if (!V_IS_MUSIC_INITED)
             {
                 return;
@@ -134,13 +134,13 @@ namespace WinWar.Core
             stru_5A24C.field_0.w_MidiSetVolume(newVolume, 0);
 
             // Rising from silence restarts track 0, and dropping to silence stops playback.
-            if (var_10 == 0 && newVolume != 0)
+            if (oldVolume == 0 && newVolume != 0)
             {
                 w_PlayMidiTrack(0);
             }
             else
             {
-                if(var_10 != 0 && newVolume == 0)
+                if(oldVolume != 0 && newVolume == 0)
                 {
                     sub_26D60();
                 }
@@ -168,7 +168,7 @@ namespace WinWar.Core
             return false;
         }
 
-        private static int w_Music_SetFile(WarStream var_8)
+        private static int w_Music_SetFile(WarStream music)
         {
             if (V_IS_MUSIC_INITED)
             {
@@ -180,7 +180,7 @@ namespace WinWar.Core
                 // field_4 is reset to -1 whenever the file changes, including when it is cleared
                 // to null.
                 stru_5A24C.field_4 = -1;
-                stru_5A24C.field_0.V_MUSIC_RES_PTR2 = var_8;
+                stru_5A24C.field_0.V_MUSIC_RES_PTR2 = music;
             }
 
             return 0;

@@ -42,16 +42,16 @@ namespace WinWar.Network
         {
             V_SYNC_INFO = 0;
         }
-        internal static void w_NetSendCommand(int size, s_CommandPacket edx)
+        internal static void w_NetSendCommand(int size, s_CommandPacket packet)
         {
             if (Session.w_GetSendPacketsCount() < 7)
             {
                 if (size >= 3) /* more than 1 byte in packet*/
                 {
-                    edx.SyncInfo = V_SYNC_INFO;
+                    packet.SyncInfo = V_SYNC_INFO;
                     V_SYNC_INFO = 0;
                 }
-                Session.w_SendInGamePacket(size, edx);
+                Session.w_SendInGamePacket(size, packet);
             }
         }
 
@@ -91,15 +91,15 @@ namespace WinWar.Network
             w_NetSendCommand(5, packet);
         }
 
-        internal static void w_NetSendCommand3(int var_14, s_Object[] esi)
+        internal static void w_NetSendCommand3(int count, s_Object[] objects)
         {
             var packet = new s_CommandPacket3();
             packet.Command = 3;
-            packet.UnitsCount = (ushort)var_14;
+            packet.UnitsCount = (ushort)count;
             int size = 5;
-            for (int i = 0; i < var_14; i++)
+            for (int i = 0; i < count; i++)
             {
-                s_Object obj = esi[i];
+                s_Object obj = objects[i];
                 size += 2;
                 packet.Units[i] = LevelProc.V_OBJECTS_PTR.w_CodeOrDecodeObj_1(obj);
             }
