@@ -15,8 +15,8 @@ namespace WinWar.Controls
 
         internal override void w_ProcessMenuButtonClick()
         {
-            this.var_18 = true;
-            this.var_14 = this.field_8;
+            this.ClosesMenu = true;
+            this.PressedId = this.field_8;
             base.w_ProcessMenuButtonClick();
         }
     }

@@ -10,12 +10,13 @@ namespace WinWar.Controls
 {
     /// <summary>
     /// A button that edits the text of the control directly after it in the parent's list. When
-    /// var_18 is set, a confirmed edit also closes the menu cycle with var_14 as the pressed id.
+    /// ClosesMenu is set, a confirmed edit also closes the menu cycle with PressedId as the pressed
+    /// id.
     /// </summary>
     public class ControlUnknown7 : ControlButton
     {
-	    protected bool var_18;
-	    protected int var_14;
+	    protected bool ClosesMenu;
+	    protected int PressedId;
         private readonly StringBuilder V_TEXT_BOX_STR = new StringBuilder();
 
         public ControlUnknown7(WarStream stream, int offset, MenuPanel resources)
@@ -41,10 +42,10 @@ namespace WinWar.Controls
             {
                 w_Control_ClearText();
                 nextBoxPanel.Text.Text = nextBoxText;
-                if (var_18)
+                if (ClosesMenu)
                 {
                     FormBase.V_MENU_CYCLE_ALIVE = false;
-                    FormBase.V_BUTTON_PRESSED_ID = var_14;
+                    FormBase.V_BUTTON_PRESSED_ID = PressedId;
                 }
                 w_Control_DrawText();
                 VideoProc.w_ProcessScreenImages();

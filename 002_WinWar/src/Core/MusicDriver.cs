@@ -11,15 +11,12 @@ namespace WinWar.Core
         /// Always returns true, so the failure branch in w_PlayMidiTrack is never taken. Each call
         /// decrements field_14 once.
         /// </summary>
-        internal static bool w_PlayMidiTrackImpl(s_MusicStruct arg_0, WarStream arg_4, int arg_8)
+        internal static bool w_PlayMidiTrackImpl(s_MusicStruct music, WarStream file, int trackNumber)
         {
-            _ = arg_0.Evnt;
-            object var_1A = null;
-            sub_38AFA(arg_0.field_0, 0x502, var_1A, null);
-            object var_12 = null;
-            sub_38AFA(arg_0.field_0, 0x503, null, var_12);
+            sub_38AFA(music.field_0, 0x502, null, null);
+            sub_38AFA(music.field_0, 0x503, null, null);
             
-            arg_0.field_0.field_14--;
+            music.field_0.field_14--;
             return true;
         }
 

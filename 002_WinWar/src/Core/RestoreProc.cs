@@ -6,7 +6,7 @@ namespace WinWar.Core
         /// <summary>
         /// Holds at most 16 callbacks. Returns false when every slot is taken.
         /// </summary>
-        internal static bool w_SetupRestore(SimpleArgDelegate eax)
+        internal static bool w_SetupRestore(SimpleArgDelegate callback)
         {
             if (V_RESTORE_DATA == null)
             {
@@ -17,7 +17,7 @@ namespace WinWar.Core
             {
                 if (V_RESTORE_DATA[count] == null)
                 {
-                    V_RESTORE_DATA[count] = eax;
+                    V_RESTORE_DATA[count] = callback;
                     return true;
                 }
             }
@@ -29,7 +29,7 @@ namespace WinWar.Core
         /// Calls each callback once in slot order, then drops the whole table, so callbacks have to
         /// be registered again after every call.
         /// </summary>
-        internal static void w_CallRestore(int eax)
+        internal static void w_CallRestore(int arg)
         {
             if(V_RESTORE_DATA == null)
             {
@@ -40,7 +40,7 @@ namespace WinWar.Core
             {
                 if(V_RESTORE_DATA[count] != null)
                 {
-                    V_RESTORE_DATA[count].Invoke(eax);
+                    V_RESTORE_DATA[count].Invoke(arg);
                 }
             }
             V_RESTORE_DATA = null;

@@ -147,7 +147,7 @@ namespace WinWar.Game
         /// network peer and each demo run gets the same sequence. The argument names the caller
         /// and does not change the number.
         /// </summary>
-        internal static int w_Random(uint eax)
+        internal static int w_Random(uint caller)
         {
             LevelProc.V_COUNTERS.V_RND_SEED = LevelProc.V_COUNTERS.V_RND_SEED * 1103515245 + 12345;
             return (int)((LevelProc.V_COUNTERS.V_RND_SEED >> 16) & 0x7FFF);

@@ -319,7 +319,7 @@ namespace WinWar.Game
         /// events to the scroll handlers so that dragging keeps scrolling. It then scrolls once for
         /// the click itself.
         /// </summary>
-        internal static void sub_1EFA4(s_SysEvent eax)
+        internal static void sub_1EFA4(s_SysEvent sysEvent)
         {
             w_SetMinimapMode(0);
             MainProc.w_SetupMouseSizeLimit(V_MINIMAP_RECT.Left, V_MINIMAP_RECT.Right, V_MINIMAP_RECT.Bottom, V_MINIMAP_RECT.Top);
@@ -329,9 +329,9 @@ namespace WinWar.Game
             sub_1EF48(null);
         }
 
-        private static void sub_1EF40(s_SysEvent eax)
+        private static void sub_1EF40(s_SysEvent sysEvent)
         {
-            InputHandler.sub_1A328(eax);
+            InputHandler.sub_1A328(sysEvent);
         }
 
         internal static void w_AdjustPositionToMinimap(ref int x, ref int y)
@@ -365,7 +365,7 @@ namespace WinWar.Game
             }
         }
 
-        private static void sub_1EF48(s_SysEvent eax)
+        private static void sub_1EF48(s_SysEvent sysEvent)
         {
             // The cursor is shifted by (7, 5), about half of the 15 by 11 view frame, so the click
             // centres the view on the cursor.

@@ -170,11 +170,11 @@ namespace WinWar.New
         /// <summary>
         /// Returns 1 and fills action with the earliest unprocessed command for this player whose
         /// cycle has been reached. Otherwise it clears 128 bytes of action and returns 0. The flag
-        /// eax selects player 1 when true, player 0 when false.
+        /// secondPlayer selects player 1 when true, player 0 when false.
         /// </summary>
-        internal static int GetReplayAction(s_CommandPacket action, bool eax)
+        internal static int GetReplayAction(s_CommandPacket action, bool secondPlayer)
         {
-            int player = eax ? 1 : 0;
+            int player = secondPlayer ? 1 : 0;
 
             for (int i = 0; i < _replayActions.Count; i++)
             {

@@ -105,9 +105,9 @@ namespace WinWar.Game.GameActions
 		/// Returns true when this tick is handled; false only when sub_2EEFC and everything after
 		/// it pass on.
 		/// </summary>
-		protected bool sub_1143C(s_Unit unit, e_Action action, bool ebx)
+		protected bool sub_1143C(s_Unit unit, e_Action action, bool checkRange)
 		{
-			if (sub_2EEFC(unit, action, ebx))
+			if (sub_2EEFC(unit, action, checkRange))
 			{
 				return true;
 			}

@@ -76,11 +76,11 @@ namespace WinWar.Game.ScreenModes {
             w_SetTarget(x, y, null);
         }
 
-        public static void w_TargetModeMapClick(s_SysEvent eax) {
+        public static void w_TargetModeMapClick(s_SysEvent sysEvent) {
             // Same 72,12 view origin and 16-pixel tiles as placement; clicks outside the view are
             // not rejected here.
-            int x = (eax.MouseX - 72) / 16 + LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X;
-            int y = (eax.MouseY - 12) / 16 + LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y;
+            int x = (sysEvent.MouseX - 72) / 16 + LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X;
+            int y = (sysEvent.MouseY - 12) / 16 + LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_Y;
             InputHandler.w_RestoreGameMouse(MouseTypes.Arrow);
             w_SetTarget(x, y, ScrollProc.V_OBJ_UNDER_CURSOR);
         }

@@ -32,24 +32,24 @@ namespace WinWar.MainMenu.Pages
                 V_MODEM.Field_1C = V_DEFAULT_MODEM.Field_1C;
             }
             // The panel may replace the input key filter, so it is saved here and put back after.
-            CharValidationDelegate ebx = ControlUnknown7.V_INPUT_KEY_VALIDATION;
-            int esi = w_ShowBoxPanel_veryold(386, 70, 16, 0, new object[] { V_MODEM.Field_0, V_MODEM.BaudsType, V_MODEM.Anonymous_2, V_MODEM.Anonymous_3, V_MODEM.Field_10, V_MODEM.Field_14, V_MODEM.Field_18, V_MODEM.Field_1C });
+            CharValidationDelegate savedValidation = ControlUnknown7.V_INPUT_KEY_VALIDATION;
+            int result = w_ShowBoxPanel_veryold(386, 70, 16, 0, new object[] { V_MODEM.Field_0, V_MODEM.BaudsType, V_MODEM.Anonymous_2, V_MODEM.Anonymous_3, V_MODEM.Field_10, V_MODEM.Field_14, V_MODEM.Field_18, V_MODEM.Field_1C });
             // Result 0 goes to page 14, 1 cancels and drops the settings, 2 goes to page 11.
-            if (esi == 0)
+            if (result == 0)
             {
                 V_CUR_MAIN_MENU = 14;
             }
-            else if (esi == 1)
+            else if (result == 1)
             {
                 V_MODEM_INITIALIZED = 0;
                 V_CUR_MAIN_MENU = 2;
             }
-            else if (esi == 2)
+            else if (result == 2)
             {
                 V_CUR_MAIN_MENU = 11;
             }
 
-            ControlUnknown7.V_INPUT_KEY_VALIDATION = ebx;
+            ControlUnknown7.V_INPUT_KEY_VALIDATION = savedValidation;
         }
         internal static void w_PutStringToBuffer(s_MenuResource menu)
         {

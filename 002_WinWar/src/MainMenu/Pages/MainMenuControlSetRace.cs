@@ -17,7 +17,7 @@ namespace WinWar.MainMenu.Pages
         public override void Run()
         {
             // Control owner on entry, restored after an odd number of hand-offs.
-            bool eax = NetProc.V_NET_IS_SERVER;
+            bool wasServer = NetProc.V_NET_IS_SERVER;
             FormBase.word_51768 = 0;
             ShowRacePanel();
             if (_session.V_SESSION_IS_CONNECTED)
@@ -31,7 +31,7 @@ namespace WinWar.MainMenu.Pages
                     if (word_593CE == false)
                         break;
                 }
-                if (NetProc.V_NET_IS_SERVER != eax)
+                if (NetProc.V_NET_IS_SERVER != wasServer)
                 {
                     NetProc.V_NET_IS_SERVER = !NetProc.V_NET_IS_SERVER;
                     w_ShowSystemControlMsg();
@@ -43,45 +43,45 @@ namespace WinWar.MainMenu.Pages
         }
         void ShowRacePanel()
         {
-            object[] esp = new object[2];
-            int esi;
+            object[] args = new object[2];
+            int result;
             // The client sees the panel from its own side, so it uses a different panel and
             // swapped fields; the stored values always stay from the host's view.
             if (!_session.V_SESSION_IS_CONNECTED || _session.V_SESSION_IS_SERVER)
             {
-                esp[0] = (int)V_LEVEL_DATA.V_PLAYER_RACE;
-                esp[1] = (int)V_LEVEL_DATA.V_OPPONENT_RACE;
-                esi = w_ShowBoxPanel_old(406, 16, 0, 70, esp);
+                args[0] = (int)V_LEVEL_DATA.V_PLAYER_RACE;
+                args[1] = (int)V_LEVEL_DATA.V_OPPONENT_RACE;
+                result = w_ShowBoxPanel_old(406, 16, 0, 70, args);
             }
             else
             {
-                esp[0] = (int)V_LEVEL_DATA.V_OPPONENT_RACE;
-                esp[1] = (int)V_LEVEL_DATA.V_PLAYER_RACE;
-                esi = w_ShowBoxPanel_old(407, 16, 0, 70, esp);
+                args[0] = (int)V_LEVEL_DATA.V_OPPONENT_RACE;
+                args[1] = (int)V_LEVEL_DATA.V_PLAYER_RACE;
+                result = w_ShowBoxPanel_old(407, 16, 0, 70, args);
             }
-            if (esi != 0)
+            if (result != 0)
                 return;
             if (!_session.V_SESSION_IS_CONNECTED || _session.V_SESSION_IS_SERVER)
             {
-                if (V_LEVEL_DATA.V_PLAYER_RACE != (int)esp[0] || V_LEVEL_DATA.V_OPPONENT_RACE != (int)esp[1])
+                if (V_LEVEL_DATA.V_PLAYER_RACE != (int)args[0] || V_LEVEL_DATA.V_OPPONENT_RACE != (int)args[1])
                 {
                     word_593CE = true;
                     byte_593DB = 5;
                 }
                 // Written back even when unchanged, always in host orientation.
-                V_LEVEL_DATA.V_PLAYER_RACE = (short)(int)esp[0];
-                V_LEVEL_DATA.V_OPPONENT_RACE = (short)(int)esp[1];
+                V_LEVEL_DATA.V_PLAYER_RACE = (short)(int)args[0];
+                V_LEVEL_DATA.V_OPPONENT_RACE = (short)(int)args[1];
             }
             else
             {
                 // On the client the fields are swapped back before comparing and storing.
-                if (V_LEVEL_DATA.V_PLAYER_RACE != (int)esp[1] || V_LEVEL_DATA.V_OPPONENT_RACE != (int)esp[0])
+                if (V_LEVEL_DATA.V_PLAYER_RACE != (int)args[1] || V_LEVEL_DATA.V_OPPONENT_RACE != (int)args[0])
                 {
                     word_593CE = true;
                     byte_593DB = 5;
                 }
-                V_LEVEL_DATA.V_PLAYER_RACE = (short)(int)esp[1];
-                V_LEVEL_DATA.V_OPPONENT_RACE = (short)(int)esp[0];
+                V_LEVEL_DATA.V_PLAYER_RACE = (short)(int)args[1];
+                V_LEVEL_DATA.V_OPPONENT_RACE = (short)(int)args[0];
             }
         }
     }

@@ -171,10 +171,10 @@ namespace WinWar.Network.Drivers
             _connection.OnDataReceived -= OnDataReceived;
         }
 
-        internal override int V_NET_READ_DATA_PROC(IIndexer<byte> var_24)
+        internal override int V_NET_READ_DATA_PROC(IIndexer<byte> data)
         {
             s_IpxReceivedData recievedData;
-            return V_NET_READ_DATA_PROC(var_24, out recievedData);
+            return V_NET_READ_DATA_PROC(data, out recievedData);
         }
 
         /// <summary>
@@ -182,7 +182,7 @@ namespace WinWar.Network.Drivers
         /// numbers count down, the highest WarId is the oldest packet. Returns 0 when nothing is
         /// queued; a packet whose WarId is 0 is also treated as nothing received.
         /// </summary>
-        private int V_NET_READ_DATA_PROC(IIndexer<byte> var_24, out s_IpxReceivedData recievedData)
+        private int V_NET_READ_DATA_PROC(IIndexer<byte> data, out s_IpxReceivedData recievedData)
         {
             uint maxId = 0;
 
@@ -205,7 +205,7 @@ namespace WinWar.Network.Drivers
             if (maxId == 0)
                 return 0;
             for (int i = 0; i < recievedData.RecievedSize; i++)
-                var_24[i] = recievedData.ReceivedData[i];
+                data[i] = recievedData.ReceivedData[i];
             return recievedData.RecievedSize;
         }
 
