@@ -47,20 +47,20 @@ namespace WinWar.Controls
             return w_ShowBoxPanel_old(resourceId, videolayer, x, y, args);
         }
 
-        public int w_ShowBoxPanel_old(int resourceId, int videolayer, int x, int y, params object[] arg_0)
+        public int w_ShowBoxPanel_old(int resourceId, int videolayer, int x, int y, params object[] args)
         {
             var @params = new List<object>();
             // A null params array becomes an empty argument list.
-            if (arg_0 != null)
+            if (args != null)
             {
-                @params.AddRange(arg_0);
+                @params.AddRange(args);
             }
             var menuResource = ExtractPanel(resourceId);
             int result = w_ShowBoxPanel(menuResource, videolayer, x, y, @params);
-            if (arg_0 != null)
+            if (args != null)
             {
                 // The panel edits its argument list; callers read the values back from their array.
-                @params.CopyTo(0, arg_0, 0, arg_0.Length);
+                @params.CopyTo(0, args, 0, args.Length);
             }
             return result;
         }

@@ -101,11 +101,10 @@ namespace WinWar.Core.Platforms
             // screen.
             _actionProc = new ActionProc(this._session, this._endMissionPage);
             _netProc = new NetProc(this._session, this._gameMenu, _actionProc, this._endMissionPage);
-            var v1 = _netProc;
 
             _lefBarProc = new LeftBarProc();
-            _gameUnit = new GameProc(_session, v1, this._endMissionPage, _actionProc, _lefBarProc);
-            _levelOuttro = new LevelOuttro(_session, v1);
+            _gameUnit = new GameProc(_session, _netProc, this._endMissionPage, _actionProc, _lefBarProc);
+            _levelOuttro = new LevelOuttro(_session, _netProc);
             _levelUnit = new LevelProc(_session, _endMissionPage, _gameMenu, _lefBarProc);
 
             _gameThread.Start();

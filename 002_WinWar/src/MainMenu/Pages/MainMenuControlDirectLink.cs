@@ -13,8 +13,8 @@ namespace WinWar.MainMenu.Pages
 
         public override void Run()
         {
-            object[] esp = new object[5];
-            w_ShowBoxPanel_old(388, 16, 0, 70, esp);
+            object[] args = new object[5];
+            w_ShowBoxPanel_old(388, 16, 0, 70, args);
             V_CUR_MAIN_MENU = 2;
         }
     }

@@ -101,10 +101,10 @@ namespace WinWar.MainMenu.Pages
 
         private int w_StrToInt(string txt)
         {
-            int v3;
-            if (!int.TryParse(txt, out v3))
-                v3 = 0;
-            return v3;
+            int value;
+            if (!int.TryParse(txt, out value))
+                value = 0;
+            return value;
         }
     }
 }
