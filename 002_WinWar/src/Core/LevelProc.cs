@@ -163,27 +163,27 @@ namespace WinWar.Core
         /// </summary>
         private static void sub_1B12C(Point pt)
         {
-            s_Object s_Object = null;
+            s_Object found = null;
             for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
             {
-                s_Object s_Object2 = LevelProc.V_OBJECTS_PTR[i];
-                if ((s_Object2.Flags & ObjectFlags.Inactive207) == 0 && s_Object2.PlayerId == 0)
+                s_Object obj = LevelProc.V_OBJECTS_PTR[i];
+                if ((obj.Flags & ObjectFlags.Inactive207) == 0 && obj.PlayerId == 0)
                 {
-                    if (s_Object2.Type == 40 || s_Object2.Type == 41)
+                    if (obj.Type == 40 || obj.Type == 41)
                     {
-                        s_Object = s_Object2;
+                        found = obj;
                         break;
                     }
-                    if (s_Object == null)
+                    if (found == null)
                     {
-                        s_Object = s_Object2;
+                        found = obj;
                     }
                 }
             }
-            if (s_Object != null)
+            if (found != null)
             {
-                pt.X = s_Object.MapX;
-                pt.Y = s_Object.MapY;
+                pt.X = found.MapX;
+                pt.Y = found.MapY;
             }
         }
 

@@ -384,17 +384,17 @@ namespace WinWar.Core.VideoSystem
         /// </summary>
         internal static void w_AdjustDrawAreaHoriz()
         {
-            int tmp_3 = V_DRAW_AREA.Left & 3;
-            if (tmp_3 != 0)
+            int remainder = V_DRAW_AREA.Left & 3;
+            if (remainder != 0)
             {
-                V_DRAW_AREA.Width += (short)tmp_3;
-                V_DRAW_AREA.Left -= (short)tmp_3;
+                V_DRAW_AREA.Width += (short)remainder;
+                V_DRAW_AREA.Left -= (short)remainder;
             }
 
-            tmp_3 = V_DRAW_AREA.Width & 3;
-            if (tmp_3 != 0)
+            remainder = V_DRAW_AREA.Width & 3;
+            if (remainder != 0)
             {
-                V_DRAW_AREA.Width = (short)(V_DRAW_AREA.Width + (4 - tmp_3));
+                V_DRAW_AREA.Width = (short)(V_DRAW_AREA.Width + (4 - remainder));
             }
 
             V_DRAW_AREA.Right = (short)(V_DRAW_AREA.Left + V_DRAW_AREA.Width - 1);

@@ -107,11 +107,11 @@ namespace WinWar.Network.Drivers
             BitConverter.GetBytes((short)V_NETWORK_NODE).CopyTo(data, 10);
             _connection.WarPacketType = 10;
             var wPacket = new Packets.WarcraftPacket();
-            s_IpxReceivedData ptr_tmp = null;
+            s_IpxReceivedData received = null;
 
             while (true)
             {
-                if (V_NET_READ_DATA_PROC(wPacket.WarData, out ptr_tmp) == 0)
+                if (V_NET_READ_DATA_PROC(wPacket.WarData, out received) == 0)
                 {
                     if (KeyboardProc.V_KEY_PRESSED_STATES[(int)KCODE.ESC] != 0 || KeyboardProc.V_KEY_PRESSED_STATES[0x2e] != 0)
                     {
@@ -145,15 +145,15 @@ namespace WinWar.Network.Drivers
 
             // Once the echo matches, all later sends go straight to the peer's address instead of
             // the broadcast address.
-            _connection.DestinationAddress.Network = ptr_tmp.RecieveAddressPtr.Network;
+            _connection.DestinationAddress.Network = received.RecieveAddressPtr.Network;
             
-            _connection.DestinationAddress.AssignNode(ptr_tmp.RecieveAddressPtr);
-            _connection.DestinationAddress.SocketNumber = ptr_tmp.RecieveAddressPtr.SocketNumber;
+            _connection.DestinationAddress.AssignNode(received.RecieveAddressPtr);
+            _connection.DestinationAddress.SocketNumber = received.RecieveAddressPtr.SocketNumber;
             _connection.WarPacketType = 11;
             V_NET_PURGE_SOCKET_PROC();
             // If the peer has not yet sent a type-11 packet, it may still be waiting, so one more
             // hello goes out before the session moves on to type-12 game traffic.
-            if (ptr_tmp.ReceivedPacketType != 11)
+            if (received.ReceivedPacketType != 11)
             {
                 V_NET_SEND_DATA_PROC(data, 12);
             }
