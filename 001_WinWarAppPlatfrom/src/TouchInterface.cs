@@ -152,7 +152,7 @@ namespace WinWarApp.Platfrom
             if (!InGame(_startX, _startY)) { return; }
 
             if (FormVeryBase.V_FORM_Z_INDEX == 0
-                && !BuildingMode.w_IsBuidingMode() // нельзя выделить, пока идет строительство
+                && !BuildingMode.w_IsBuildingMode() // нельзя выделить, пока идет строительство
                 && !_isSelection // если уже выделять начато, то не надо перезапускать выделение
                 )
             {
@@ -195,7 +195,7 @@ namespace WinWarApp.Platfrom
         public bool ActionMove(int x, int y)
         {
             if (InGame(x, y) && _tapInGame
-                && !BuildingMode.w_IsBuidingMode() // нельзя скроллить, пока идет строительство
+                && !BuildingMode.w_IsBuildingMode() // нельзя скроллить, пока идет строительство
                 && !_isSelection // если уже выделять начато, то не надо скроллить во время выделения
                 )
             {

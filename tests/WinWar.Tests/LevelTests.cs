@@ -90,7 +90,7 @@ namespace WinWar.Tests
             _netProc.w_ProcessNetwork();
 
             Assert.Equal(4, Selection.V_SELECTED_CNT[0]);
-            for (var obj = Selection.w_GetFisrtSelectedObject(); obj != null; obj = Selection.w_GetNextSelectedObject())
+            for (var obj = Selection.w_GetFirstSelectedObject(); obj != null; obj = Selection.w_GetNextSelectedObject())
             {
                 Assert.Equal(0, obj.PlayerId);
                 Assert.True(obj.Type < 32);
@@ -165,7 +165,7 @@ namespace WinWar.Tests
             int Count(int player, int type)
             {
                 int count = 0;
-                for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+                for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Length; i++)
                 {
                     s_Object obj = LevelProc.V_OBJECTS_PTR[i];
                     count += (obj.Flags & ObjectFlags.Inactive207) == 0 && obj.PlayerId == player && (obj.Type & ~1) == type ? 1 : 0;

@@ -9,7 +9,7 @@ namespace WinWar.Tests
     {
         private static void DestroyAllOf(int player)
         {
-            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Length; i++)
             {
                 s_Object obj = LevelProc.V_OBJECTS_PTR[i];
                 if ((obj.Flags & ObjectFlags.Inactive207) == 0 && obj.PlayerId == player)

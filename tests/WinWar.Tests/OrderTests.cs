@@ -37,7 +37,7 @@ namespace WinWar.Tests
         {
             for (int cycle = 0; cycle < count; cycle++)
             {
-                for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+                for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Length; i++)
                 {
                     s_Object obj = LevelProc.V_OBJECTS_PTR[i];
                     if ((obj.Flags & ObjectFlags.Inactive207) == 0)
@@ -253,7 +253,7 @@ namespace WinWar.Tests
             {
                 RunCycles(1);
                 BulletsContainer.w_ProcessBullets();
-                for (int i = 0; i < BulletsContainer.V_BULLETS_PTR.Lenght; i++)
+                for (int i = 0; i < BulletsContainer.V_BULLETS_PTR.Length; i++)
                 {
                     arrowSeen |= BulletsContainer.V_BULLETS_PTR[i].Type == e_Bullets.e_Bullets_Arrow && BulletsContainer.V_BULLETS_PTR[i].Flags != BulletFlags.Inactive;
                 }

@@ -13,7 +13,7 @@ namespace WinWar.Tests
         /// </summary>
         private static string Snapshot()
         {
-            var objects = Enumerable.Range(0, LevelProc.V_OBJECTS_PTR.Lenght).Select(i => LevelProc.V_OBJECTS_PTR[i])
+            var objects = Enumerable.Range(0, LevelProc.V_OBJECTS_PTR.Length).Select(i => LevelProc.V_OBJECTS_PTR[i])
                 .Where(obj => (obj.Flags & ObjectFlags.Inactive207) == 0)
                 .Select(obj => $"{obj.Type}/{obj.PlayerId}@{obj.PosX},{obj.PosY}:{obj.Health} {obj.CurrentAction} {(obj as s_Unit)?.TargetPointer?.GetOffset()}");
             return string.Join(";", objects) + $"|{LevelProc.V_LEVEL_DATA.V_GOLD[0]},{LevelProc.V_LEVEL_DATA.V_GOLD[1]}|{LevelProc.V_COUNTERS.GameCycles}|{LevelProc.V_COUNTERS.V_RND_SEED}";
@@ -66,7 +66,7 @@ namespace WinWar.Tests
             Assert.True(loaded.ReadHeader());
             LevelTests._level.w_LoadLevelData(loaded.w_SaveFile_Open());
 
-            Assert.DoesNotContain(Enumerable.Range(0, LevelProc.V_OBJECTS_PTR.Lenght), i => (LevelProc.V_OBJECTS_PTR[i].Flags & ObjectFlags.Selection0) != 0);
+            Assert.DoesNotContain(Enumerable.Range(0, LevelProc.V_OBJECTS_PTR.Length), i => (LevelProc.V_OBJECTS_PTR[i].Flags & ObjectFlags.Selection0) != 0);
         }
 
         [Fact]

@@ -87,7 +87,7 @@ namespace WinWar.Tests
             var answers = new[] { 523, 524, 525, 526, 530 }.Select(id => ((MemoryStream)SoundConverter.GetWav(new MemoryStream(Resource(id)))).ToArray());
             Assert.Contains(answers, answer => answer.SequenceEqual(played));
             LevelTests._netProc.w_ProcessNetwork();
-            Assert.Same(footman, WinWar.WIP.Game.Selection.w_GetFisrtSelectedObject());
+            Assert.Same(footman, WinWar.WIP.Game.Selection.w_GetFirstSelectedObject());
             // Clicked again within the cool-down, it says nothing.
             LevelTests._sound.Channel.Played = null;
             MapControl.V_LEFT_CLICK_PROC_TMP(new s_SysEvent { MouseX = MouseProc.V_MOUSE_SCREEN_X, MouseY = MouseProc.V_MOUSE_SCREEN_Y });

@@ -164,7 +164,7 @@ namespace WinWar.Core
         private static void sub_1B12C(Point pt)
         {
             s_Object found = null;
-            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Length; i++)
             {
                 s_Object obj = LevelProc.V_OBJECTS_PTR[i];
                 if ((obj.Flags & ObjectFlags.Inactive207) == 0 && obj.PlayerId == 0)
@@ -289,8 +289,8 @@ namespace WinWar.Core
                 // In a saved game, bullet slots 0 and 1 hold the building smoke and fire effects.
                 // The fresh path puts them there as well, because those are the first two free
                 // slots taken.
-                LevelProc.V_BUILIDNG_SMOKE_EFFECT = BulletsContainer.V_BULLETS_PTR[0];
-                LevelProc.V_BUILIDNG_FIRE_EFFECT = BulletsContainer.V_BULLETS_PTR[1];
+                LevelProc.V_BUILDING_SMOKE_EFFECT = BulletsContainer.V_BULLETS_PTR[0];
+                LevelProc.V_BUILDING_FIRE_EFFECT = BulletsContainer.V_BULLETS_PTR[1];
             }
             else
             {
@@ -304,8 +304,8 @@ namespace WinWar.Core
                 {
                     BulletsContainer.V_BULLETS_PTR[j].Flags = BulletFlags.Inactive;
                 }
-                LevelProc.V_BUILIDNG_SMOKE_EFFECT = sub_11F78(e_Bullets.Unknown5);
-                LevelProc.V_BUILIDNG_FIRE_EFFECT = sub_11F78(e_Bullets.e_Bullets_Fire);
+                LevelProc.V_BUILDING_SMOKE_EFFECT = sub_11F78(e_Bullets.Unknown5);
+                LevelProc.V_BUILDING_FIRE_EFFECT = sub_11F78(e_Bullets.e_Bullets_Fire);
             }
             for (int k = 0; k < 52; k++)
             {
@@ -335,9 +335,9 @@ namespace WinWar.Core
         }
 
 
-        internal static WinWar.Game.s_Bullet V_BUILIDNG_FIRE_EFFECT;
+        internal static WinWar.Game.s_Bullet V_BUILDING_FIRE_EFFECT;
 
-        internal static WinWar.Game.s_Bullet V_BUILIDNG_SMOKE_EFFECT;
+        internal static WinWar.Game.s_Bullet V_BUILDING_SMOKE_EFFECT;
 
         public static bool V_IS_LEVEL_LOADING;
 
@@ -397,7 +397,7 @@ namespace WinWar.Core
             VideoProc.V_VIDEOLAYERS[22].SizeX = 240;
             VideoProc.V_VIDEOLAYERS[22].SizeY = 176;
             VideoProc.V_VIDEOLAYERS[22].ImagePtr = null;
-            VideoProc.V_VIDEOLAYERS[22].ProcessProc = MapControl.w_ProccessMapScr;
+            VideoProc.V_VIDEOLAYERS[22].ProcessProc = MapControl.w_ProcessMapScr;
             VideoProc.V_VIDEOLAYERS[22].Active_old = 1;
             if (saveFile != null)
             {

@@ -17,7 +17,7 @@ namespace WinWar.Core
             _recordSize = recordSize;
         }
 
-        public int Lenght
+        public int Length
         {
             get { return _items.Length; }
         }

@@ -28,7 +28,7 @@ namespace WinWar.Core
 
         internal s_Object w_CodeOrDecodeObj_0(int code)
         {
-            if (code < 0 || code >= Lenght)
+            if (code < 0 || code >= Length)
             {
                 return null;
             }
@@ -54,12 +54,12 @@ namespace WinWar.Core
         {
             if (!code)
             {
-                for (int i = 0; i < Lenght; i++)
+                for (int i = 0; i < Length; i++)
                 {
                     _items[i] = null;
                 }
             }
-            for (int i = 0; i < Lenght; i++)
+            for (int i = 0; i < Length; i++)
             {
                 s_Object obj = this[i];
                 if (code)

@@ -134,7 +134,7 @@ namespace WinWar.Core
 
                     animation.TimerCnt = animation.TimerMax;
 
-                    if (animation.filed_7 != null)
+                    if (animation.field_7 != null)
                     {
                         sub_33220(i);
                     }

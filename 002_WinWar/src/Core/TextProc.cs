@@ -55,7 +55,7 @@ namespace WinWar.Core
             int cury = y;
             WarImage ptr = ParamsContainer.V_IMAGE_PTR;
             WarStream imgBody = ptr.BodyPtr;
-            V_FONT_FIRST_INDEX = V_CUR_FONT_PTR.FisrtCharIndex;
+            V_FONT_FIRST_INDEX = V_CUR_FONT_PTR.FirstCharIndex;
             V_CHAR_BYTES_Y = V_CUR_FONT_PTR.Height;
             V_CHAR_BYTES_X = V_CUR_FONT_PTR.BytesX;
             // Glyph rows are stored packed four pixels per byte, so a glyph takes Height * BytesX

@@ -5,7 +5,7 @@ namespace WinWar.Core
     /// </summary>
     public class s_Font
     {
-        public byte FisrtCharIndex;
+        public byte FirstCharIndex;
         public byte BytesX;
         public byte Height;
         public byte field_3;

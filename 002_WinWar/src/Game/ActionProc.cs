@@ -126,7 +126,7 @@ namespace WinWar.Game
         /// </summary>
         internal static void sub_260C8(int x, int y, s_Object target, e_Action action)
         {
-            for (s_Object obj = Selection.w_GetFisrtSelectedObject(); obj != null; obj = Selection.w_GetNextSelectedObject())
+            for (s_Object obj = Selection.w_GetFirstSelectedObject(); obj != null; obj = Selection.w_GetNextSelectedObject())
             {
                 if (obj.PlayerId == NetProc.V_CURRENT_PLAYER)
                 {
@@ -176,7 +176,7 @@ namespace WinWar.Game
             LevelProc.V_LEVEL_DATA.V_GOLD[obj.PlayerId] += (uint)(BuildingProc.V_GOLD_COST[obj.Type] * 30 / 4);
             LevelProc.V_LEVEL_DATA.V_LUMBER[obj.PlayerId] += (uint)(BuildingProc.V_LUMBER_COST[obj.Type] * 30 / 4);
             w_DestroyObject(obj);
-            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Length; i++)
             {
                 if (LevelProc.V_OBJECTS_PTR[i] is s_Unit builder && (builder.Flags & ObjectFlags.IsInside) != 0 && builder.TargetPointer == obj
                     && builder.w_LeaveBuilding(obj))

@@ -44,7 +44,7 @@ namespace WinWar.Game
             var from = new Point(unit.MapX, unit.MapY);
             s_Object target = null;
             int nearest = reach + 1;
-            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Length; i++)
             {
                 s_Object obj = LevelProc.V_OBJECTS_PTR[i];
                 if ((obj.Flags & (ObjectFlags.Inactive207 | ObjectFlags.IsInside)) != 0 || obj.InvisibleCounter != 0
@@ -87,7 +87,7 @@ namespace WinWar.Game
             LevelProc.V_COUNTERS.AttackWaitTime = (ushort)(LevelProc.V_COUNTERS.GameCycles + ATTACK_WAIT);
             s_Object target = null;
             int nearest = int.MaxValue;
-            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Length; i++)
             {
                 s_Object obj = LevelProc.V_OBJECTS_PTR[i];
                 if ((obj.Flags & (ObjectFlags.Inactive207 | ObjectFlags.IsInside)) == 0 && RouteProc.V_ALLIANCES[unit.PlayerId][obj.PlayerId] != 0)
@@ -106,7 +106,7 @@ namespace WinWar.Game
             }
             LevelProc.V_COUNTERS.GlobalTargetX = target.MapX;
             LevelProc.V_COUNTERS.GlobalTargetY = target.MapY;
-            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Length; i++)
             {
                 s_Object obj = LevelProc.V_OBJECTS_PTR[i];
                 if ((obj.Flags & ObjectFlags.Inactive207) == 0 && obj.PlayerId == unit.PlayerId && obj.Type < ObjectTypes.Mud && obj.Type != 2 && obj.Type != 3

@@ -270,7 +270,7 @@ namespace WinWar.Game
             // the view starts at (0,0) before the offset.
             if (V_TOWN_HALL_PTR[0] == null)
             {
-                for (var index = 0; index < LevelProc.V_OBJECTS_PTR.Lenght; index++)
+                for (var index = 0; index < LevelProc.V_OBJECTS_PTR.Length; index++)
                 {
                     if (LevelProc.V_OBJECTS_PTR[index].PlayerId == 0)
                     {

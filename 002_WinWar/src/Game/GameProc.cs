@@ -92,7 +92,7 @@ namespace WinWar.Game
                 return;
             }
             LevelProc.V_COUNTERS.GameCycles++;
-            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Length; i++)
             {
                 s_Object obj = LevelProc.V_OBJECTS_PTR[i];
                 if ((obj.Flags & ObjectFlags.Inactive207) == 0)
@@ -247,7 +247,7 @@ namespace WinWar.Game
         /// </summary>
         internal static void sub_2D058()
         {
-            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Length; i++)
             {
                 s_Object obj = LevelProc.V_OBJECTS_PTR[i];
                 if ((obj.Flags & ObjectFlags.Inactive207) == 0)

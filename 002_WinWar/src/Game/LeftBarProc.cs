@@ -52,7 +52,7 @@ namespace WinWar.Game {
     internal static int word_5A2D6;
     internal static int V_SELECTED_MENU;
     private static int V_SELECTED_CNT_PREV;
-    public static s_Object V_LEFTBAT_CUR_OBJECT;
+    public static s_Object V_LEFTBAR_CUR_OBJECT;
     private static bool V_IS_MENU_BTN_PRESSED;
     private static s_ImageRectangle V_MENU_BTN_RECT = new s_ImageRectangle(3, 188, 67, 198,  65,  10);
     private static ActionMenus.s_ActionMenuItem V_ACTIVE_BTN;
@@ -72,7 +72,7 @@ namespace WinWar.Game {
       word_5A2D2 = 0;
       V_SELECTED_MENU = -1;
       word_5A2D6 = 0;
-      V_LEFTBAT_CUR_OBJECT = null;
+      V_LEFTBAR_CUR_OBJECT = null;
       V_LEFTBAR_PREV_OBJ = null;
       ResourceProc.w_ReadResourceHeader(363, 0);
       V_ICON_SPRITES_PTR = ResourceProc.w_ExtractResource(null, 0);
@@ -130,11 +130,11 @@ namespace WinWar.Game {
         // A redraw is skipped when the selected object, its menu state, the selection count and
         // the refresh flag are all unchanged. Only a menu ProcessProc that returns true forces a
         // redraw while the other checks would skip it.
-        if (V_LEFTBAT_CUR_OBJECT == V_LEFTBAR_PREV_OBJ) {
-          if (V_LEFTBAT_CUR_OBJECT == null) {
+        if (V_LEFTBAR_CUR_OBJECT == V_LEFTBAR_PREV_OBJ) {
+          if (V_LEFTBAR_CUR_OBJECT == null) {
             return;
           }
-          if (!_actionMenuContainer.V_ACTION_MENUS[V_LEFTBAT_CUR_OBJECT.MenuItem].ProcessProc()) {
+          if (!_actionMenuContainer.V_ACTION_MENUS[V_LEFTBAR_CUR_OBJECT.MenuItem].ProcessProc()) {
             if (V_SELECTED_CNT_PREV == WIP.Game.Selection.V_SELECTED_CNT[0] && !V_REFRESH_LEFTBAR) {
               return;
             }
@@ -161,9 +161,9 @@ namespace WinWar.Game {
         VideoProc.w_DrawImageOverImage(0, V_LEFT_BORDER_IMG, 0);
         VideoProc.sub_33A30(0, 72,   71,  199);
         V_SELECTED_CNT_PREV = WIP.Game.Selection.V_SELECTED_CNT[0];
-        V_LEFTBAT_CUR_OBJECT = V_LEFTBAR_PREV_OBJ;
-        if (V_LEFTBAT_CUR_OBJECT != null) {
-          V_SELECTED_MENU = V_LEFTBAT_CUR_OBJECT.MenuItem;
+        V_LEFTBAR_CUR_OBJECT = V_LEFTBAR_PREV_OBJ;
+        if (V_LEFTBAR_CUR_OBJECT != null) {
+          V_SELECTED_MENU = V_LEFTBAR_CUR_OBJECT.MenuItem;
           sub_287F0();
         } else {
           V_SELECTED_MENU = -1;
@@ -194,7 +194,7 @@ namespace WinWar.Game {
     }
 
     private static void sub_287F0() {
-      s_Object obj = Selection.w_GetFisrtSelectedObject();
+      s_Object obj = Selection.w_GetFirstSelectedObject();
       int i = 0;
       while (obj != null) {
         // Caches each selected object's health and mana by selection order. The arrays must be at
@@ -207,13 +207,13 @@ namespace WinWar.Game {
     }
 
     private void w_DrawObjBar() {
-      if (V_LEFTBAT_CUR_OBJECT == null) {
+      if (V_LEFTBAR_CUR_OBJECT == null) {
         return;
       }
-      if (V_ICON_IDEXES[V_LEFTBAT_CUR_OBJECT.Type].IconIndex == -1) {
+      if (V_ICON_IDEXES[V_LEFTBAR_CUR_OBJECT.Type].IconIndex == -1) {
         return;
       }
-      int resNumber = V_ICON_IDEXES[V_LEFTBAT_CUR_OBJECT.Type].ResourcesId;
+      int resNumber = V_ICON_IDEXES[V_LEFTBAR_CUR_OBJECT.Type].ResourcesId;
       // resNumber picks the portrait frame sprite from V_ICON_SPRITES_PTR2. Values 0–2 mean a
       // single-object view: 0 is a foreign object, 1 a unit with a mana bar, 2 a building with a
       // progress bar. Values 3–5 mean a group view of 2–4 selected objects (count + 1). This
@@ -221,22 +221,22 @@ namespace WinWar.Game {
       // icons.
       if (WIP.Game.Selection.V_SELECTED_CNT[0] > 1 && !New.Replay.IsSelectionMode()) {
         resNumber = WIP.Game.Selection.V_SELECTED_CNT[0] + 1;
-      } else if (V_LEFTBAT_CUR_OBJECT.PlayerId != 0 && !New.Replay.IsSelectionMode()) {
+      } else if (V_LEFTBAR_CUR_OBJECT.PlayerId != 0 && !New.Replay.IsSelectionMode()) {
         resNumber = 0;
-      } else if (V_LEFTBAT_CUR_OBJECT.Type >= ObjectTypes.Mud) {
-        if ((V_LEFTBAT_CUR_OBJECT.Flags & ObjectFlags.AlreadyProduced) == 0 || (V_LEFTBAT_CUR_OBJECT.BuildingFlags & BuildingFlags.Building) != 0) {
+      } else if (V_LEFTBAR_CUR_OBJECT.Type >= ObjectTypes.Mud) {
+        if ((V_LEFTBAR_CUR_OBJECT.Flags & ObjectFlags.AlreadyProduced) == 0 || (V_LEFTBAR_CUR_OBJECT.BuildingFlags & BuildingFlags.Building) != 0) {
           resNumber = 2;
         }
       }
       WarImage img = new WarImage();
       // The group view walks the selection iterator in the same order across several blocks: two
-      // icons, then the third and fourth icons. It then restarts with w_GetFisrtSelectedObject for
+      // icons, then the third and fourth icons. It then restarts with w_GetFirstSelectedObject for
       // the health bars. Reordering these blocks would pair icons and health bars with the wrong
       // objects.
       if (resNumber >= 3) {
         ResourceProc.w_FillImageWithSprite(V_ICON_SPRITES_PTR2, img, resNumber);
         VideoProc.w_DrawImageOverImage(2, img, 0);
-        s_Object selectedAtom = WIP.Game.Selection.w_GetFisrtSelectedObject();
+        s_Object selectedAtom = WIP.Game.Selection.w_GetFirstSelectedObject();
         int iconIndex = V_ICON_IDEXES[selectedAtom.Type].IconIndex;
         ResourceProc.w_FillImageWithSprite(V_ICON_SPRITES_PTR, img, iconIndex);
         VideoProc.w_DrawImageOverImage(4, img, 1);
@@ -265,7 +265,7 @@ namespace WinWar.Game {
         // portrait frame, so resNumber 3..5 maps to sprites 6..8.
         ResourceProc.w_FillImageWithSprite(V_ICON_SPRITES_PTR2, img, resNumber + 3);
         img.w_DrawImage(3, 16);
-        s_Object selectedAtom = WIP.Game.Selection.w_GetFisrtSelectedObject();
+        s_Object selectedAtom = WIP.Game.Selection.w_GetFirstSelectedObject();
         w_DrawHealthBar(4, selectedAtom, 17);
         selectedAtom = WIP.Game.Selection.w_GetNextSelectedObject();
         w_DrawHealthBar(38, selectedAtom, 17);
@@ -279,11 +279,11 @@ namespace WinWar.Game {
         w_DrawHealthBar(38, selectedAtom, 39);
       }
       if (resNumber < 3) {
-        ResourceProc.w_FillImageWithSprite(V_ICON_SPRITES_PTR, img, V_ICON_IDEXES[V_LEFTBAT_CUR_OBJECT.Type].IconIndex);
+        ResourceProc.w_FillImageWithSprite(V_ICON_SPRITES_PTR, img, V_ICON_IDEXES[V_LEFTBAR_CUR_OBJECT.Type].IconIndex);
         VideoProc.w_DrawImageOverImage(6, img, 4);
         TextProc.V_CUR_FONT_PTR = TextProc.V_FONT_2;
         TextProc.w_SetTextColor(243);
-        string text = V_ICON_IDEXES[V_LEFTBAT_CUR_OBJECT.Type].Name;
+        string text = V_ICON_IDEXES[V_LEFTBAR_CUR_OBJECT.Type].Name;
         TextProc.w_PrintString(6, 26, New.LocalizationProvider.SelectedLocal.GetInterface(text));
         if (resNumber == 2) {
           w_DrawBuildProgress();
@@ -291,21 +291,21 @@ namespace WinWar.Game {
         if (resNumber == 1) {
           w_DrawManaBar();
         }
-        w_DrawHealthBar(37, V_LEFTBAT_CUR_OBJECT, 20);
+        w_DrawHealthBar(37, V_LEFTBAR_CUR_OBJECT, 20);
       }
-      if (V_LEFTBAT_CUR_OBJECT != null) {
+      if (V_LEFTBAR_CUR_OBJECT != null) {
         sub_287F0();
-        if (V_LEFTBAT_CUR_OBJECT.Type >= ObjectTypes.Mud) {
-          byte_5A2E2 = ((s_Structure)V_LEFTBAT_CUR_OBJECT).field_4E;
+        if (V_LEFTBAR_CUR_OBJECT.Type >= ObjectTypes.Mud) {
+          byte_5A2E2 = ((s_Structure)V_LEFTBAR_CUR_OBJECT).field_4E;
         }
       }
       if (resNumber < 3) {
         // Types 2 and 3 are the worker units (peasant/peon). Bit 32 of ResourcesFlag_old means the
         // worker is carrying something, and bit 128 picks gold over lumber. w_PrepareObjectMsg
         // uses the same test for its status text.
-        if (V_LEFTBAT_CUR_OBJECT.Type == 2 || V_LEFTBAT_CUR_OBJECT.Type == 3) {
-          if ((V_LEFTBAT_CUR_OBJECT.ResourcesFlag_old & 32) != 0) {
-            if ((V_LEFTBAT_CUR_OBJECT.ResourcesFlag_old & 128) != 0) {
+        if (V_LEFTBAR_CUR_OBJECT.Type == 2 || V_LEFTBAR_CUR_OBJECT.Type == 3) {
+          if ((V_LEFTBAR_CUR_OBJECT.ResourcesFlag_old & 32) != 0) {
+            if ((V_LEFTBAR_CUR_OBJECT.ResourcesFlag_old & 128) != 0) {
               V_GOLD_BTN_IMG.w_DrawImage(42, 3);
             } else {
               V_LUMBER_BTN_IMG.w_DrawImage(42, 3);
@@ -314,19 +314,19 @@ namespace WinWar.Game {
         }
       }
       if (New.Replay.IsSelectionMode()) {
-        TextProc.w_PrintString(5, 64, V_LEFTBAT_CUR_OBJECT.GetOffset().ToString());
-      } else if (V_LEFTBAT_CUR_OBJECT.PlayerId == 0 || V_LEFTBAT_CUR_OBJECT.Type == 50) {
+        TextProc.w_PrintString(5, 64, V_LEFTBAR_CUR_OBJECT.GetOffset().ToString());
+      } else if (V_LEFTBAR_CUR_OBJECT.PlayerId == 0 || V_LEFTBAR_CUR_OBJECT.Type == 50) {
         w_DrawObjButtons(_actionMenuContainer.V_ACTION_MENUS[V_SELECTED_MENU]);
       }
     }
 
     private static void w_DrawManaBar() {
-      if (V_LEFTBAT_CUR_OBJECT.Mana == 0) {
+      if (V_LEFTBAR_CUR_OBJECT.Mana == 0) {
         return;
       }
       // Mana runs 0–255 and is scaled to a 27-pixel bar, so 128 mana gives 128*27/255 = 13 pixels.
       // The 255 cap can never trigger, because the result is at most 27.
-      int width = V_LEFTBAT_CUR_OBJECT.Mana * 27 / 255;
+      int width = V_LEFTBAR_CUR_OBJECT.Mana * 27 / 255;
       if (width > 255) {
         width = 255;
       }
@@ -338,12 +338,12 @@ namespace WinWar.Game {
     }
 
     private static void w_DrawBuildProgress() {
-      if (((s_Structure)V_LEFTBAT_CUR_OBJECT).BuildProgress == 0) {
+      if (((s_Structure)V_LEFTBAR_CUR_OBJECT).BuildProgress == 0) {
         return;
       }
       // BuildProgress runs 0–255 and is scaled to a 62-pixel bar, so 128 gives 31 pixels. Any
       // non-zero progress shows at least 1 pixel.
-      int width = ((s_Structure)V_LEFTBAT_CUR_OBJECT).BuildProgress * 62 / 255;
+      int width = ((s_Structure)V_LEFTBAR_CUR_OBJECT).BuildProgress * 62 / 255;
       if (width > 255) {
         width = 255;
       }
@@ -402,7 +402,7 @@ namespace WinWar.Game {
       if (_actionMenuContainer.V_ACTION_MENUS[V_SELECTED_MENU].ItemsPtr == null) {
         return false;
       }
-      if (V_LEFTBAT_CUR_OBJECT.PlayerId != 0) {
+      if (V_LEFTBAR_CUR_OBJECT.PlayerId != 0) {
         return false;
       }
       for (int i = 0; i < _actionMenuContainer.V_ACTION_MENUS[V_SELECTED_MENU].ItemsCount; i++) {
@@ -426,7 +426,7 @@ namespace WinWar.Game {
         }
         w_DrawObjButton(menu.ItemsPtr[i], isPressed);
       }
-      if (menu.AdditionalProc != null && (V_LEFTBAT_CUR_OBJECT.Flags & ObjectFlags.AlreadyProduced) != 0) {
+      if (menu.AdditionalProc != null && (V_LEFTBAR_CUR_OBJECT.Flags & ObjectFlags.AlreadyProduced) != 0) {
         menu.AdditionalProc();
       }
     }
@@ -465,17 +465,17 @@ namespace WinWar.Game {
     private static bool w_CheckObjButtonVisibility(ActionMenus.s_ActionMenuItem menuItem) {
       // An unproduced object shows only the buttons whose allow check is w_DenyMenu, presumably
       // the cancel-construction button.
-      if ((V_LEFTBAT_CUR_OBJECT.Flags & ObjectFlags.AlreadyProduced) == 0) {
+      if ((V_LEFTBAR_CUR_OBJECT.Flags & ObjectFlags.AlreadyProduced) == 0) {
         return menuItem.IsAllowProc == ActionMenuProc.w_DenyMenu;
       }
       // Bit 16 of BuildingFlags_old restricts the menu to the cancel-training, cancel-upgrade and
       // sub_281AC buttons while it is set.
-      if ((V_LEFTBAT_CUR_OBJECT.BuildingFlags_old & 16) != 0 && menuItem.IsAllowProc != ActionMenuProc.w_CanCancelTraining
+      if ((V_LEFTBAR_CUR_OBJECT.BuildingFlags_old & 16) != 0 && menuItem.IsAllowProc != ActionMenuProc.w_CanCancelTraining
           && menuItem.IsAllowProc != ActionMenuProc.w_IsCancelUpgAllowed && menuItem.IsAllowProc != ActionMenuProc.sub_281AC) {
         return false;
       }
       // The allow check receives true for units (type 31 or below) and false for structures.
-      return menuItem.IsAllowProc(V_LEFTBAT_CUR_OBJECT.Type <= 31);
+      return menuItem.IsAllowProc(V_LEFTBAR_CUR_OBJECT.Type <= 31);
     }
 
     internal static int sub_2941C() {
@@ -495,7 +495,7 @@ namespace WinWar.Game {
       // current menu.
       if (ScreenModes.TargetMode.w_IsTargetMode()) {
         NetProc.w_NetSendCommand8(null);
-      } else if (ScreenModes.BuildingMode.w_IsBuidingMode()) {
+      } else if (ScreenModes.BuildingMode.w_IsBuildingMode()) {
         NetProc.w_NetSendCommand5(null);
       } else {
         ActionMenuProc.w_Cancel(0);
@@ -572,7 +572,7 @@ namespace WinWar.Game {
         V_ACTIVE_BTN_RECT_PTR = V_MENU_BTN_RECT;
         text = _actionMenuContainer.M_MENU_BTN[0].MsgText;
       } else {
-        if (V_SELECTED_MENU != -1 && V_LEFTBAT_CUR_OBJECT.PlayerId == 0) {
+        if (V_SELECTED_MENU != -1 && V_LEFTBAR_CUR_OBJECT.PlayerId == 0) {
           for (int i = 0; i < _actionMenuContainer.V_ACTION_MENUS[V_SELECTED_MENU].ItemsCount; i++) {
             ActionMenus.s_ActionMenuItem checkedItem = _actionMenuContainer.V_ACTION_MENUS[V_SELECTED_MENU].ItemsPtr[i];
             // V_ACTIVE_BTN is overwritten for each item checked. If no visible button is under the
@@ -592,7 +592,7 @@ namespace WinWar.Game {
                 } else if (word_5A420 == 2) {
                   word_5A424 = 0;
                   int upgradeParam = 0;
-                  word_5A422 = UpgradeProc.w_MakeUpgrade(V_LEFTBAT_CUR_OBJECT.PlayerId, V_ACTIVE_BTN.Param, ref upgradeParam);
+                  word_5A422 = UpgradeProc.w_MakeUpgrade(V_LEFTBAR_CUR_OBJECT.PlayerId, V_ACTIVE_BTN.Param, ref upgradeParam);
                 }
                 return;
               }
@@ -611,14 +611,14 @@ namespace WinWar.Game {
     }
 
     private static void w_PrepareObjectMsg() {
-      if (V_LEFTBAT_CUR_OBJECT == null || V_LEFTBAT_CUR_OBJECT.PlayerId != 0) {
+      if (V_LEFTBAR_CUR_OBJECT == null || V_LEFTBAR_CUR_OBJECT.PlayerId != 0) {
         MapFrameProc.V_OBJECT_MSG = string.Empty;
         return;
       }
       string text = string.Empty;
-      if (V_LEFTBAT_CUR_OBJECT.Type >= ObjectTypes.Mud) {
-        if ((V_LEFTBAT_CUR_OBJECT.BuildingFlags & BuildingFlags.Building) != 0) {
-          s_Structure structure = (s_Structure)V_LEFTBAT_CUR_OBJECT;
+      if (V_LEFTBAR_CUR_OBJECT.Type >= ObjectTypes.Mud) {
+        if ((V_LEFTBAR_CUR_OBJECT.BuildingFlags & BuildingFlags.Building) != 0) {
+          s_Structure structure = (s_Structure)V_LEFTBAR_CUR_OBJECT;
           if (structure.CurrentAction == e_Action.e_Action_Train) {
             // Training ids 0–31 are units and index V_TRAINING_MSG, which holds only 14 names. The
             // article comes from the table: "training a" + "n archer" gives "training an archer".
@@ -636,15 +636,15 @@ namespace WinWar.Game {
         }
         // Repair cost is one unit per 8 missing health, plus one. For example, 20 missing health
         // gives 20/8 + 1 = 3. It is shown only when nothing is being trained or researched.
-        int missingHealth = ObjectStats.V_HEALTH_MAX[V_LEFTBAT_CUR_OBJECT.Type] - V_LEFTBAT_CUR_OBJECT.Health;
+        int missingHealth = ObjectStats.V_HEALTH_MAX[V_LEFTBAR_CUR_OBJECT.Type] - V_LEFTBAR_CUR_OBJECT.Health;
         if (string.IsNullOrEmpty(text) && missingHealth != 0) {
           MapFrameProc.V_OBJECT_MSG = text;
           text = string.Format("full repairs will cost {0} gold & lumber", missingHealth / 8 + 1);
         }
       } else {
-        if (V_LEFTBAT_CUR_OBJECT.Type == 2 || V_LEFTBAT_CUR_OBJECT.Type == 3) {
-          if ((V_LEFTBAT_CUR_OBJECT.ResourcesFlag_old & 32) != 0) {
-            if ((V_LEFTBAT_CUR_OBJECT.ResourcesFlag_old & 128) != 0) {
+        if (V_LEFTBAR_CUR_OBJECT.Type == 2 || V_LEFTBAR_CUR_OBJECT.Type == 3) {
+          if ((V_LEFTBAR_CUR_OBJECT.ResourcesFlag_old & 32) != 0) {
+            if ((V_LEFTBAR_CUR_OBJECT.ResourcesFlag_old & 128) != 0) {
               text = "carrying gold";
             } else {
               text = "carrying lumber";

@@ -44,7 +44,7 @@ namespace WinWar.Game
         /// <param name="image">The images of sprites</param>
         /// <param name="rect">X, Y, cutted sprite width/height</param>
         /// <param name="y">Part of scroll screen position (current Y position of map) HIGH 8 part of ScrollY actually</param>
-        internal static void w_ProccessMapScr(int x, WarImage image, s_ImageRectangle rect, int y)
+        internal static void w_ProcessMapScr(int x, WarImage image, s_ImageRectangle rect, int y)
         {
             // Skips the whole redraw when the dirty draw area does not overlap the map rectangle
             // on any side.
@@ -254,11 +254,11 @@ namespace WinWar.Game
 
             // Parks the shared fire and smoke effects at -16,-16 after structures are drawn, so
             // they are off-screen when the bullet loop draws them unless placed again.
-            LevelProc.V_BUILIDNG_FIRE_EFFECT.PosX = -16;
-            LevelProc.V_BUILIDNG_FIRE_EFFECT.PosY = -16;
-            LevelProc.V_BUILIDNG_SMOKE_EFFECT.PosX = -16;
-            LevelProc.V_BUILIDNG_SMOKE_EFFECT.PosY = -16;
-            for (int i = 0; i < GameObjects.BulletsContainer.V_BULLETS_PTR.Lenght; i++) //  0058:05BB
+            LevelProc.V_BUILDING_FIRE_EFFECT.PosX = -16;
+            LevelProc.V_BUILDING_FIRE_EFFECT.PosY = -16;
+            LevelProc.V_BUILDING_SMOKE_EFFECT.PosX = -16;
+            LevelProc.V_BUILDING_SMOKE_EFFECT.PosY = -16;
+            for (int i = 0; i < GameObjects.BulletsContainer.V_BULLETS_PTR.Length; i++) //  0058:05BB
             {
                 w_DrawBullet(GameObjects.BulletsContainer.V_BULLETS_PTR[i], scrollX, scrollY);
             }
@@ -448,7 +448,7 @@ namespace WinWar.Game
                 for (int mapX = LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X; mapX < LevelProc.V_LEVEL_DATA.V_MAP_SCROLL_X + 15; mapX++)
                 {
                     // The visibility map is 64 cells wide with two bytes per cell.
-                    w_ShowCellShanow(LevelProc.V_MAP_VISIBILITY.ReadUInt16((mapY * 64 + mapX) * 2), videoPtr);
+                    w_ShowCellShadow(LevelProc.V_MAP_VISIBILITY.ReadUInt16((mapY * 64 + mapX) * 2), videoPtr);
                     videoPtr += 16;
                 }
                 // Moves to the next cell row: 16 pixel rows of 320 minus the 240 pixels already
@@ -460,7 +460,7 @@ namespace WinWar.Game
         /// <summary>
         /// 0058:04F1
         /// </summary>
-        private static void w_ShowCellShanow(ushort visibility, int videoPtr)
+        private static void w_ShowCellShadow(ushort visibility, int videoPtr)
         {
             int patternOffset;
             // Only the low 5 bits choose the shadow pattern; 0 means no shadow and 10 means full
@@ -634,7 +634,7 @@ namespace WinWar.Game
             // Outside target and building modes, holding control or key 113 switches the left click
             // to frame selection; otherwise the saved click handlers and scroll cursor are restored.
             context.V_RIGHT_CLICK_PROC_PTR = V_RIGHT_CLICK_PROC_TMP;
-            if (!w_IsTargetMode() && !w_IsBuidingMode())
+            if (!w_IsTargetMode() && !w_IsBuildingMode())
             {
                 if (KeyboardProc.V_KEY_PRESSED_STATES[(int)KCODE.CONTROL] != 0 ||
                     KeyboardProc.V_KEY_PRESSED_STATES[113] != 0)

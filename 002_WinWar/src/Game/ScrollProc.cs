@@ -252,7 +252,7 @@ namespace WinWar.Game
 
                 if ((xx - obj.PosX) <= width && (xx - obj.PosX) >= 0 && (yy - obj.PosY) >= 0 && (yy - obj.PosY) <= height)
                 {
-                    if (BuildingMode.w_IsBuidingMode())
+                    if (BuildingMode.w_IsBuildingMode())
                     {
                         mouseType = MouseTypes.Arrow;
                     }

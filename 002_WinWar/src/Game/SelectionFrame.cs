@@ -47,7 +47,7 @@ namespace WinWar.Game
 
         public static void w_SelectWithFrameEvent(s_SysEvent data)
         {
-            if (TargetMode.w_IsTargetMode() || BuildingMode.w_IsBuidingMode())
+            if (TargetMode.w_IsTargetMode() || BuildingMode.w_IsBuildingMode())
                 return;
             // Keeps the mouse inside the map view while dragging, so the frame stays in map
             // coordinates.
@@ -91,7 +91,7 @@ namespace WinWar.Game
             // limited to 4.
             if (isShiftPressed && WIP.Game.Selection.V_IS_MULTISELECT_ALLOWED)
             {
-                for (fallback = WIP.Game.Selection.w_GetFisrtSelectedObject(); fallback != null; )
+                for (fallback = WIP.Game.Selection.w_GetFirstSelectedObject(); fallback != null; )
                 {
                     selected[count] = fallback;
                     count++;
@@ -99,7 +99,7 @@ namespace WinWar.Game
                 }
             }
             fallback = null;
-            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Length; i++)
             {
                 if (count >= 4)
                     break;

@@ -23,7 +23,7 @@ namespace WinWar.Game
         /// <summary>
         /// Expected length is 0x10.
         /// </summary>
-        public byte[] filed_7; // [0x10]
+        public byte[] field_7; // [0x10]
 
         public byte anonymous_7;
     }

@@ -97,7 +97,7 @@ namespace WinWar.Game {
         /// The player's idle units within sight of this one join its fight.
         /// </summary>
         internal void w_AskForHelp() {
-            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++) {
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Length; i++) {
                 s_Object obj = LevelProc.V_OBJECTS_PTR[i];
                 if ((obj.Flags & (ObjectFlags.Inactive207 | ObjectFlags.IsInside)) == 0 && obj.PlayerId == PlayerId && obj.Type < ObjectTypes.Mud
                     && obj.Type != 2 && obj.Type != 3 && obj.CurrentAction == e_Action.e_Action_Stop

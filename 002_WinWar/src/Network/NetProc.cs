@@ -396,18 +396,18 @@ namespace WinWar.Network
                     w_CountPendingCommand(0);
                     var upgradePacket = new s_CommandPacket12(packet);
                     UpgradeProc.w_StartUpgrading(
-                        Selection.w_GetFisrtSelectedObject(), upgradePacket.Type);
+                        Selection.w_GetFirstSelectedObject(), upgradePacket.Type);
                     return;
                 case 12:
                     w_CountPendingCommand(0);
                     var trainPacket = new s_CommandPacket12(packet);
                     BuildingProc.w_StartBuilding(
-                        Selection.w_GetFisrtSelectedObject(), trainPacket.Type);
+                        Selection.w_GetFirstSelectedObject(), trainPacket.Type);
                     return;
                 case 13:
                     w_CountPendingCommand(0);
                     w_CancelObjectBuilding(
-                        Selection.w_GetFisrtSelectedObject(62));
+                        Selection.w_GetFirstSelectedObject(62));
                     return;
                 case 14:
                     var hotkeyPacket = new s_CommandPacket14(packet);

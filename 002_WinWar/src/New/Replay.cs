@@ -143,7 +143,7 @@ namespace WinWar.New
 
         internal static bool IsSelectionMode() { return State == ReplayState.Playing || State == ReplayState.Paused; }
 
-        internal static bool IsSelected(s_Object obj) { return IsSelectionMode() && LeftBarProc.V_LEFTBAT_CUR_OBJECT == obj; }
+        internal static bool IsSelected(s_Object obj) { return IsSelectionMode() && LeftBarProc.V_LEFTBAR_CUR_OBJECT == obj; }
 
         internal static void AddReplayAction(s_CommandPacket action)
         {

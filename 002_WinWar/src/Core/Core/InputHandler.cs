@@ -173,7 +173,7 @@ namespace WinWar.Core.Core
                 // allowed; otherwise shift-click selects just the clicked object.
                 bool isMultiSelectAllowed = Selection.V_IS_MULTISELECT_ALLOWED && clickedObject.PlayerId == 0 && ObjectStats.V_IS_UNIT[clickedObject.Type] != 0;
 
-                var obj = WinWar.WIP.Game.Selection.w_GetFisrtSelectedObject();
+                var obj = WinWar.WIP.Game.Selection.w_GetFirstSelectedObject();
                 int counter = 0;
 
                 for (int i = 0; i < 4; i++)
@@ -283,7 +283,7 @@ namespace WinWar.Core.Core
                 }
                 else if (keyCode == 0x2E)
                 {
-                    ScrollProc.w_ScrollToObject(WinWar.WIP.Game.Selection.w_GetFisrtSelectedObject());
+                    ScrollProc.w_ScrollToObject(WinWar.WIP.Game.Selection.w_GetFirstSelectedObject());
                 }
                 else if (keyCode >= 0x3F && keyCode <= 0x42)
                 {
@@ -302,7 +302,7 @@ namespace WinWar.Core.Core
                         ScrollProc.w_GoToMapPlace(maskedKeyCode - 0x3C);
                     }
                 }
-                else if (!ApplicationBase._lefBarProc.sub_29354(sysEvent))
+                else if (!ApplicationBase._leftBarProc.sub_29354(sysEvent))
                 {
                     if (keyCode == 0x39)
                     {

@@ -28,7 +28,7 @@ namespace WinWar.Core.Platforms
         private LevelProc _levelUnit;
         private EndMissionProc _endMissionPage;
         private GameMenu _gameMenu;
-        internal static LeftBarProc _lefBarProc;
+        internal static LeftBarProc _leftBarProc;
 
         private bool _isExited;
         
@@ -102,10 +102,10 @@ namespace WinWar.Core.Platforms
             _actionProc = new ActionProc(this._session, this._endMissionPage);
             _netProc = new NetProc(this._session, this._gameMenu, _actionProc, this._endMissionPage);
 
-            _lefBarProc = new LeftBarProc();
-            _gameUnit = new GameProc(_session, _netProc, this._endMissionPage, _actionProc, _lefBarProc);
+            _leftBarProc = new LeftBarProc();
+            _gameUnit = new GameProc(_session, _netProc, this._endMissionPage, _actionProc, _leftBarProc);
             _levelOuttro = new LevelOuttro(_session, _netProc);
-            _levelUnit = new LevelProc(_session, _endMissionPage, _gameMenu, _lefBarProc);
+            _levelUnit = new LevelProc(_session, _endMissionPage, _gameMenu, _leftBarProc);
 
             _gameThread.Start();
         }

@@ -100,7 +100,7 @@ namespace WinWar.Game.ActionMenus
             {
                 var items = new s_ActionMenuItem[V_ACTION_MENUS[menu].ItemsCount + 1];
                 V_ACTION_MENUS[menu].ItemsPtr.CopyTo(items, 0);
-                items[items.Length - 1] = new s_ActionMenuItem { ButtonIndex = 5, IconId = (int)e_ICONS.e_ICONS_Cancel, Hotkey = 0x01, IsAllowProc = w_DenyMenu, OnClick = param => NetProc.w_NetSendCommand10(Selection.w_GetFisrtSelectedObject()), MsgText = "CANCEL" };
+                items[items.Length - 1] = new s_ActionMenuItem { ButtonIndex = 5, IconId = (int)e_ICONS.e_ICONS_Cancel, Hotkey = 0x01, IsAllowProc = w_DenyMenu, OnClick = param => NetProc.w_NetSendCommand10(Selection.w_GetFirstSelectedObject()), MsgText = "CANCEL" };
                 V_ACTION_MENUS[menu].ItemsPtr = items;
                 V_ACTION_MENUS[menu].ItemsCount = items.Length;
             }
@@ -266,7 +266,7 @@ namespace WinWar.Game.ActionMenus
         /// </summary>
         private static bool w_IsCarrying(bool isUnit)
         {
-            s_Object obj = Selection.w_GetFisrtSelectedObject();
+            s_Object obj = Selection.w_GetFirstSelectedObject();
             return obj != null && (obj.ResourcesFlag_old & 32) != 0;
         }
 
@@ -277,7 +277,7 @@ namespace WinWar.Game.ActionMenus
         private static bool w_IsSelectionChanged()
         {
             int i = 0;
-            for (s_Object obj = Selection.w_GetFisrtSelectedObject(); obj != null && i < word_5A2B8.Length; obj = Selection.w_GetNextSelectedObject(), i++)
+            for (s_Object obj = Selection.w_GetFirstSelectedObject(); obj != null && i < word_5A2B8.Length; obj = Selection.w_GetNextSelectedObject(), i++)
             {
                 if (word_5A2B8[i] != obj.Health || word_5A260[i] != obj.Mana)
                 {
@@ -342,7 +342,7 @@ namespace WinWar.Game.ActionMenus
         /// </summary>
         internal static bool w_CanCancelTraining(bool isUnit)
         {
-            s_Object obj = Selection.w_GetFisrtSelectedObject();
+            s_Object obj = Selection.w_GetFirstSelectedObject();
             return obj != null && obj.CurrentAction == e_Action.e_Action_Train;
         }
 
@@ -351,7 +351,7 @@ namespace WinWar.Game.ActionMenus
         /// </summary>
         internal static bool w_IsCancelUpgAllowed(bool isUnit)
         {
-            s_Object obj = Selection.w_GetFisrtSelectedObject();
+            s_Object obj = Selection.w_GetFirstSelectedObject();
             return obj != null && obj.CurrentAction == e_Action.e_Action_Upgrade;
         }
 
@@ -377,7 +377,7 @@ namespace WinWar.Game.ActionMenus
         /// </summary>
         internal static void w_SetMenuForSelection(int menu)
         {
-            for (s_Object obj = Selection.w_GetFisrtSelectedObject(); obj != null; obj = Selection.w_GetNextSelectedObject())
+            for (s_Object obj = Selection.w_GetFirstSelectedObject(); obj != null; obj = Selection.w_GetNextSelectedObject())
             {
                 obj.MenuItem = menu < 0 ? w_GetObjectMenu(obj) : (byte)menu;
             }

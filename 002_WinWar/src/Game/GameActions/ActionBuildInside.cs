@@ -23,7 +23,7 @@ namespace WinWar.Game.GameActions
             ScoreProc.w_BuildingCreated(site, 1);
             site.w_RefreshObjectType();
             LeftBarProc.V_REFRESH_LEFTBAR = true;
-            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Length; i++)
             {
                 if (LevelProc.V_OBJECTS_PTR[i] is s_Unit builder && (builder.Flags & ObjectFlags.IsInside) != 0 && builder.TargetPointer == site
                     && builder.w_LeaveBuilding(site))

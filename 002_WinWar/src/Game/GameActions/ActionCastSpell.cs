@@ -230,7 +230,7 @@ namespace WinWar.Game.GameActions
             // Only corpses of type 51 within 6 cells (squared distance 36 or less) are raised, 70
             // mana each. The cast needs 50 but a raise needs 70, so it can succeed without raising
             // anything.
-            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Length; i++)
             {
                 if (unit.Mana < 70)
                 {

@@ -27,20 +27,20 @@ namespace WinWar.Game.GameActions
                 obj.w_SetActionToDo2(e_Action.e_Action_Move, e_Action.e_Action_AttackPosition);
                 return;
             }
-            bool isMelleTypeUnit = false;
+            bool isMeleeTypeUnit = false;
             // Types 10 to 14 are the mana users and are never treated as melee, whatever their
             // range table says.
             if (obj.Type >= 10 && obj.Type <= 14)
             {
-                isMelleTypeUnit = false;
+                isMeleeTypeUnit = false;
             }
             else
             {
-                isMelleTypeUnit = ObjectStats.V_RANGE[obj.Type] <= 1;
+                isMeleeTypeUnit = ObjectStats.V_RANGE[obj.Type] <= 1;
             }
             // A melee unit with a response target moves before attacking; everything else attacks
             // in place then waits.
-            if (isMelleTypeUnit && obj.ResponseTarget != null)
+            if (isMeleeTypeUnit && obj.ResponseTarget != null)
             {
                 obj.w_SetActionToDo2(e_Action.e_Action_Move, e_Action.e_Action_RelativeAttack);
                 return;

@@ -11,7 +11,7 @@ namespace WinWar.Game.GameAi
         {
             s_Object mine = null;
             int nearest = int.MaxValue;
-            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Length; i++)
             {
                 s_Object obj = LevelProc.V_OBJECTS_PTR[i];
                 if (obj.Type != 50 || (obj.Flags & ObjectFlags.Inactive207) != 0 || ((s_Structure)obj).GoldAmount < GameActions.ActionHarvest.GOLD_PER_TRIP)

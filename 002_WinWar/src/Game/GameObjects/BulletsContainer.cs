@@ -21,7 +21,7 @@ namespace WinWar.Game.GameObjects
         /// </summary>
         internal static s_Bullet w_FindFreeBullet()
         {
-            for (int i = 0; i < V_BULLETS_PTR.Lenght; i++)
+            for (int i = 0; i < V_BULLETS_PTR.Length; i++)
             {
                 if (V_BULLETS_PTR[i].Flags == BulletFlags.Inactive)
                 {
@@ -75,7 +75,7 @@ namespace WinWar.Game.GameObjects
         /// </summary>
         internal static void w_ProcessBullets()
         {
-            for (int i = 0; i < V_BULLETS_PTR.Lenght; i++)
+            for (int i = 0; i < V_BULLETS_PTR.Length; i++)
             {
                 s_Bullet bullet = V_BULLETS_PTR[i];
                 if (bullet.Flags == BulletFlags.Inactive || !SpritesAnimation.w_AnimateObject(bullet))
@@ -98,7 +98,7 @@ namespace WinWar.Game.GameObjects
         /// </summary>
         internal static void sub_24B88(bool code)
         {
-            for (int i = 0; i < V_BULLETS_PTR.Lenght; i++)
+            for (int i = 0; i < V_BULLETS_PTR.Length; i++)
             {
                 s_Bullet bullet = V_BULLETS_PTR[i];
                 if (code)

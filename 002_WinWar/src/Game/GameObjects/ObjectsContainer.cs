@@ -19,14 +19,14 @@ namespace WinWar.Game.GameObjects
         /// </summary>
         internal static s_Object w_CreateUnit(int x, int y, byte type, int playerId)
         {
-            for (int i = 0; i < 2 * LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            for (int i = 0; i < 2 * LevelProc.V_OBJECTS_PTR.Length; i++)
             {
-                ObjectFlags flags = LevelProc.V_OBJECTS_PTR[i % LevelProc.V_OBJECTS_PTR.Lenght].Flags;
-                if ((flags & ObjectFlags.Inactive207) == 0 || (i < LevelProc.V_OBJECTS_PTR.Lenght && (flags & ObjectFlags.Corpse) != 0))
+                ObjectFlags flags = LevelProc.V_OBJECTS_PTR[i % LevelProc.V_OBJECTS_PTR.Length].Flags;
+                if ((flags & ObjectFlags.Inactive207) == 0 || (i < LevelProc.V_OBJECTS_PTR.Length && (flags & ObjectFlags.Corpse) != 0))
                 {
                     continue;
                 }
-                i %= LevelProc.V_OBJECTS_PTR.Lenght;
+                i %= LevelProc.V_OBJECTS_PTR.Length;
                 for (int b = 0; b < s_Object.SIZE; b++)
                 {
                     LevelProc.V_OBJECTS_PTR.WriteByte(i * s_Object.SIZE + b, 0);

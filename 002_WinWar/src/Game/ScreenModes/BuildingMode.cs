@@ -94,7 +94,7 @@ namespace WinWar.Game.ScreenModes {
             if (V_BUILDING_MODE[NetProc.V_CURRENT_PLAYER] != 0) {
                 return;
             }
-            if (Selection.w_GetFisrtSelectedObject() == null) {
+            if (Selection.w_GetFirstSelectedObject() == null) {
                 return;
             }
             // The cost is charged up front and refunded in w_BuilidngModeLeave; a non-empty string
@@ -146,7 +146,7 @@ namespace WinWar.Game.ScreenModes {
         /// Determines whether the current player is in building mode.
         /// </summary>
         /// <returns></returns>
-        public static bool w_IsBuidingMode() {
+        public static bool w_IsBuildingMode() {
             return V_BUILDING_MODE[NetProc.V_CURRENT_PLAYER] != 0;
         }
 
@@ -214,7 +214,7 @@ namespace WinWar.Game.ScreenModes {
                     // The palette is only swapped at this point in the animation cycle, so grey
                     // and red never mix within one cycle.
                     if (h.TimerCnt == 1 && h.anonymous_4 == 0) {
-                        h.filed_7 = (V_PREV_BUILDING_ERR == 0) ? V_FRAME_PALETTE_GREY: V_FRAME_PALETTE_RED;
+                        h.field_7 = (V_PREV_BUILDING_ERR == 0) ? V_FRAME_PALETTE_GREY: V_FRAME_PALETTE_RED;
                     }
                     // Masking with 0xf0 snaps the frame to the 16-pixel tile grid.
                     VideoProc.V_VIDEOLAYERS[20].PosX = (short)((x & 0xf0) + 72);
@@ -254,7 +254,7 @@ namespace WinWar.Game.ScreenModes {
         internal static void w_NetAct_BuildStructure(int x, int y) {
             // A placement that arrives after the mode was left, such as a second click sent before
             // the first came back, places nothing.
-            if (!w_IsBuidingMode()) {
+            if (!w_IsBuildingMode()) {
                 return;
             }
             byte building_type = V_BUILDING_TYPE[NetProc.V_CURRENT_PLAYER];
@@ -270,7 +270,7 @@ namespace WinWar.Game.ScreenModes {
             // Leaving refunds the cost; it is charged again below only after the placement
             // succeeds.
             w_BuilidngModeLeave();
-            s_Object selectedUnit = Selection.w_GetFisrtSelectedObject();
+            s_Object selectedUnit = Selection.w_GetFirstSelectedObject();
             if (selectedUnit == null) {
                 return;
             }
@@ -318,7 +318,7 @@ namespace WinWar.Game.ScreenModes {
         /// <returns></returns>
         private static int w_CheckBuildError(int x, int y, byte type) {
             int result = 0;
-            s_Object selectedUnit = Selection.w_GetFisrtSelectedObject();
+            s_Object selectedUnit = Selection.w_GetFirstSelectedObject();
             if (selectedUnit != null) {
                 if (selectedUnit.Type == 2 || selectedUnit.Type == 3) {
                     LevelProc.V_LOGIC_MAP_PTR.ResetActive(selectedUnit.MapX, selectedUnit.MapY);

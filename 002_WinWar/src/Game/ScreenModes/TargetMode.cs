@@ -63,7 +63,7 @@ namespace WinWar.Game.ScreenModes {
             // under the cursor.
             NetProc.w_NetSendCommand9(x, activeObject, y);
             if (NetProc.V_CURRENT_PLAYER == 0) {
-                GameProc.w_MakeConfirmationSound(Selection.w_GetFisrtSelectedObject());
+                GameProc.w_MakeConfirmationSound(Selection.w_GetFirstSelectedObject());
             }
         }
 

@@ -58,11 +58,11 @@ namespace WinWar.Network.Drivers
             var packet = new s_IpxReceivedData();
 
             e.IsHandled = true;
-            packet.RecieveAddressPtr = new s_IpxAddress { Network = e.Source.Network, SocketNumber = e.Source.SocketNumber };
+            packet.ReceiveAddressPtr = new s_IpxAddress { Network = e.Source.Network, SocketNumber = e.Source.SocketNumber };
             for (int i = 0; i < 6; i++)
             {
-                packet.RecievedNode[i] = e.Source.Node[i];
-                packet.RecieveAddressPtr.Node[i] = e.Source.Node[i];
+                packet.ReceivedNode[i] = e.Source.Node[i];
+                packet.ReceiveAddressPtr.Node[i] = e.Source.Node[i];
             }
 
             if (e.Destination.SocketNumber == _connection.WarcraftPort)
@@ -73,10 +73,10 @@ namespace WinWar.Network.Drivers
                     return;
                 Array.Copy(e.Data, packet.WarPacket.Body, e.Data.Length);
                 // A declared length longer than the bytes that arrived means a truncated packet,
-                // so it is dropped with RecievedSize still 0.
+                // so it is dropped with ReceivedSize still 0.
                 if (packet.WarPacket.WarLength > e.Data.Length)
                     return;
-                packet.RecievedSize = packet.WarPacket.WarLength;
+                packet.ReceivedSize = packet.WarPacket.WarLength;
                 packet.ReceivedPacketType = packet.WarPacket.WarType;
                 packet.ReceivedData = new byte[packet.WarPacket.WarLength];
                 for (int i = 0; i < packet.WarPacket.WarLength; i++)
@@ -85,7 +85,7 @@ namespace WinWar.Network.Drivers
 
             // Packets from our own node, and packets that never got a size (another socket, or a
             // length of zero), are never queued.
-            if (_connection.SourceAddress.CompareNode(packet.RecievedNode) == false && packet.RecievedSize != 0)
+            if (_connection.SourceAddress.CompareNode(packet.ReceivedNode) == false && packet.ReceivedSize != 0)
             {
                 lock (_locker)
                 {
@@ -145,10 +145,10 @@ namespace WinWar.Network.Drivers
 
             // Once the echo matches, all later sends go straight to the peer's address instead of
             // the broadcast address.
-            _connection.DestinationAddress.Network = received.RecieveAddressPtr.Network;
+            _connection.DestinationAddress.Network = received.ReceiveAddressPtr.Network;
             
-            _connection.DestinationAddress.AssignNode(received.RecieveAddressPtr);
-            _connection.DestinationAddress.SocketNumber = received.RecieveAddressPtr.SocketNumber;
+            _connection.DestinationAddress.AssignNode(received.ReceiveAddressPtr);
+            _connection.DestinationAddress.SocketNumber = received.ReceiveAddressPtr.SocketNumber;
             _connection.WarPacketType = 11;
             V_NET_PURGE_SOCKET_PROC();
             // If the peer has not yet sent a type-11 packet, it may still be waiting, so one more
@@ -173,8 +173,8 @@ namespace WinWar.Network.Drivers
 
         internal override int V_NET_READ_DATA_PROC(IIndexer<byte> data)
         {
-            s_IpxReceivedData recievedData;
-            return V_NET_READ_DATA_PROC(data, out recievedData);
+            s_IpxReceivedData receivedData;
+            return V_NET_READ_DATA_PROC(data, out receivedData);
         }
 
         /// <summary>
@@ -182,31 +182,31 @@ namespace WinWar.Network.Drivers
         /// numbers count down, the highest WarId is the oldest packet. Returns 0 when nothing is
         /// queued; a packet whose WarId is 0 is also treated as nothing received.
         /// </summary>
-        private int V_NET_READ_DATA_PROC(IIndexer<byte> data, out s_IpxReceivedData recievedData)
+        private int V_NET_READ_DATA_PROC(IIndexer<byte> data, out s_IpxReceivedData receivedData)
         {
             uint maxId = 0;
 
             _connection.w_Ipx_RELINQUISH_CONTROL();
-            recievedData = null;
+            receivedData = null;
             lock (_locker)
             {
                 foreach (var item in V_IPX_RECEIVED_DATA)
                 {
                     if (item.WarPacket.WarId >= maxId)
                     {
-                        recievedData = item;
+                        receivedData = item;
                         maxId = item.WarPacket.WarId;
                     }
                 }
-                if (recievedData != null)
-                    V_IPX_RECEIVED_DATA.Remove(recievedData);
+                if (receivedData != null)
+                    V_IPX_RECEIVED_DATA.Remove(receivedData);
             }
 
             if (maxId == 0)
                 return 0;
-            for (int i = 0; i < recievedData.RecievedSize; i++)
-                data[i] = recievedData.ReceivedData[i];
-            return recievedData.RecievedSize;
+            for (int i = 0; i < receivedData.ReceivedSize; i++)
+                data[i] = receivedData.ReceivedData[i];
+            return receivedData.ReceivedSize;
         }
 
         /// <summary>

@@ -3,7 +3,7 @@ using WinWar.Core;
 namespace WinWar.Network.Drivers
 {
     /// <summary>
-    /// IPX driver recieved data structure.
+    /// IPX driver received data structure.
     /// </summary>
 	class s_IpxReceivedData
 	{
@@ -26,29 +26,29 @@ namespace WinWar.Network.Drivers
         /// <summary>
         /// Address the data was received from.
         /// </summary>
-		public s_IpxAddress RecieveAddressPtr;
+		public s_IpxAddress ReceiveAddressPtr;
 
 		public ushort field_22;
 
         /// <summary>
-        /// Recieved data node address.
+        /// Received data node address.
         /// </summary>
-		public byte[] RecievedNode = new byte[6];
+		public byte[] ReceivedNode = new byte[6];
 
         /// <summary>
-        /// Recieved data.
+        /// Received data.
         /// </summary>
 		public byte[] ReceivedData;
 
 		public ushort field_24;
 
         /// <summary>
-        /// Memory segment of the recieved data.
+        /// Memory segment of the received data.
         /// </summary>
 		public ushort MemorySegment;
 
         /// <summary>
-        /// Recieved packet.
+        /// Received packet.
         /// </summary>
 		public Packets.WarcraftPacket WarPacket = new Packets.WarcraftPacket();
 
@@ -68,8 +68,8 @@ namespace WinWar.Network.Drivers
 		public ushort ReceivedPacketType;
 
         /// <summary>
-        /// Recieved packet size.
+        /// Received packet size.
         /// </summary>
-		public ushort RecievedSize;
+		public ushort ReceivedSize;
 	}
 }

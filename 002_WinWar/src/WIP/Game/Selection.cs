@@ -20,7 +20,7 @@ namespace WinWar.WIP.Game
         private static s_Object[][] V_SELECTED = { new s_Object[4], new s_Object[4] };
         private static int[] V_SELECTED_NEXT = new int[2];
 
-        internal static s_Object w_GetFisrtSelectedObject()
+        internal static s_Object w_GetFirstSelectedObject()
         {
             V_SELECTED_NEXT[NetProc.V_CURRENT_PLAYER] = 0;
             return w_GetNextSelectedObject();
@@ -29,9 +29,9 @@ namespace WinWar.WIP.Game
         /// <summary>
         /// The same as without the argument, which is not used.
         /// </summary>
-        internal static s_Object w_GetFisrtSelectedObject(int type)
+        internal static s_Object w_GetFirstSelectedObject(int type)
         {
-            return w_GetFisrtSelectedObject();
+            return w_GetFirstSelectedObject();
         }
 
         internal static s_Object w_GetNextSelectedObject()
@@ -104,7 +104,7 @@ namespace WinWar.WIP.Game
             w_Deselect(0);
             w_Deselect(1);
             // Objects keep the flags they were saved with, so a loaded one may still be marked.
-            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Lenght; i++)
+            for (int i = 0; i < LevelProc.V_OBJECTS_PTR.Length; i++)
             {
                 LevelProc.V_OBJECTS_PTR[i].Flags &= ~ObjectFlags.Selection0;
             }

@@ -24,7 +24,7 @@ namespace WinWar.Core.Resources.Common
 
             // Header is 4 bytes: first char index, BytesX, height, field_3. The char table starts
             // after it.
-            font.FisrtCharIndex = str.Body[0];
+            font.FirstCharIndex = str.Body[0];
             font.BytesX = str.Body[1];
             font.Height = str.Body[2];
             font.field_3 = str.Body[3];
@@ -33,10 +33,10 @@ namespace WinWar.Core.Resources.Common
 
             // Each entry is 3 bytes: a 16-bit offset and a width byte. An offset of 0 ends the
             // table.
-            for (int i = font.FisrtCharIndex; i < 256; i++)
+            for (int i = font.FirstCharIndex; i < 256; i++)
             {
-                ushort offset = fontChars.ReadUInt16((i - font.FisrtCharIndex) * 3);
-                byte width = fontChars.ReadByte((i - font.FisrtCharIndex) * 3 + 2);
+                ushort offset = fontChars.ReadUInt16((i - font.FirstCharIndex) * 3);
+                byte width = fontChars.ReadByte((i - font.FirstCharIndex) * 3 + 2);
 
                 if (offset == 0)
                 {

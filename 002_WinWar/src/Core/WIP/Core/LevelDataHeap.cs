@@ -69,7 +69,7 @@ namespace WinWar.Core.WIP.Core
             animation.TimerCnt = (byte)timer;
             animation.StartColor = (byte)startColor;
             animation.EndColor = (byte)endColor;
-            animation.filed_7 = colors;
+            animation.field_7 = colors;
             animation.anonymous_7 = (byte)count;
         }
 
