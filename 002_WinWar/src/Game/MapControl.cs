@@ -392,7 +392,7 @@ namespace WinWar.Game
         private static void w_DrawBullet(s_Bullet bullet, int scrollX, int scrollY)
         {
             // A bullet with either of the two low flag bits set is not drawn.
-            if ((bullet.Flags & (BulletFlags)0x3) != 0)
+            if ((bullet.Flags & (BulletFlags.Inactive | BulletFlags.Active)) != 0)
             {
                 return;
             }

@@ -60,8 +60,8 @@ namespace WinWar.Game
             {
                 if (LevelProc.V_LEVEL_DATA.anonymous_32 == 198)
                 {
-                    V_BUSY_CELL_CRITERIA &= ~(LogicTypes)4;
-                    V_BUSY_CELL_CRITERIA &= ~(LogicTypes)8;
+                    V_BUSY_CELL_CRITERIA &= ~LogicTypes.YourWall;
+                    V_BUSY_CELL_CRITERIA &= ~LogicTypes.EnemyWall;
                 }
                 else if (obj.InvisibleCounter == 0)
                 {
@@ -131,8 +131,8 @@ namespace WinWar.Game
             }
             // The final trace and area clear run with the mask without 0xE000, removing the route
             // marks this pass set on the logic map.
-            w_TraceDirectRoute(ref V_MAX_DEPTH, ~(LogicTypes)0xE000);
-            w_ClearTargetArea(~(LogicTypes)0xE000, obj.TargetPointer);
+            w_TraceDirectRoute(ref V_MAX_DEPTH, ~LogicTypes.RouteData);
+            w_ClearTargetArea(~LogicTypes.RouteData, obj.TargetPointer);
             if (!routeFound)
                 return false;
             return w_ApplyRoutePoint(obj, routeEnd);
@@ -258,7 +258,7 @@ namespace WinWar.Game
                     {
                         s_Object cellObject = LevelProc.V_OBJECT_MAP_PTR[y * 64 + x];
                         if (V_PLAYERS_ALLIANCES[cellObject.PlayerId] != 0 || w_Route_IgnoreObject(cellObject))
-                            criteria &= ~(LogicTypes)256;
+                            criteria &= ~LogicTypes.Unit;
                     }
                     nextDirection = (byte)((rotationDirection + direction) & 7);
                     if (!LevelProc.V_LOGIC_MAP_PTR.CheckMapPoint2(x, y, criteria))
@@ -337,7 +337,7 @@ namespace WinWar.Game
                     {
                         s_Object cellObject = LevelProc.V_OBJECT_MAP_PTR[current.Y * 64 + current.X];
                         if (V_PLAYERS_ALLIANCES[cellObject.PlayerId] != 0 || w_Route_IgnoreObject(cellObject))
-                            criteria &= ~(LogicTypes)256;
+                            criteria &= ~LogicTypes.Unit;
                     }
                     if (LevelProc.V_LOGIC_MAP_PTR.CheckMapPoint2(current.X, current.Y, criteria))
                     {
