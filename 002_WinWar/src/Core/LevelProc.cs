@@ -379,9 +379,9 @@ namespace WinWar.Core
             SystemProc.memset_(BulletsContainer.V_BULLETS_PTR, 3800, 0);
             V_OBJECTS_PTR = new ObjectArrayEx(200, 92);
             SystemProc.memset_(V_OBJECTS_PTR, 18400, 0);
-            ResourceProc.w_ReadResourceHeader(LevelProc.V_LEVEL_DATA.anonymous_32, 0);
+            ResourceProc.w_ReadResourceHeader(LevelProc.V_LEVEL_DATA.TilesetResource, 0);
             ResourceProc.w_ExtractResource(MapResources.dword_58570, 0);
-            ResourceProc.w_ReadResourceHeader(LevelProc.V_LEVEL_DATA.anonymous_31, 0);
+            ResourceProc.w_ReadResourceHeader(LevelProc.V_LEVEL_DATA.TileCellsResource, 0);
             ResourceProc.w_ExtractResource(MapResources.dword_5858C, 0);
             ResourceProc.w_ReadResourceHeader(LevelProc.V_LEVEL_DATA.Palette, 0);
             ResourceProc.w_ExtractResource(PaletteProc.V_PALETTE, 0);

@@ -33,20 +33,20 @@ namespace WinWar.Core
         internal static TilesDescriptor dword_5A430 = new TilesDescriptor();
 
         /// <summary>
-        /// The value of levelData.anonymous_32 picks one of three sets of four resource ids: 192,
+        /// The value of levelData.TilesetResource picks one of three sets of four resource ids: 192,
         /// 195, or anything else. The counters below depend on all four Length values being loaded
         /// first.
         /// </summary>
         public static void sub_2B91C(s_LevelData levelData)
         {
-            if (levelData.anonymous_32 == 192)
+            if (levelData.TilesetResource == 192)
             {
                 dword_5A434.sub_2B8E0(201, ref dword_55150);
                 V_VIS_DESTROYED_OBJ_PTR.sub_2B8E0(200, ref dword_5514C);
                 dword_5A438.sub_2B8E0(202, ref dword_55154);
                 dword_5A430.sub_2B8E0(203, ref dword_55158);
             }
-            else if (levelData.anonymous_32 == 195)
+            else if (levelData.TilesetResource == 195)
             {
                 dword_5A434.sub_2B8E0(205, ref dword_55150);
                 V_VIS_DESTROYED_OBJ_PTR.sub_2B8E0(204, ref dword_5514C);

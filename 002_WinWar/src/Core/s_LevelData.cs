@@ -268,13 +268,13 @@ namespace WinWar.Core
             set { WriteInt16(210, value); }
         }
 
-        public Int16 anonymous_31
+        public Int16 TileCellsResource
         {
             get { return ReadInt16(212); }
             set { WriteInt16(212, value); }
         }
 
-        public Int16 anonymous_32
+        public Int16 TilesetResource
         {
             get { return ReadInt16(214); }
             set { WriteInt16(214, value); }

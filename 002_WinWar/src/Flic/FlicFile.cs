@@ -75,7 +75,7 @@ namespace WinWar.Flic
 
             this.V_FLIC_HEADER = new s_FlicHeader(new BinaryReader(this.V_ARHIVE_FILE_PTR));
 
-            if (this.V_FLIC_HEADER.Type == 44818 && this.V_FLIC_HEADER.Depth == 8 && this.V_FLIC_HEADER.anonymous_6 == 3 && this.V_FLIC_HEADER.anonymous_7 == 0)
+            if (this.V_FLIC_HEADER.Type == 44818 && this.V_FLIC_HEADER.Depth == 8 && this.V_FLIC_HEADER.Flags == 3 && this.V_FLIC_HEADER.Reserved == 0)
             {
                 this.V_ARC_FILE_OPENED = true;
             }

@@ -12,9 +12,9 @@ namespace WinWar.Flic
             this.Width = file.ReadUInt16();
             this.Height = file.ReadUInt16();
             this.Depth = file.ReadUInt16();
-            this.anonymous_6 = file.ReadUInt16();
+            this.Flags = file.ReadUInt16();
             this.Speed = file.ReadInt32();
-            this.anonymous_7 = file.ReadUInt16();
+            this.Reserved = file.ReadUInt16();
 
             file.BaseStream.Position += 58;
 
@@ -30,9 +30,9 @@ namespace WinWar.Flic
         public ushort Width;
         public ushort Height;
         public ushort Depth;
-        public ushort anonymous_6;
+        public ushort Flags;
         public int Speed;
-        public ushort anonymous_7;
+        public ushort Reserved;
 
         public int Oframe1;
         public int Oframe2;

@@ -58,7 +58,7 @@ namespace WinWar.Game
                 && obj.Type != 3
                 && obj.ResponseTarget == null)
             {
-                if (LevelProc.V_LEVEL_DATA.anonymous_32 == 198)
+                if (LevelProc.V_LEVEL_DATA.TilesetResource == 198)
                 {
                     V_BUSY_CELL_CRITERIA &= ~LogicTypes.YourWall;
                     V_BUSY_CELL_CRITERIA &= ~LogicTypes.EnemyWall;

@@ -441,7 +441,7 @@ namespace WinWar.Game
                 return;
             }
 
-            word_53284 = word_53270[MainProc.V_PREFERENCES.anonymous_3];
+            word_53284 = word_53270[MainProc.V_PREFERENCES.KeyScrollSpeed];
             if (KeyboardProc.V_KEY_PRESSED_STATES[124] != 0 ||
                 KeyboardProc.V_KEY_PRESSED_STATES[79] != 0 ||
                 KeyboardProc.V_KEY_PRESSED_STATES[80] != 0 ||
@@ -496,11 +496,11 @@ namespace WinWar.Game
             }
             else if (byte_5A0E5)
             {
-                word_5A0E0 = word_53266[MainProc.V_PREFERENCES.anonymous_2];
+                word_5A0E0 = word_53266[MainProc.V_PREFERENCES.MouseScrollSpeed];
             }
             else if (byte_5A0E4)
             {
-                word_5A0E0 = word_5325C[MainProc.V_PREFERENCES.anonymous_2];
+                word_5A0E0 = word_5325C[MainProc.V_PREFERENCES.MouseScrollSpeed];
             }
             else
             {

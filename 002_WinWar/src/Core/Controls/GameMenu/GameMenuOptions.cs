@@ -26,8 +26,8 @@ namespace WinWar.Core.Controls.GameMenu
             args.Add(MainProc.V_PREFERENCES.GameSpeed);
             args.Add(MainProc.V_PREFERENCES.MusicLevel);
             args.Add(MainProc.V_PREFERENCES.SoundLevel);
-            args.Add(MainProc.V_PREFERENCES.anonymous_2);
-            args.Add(MainProc.V_PREFERENCES.anonymous_3);
+            args.Add(MainProc.V_PREFERENCES.MouseScrollSpeed);
+            args.Add(MainProc.V_PREFERENCES.KeyScrollSpeed);
             args.Add((ParamsDelegate)sub_1A79C);
             args.Add((ParamsBoolDelegate)sub_1A778);
             // Clock value after which the next volume preview is allowed, 25 ticks from now.
@@ -38,8 +38,8 @@ namespace WinWar.Core.Controls.GameMenu
                 MainProc.V_PREFERENCES.GameSpeed = (int)args[0];
                 MainProc.V_PREFERENCES.MusicLevel = (int)args[1];
                 MainProc.V_PREFERENCES.SoundLevel = (int)args[2];
-                MainProc.V_PREFERENCES.anonymous_2 = (int)args[3];
-                MainProc.V_PREFERENCES.anonymous_3 = (int)args[4];
+                MainProc.V_PREFERENCES.MouseScrollSpeed = (int)args[3];
+                MainProc.V_PREFERENCES.KeyScrollSpeed = (int)args[4];
             }
 
             w_SetVolume(MainProc.V_PREFERENCES.MusicLevel, MainProc.V_PREFERENCES.SoundLevel);
@@ -70,8 +70,8 @@ namespace WinWar.Core.Controls.GameMenu
             {
                 args[1] = MainProc.V_PREFERENCES.MusicLevel;
                 args[2] = MainProc.V_PREFERENCES.SoundLevel;
-                args[3] = MainProc.V_PREFERENCES.anonymous_2;
-                args[4] = MainProc.V_PREFERENCES.anonymous_3;
+                args[3] = MainProc.V_PREFERENCES.MouseScrollSpeed;
+                args[4] = MainProc.V_PREFERENCES.KeyScrollSpeed;
             }
 
             // A device type of -1 forces that slider to 0.
