@@ -33,9 +33,9 @@ namespace WinWar.Core
         internal static TilesDescriptor dword_5A430 = new TilesDescriptor();
 
         /// <summary>
-        /// The value of levelData.TilesetResource picks one of three sets of four resource ids: 192,
-        /// 195, or anything else. The counters below depend on all four Length values being loaded
-        /// first.
+        /// The value of levelData.TilesetResource picks one of three sets of four resource ids:
+        /// 192, 195, or anything else. The counters below depend on all four Length values being
+        /// loaded first.
         /// </summary>
         public static void sub_2B91C(s_LevelData levelData)
         {
