@@ -374,10 +374,10 @@ namespace WinWar.Core
             V_LOGIC_MAP_PTR = MemoryProc.w_AllocMemoryBuf<WinWar.Game.LogicMap>(8192);
             MapResources.dword_58570 = MemoryProc.w_AllocMemoryBuf(65536);
             MapResources.V_TILES_SCREEN_BUF = MemoryProc.w_AllocMemoryBuf(65536);
-            BulletsContainer.V_BULLETS_PTR = new ObjectArray<s_Bullet>(100, 38);
+            BulletsContainer.V_BULLETS_PTR = new ObjectArray<s_Bullet>(100, s_Bullet.SIZE);
             // 3800 = 100 * 38 and 18400 = 200 * 92, so each pool is zeroed across its full size.
             SystemProc.memset_(BulletsContainer.V_BULLETS_PTR, 3800, 0);
-            V_OBJECTS_PTR = new ObjectArrayEx(200, 92);
+            V_OBJECTS_PTR = new ObjectArrayEx(200, s_Object.SIZE);
             SystemProc.memset_(V_OBJECTS_PTR, 18400, 0);
             ResourceProc.w_ReadResourceHeader(LevelProc.V_LEVEL_DATA.TilesetResource, 0);
             ResourceProc.w_ExtractResource(MapResources.dword_58570, 0);
