@@ -115,7 +115,7 @@ namespace WinWar.Network
 
 		/// <summary>
 		/// Returns true only when the session was ended, by Ctrl/Break+Esc, by a Disconnect packet
-		/// or by sub_1A9A4; otherwise the packet is placed in packet and false is returned.
+		/// or by sub_1A9A4; otherwise the packet read is placed in packet and false is returned.
 		/// </summary>
 		internal bool w_Session_GetPacket(bool remotePacket, ref s_PacketData3 packet)
 		{
