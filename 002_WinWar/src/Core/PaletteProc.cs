@@ -22,10 +22,9 @@ namespace WinWar.Core
         /// </summary>
         public static void w_RegisterPalette(int firstColor, WarStream palette, int colorCount)
         {
-            int offset;
+            int offset = firstColor * 3;
             int byteCount = colorCount * 3;
 
-            offset = firstColor * 3;
             SystemProc.ArrayCopy(palette, offset, V_SYS_PALETTE1, offset, byteCount);
             SystemProc.ArrayCopy(palette, offset, V_SYS_PALETTE2, offset, byteCount);
             palette.Position = offset;
